@@ -1,0 +1,5 @@
+namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
+    public partial class HostsAssignment {
+        protected global::IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls.HostAssignmentControl HostAssignment;
+    }
+}

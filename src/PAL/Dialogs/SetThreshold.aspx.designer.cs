@@ -1,0 +1,29 @@
+namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
+{
+    public partial class SetThreshold
+    {
+        protected global::System.Web.UI.UpdatePanel UpdatePanellist;
+
+        protected global::AjaxControlToolkit.ModalPopupExtender MPEColorPicker;
+
+        protected global::System.Web.UI.WebControls.HiddenField EmptyControl;
+
+        protected global::System.Web.UI.WebControls.Panel PanelColorPickerControl;
+
+        protected global::IXVEVO.PC.Web.UI.UserSite.Common.ColorPicker ColorPickerControl;
+
+        protected global::System.Web.UI.WebControls.Table list;
+
+        protected global::System.Web.UI.WebControls.Label lblErrMsg;
+
+        protected HelpButton HelpButton1;
+
+        protected global::System.Web.UI.UpdatePanel ButtonsUpdatePanel;
+
+        protected global::System.Web.UI.WebControls.Button btnOK;
+
+        protected global::System.Web.UI.WebControls.Button btnCancel;
+
+        protected global::System.Web.UI.WebControls.Button btnRefreshLayout;
+    }
+}

@@ -1,0 +1,6 @@
+namespace IXVEVO.PC.Web.UI.UserSite.PCWeb {
+    
+    
+    public partial class BlankTopology {
+    }
+}

@@ -1,0 +1,15 @@
+namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
+{
+    public partial class RunsResults
+    {
+        protected global::Telerik.Web.UI.RadToolBar toolbar;
+
+        protected ItemFilterPanel filters;
+
+        protected global::System.Web.UI.WebControls.Panel disabledPanel;
+
+        protected message divimg1;
+
+        protected global::Telerik.Web.UI.RadGrid list;
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXVEVO.PC.Web.UI.UserSite.RTS
+{
+    public partial class GeneralSettingsTabDataInfo
+    {
+        protected global::System.Web.UI.WebControls.Label lblTitle;
+        protected global::System.Web.UI.WebControls.PlaceHolder PlaceHolder1;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace IXVEVO.PC.Web.UI.UserSite.Scripts
+{
+    public class AsyncScriptUploadConfiguration
+    {
+        public AsyncScriptUploadConfiguration()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace IXVEVO.PC.Web.UI.UserSite.Trend
+{
+    public partial class EditTrendViewControl
+    {
+        protected global::System.Web.UI.WebControls.Panel Panel1;
+        protected global::System.Web.UI.WebControls.Label lblEditViewTitle;
+        protected global::System.Web.UI.WebControls.Label lblTable;
+        protected global::System.Web.UI.WebControls.Label lblLine;
+        protected global::System.Web.UI.WebControls.Label lblStacked;
+        protected global::System.Web.UI.WebControls.Image imgTable;
+        protected global::System.Web.UI.WebControls.Image imgLine;
+        protected global::System.Web.UI.WebControls.Image imgStacked;
+        protected global::System.Web.UI.WebControls.Button btnOK;
+        protected global::System.Web.UI.WebControls.Button btnCancel;
+    }
+}
