@@ -14,7 +14,7 @@ using IXVEVO.PC.BL.Authentication;
 using IXVEVO.PC.BL.Server;
 using IXVEVO.PC.LTOM.Model.Model.Security;
 using IXVEVO.PC.Web.Presentation.Impl;
-using CheckBoxHPX = IXVEVO.PC.Web.UI.WebControls.CheckBoxHPX;
+using CheckBoxHPX = IXVEVO.PC.Web.UI.UserSite.General.CheckBoxHPX;
 using Cryptography = IXVEVO.PC.Common.Security.Cryptography;
 
 namespace IXVEVO.PC.Web.UI.UserSite.General

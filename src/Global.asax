@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="IXVEVO.PC.Web.UI.UserSite.Global" %>

@@ -1,0 +1,4 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="IXVEVO.PC.Web.UI.UserSite.Templates.LoadingOverlayScreen" %>
+<asp:Label ID="lblLoading" runat="server" />
+<asp:Label ID="lblLoadingMessage" runat="server" />
+<asp:PlaceHolder ID="loadingScript" runat="server"></asp:PlaceHolder>
