@@ -12,27 +12,16 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    /// <summary>Base of all items. Items are controls so that item templates can live inside them.</summary>
+    /// <summary>Base of all items. Items are web controls so that item templates can live inside them.</summary>
     [ParseChildren(true)]
     [PersistChildren(false)]
-    public abstract class ControlItem : Control
+    public abstract class ControlItem : WebControl
     {
-        private readonly StateBag _attributeBag = new StateBag(true);
-        private AttributeCollection _attributes;
         private string _text = "", _value = "";
 
         public virtual string Text { get { return _text; } set { _text = value ?? ""; } }
         public virtual string Value { get { return _value; } set { _value = value ?? ""; } }
-        public bool Enabled { get; set; } = true;
-        public string ToolTip { get; set; }
         public string ImageUrl { get; set; }
-        public string CssClass { get; set; }
-
-        [Browsable(false)]
-        public AttributeCollection Attributes
-        {
-            get { return _attributes ?? (_attributes = new AttributeCollection(_attributeBag)); }
-        }
 
         /// <summary>Saves what the owner control must restore on postback (items added in code).</summary>
         internal virtual object[] SaveItem()

@@ -33,12 +33,22 @@ namespace Telerik.Web.UI
         RadTreeNodeCollection Nodes { get; }
     }
 
-    /// <summary>Node data exchanged with the tree's web service methods.</summary>
-    public class RadTreeNodeData
+    /// <summary>Item data exchanged with web service methods (serializable by JavaScriptSerializer).</summary>
+    public class ControlItemData
     {
         private IDictionary<string, object> _attributes;
         public string Text { get; set; }
         public string Value { get; set; }
+        public IDictionary<string, object> Attributes
+        {
+            get { return _attributes ?? (_attributes = new Dictionary<string, object>()); }
+            set { _attributes = value; }
+        }
+    }
+
+    /// <summary>Node data exchanged with the tree's web service methods.</summary>
+    public class RadTreeNodeData : ControlItemData
+    {
         public string ImageUrl { get; set; }
         public string ExpandedImageUrl { get; set; }
         public string NavigateUrl { get; set; }
@@ -48,11 +58,6 @@ namespace Telerik.Web.UI
         public bool Enabled { get; set; } = true;
         public bool Expanded { get; set; }
         public TreeNodeExpandMode ExpandMode { get; set; }
-        public IDictionary<string, object> Attributes
-        {
-            get { return _attributes ?? (_attributes = new Dictionary<string, object>()); }
-            set { _attributes = value; }
-        }
     }
 
     public class RadTreeNodeCollection : ControlItemCollection<RadTreeNode>

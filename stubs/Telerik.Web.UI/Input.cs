@@ -1,0 +1,131 @@
+// Stand-in for the Telerik Web UI control library, written for this project from how its pages call it.
+// Text inputs are plain TextBoxes (posted under their UniqueID like any <input type="text">). A numeric box
+// reads its Value from the posted text, kept within MinValue..MaxValue. The input manager only carries the
+// client-side validation settings and renders nothing.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Telerik.Web.UI
+{
+    public class RadInputControl : TextBox
+    {
+        public string Skin { get; set; }
+        public bool EnableEmbeddedSkins { get; set; } = true;
+        public string EmptyMessage { get; set; }
+        public string Label { get; set; }
+        public string InvalidStyleDuration { get; set; }
+        public bool SelectionOnFocus { get; set; }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            if (!string.IsNullOrEmpty(EmptyMessage)) writer.AddAttribute("placeholder", EmptyMessage);
+        }
+    }
+
+    public class RadTextBox : RadInputControl { }
+
+    public class NumberFormat
+    {
+        public string GroupSeparator { get; set; } = ",";
+        public string DecimalSeparator { get; set; } = ".";
+        public int DecimalDigits { get; set; } = 2;
+        public bool AllowRounding { get; set; } = true;
+        public bool KeepNotRoundedValue { get; set; }
+    }
+
+    public enum NumericType { Number, Currency, Percent }
+
+    public class RadNumericTextBox : RadInputControl
+    {
+        public double MinValue { get; set; } = double.MinValue;
+        public double MaxValue { get; set; } = double.MaxValue;
+        public bool ShowSpinButtons { get; set; }
+        public double IncrementSettings_Step { get; set; }
+        public NumericType Type { get; set; }
+        public Type DataType { get; set; }
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public NumberFormat NumberFormat { get; } = new NumberFormat();
+
+        public double? Value
+        {
+            get
+            {
+                double d;
+                string text = (Text ?? "").Replace(NumberFormat.GroupSeparator ?? ",", "");
+                if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d)
+                    && !double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out d)) return null;
+                return Math.Min(MaxValue, Math.Max(MinValue, d));
+            }
+            set { Text = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : ""; }
+        }
+
+        public double? DbValue { get { return Value; } set { Value = value; } }
+    }
+
+    public class TargetInput
+    {
+        public TargetInput() { }
+        public TargetInput(string controlId, bool enabled) { ControlID = controlId; Enabled = enabled; }
+        public string ControlID { get; set; }
+        public bool Enabled { get; set; } = true;
+    }
+
+    public class InputSettingClientEvents
+    {
+        public string OnValidating { get; set; }
+        public string OnBlur { get; set; }
+        public string OnError { get; set; }
+    }
+
+    public class InputSettingValidation
+    {
+        public bool IsRequired { get; set; }
+        public string ValidationGroup { get; set; }
+    }
+
+    public abstract class InputSetting
+    {
+        public string BehaviorID { get; set; }
+        public string ErrorMessage { get; set; }
+        public string EmptyMessage { get; set; }
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<TargetInput> TargetControls { get; } = new List<TargetInput>();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public InputSettingClientEvents ClientEvents { get; } = new InputSettingClientEvents();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public InputSettingValidation Validation { get; } = new InputSettingValidation();
+    }
+
+    public class TextBoxSetting : InputSetting { }
+
+    public class NumericTextBoxSetting : InputSetting
+    {
+        public double MinValue { get; set; }
+        public double MaxValue { get; set; }
+        public int DecimalDigits { get; set; }
+        public NumericType Type { get; set; }
+    }
+
+    public class RegExpTextBoxSetting : InputSetting
+    {
+        public string ValidationExpression { get; set; }
+    }
+
+    [ParseChildren(true), PersistChildren(false)]
+    public class RadInputManager : Control
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<InputSetting> InputSettings { get; } = new List<InputSetting>();
+
+        public string Skin { get; set; }
+        public bool EnableEmbeddedSkins { get; set; } = true;
+
+        protected override void Render(HtmlTextWriter writer) { }
+    }
+}

@@ -1,0 +1,338 @@
+// Stand-in for the Telerik Web UI control library, written for this project from how its pages call it.
+// Calendar postback: __EVENTTARGET = calendar UniqueID, __EVENTARGUMENT = "d:yyyy-MM-dd" selects that day
+// (raises SelectionChanged), "m:yyyy-MM" shows that month. Editor: a <textarea name="UniqueID"> whose posted
+// text is Content. Button: <input type="submit" name="UniqueID">, raises Click and Command. Drop-down tree:
+// its EmbeddedTree is a RadTreeView (same postback convention) shown under the selected text. Chart: a plain
+// table of its series points.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Telerik.Web.UI.Calendar;
+
+namespace Telerik.Web.UI
+{
+    public class RadDate
+    {
+        public RadDate(DateTime date) { Date = date; }
+        public DateTime Date { get; private set; }
+    }
+
+    public class DateTimeCollection : List<RadDate>
+    {
+        public void Add(DateTime date) { Add(new RadDate(date)); }
+    }
+
+    public class FastNavigationSettings
+    {
+        public string DateIsOutOfRangeMessage { get; set; }
+        public string TodayButtonCaption { get; set; }
+    }
+
+    public class RadCalendar : RadWebControl, IPostBackEventHandler
+    {
+        public DateTimeCollection SelectedDates { get; } = new DateTimeCollection();
+        public FastNavigationSettings FastNavigationSettings { get; } = new FastNavigationSettings();
+        public DateTime RangeMinDate { get; set; } = new DateTime(1980, 1, 1);
+        public DateTime RangeMaxDate { get; set; } = new DateTime(2099, 12, 30);
+        public bool AutoPostBack { get; set; }
+        public bool EnableMultiSelect { get; set; }
+        public bool ShowRowHeaders { get; set; } = true;
+        public bool ShowColumnHeaders { get; set; } = true;
+        public string NavigationNextToolTip { get; set; }
+        public string NavigationPrevToolTip { get; set; }
+        public string FastNavigationNextToolTip { get; set; }
+        public string FastNavigationPrevToolTip { get; set; }
+        public event SelectedDatesEventHandler SelectionChanged;
+
+        public DateTime FocusedDate
+        {
+            get { return (DateTime)(ViewState["FocusedDate"] ?? DateTime.Today); }
+            set { ViewState["FocusedDate"] = value; }
+        }
+
+        protected override object SaveViewState()
+        {
+            return new Pair(base.SaveViewState(), SelectedDates.Select(d => d.Date.Ticks).ToArray());
+        }
+
+        protected override void LoadViewState(object state)
+        {
+            var p = state as Pair;
+            if (p == null) { base.LoadViewState(state); return; }
+            base.LoadViewState(p.First);
+            SelectedDates.Clear();
+            foreach (long t in (long[])p.Second) SelectedDates.Add(new DateTime(t));
+        }
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            DateTime date;
+            if (eventArgument.StartsWith("m:") && DateTime.TryParseExact(eventArgument.Substring(2), "yyyy-MM", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                FocusedDate = date;
+            else if (eventArgument.StartsWith("d:") && DateTime.TryParseExact(eventArgument.Substring(2), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)
+                && date >= RangeMinDate.Date && date <= RangeMaxDate.Date)
+            {
+                if (!EnableMultiSelect) SelectedDates.Clear();
+                SelectedDates.Add(date);
+                SelectionChanged?.Invoke(this, new SelectedDatesEventArgs(SelectedDates));
+            }
+        }
+
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            var first = new DateTime(FocusedDate.Year, FocusedDate.Month, 1);
+            RenderLink(w, "m:" + first.AddMonths(-1).ToString("yyyy-MM", CultureInfo.InvariantCulture), "<", NavigationPrevToolTip);
+            w.Write(" ");
+            w.WriteEncodedText(first.ToString("MMMM yyyy"));
+            w.Write(" ");
+            RenderLink(w, "m:" + first.AddMonths(1).ToString("yyyy-MM", CultureInfo.InvariantCulture), ">", NavigationNextToolTip);
+            w.RenderBeginTag(HtmlTextWriterTag.Table);
+            var day = first.AddDays(-(int)first.DayOfWeek);
+            for (int week = 0; week < 6; week++)
+            {
+                w.RenderBeginTag(HtmlTextWriterTag.Tr);
+                for (int d = 0; d < 7; d++, day = day.AddDays(1))
+                {
+                    w.RenderBeginTag(HtmlTextWriterTag.Td);
+                    bool selectable = day.Month == first.Month && day >= RangeMinDate.Date && day <= RangeMaxDate.Date;
+                    bool selected = SelectedDates.Any(s => s.Date.Date == day);
+                    if (selected) w.RenderBeginTag(HtmlTextWriterTag.Strong);
+                    if (selectable) RenderLink(w, "d:" + day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), day.Day.ToString(), null);
+                    else if (day.Month == first.Month) w.Write(day.Day);
+                    if (selected) w.RenderEndTag();
+                    w.RenderEndTag();
+                }
+                w.RenderEndTag();
+            }
+            w.RenderEndTag();
+        }
+
+        private void RenderLink(HtmlTextWriter w, string argument, string text, string title)
+        {
+            w.AddAttribute(HtmlTextWriterAttribute.Href, PostBackHref(argument));
+            if (!string.IsNullOrEmpty(title)) w.AddAttribute(HtmlTextWriterAttribute.Title, title);
+            w.RenderBeginTag(HtmlTextWriterTag.A);
+            w.WriteEncodedText(text);
+            w.RenderEndTag();
+        }
+    }
+
+    public class RadEditor : RadWebControl, IPostBackDataHandler
+    {
+        public string Content
+        {
+            get { return (string)ViewState["Content"] ?? ""; }
+            set { ViewState["Content"] = value; }
+        }
+
+        public string EditModes { get; set; }
+        public string ToolsFile { get; set; }
+        public string ContentAreaMode { get; set; }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection values)
+        {
+            string posted = values[postDataKey];
+            if (posted == null || !Enabled || posted == Content) return false;
+            Content = posted;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent() { }
+
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            w.AddAttribute(HtmlTextWriterAttribute.Rows, "10");
+            w.AddAttribute(HtmlTextWriterAttribute.Cols, "60");
+            if (!Enabled) w.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+            w.RenderBeginTag(HtmlTextWriterTag.Textarea);
+            w.WriteEncodedText(Content);
+            w.RenderEndTag();
+        }
+    }
+
+    public class RadButton : RadWebControl, IPostBackEventHandler
+    {
+        public string Text { get; set; }
+        public string CommandName { get; set; }
+        public string CommandArgument { get; set; }
+        public bool AutoPostBack { get; set; } = true;
+        public bool CausesValidation { get; set; } = true;
+        public string ValidationGroup { get; set; }
+        public event EventHandler Click;
+        public event CommandEventHandler Command;
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            if (CausesValidation && Page != null) Page.Validate(ValidationGroup);
+            Click?.Invoke(this, EventArgs.Empty);
+            var args = new CommandEventArgs(CommandName, CommandArgument);
+            Command?.Invoke(this, args);
+            RaiseBubbleEvent(this, args);
+        }
+
+        protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Input; } }
+
+        protected override void AddAttributesToRender(HtmlTextWriter w)
+        {
+            w.AddAttribute(HtmlTextWriterAttribute.Type, AutoPostBack ? "submit" : "button");
+            w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            w.AddAttribute(HtmlTextWriterAttribute.Value, Text ?? "");
+            base.AddAttributesToRender(w);
+        }
+    }
+
+    public class RadDropDownTree : RadWebControl, INamingContainer
+    {
+        private RadTreeView _tree;
+
+        public RadTreeView EmbeddedTree
+        {
+            get
+            {
+                if (_tree == null) { _tree = new RadTreeView { ID = "EmbeddedTree" }; Controls.Add(_tree); }
+                return _tree;
+            }
+        }
+
+        public TreeViewWebServiceSettings WebServiceSettings { get { return EmbeddedTree.WebServiceSettings; } }
+
+        public string SelectedText
+        {
+            get { var n = EmbeddedTree.SelectedNode; return (string)ViewState["SelectedText"] ?? (n == null ? "" : n.Text); }
+            set { ViewState["SelectedText"] = value; }
+        }
+
+        public string SelectedValue { get { return EmbeddedTree.SelectedValue; } }
+        public string DefaultMessage { get; set; }
+        public string OnClientEntryAdded { get; set; }
+        public string OnClientEntryAdding { get; set; }
+        public string OnClientEntryRemoved { get; set; }
+        public string OnClientDropDownClosed { get; set; }
+        public string OnClientClearButtonClicked { get; set; }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            var tree = EmbeddedTree;
+            tree.NodeClick += (s, a) => ViewState["SelectedText"] = null;
+        }
+
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            w.RenderBeginTag(HtmlTextWriterTag.Div);
+            w.WriteEncodedText(string.IsNullOrEmpty(SelectedText) ? DefaultMessage ?? "" : SelectedText);
+            w.RenderEndTag();
+            EmbeddedTree.RenderControl(w);
+        }
+    }
+
+    public class SeriesItem
+    {
+        public SeriesItem() { }
+        public SeriesItem(decimal? y) { Y = y; }
+        public SeriesItem(decimal? x, decimal? y) { X = x; Y = y; }
+        public decimal? X { get; set; }
+        public decimal? Y { get; set; }
+    }
+
+    public class TooltipsAppearance { public string DataFormatString { get; set; } }
+    public class TitleAppearance { public string Text { get; set; } }
+
+    public class AxisItem
+    {
+        public AxisItem() { }
+        public AxisItem(string text) { LabelText = text; }
+        public string LabelText { get; set; }
+    }
+
+    public class AxisItemsCollection : List<AxisItem>
+    {
+        public void Add(string text) { Add(new AxisItem(text)); }
+    }
+
+    public class Axis
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public AxisItemsCollection Items { get; } = new AxisItemsCollection();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public TitleAppearance TitleAppearance { get; } = new TitleAppearance();
+        public decimal? MinValue { get; set; }
+        public decimal? MaxValue { get; set; }
+        public decimal? Step { get; set; }
+    }
+
+    public abstract class SeriesBase
+    {
+        public string Name { get; set; }
+        public string DataFieldY { get; set; }
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<SeriesItem> Items { get; } = new List<SeriesItem>();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public TooltipsAppearance TooltipsAppearance { get; } = new TooltipsAppearance();
+    }
+
+    public class LineSeries : SeriesBase { }
+    public class AreaSeries : SeriesBase { }
+    public class ColumnSeries : SeriesBase { }
+    public class ScatterLineSeries : SeriesBase { }
+
+    public class PlotArea
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public List<SeriesBase> Series { get; } = new List<SeriesBase>();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public Axis XAxis { get; } = new Axis();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public Axis YAxis { get; } = new Axis();
+    }
+
+    [ParseChildren(true), PersistChildren(false)]
+    public class RadHtmlChart : RadWebControl
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public PlotArea PlotArea { get; } = new PlotArea();
+        public string Transitions { get; set; }
+
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            foreach (var series in PlotArea.Series)
+            {
+                w.RenderBeginTag(HtmlTextWriterTag.Table);
+                w.RenderBeginTag(HtmlTextWriterTag.Caption);
+                w.WriteEncodedText(series.Name ?? "");
+                w.RenderEndTag();
+                w.RenderBeginTag(HtmlTextWriterTag.Tr);
+                foreach (var h in new[] { PlotArea.XAxis.TitleAppearance.Text ?? "X", PlotArea.YAxis.TitleAppearance.Text ?? "Y" })
+                {
+                    w.RenderBeginTag(HtmlTextWriterTag.Th); w.WriteEncodedText(h); w.RenderEndTag();
+                }
+                w.RenderEndTag();
+                foreach (var p in series.Items)
+                {
+                    w.RenderBeginTag(HtmlTextWriterTag.Tr);
+                    w.RenderBeginTag(HtmlTextWriterTag.Td); w.Write(p.X); w.RenderEndTag();
+                    w.RenderBeginTag(HtmlTextWriterTag.Td); w.Write(p.Y); w.RenderEndTag();
+                    w.RenderEndTag();
+                }
+                w.RenderEndTag();
+            }
+        }
+    }
+}
+
+namespace Telerik.Web.UI.Calendar
+{
+    public class SelectedDatesEventArgs : EventArgs
+    {
+        public SelectedDatesEventArgs(DateTimeCollection selectedDates) { SelectedDates = selectedDates; }
+        public DateTimeCollection SelectedDates { get; private set; }
+    }
+
+    public delegate void SelectedDatesEventHandler(object sender, SelectedDatesEventArgs e);
+}
