@@ -47,6 +47,20 @@ namespace Telerik.Web.UI
             if (!string.IsNullOrEmpty(CssClass)) w.AddAttribute(HtmlTextWriterAttribute.Class, CssClass);
         }
 
+        /// <summary>Writes the item as an option of a select, on one line.</summary>
+        internal void WriteOption(HtmlTextWriter w, string value, bool selected)
+        {
+            w.WriteBeginTag("option");
+            w.WriteAttribute("value", value, true);
+            if (selected) w.WriteAttribute("selected", "selected");
+            if (!Enabled) w.WriteAttribute("disabled", "disabled");
+            foreach (string k in Attributes.Keys) w.WriteAttribute(k, Attributes[k], true);
+            if (!string.IsNullOrEmpty(ToolTip)) w.WriteAttribute("title", ToolTip, true);
+            w.Write(HtmlTextWriter.TagRightChar);
+            w.WriteEncodedText(Text);
+            w.WriteEndTag("option");
+        }
+
         internal static void RenderImage(HtmlTextWriter w, Control owner, string url)
         {
             if (string.IsNullOrEmpty(url)) return;
@@ -85,6 +99,7 @@ namespace Telerik.Web.UI
 
         public T FindItemByText(string text) { return _list.Find(i => i.Text == text); }
         public T FindItemByValue(string value) { return _list.Find(i => i.Value == value); }
+        public T FindItemByAttribute(string name, string value) { return _list.Find(i => i.Attributes[name] == value); }
 
         object IList.this[int index] { get { return this[index]; } set { this[index] = (T)value; } }
         bool IList.IsFixedSize { get { return false; } }

@@ -191,7 +191,7 @@ namespace Telerik.Web.UI
                 w.AddAttribute(HtmlTextWriterAttribute.Href, url);
                 w.AddAttribute(HtmlTextWriterAttribute.Target, "_blank");
                 w.RenderBeginTag(HtmlTextWriterTag.A);
-                w.WriteEncodedText(string.IsNullOrEmpty(Title) ? NavigateUrl : Title);
+                w.WriteEncodedText(string.IsNullOrEmpty(Title) ? url : Title);
                 w.RenderEndTag();
             }
         }

@@ -232,6 +232,15 @@ namespace Telerik.Web.UI
         }
     }
 
+    /// <summary>A tooltip is shown by client script on hover; without it the control renders nothing.</summary>
+    public class RadToolTip : RadWebControl
+    {
+        public string TargetControlID { get; set; }
+        public bool IsClientID { get; set; }
+        public string Text { get; set; }
+        protected override void Render(HtmlTextWriter writer) { }
+    }
+
     public class SeriesItem
     {
         public SeriesItem() { }

@@ -309,13 +309,7 @@ namespace Telerik.Web.UI
             foreach (var item in Items)
             {
                 if (!item.Visible) continue;
-                w.AddAttribute(HtmlTextWriterAttribute.Value, AllowCustomText ? item.Text : item.PostValue);
-                if (item.Selected && !AllowCustomText) w.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
-                if (!item.Enabled) w.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
-                item.RenderAttributes(w);
-                w.RenderBeginTag(HtmlTextWriterTag.Option);
-                w.WriteEncodedText(item.Text);
-                w.RenderEndTag();
+                item.WriteOption(w, AllowCustomText ? item.Text : item.PostValue, item.Selected && !AllowCustomText);
             }
             w.RenderEndTag();
         }

@@ -182,6 +182,12 @@ namespace Telerik.Web.UI
         public void ClearSelectedItems() { foreach (var i in Items) i.Selected = false; }
         public void ClearEditItems() { foreach (var i in Items) i.Edit = false; }
 
+        /// <summary>The data key values of each item, by item index.</summary>
+        public IList<Hashtable> DataKeyValues
+        {
+            get { return Items.OrderBy(i => i.ItemIndex).Select(i => new Hashtable(i.Keys)).ToList(); }
+        }
+
         public GridDataItem FindItemByKeyValue(string keyName, object keyValue)
         {
             return Items.FirstOrDefault(i => Equals(i.GetDataKeyValue(keyName), keyValue) || Convert.ToString(i.GetDataKeyValue(keyName)) == Convert.ToString(keyValue));
@@ -666,13 +672,14 @@ namespace Telerik.Web.UI
         {
             var columns = _master.RenderColumns;
             bool selectColumn = columns.Any(c => c is GridClientSelectColumn);
+            bool indicator = ClientSettings.Selecting.AllowRowSelect && !selectColumn;
             foreach (var item in _master.Table.Rows.OfType<GridItem>())
             {
                 for (int i = 0; i < columns.Length && i < item.Cells.Count; i++)
                 {
                     var column = columns[i];
                     var cell = item.Cells[i];
-                    cell.Visible = column.Visible || (i == 1 && ClientSettings.Selecting.AllowRowSelect && !selectColumn && item is GridDataItem);
+                    cell.Visible = column.Visible || (i == 1 && indicator);
                     if (!column.Display) cell.Style["display"] = "none";
                     if (item is GridHeaderItem)
                     {
@@ -684,7 +691,7 @@ namespace Telerik.Web.UI
                     else if (item is GridDataItem)
                     {
                         cell.MergeStyle(column.ItemStyle);
-                        if (item.ItemIndex >= 0 && (column is GridClientSelectColumn || (i == 1 && cell.Visible)))
+                        if (item.ItemIndex >= 0 && (column is GridClientSelectColumn || (i == 1 && indicator)))
                             cell.Text = SelectBoxHtml(item);
                     }
                     else if (item is GridFilteringItem && column.FilterBox != null && cell.Controls.Count == 1)
@@ -703,7 +710,7 @@ namespace Telerik.Web.UI
                     foreach (TableCell c in item.Cells) c.Visible = false;
                     var last = item.Cells[item.Cells.Count - 1];
                     last.Visible = true;
-                    last.ColumnSpan = Math.Max(1, columns.Count(c => c.Visible));
+                    last.ColumnSpan = Math.Max(1, columns.Count(c => c.Visible) + (indicator ? 1 : 0));
                     last.Text = item is GridPagerItem ? PagerHtml() : CommandHtml();
                     item.Visible = !(item is GridPagerItem) || PageCount > 1 || _master.PagerStyle.AlwaysVisible;
                 }
@@ -794,7 +801,7 @@ namespace Telerik.Web.UI
                     break;
                 default:
                     content = Encoding.UTF8.GetBytes(ExportSettings.Excel.Format == GridExcelExportFormat.Html
-                        ? "<html><head><meta charset=\"utf-8\"></head><body>" + HtmlTable(rows) + "</body></html>" : SpreadsheetMl(rows));
+                        ? "<html><head><meta charset=\"utf-8\"></head><body>" + HtmlTable(rows) + "</body></html>" : GridExcelBuilder.ExcelMLWorkbook.Write(rows));
                     type = "application/vnd.ms-excel"; extension = ".xls";
                     break;
             }
@@ -808,14 +815,23 @@ namespace Telerik.Web.UI
 
         private static string CellText(TableCell cell)
         {
-            string html = cell.Text;
-            if (cell.HasControls())
-            {
-                var sw = new StringWriter();
-                foreach (Control c in cell.Controls) c.RenderControl(new HtmlTextWriter(sw));
-                html = sw.ToString();
-            }
+            string html = cell.HasControls() ? ControlText(cell) : cell.Text;
             return HttpUtility.HtmlDecode(Regex.Replace(html, "<[^>]*>", "")).Replace('\u00a0', ' ').Trim();
+        }
+
+        /// <summary>The text a template cell shows: its labels, literals and text boxes (not its buttons).</summary>
+        private static string ControlText(Control c)
+        {
+            if (!c.Visible || c is IButtonControl) return "";
+            var text = c as ITextControl;
+            if (text != null) return text.Text;
+            var literal = c as LiteralControl;
+            if (literal != null) return literal.Text;
+            var link = c as HyperLink;
+            if (link != null) return link.Text;
+            var sb = new StringBuilder();
+            foreach (Control child in c.Controls) sb.Append(ControlText(child)).Append(' ');
+            return sb.ToString();
         }
 
         private static string HtmlTable(List<string[]> rows)
@@ -828,26 +844,6 @@ namespace Telerik.Web.UI
                 sb.Append("</tr>");
             }
             return sb.Append("</table>").ToString();
-        }
-
-        private static string SpreadsheetMl(List<string[]> rows)
-        {
-            var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<?mso-application progid=\"Excel.Sheet\"?>\r\n");
-            sb.Append("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">");
-            sb.Append("<Worksheet ss:Name=\"Sheet1\"><Table>");
-            foreach (var row in rows)
-            {
-                sb.Append("<Row>");
-                foreach (var v in row)
-                {
-                    double d;
-                    bool number = double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
-                    sb.Append("<Cell><Data ss:Type=\"").Append(number ? "Number" : "String").Append("\">")
-                      .Append(System.Security.SecurityElement.Escape(v)).Append("</Data></Cell>");
-                }
-                sb.Append("</Row>");
-            }
-            return sb.Append("</Table></Worksheet></Workbook>").ToString();
         }
 
         private static List<string> HtmlToLines(string html)
@@ -925,5 +921,33 @@ namespace Telerik.Web.UI
             }
             return sb.ToString();
         }
+    }
+}
+
+namespace Telerik.Web.UI.GridExcelBuilder
+{
+    /// <summary>Writes rows of text as an Excel 2003 XML (SpreadsheetML) workbook.</summary>
+    public static class ExcelMLWorkbook
+    {
+        public static string Write(IEnumerable<string[]> rows)
+        {
+            var sb = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<?mso-application progid=\"Excel.Sheet\"?>\r\n");
+            sb.Append("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">");
+            sb.Append("<Worksheet ss:Name=\"Sheet1\"><Table>");
+            foreach (var row in rows)
+            {
+                sb.Append("<Row>");
+                foreach (var v in row)
+                {
+                    double d;
+                    bool number = double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
+                    sb.Append("<Cell><Data ss:Type=\"").Append(number ? "Number" : "String").Append("\">")
+                      .Append(System.Security.SecurityElement.Escape(v)).Append("</Data></Cell>");
+                }
+                sb.Append("</Row>");
+            }
+            return sb.Append("</Table></Worksheet></Workbook>").ToString();
+        }
+
     }
 }

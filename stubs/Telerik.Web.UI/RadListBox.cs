@@ -148,12 +148,7 @@ namespace Telerik.Web.UI
             {
                 var item = Items[i];
                 if (!item.Visible) continue;
-                w.AddAttribute(HtmlTextWriterAttribute.Value, i.ToString());
-                if (item.Selected) w.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
-                item.RenderAttributes(w);
-                w.RenderBeginTag(HtmlTextWriterTag.Option);
-                w.WriteEncodedText(item.Text);
-                w.RenderEndTag();
+                item.WriteOption(w, i.ToString(), item.Selected);
             }
             w.RenderEndTag();
             if (AllowTransfer && !string.IsNullOrEmpty(TransferToID))

@@ -1,0 +1,56 @@
+// Stand-in for the AJAX control toolkit, written for this project from how its pages call it.
+// Extenders only add client-side behaviour to their target control; without client script they render
+// nothing and post nothing: a collapsible panel stays expanded, a filtered text box accepts any text.
+using System;
+using System.ComponentModel;
+using System.Web.UI;
+
+namespace AjaxControlToolkit
+{
+    public abstract class ExtenderControlBase : Control
+    {
+        [IDReferenceProperty]
+        public string TargetControlID { get; set; }
+        public string BehaviorID { get; set; }
+        public bool Enabled { get; set; } = true;
+
+        protected override void Render(HtmlTextWriter writer) { }
+    }
+
+    [Flags]
+    public enum FilterTypes { Custom = 1, Numbers = 2, UppercaseLetters = 4, LowercaseLetters = 8 }
+
+    public enum FilterModes { ValidChars = 1, InvalidChars = 2 }
+
+    public class FilteredTextBoxExtender : ExtenderControlBase
+    {
+        public FilterTypes FilterType { get; set; } = FilterTypes.Custom;
+        public FilterModes FilterMode { get; set; } = FilterModes.ValidChars;
+        public string ValidChars { get; set; }
+        public string InvalidChars { get; set; }
+    }
+
+    public class CollapsiblePanelExtender : ExtenderControlBase
+    {
+        [IDReferenceProperty]
+        public string CollapseControlID { get; set; }
+        [IDReferenceProperty]
+        public string ExpandControlID { get; set; }
+        [IDReferenceProperty]
+        public string TextLabelID { get; set; }
+        [IDReferenceProperty]
+        public string ImageControlID { get; set; }
+        public bool Collapsed { get; set; }
+        public bool AutoCollapse { get; set; }
+        public bool AutoExpand { get; set; }
+        public bool SuppressPostBack { get; set; }
+        public bool ScrollContents { get; set; }
+        public int CollapsedSize { get; set; }
+        public int ExpandedSize { get; set; }
+        public string CollapsedText { get; set; }
+        public string ExpandedText { get; set; }
+        public string CollapsedImage { get; set; }
+        public string ExpandedImage { get; set; }
+        public string ExpandDirection { get; set; }
+    }
+}
