@@ -117,10 +117,10 @@ namespace Telerik.Web.UI
         public string ValidationExpression { get; set; }
     }
 
-    [ParseChildren(true), PersistChildren(false)]
+    [ParseChildren(true, "InputSettings"), PersistChildren(false)]
     public class RadInputManager : Control
     {
-        [PersistenceMode(PersistenceMode.InnerProperty)]
+        [PersistenceMode(PersistenceMode.InnerDefaultProperty)]
         public List<InputSetting> InputSettings { get; } = new List<InputSetting>();
 
         public string Skin { get; set; }

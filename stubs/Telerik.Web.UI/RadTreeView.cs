@@ -398,7 +398,7 @@ namespace Telerik.Web.UI
             using (var reader = new StreamReader(HostingEnvironment.VirtualPathProvider.GetFile(path).Open()))
                 directive = reader.ReadToEnd();
             var match = Regex.Match(directive, "(?:Inherits|Class)\\s*=\\s*\"([^\"]+)\"", RegexOptions.IgnoreCase);
-            var type = BuildManager.GetType(match.Groups[1].Value, true);
+            var type = match.Success ? BuildManager.GetType(match.Groups[1].Value, true) : BuildManager.GetCompiledType(path);
             var method = type.GetMethod(methodName, BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
             var parameters = method.GetParameters();
             var args = new object[parameters.Length];
