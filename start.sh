@@ -26,6 +26,7 @@ http {
         listen 127.0.0.1:$HTTP_PORT;
         root $ROOT/src;
         location /loadtest/ {
+            rewrite ^(/loadtest/(.*/)?)\$ \$1Default.aspx last;
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
             fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;

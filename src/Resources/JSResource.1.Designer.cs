@@ -4,7 +4,7 @@ namespace Resources {
     
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   The class's header and its members before "Online_" that the code reads; the other
+    ///   The class's header and its members before "Online_" that the code reads; the others
     ///   members are in the JSResource.Designer.cs, .2, .3 and .4 pieces.
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
@@ -68,15 +68,6 @@ namespace Resources {
         internal static string ErrorMessageGraphNameInvalid {
             get {
                 return ResourceManager.GetString("ErrorMessageGraphNameInvalid", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to The run data was not found..
-        /// </summary>
-        internal static string RunDataNotFound {
-            get {
-                return ResourceManager.GetString("RunDataNotFound", resourceCulture);
             }
         }
     }

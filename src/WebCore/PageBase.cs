@@ -89,7 +89,7 @@ namespace IXVEVO.PC.Web.UI.Core
 			object text = null;
 			try
 			{
-				text = control.GetLocalResourceObject(key);
+				text = HttpContext.GetLocalResourceObject(VirtualPathUtility.ToAbsolute(control.AppRelativeVirtualPath), key);
 			}
 			catch (Exception)
 			{

@@ -4,9 +4,7 @@ namespace IXVEVO.LT.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Activation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BLOL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.BL.RemoteExceptions.Exceptions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Statistics { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.BL.Topology { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users.Repositories { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Error.APIResponses { internal static class NamespaceAnchor { } }
@@ -15,7 +13,6 @@ namespace IXVEVO.PC.Common.PCEntities { internal static class NamespaceAnchor { 
 namespace IXVEVO.PC.DataProcessor.Controllers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.LT.Design.Model.Workload { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.BO { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.Users { internal static class NamespaceAnchor { } }
@@ -23,8 +20,6 @@ namespace IXVEVO.PC.Licenses.ManageLicenses { internal static class NamespaceAnc
 namespace IXVEVO.PC.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Models { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Online.PresentationModel.Exceptions { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.PCS.Common { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.PCS.Common.Consts { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.DB { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.DB.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.Data { internal static class NamespaceAnchor { } }

@@ -53,11 +53,38 @@ namespace IXVEVO.PC.LT.Design.Presentation.Workload.Impl
     /// <summary>The designer's presenter of one load test.</summary>
     public partial class Presenter
     {
+        /// <summary>The id of the designed load test.</summary>
+        public int LoadTestId { get; protected set; }
+
+        public Api.IWorkloadPresenter GetWorkloadPresenter()
+        {
+            return new WorkloadPresenter(LoadTestId);
+        }
+
         /// <summary>Releases the lock that the designer holds on the load test.</summary>
         public static void UnlockDesignLoadTest(int loadTestId)
         {
             lock (StandInData.Sync)
                 DesignLocks.Locked.Remove(loadTestId);
+        }
+    }
+
+    internal partial class WorkloadPresenter : Api.IWorkloadPresenter
+    {
+        private readonly int _loadTestId;
+
+        public WorkloadPresenter(int loadTestId)
+        {
+            _loadTestId = loadTestId;
+        }
+
+        public bool IsLocked
+        {
+            get
+            {
+                lock (StandInData.Sync)
+                    return DesignLocks.Locked.Contains(_loadTestId);
+            }
         }
     }
 
@@ -133,11 +160,47 @@ namespace IXVEVO.PC.BL.RemoteExceptions
     }
 }
 
+namespace IXVEVO.PC.BL.RemoteExceptions.Exceptions
+{
+    /// <summary>The server refused the user's credentials.</summary>
+    [Serializable]
+    public class AuthenticationException : Exception
+    {
+        public AuthenticationException(string message) : base(message) { }
+    }
+}
+
+namespace IXVEVO.PC.PCS.Common.Consts
+{
+    public static class CommonConstants
+    {
+        /// <summary>The header that a script's POST carries to show it comes from the site's own pages.</summary>
+        public const string XSRF_HEADER = "X-XSRF-HEADER";
+    }
+}
+
 namespace IXVEVO.PC.DAL
 {
     [Serializable]
     public class DALException : Exception
     {
         public DALException(string message) : base(message) { }
+    }
+}
+
+namespace IXVEVO.PC.LT.Design.Model.Workload
+{
+    /// <summary>A row of the designer's tables: its values by column name.</summary>
+    public interface IRow
+    {
+        object this[string column] { get; }
+    }
+}
+
+namespace IXVEVO.PC.BL.Topology
+{
+    /// <summary>The server's topology data (no member is used by the site yet).</summary>
+    public partial class BLDtm
+    {
     }
 }

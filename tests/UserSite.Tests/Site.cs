@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Web;
+using Xunit;
+
+namespace UserSite.Tests
+{
+	/// <summary>Starts the site as README does (start.sh: nginx and the FastCGI server on loopback) on free ports.</summary>
+	public sealed class SiteFixture : IDisposable
+	{
+		private readonly Process _site;
+
+		public SiteFixture()
+		{
+			Root = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(Root, "start.sh")))
+				Root = Path.GetDirectoryName(Root.TrimEnd('/'));
+			var httpPort = FreePort();
+			var start = new ProcessStartInfo("setsid", "./start.sh") { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			start.EnvironmentVariables["HTTP_PORT"] = httpPort.ToString();
+			start.EnvironmentVariables["FCGI_PORT"] = FreePort().ToString();
+			start.EnvironmentVariables["RUN_DIR"] = Path.Combine(Root, "run", "test-" + httpPort);
+			_site = Process.Start(start);
+			_site.OutputDataReceived += (s, e) => { };
+			_site.ErrorDataReceived += (s, e) => { };
+			_site.BeginOutputReadLine();
+			_site.BeginErrorReadLine();
+			BaseUri = new Uri(string.Format("http://127.0.0.1:{0}/loadtest/", httpPort));
+			for (var tries = 0; ; tries++)
+			{
+				try
+				{
+					using (var client = new HttpClient())
+						if (client.GetAsync(new Uri(BaseUri, "General/WebServices.aspx")).Result.StatusCode == HttpStatusCode.OK)
+							break;
+				}
+				catch (AggregateException)
+				{
+				}
+				if (tries > 120 || _site.HasExited)
+					throw new InvalidOperationException("The site did not start.");
+				Thread.Sleep(500);
+			}
+		}
+
+		public string Root { get; private set; }
+		public Uri BaseUri { get; private set; }
+
+		/// <summary>The server stand-in's installation root (web.config PCRootDirectory).</summary>
+		public string PCRoot
+		{
+			get { return Path.GetFullPath(Path.Combine(Root, "run", "pc")); }
+		}
+
+		public Browser NewBrowser()
+		{
+			return new Browser(BaseUri);
+		}
+
+		public void Dispose()
+		{
+			Process.Start("kill", "-TERM -" + _site.Id).WaitForExit();
+			_site.WaitForExit(10000);
+		}
+
+		private static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+	}
+
+	[CollectionDefinition("site")]
+	public class SiteCollection : ICollectionFixture<SiteFixture>
+	{
+	}
+
+	/// <summary>What the site answered.</summary>
+	public class Page
+	{
+		public Uri Url;
+		public HttpStatusCode Status;
+		public string Html;
+		public byte[] Body;
+		public string ContentType;
+		/// <summary>Where a redirect pointed, when the browser did not follow it.</summary>
+		public string Location;
+
+		public string Text(string id)
+		{
+			var m = Regex.Match(Html, "<[^>]+ id=\"[^\"]*" + id + "\"[^>]*>(.*?)</", RegexOptions.Singleline);
+			return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+		}
+	}
+
+	/// <summary>A browser session: cookies, GETs, and postbacks that send the form's fields back.</summary>
+	public class Browser
+	{
+		private readonly Uri _base;
+		private readonly CookieContainer _cookies = new CookieContainer();
+
+		public Browser(Uri baseUri)
+		{
+			_base = baseUri;
+		}
+
+		public Page Get(string path, bool follow = true)
+		{
+			return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(_base, path)), follow);
+		}
+
+		/// <summary>Posts the page's form back as __doPostBack(target, argument) would, with the given fields changed.</summary>
+		public Page PostBack(Page page, string target, string argument = "", IDictionary<string, string> fields = null)
+		{
+			var form = FormFields(page.Html);
+			form["__EVENTTARGET"] = target;
+			form["__EVENTARGUMENT"] = argument;
+			return Post(page, form, fields);
+		}
+
+		/// <summary>Posts the page's form back as a click on the named submit button would.</summary>
+		public Page Click(Page page, string buttonName, IDictionary<string, string> fields = null)
+		{
+			var form = FormFields(page.Html);
+			form[buttonName] = "x";
+			return Post(page, form, fields);
+		}
+
+		public Page Post(string path, HttpContent content, bool follow = true)
+		{
+			return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(_base, path)) { Content = content }, follow);
+		}
+
+		private Page Post(Page page, Dictionary<string, string> form, IDictionary<string, string> fields)
+		{
+			if (fields != null)
+				foreach (var field in fields)
+				{
+					var name = form.Keys.FirstOrDefault(k => k == field.Key || k.EndsWith("$" + field.Key)) ?? field.Key;
+					if (field.Value == null)
+						form.Remove(name);
+					else
+						form[name] = field.Value;
+				}
+			var action = Regex.Match(page.Html, "<form [^>]*action=\"([^\"]*)\"").Groups[1].Value;
+			var url = new Uri(page.Url, HttpUtility.HtmlDecode(action));
+			return Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form) }, true);
+		}
+
+		/// <summary>The form's values as a browser would send them (no submit buttons).</summary>
+		public static Dictionary<string, string> FormFields(string html)
+		{
+			var form = new Dictionary<string, string>();
+			foreach (Match input in Regex.Matches(html, "<input\\b[^>]*>", RegexOptions.IgnoreCase))
+			{
+				var name = Attribute(input.Value, "name");
+				var type = (Attribute(input.Value, "type") ?? "text").ToLowerInvariant();
+				if (name == null || type == "submit" || type == "button" || type == "image" || type == "file")
+					continue;
+				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(input.Value, "\\bchecked\\b"))
+					continue;
+				form[name] = Attribute(input.Value, "value") ?? (type == "checkbox" ? "on" : "");
+			}
+			foreach (Match select in Regex.Matches(html, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+			{
+				var name = Attribute(select.Groups[1].Value, "name");
+				var option = Regex.Match(select.Groups[2].Value, "<option[^>]*selected[^>]*>");
+				if (name != null && option.Success)
+					form[name] = Attribute(option.Value, "value");
+			}
+			foreach (Match area in Regex.Matches(html, "<textarea\\b([^>]*)>(.*?)</textarea>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+			{
+				var name = Attribute(area.Groups[1].Value, "name");
+				if (name != null)
+					form[name] = HttpUtility.HtmlDecode(area.Groups[2].Value);
+			}
+			return form;
+		}
+
+		private static string Attribute(string tag, string name)
+		{
+			var m = Regex.Match(tag, "\\b" + name + "=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+			return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : null;
+		}
+
+		private Page Send(HttpRequestMessage request, bool follow)
+		{
+			using (var handler = new HttpClientHandler { CookieContainer = _cookies, AllowAutoRedirect = follow, AutomaticDecompression = DecompressionMethods.GZip })
+			using (var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(120) })
+			{
+				var response = client.SendAsync(request).Result;
+				var body = response.Content.ReadAsByteArrayAsync().Result;
+				return new Page
+				{
+					Url = response.RequestMessage.RequestUri,
+					Status = response.StatusCode,
+					Body = body,
+					Html = System.Text.Encoding.UTF8.GetString(body),
+					ContentType = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.MediaType,
+					Location = response.Headers.Location == null ? null : response.Headers.Location.ToString()
+				};
+			}
+		}
+	}
+}
