@@ -20,14 +20,10 @@ namespace AjaxControlToolkit
     [Flags]
     public enum FilterTypes { Custom = 1, Numbers = 2, UppercaseLetters = 4, LowercaseLetters = 8 }
 
-    public enum FilterModes { ValidChars = 1, InvalidChars = 2 }
-
     public class FilteredTextBoxExtender : ExtenderControlBase
     {
         public FilterTypes FilterType { get; set; } = FilterTypes.Custom;
-        public FilterModes FilterMode { get; set; } = FilterModes.ValidChars;
         public string ValidChars { get; set; }
-        public string InvalidChars { get; set; }
     }
 
     public class CollapsiblePanelExtender : ExtenderControlBase
@@ -36,21 +32,6 @@ namespace AjaxControlToolkit
         public string CollapseControlID { get; set; }
         [IDReferenceProperty]
         public string ExpandControlID { get; set; }
-        [IDReferenceProperty]
-        public string TextLabelID { get; set; }
-        [IDReferenceProperty]
-        public string ImageControlID { get; set; }
         public bool Collapsed { get; set; }
-        public bool AutoCollapse { get; set; }
-        public bool AutoExpand { get; set; }
-        public bool SuppressPostBack { get; set; }
-        public bool ScrollContents { get; set; }
-        public int CollapsedSize { get; set; }
-        public int ExpandedSize { get; set; }
-        public string CollapsedText { get; set; }
-        public string ExpandedText { get; set; }
-        public string CollapsedImage { get; set; }
-        public string ExpandedImage { get; set; }
-        public string ExpandDirection { get; set; }
     }
 }

@@ -152,8 +152,6 @@ namespace Telerik.Web.UI
         public bool EnableEmbeddedBaseStylesheet { get; set; } = true;
         public bool EnableAjaxSkinRendering { get; set; }
         public string OnClientLoad { get; set; }
-        public bool RegisterWithScriptManager { get; set; } = true;
-        public string RenderMode { get; set; }
 
         /// <summary>The javascript: link that posts back to this control with the argument.</summary>
         internal string PostBackHref(string argument)

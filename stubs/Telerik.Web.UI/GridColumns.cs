@@ -32,26 +32,16 @@ namespace Telerik.Web.UI
 
         public virtual string UniqueName { get { return _uniqueName ?? ""; } set { _uniqueName = value; } }
         public string HeaderText { get; set; }
-        public string HeaderTooltip { get; set; }
-        public string FooterText { get; set; }
         public bool Visible { get; set; } = true;
         public bool Display { get; set; } = true;
         public bool AllowFiltering { get; set; } = true;
         public bool AllowSorting { get; set; } = true;
-        public bool Resizable { get; set; } = true;
-        public bool Reorderable { get; set; } = true;
         public string SortExpression { get; set; }
-        public string CurrentFilterFunction { get; set; }
-        public string AutoPostBackOnFilter { get; set; }
         public Type DataType { get; set; }
         public GridTableView OwnerTableView { get; internal set; }
         public bool IsStructure { get; protected set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public TableItemStyle HeaderStyle { get; } = new TableItemStyle();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public TableItemStyle FooterStyle { get; } = new TableItemStyle();
 
         internal TextBox FilterBox { get; set; }
         private string _filterValue;
@@ -69,11 +59,11 @@ namespace Telerik.Web.UI
         internal virtual void InitializeCell(TableCell cell, GridItem item) { }
         internal virtual void BindCell(TableCell cell, GridItem item, object dataItem) { }
 
-        internal object[] SaveState() { return new object[] { HeaderText, Visible, Display, CurrentFilterValue, CurrentFilterFunction }; }
+        internal object[] SaveState() { return new object[] { HeaderText, Visible, Display, CurrentFilterValue }; }
 
         internal void LoadState(object[] s)
         {
-            HeaderText = (string)s[0]; Visible = (bool)s[1]; Display = (bool)s[2]; CurrentFilterValue = (string)s[3]; CurrentFilterFunction = (string)s[4];
+            HeaderText = (string)s[0]; Visible = (bool)s[1]; Display = (bool)s[2]; CurrentFilterValue = (string)s[3];
         }
     }
 
@@ -92,8 +82,6 @@ namespace Telerik.Web.UI
         public string DataField { get; set; }
         public string DataFormatString { get; set; }
         public bool HtmlEncode { get; set; }
-        public string EmptyDataText { get; set; } = "&nbsp;";
-        public bool ReadOnly { get; set; }
         public override string UniqueName { get { return string.IsNullOrEmpty(base.UniqueName) ? DataField ?? "" : base.UniqueName; } set { base.UniqueName = value; } }
         internal override string DataFieldForData { get { return string.IsNullOrEmpty(SortExpression) ? DataField : SortExpression; } }
 
@@ -104,7 +92,7 @@ namespace Telerik.Web.UI
             string text = value == null || value is DBNull ? "" : string.IsNullOrEmpty(DataFormatString)
                 ? Convert.ToString(value, CultureInfo.CurrentCulture) : string.Format(CultureInfo.CurrentCulture, DataFormatString, value);
             if (HtmlEncode) text = HttpUtility.HtmlEncode(text);
-            cell.Text = text.Length == 0 ? EmptyDataText : text;
+            cell.Text = text.Length == 0 ? "&nbsp;" : text;
         }
     }
 
@@ -138,13 +126,11 @@ namespace Telerik.Web.UI
         public string Text { get; set; }
         public string DataTextField { get; set; }
         public string ImageUrl { get; set; }
-        public string ConfirmText { get; set; }
 
         internal override void InitializeCell(TableCell cell, GridItem item)
         {
             if (!(item is GridDataItem)) return;
             var b = new LinkButton { ID = "btn" + UniqueName, CommandName = CommandName, CommandArgument = CommandArgument, Text = Text, CausesValidation = false };
-            if (!string.IsNullOrEmpty(ConfirmText)) b.OnClientClick = "return confirm(" + HttpUtility.JavaScriptStringEncode(ConfirmText, true) + ");";
             cell.Controls.Add(b);
         }
 
@@ -206,7 +192,6 @@ namespace Telerik.Web.UI
         public bool Expanded { get; set; }
         public virtual bool Edit { get; set; }
         public bool IsInEditMode { get { return Edit; } }
-        public bool IsDataBound { get { return DataItem != null; } }
 
         /// <summary>The cell of the column with this UniqueName.</summary>
         public TableCell this[string columnUniqueName]
@@ -313,7 +298,6 @@ namespace Telerik.Web.UI
     {
         public GridNeedDataSourceEventArgs(GridRebindReason reason) { RebindReason = reason; }
         public GridRebindReason RebindReason { get; private set; }
-        public bool IsFromDetailTable { get { return false; } }
     }
 
     public class GridCommandEventArgs : CommandEventArgs
@@ -368,7 +352,6 @@ namespace Telerik.Web.UI
         public IList<GridDataItem> DraggedItems { get; private set; }
         public GridDataItem DestDataItem { get; private set; }
         public string HtmlElement { get; private set; }
-        public string DropPosition { get; set; }
     }
 
     public delegate void GridItemEventHandler(object sender, GridItemEventArgs e);

@@ -16,10 +16,6 @@ namespace Telerik.Web.UI
         public string Skin { get; set; }
         public bool EnableEmbeddedSkins { get; set; } = true;
         public string EmptyMessage { get; set; }
-        public string Label { get; set; }
-        public string InvalidStyleDuration { get; set; }
-        public bool SelectionOnFocus { get; set; }
-
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             base.AddAttributesToRender(writer);
@@ -32,10 +28,6 @@ namespace Telerik.Web.UI
     public class NumberFormat
     {
         public string GroupSeparator { get; set; } = ",";
-        public string DecimalSeparator { get; set; } = ".";
-        public int DecimalDigits { get; set; } = 2;
-        public bool AllowRounding { get; set; } = true;
-        public bool KeepNotRoundedValue { get; set; }
     }
 
     public enum NumericType { Number, Currency, Percent }
@@ -44,11 +36,6 @@ namespace Telerik.Web.UI
     {
         public double MinValue { get; set; } = double.MinValue;
         public double MaxValue { get; set; } = double.MaxValue;
-        public bool ShowSpinButtons { get; set; }
-        public double IncrementSettings_Step { get; set; }
-        public NumericType Type { get; set; }
-        public Type DataType { get; set; }
-
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public NumberFormat NumberFormat { get; } = new NumberFormat();
 
@@ -65,7 +52,6 @@ namespace Telerik.Web.UI
             set { Text = value.HasValue ? value.Value.ToString(CultureInfo.InvariantCulture) : ""; }
         }
 
-        public double? DbValue { get { return Value; } set { Value = value; } }
     }
 
     public class TargetInput
@@ -79,21 +65,14 @@ namespace Telerik.Web.UI
     public class InputSettingClientEvents
     {
         public string OnValidating { get; set; }
-        public string OnBlur { get; set; }
-        public string OnError { get; set; }
     }
 
     public class InputSettingValidation
     {
-        public bool IsRequired { get; set; }
-        public string ValidationGroup { get; set; }
     }
 
     public abstract class InputSetting
     {
-        public string BehaviorID { get; set; }
-        public string ErrorMessage { get; set; }
-        public string EmptyMessage { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public List<TargetInput> TargetControls { get; } = new List<TargetInput>();
         [PersistenceMode(PersistenceMode.InnerProperty)]
@@ -106,15 +85,10 @@ namespace Telerik.Web.UI
 
     public class NumericTextBoxSetting : InputSetting
     {
-        public double MinValue { get; set; }
-        public double MaxValue { get; set; }
-        public int DecimalDigits { get; set; }
-        public NumericType Type { get; set; }
     }
 
     public class RegExpTextBoxSetting : InputSetting
     {
-        public string ValidationExpression { get; set; }
     }
 
     [ParseChildren(true, "InputSettings"), PersistChildren(false)]
@@ -125,7 +99,7 @@ namespace Telerik.Web.UI
 
         public string Skin { get; set; }
         public bool EnableEmbeddedSkins { get; set; } = true;
-
+        public string EmptyMessage { get; set; }
         protected override void Render(HtmlTextWriter writer) { }
     }
 }

@@ -55,15 +55,11 @@ namespace Telerik.Web.UI
         public RadTabCollection Tabs { get { return _tabs ?? (_tabs = new RadTabCollection(this)); } }
 
         public string MultiPageID { get; set; }
-        public bool AutoPostBack { get; set; }
-        public string OnClientTabSelected { get; set; }
-        public string OnClientTabSelecting { get; set; }
         public event RadTabStripEventHandler TabClick;
 
-        public RadTab SelectedTab { get { return Tabs.FirstOrDefault(t => t.Selected); } }
         public int SelectedIndex
         {
-            get { return Tabs.IndexOf(SelectedTab); }
+            get { return Tabs.IndexOf(Tabs.FirstOrDefault(t => t.Selected)); }
             set { for (int i = 0; i < Tabs.Count; i++) Tabs[i].Selected = i == value; }
         }
 
@@ -118,7 +114,6 @@ namespace Telerik.Web.UI
         {
             get { var m = Parent as RadMultiPage; return m != null && m.SelectedIndex == m.PageViews.IndexOf(this); }
         }
-        public string ContentUrl { get; set; }
     }
 
     [ParseChildren(false), PersistChildren(true)]
@@ -139,8 +134,6 @@ namespace Telerik.Web.UI
             get { var views = PageViews; return SelectedIndex >= 0 && SelectedIndex < views.Count ? views[SelectedIndex] : null; }
         }
 
-        public bool RenderSelectedPageOnly { get; set; }
-        public string ScrollBars { get; set; }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
@@ -154,31 +147,6 @@ namespace Telerik.Web.UI
     [ParseChildren(false), PersistChildren(true)]
     public class RadLayoutContainer : Panel
     {
-        public string Skin { get; set; }
-        public bool EnableEmbeddedSkins { get; set; } = true;
-        public string Orientation { get; set; }
-        public string Scrolling { get; set; }
-        public string ContentUrl { get; set; }
-        public bool Collapsed { get; set; }
-        public bool Locked { get; set; }
-        public bool LiveResize { get; set; }
-        public bool FullScreenMode { get; set; }
-        public bool ResizeWithParentPane { get; set; }
-        public bool ResizeWithBrowserWindow { get; set; }
-        public string VisibleDuringInit { get; set; }
-        public string PanesBorderSize { get; set; }
-        public string BorderSize { get; set; }
-        public string CollapseMode { get; set; }
-        public string MinWidth { get; set; }
-        public string MaxWidth { get; set; }
-        public string MinHeight { get; set; }
-        public string MaxHeight { get; set; }
-        public string OnClientResized { get; set; }
-        public string OnClientLoad { get; set; }
-        public string SlideDirection { get; set; }
-        public string SelectedPaneId { get; set; }
-        public string DockedPaneId { get; set; }
-        public string ClickToOpen { get; set; }
     }
 
     public class RadSplitter : RadLayoutContainer { }
@@ -190,9 +158,6 @@ namespace Telerik.Web.UI
     {
         public string Title { get; set; }
         public bool EnableDock { get; set; } = true;
-        public bool EnableResize { get; set; }
-        public string IconUrl { get; set; }
-
         protected override void RenderContents(HtmlTextWriter writer)
         {
             if (!string.IsNullOrEmpty(Title)) { writer.RenderBeginTag(HtmlTextWriterTag.H4); writer.WriteEncodedText(Title); writer.RenderEndTag(); }
@@ -207,17 +172,11 @@ namespace Telerik.Web.UI
         public string UniqueName { get; set; }
         public string DockZoneID { get; set; }
         public int Index { get; set; }
-        public string Title { get; set; }
-        public bool Closed { get; set; }
     }
 
     public class RadDockZone : Panel
     {
         public string UniqueName { get; set; }
-        public string Orientation { get; set; }
-        public bool FitDocks { get; set; } = true;
-        public string Skin { get; set; }
-        public string MinHeight { get; set; }
         public IList<RadDock> Docks { get { return Controls.OfType<RadDock>().ToList(); } }
     }
 
@@ -226,13 +185,10 @@ namespace Telerik.Web.UI
         private string _zoneId;
         private int? _index;
 
-        public string UniqueName { get; set; }
         public string Title { get; set; }
+        public string UniqueName { get; set; }
         public DockMode DockMode { get; set; }
         public Dock.DefaultCommands DefaultCommands { get; set; } = Dock.DefaultCommands.All;
-        public bool EnableAnimation { get; set; }
-        public bool EnableRoundedCorners { get; set; }
-        public bool Resizable { get; set; }
 
         public RadDockZone DockZone { get { return Parent as RadDockZone; } }
         public string DockZoneID { get { return _zoneId ?? (DockZone == null ? "" : DockZone.ClientID); } }
@@ -243,7 +199,7 @@ namespace Telerik.Web.UI
             get { for (var c = Parent; c != null; c = c.Parent) if (c is RadDockLayout) return (RadDockLayout)c; return null; }
         }
 
-        public DockState GetState() { return new DockState { UniqueName = UniqueName, DockZoneID = DockZoneID, Index = Index, Title = Title }; }
+        public DockState GetState() { return new DockState { UniqueName = UniqueName, DockZoneID = DockZoneID, Index = Index }; }
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -292,7 +248,6 @@ namespace Telerik.Web.UI
 
     public class RadDockLayout : Control
     {
-        public bool StoreLayoutInViewState { get; set; }
 
         public IList<RadDockZone> RegisteredZones { get { return Find<RadDockZone>(this).ToList(); } }
 

@@ -61,13 +61,7 @@ namespace Telerik.Web.UI
     [ParseChildren(true), PersistChildren(false)]
     public class RadAjaxManager : Control, IPostBackEventHandler
     {
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public List<AjaxSetting> AjaxSettings { get; } = new List<AjaxSetting>();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public AjaxClientEvents ClientEvents { get; } = new AjaxClientEvents();
         public List<string> ResponseScripts { get; } = new List<string>();
-        public bool EnableAJAX { get; set; } = true;
-        public string DefaultLoadingPanelID { get; set; }
         public event RadAjaxControlAjaxRequestEventHandler AjaxRequest;
 
         public static RadAjaxManager GetCurrent(Page page)
@@ -104,8 +98,6 @@ namespace Telerik.Web.UI
     public class RadAjaxPanel : Panel, IPostBackEventHandler
     {
         public string LoadingPanelID { get; set; }
-        public bool EnableAJAX { get; set; } = true;
-        public string ClientEvents_OnRequestStart { get; set; }
         public List<string> ResponseScripts { get; } = new List<string>();
         public event RadAjaxControlAjaxRequestEventHandler AjaxRequest;
 
@@ -122,12 +114,6 @@ namespace Telerik.Web.UI
 
     public class RadAjaxLoadingPanel : Panel
     {
-        public string Skin { get; set; }
-        public bool IsSticky { get; set; }
-        public int Transparency { get; set; }
-        public int InitialDelayTime { get; set; }
-        public int MinDisplayTime { get; set; }
-        public string BackgroundPosition { get; set; }
 
         /// <summary>Shown by client script only while a partial request runs, so it renders nothing.</summary>
         protected override void Render(HtmlTextWriter writer) { }
@@ -139,24 +125,6 @@ namespace Telerik.Web.UI
         public string NavigateUrl { get; set; }
         public bool VisibleOnPageLoad { get; set; }
         public string Title { get; set; }
-        public bool Modal { get; set; }
-        public bool ReloadOnShow { get; set; }
-        public bool ShowContentDuringLoad { get; set; } = true;
-        public bool DestroyOnClose { get; set; }
-        public bool VisibleStatusbar { get; set; } = true;
-        public bool VisibleTitlebar { get; set; } = true;
-        public bool KeepInScreenBounds { get; set; }
-        public bool AutoSize { get; set; }
-        public string Behaviors { get; set; }
-        public string InitialBehaviors { get; set; }
-        public string OnClientClose { get; set; }
-        public string OnClientShow { get; set; }
-        public string OnClientPageLoad { get; set; }
-        public string OnClientBeforeClose { get; set; }
-        public string OnClientResizeEnd { get; set; }
-        public string IconUrl { get; set; }
-        public int Left { get; set; }
-        public int Top { get; set; }
 
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single), Browsable(false)]
         public ITemplate ContentTemplate { get; set; }
@@ -205,7 +173,6 @@ namespace Telerik.Web.UI
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public ControlList<RadWindow> Windows { get { return _windows ?? (_windows = new ControlList<RadWindow>(this)); } }
 
-        public bool PreserveClientState { get; set; }
 
         /// <summary>Shows the message in the browser's alert box when the page loads.</summary>
         public void RadAlert(string text, int? width, int? height, string title, string callBackFn, string imgUrl)

@@ -30,17 +30,13 @@ namespace Telerik.Web.UI
     public class FastNavigationSettings
     {
         public string DateIsOutOfRangeMessage { get; set; }
-        public string TodayButtonCaption { get; set; }
     }
 
     public class RadCalendar : RadWebControl, IPostBackEventHandler
     {
         public DateTimeCollection SelectedDates { get; } = new DateTimeCollection();
         public FastNavigationSettings FastNavigationSettings { get; } = new FastNavigationSettings();
-        public DateTime RangeMinDate { get; set; } = new DateTime(1980, 1, 1);
         public DateTime RangeMaxDate { get; set; } = new DateTime(2099, 12, 30);
-        public bool AutoPostBack { get; set; }
-        public bool EnableMultiSelect { get; set; }
         public bool ShowRowHeaders { get; set; } = true;
         public bool ShowColumnHeaders { get; set; } = true;
         public string NavigationNextToolTip { get; set; }
@@ -75,9 +71,9 @@ namespace Telerik.Web.UI
             if (eventArgument.StartsWith("m:") && DateTime.TryParseExact(eventArgument.Substring(2), "yyyy-MM", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
                 FocusedDate = date;
             else if (eventArgument.StartsWith("d:") && DateTime.TryParseExact(eventArgument.Substring(2), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)
-                && date >= RangeMinDate.Date && date <= RangeMaxDate.Date)
+                && date <= RangeMaxDate.Date)
             {
-                if (!EnableMultiSelect) SelectedDates.Clear();
+                SelectedDates.Clear();
                 SelectedDates.Add(date);
                 SelectionChanged?.Invoke(this, new SelectedDatesEventArgs(SelectedDates));
             }
@@ -99,7 +95,7 @@ namespace Telerik.Web.UI
                 for (int d = 0; d < 7; d++, day = day.AddDays(1))
                 {
                     w.RenderBeginTag(HtmlTextWriterTag.Td);
-                    bool selectable = day.Month == first.Month && day >= RangeMinDate.Date && day <= RangeMaxDate.Date;
+                    bool selectable = day.Month == first.Month && day <= RangeMaxDate.Date;
                     bool selected = SelectedDates.Any(s => s.Date.Date == day);
                     if (selected) w.RenderBeginTag(HtmlTextWriterTag.Strong);
                     if (selectable) RenderLink(w, "d:" + day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture), day.Day.ToString(), null);
@@ -130,9 +126,6 @@ namespace Telerik.Web.UI
             set { ViewState["Content"] = value; }
         }
 
-        public string EditModes { get; set; }
-        public string ToolsFile { get; set; }
-        public string ContentAreaMode { get; set; }
 
         public bool LoadPostData(string postDataKey, NameValueCollection values)
         {
@@ -159,28 +152,15 @@ namespace Telerik.Web.UI
     public class RadButton : RadWebControl, IPostBackEventHandler
     {
         public string Text { get; set; }
-        public string CommandName { get; set; }
-        public string CommandArgument { get; set; }
-        public bool AutoPostBack { get; set; } = true;
-        public bool CausesValidation { get; set; } = true;
-        public string ValidationGroup { get; set; }
         public event EventHandler Click;
-        public event CommandEventHandler Command;
 
-        public void RaisePostBackEvent(string eventArgument)
-        {
-            if (CausesValidation && Page != null) Page.Validate(ValidationGroup);
-            Click?.Invoke(this, EventArgs.Empty);
-            var args = new CommandEventArgs(CommandName, CommandArgument);
-            Command?.Invoke(this, args);
-            RaiseBubbleEvent(this, args);
-        }
+        public void RaisePostBackEvent(string eventArgument) { Click?.Invoke(this, EventArgs.Empty); }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Input; } }
 
         protected override void AddAttributesToRender(HtmlTextWriter w)
         {
-            w.AddAttribute(HtmlTextWriterAttribute.Type, AutoPostBack ? "submit" : "button");
+            w.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
             w.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
             w.AddAttribute(HtmlTextWriterAttribute.Value, Text ?? "");
             base.AddAttributesToRender(w);
@@ -209,7 +189,6 @@ namespace Telerik.Web.UI
         }
 
         public string SelectedValue { get { return EmbeddedTree.SelectedValue; } }
-        public string DefaultMessage { get; set; }
         public string OnClientEntryAdded { get; set; }
         public string OnClientEntryAdding { get; set; }
         public string OnClientEntryRemoved { get; set; }
@@ -226,7 +205,7 @@ namespace Telerik.Web.UI
         protected override void RenderContents(HtmlTextWriter w)
         {
             w.RenderBeginTag(HtmlTextWriterTag.Div);
-            w.WriteEncodedText(string.IsNullOrEmpty(SelectedText) ? DefaultMessage ?? "" : SelectedText);
+            w.WriteEncodedText(SelectedText);
             w.RenderEndTag();
             EmbeddedTree.RenderControl(w);
         }
@@ -271,15 +250,11 @@ namespace Telerik.Web.UI
         public AxisItemsCollection Items { get; } = new AxisItemsCollection();
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public TitleAppearance TitleAppearance { get; } = new TitleAppearance();
-        public decimal? MinValue { get; set; }
-        public decimal? MaxValue { get; set; }
-        public decimal? Step { get; set; }
     }
 
     public abstract class SeriesBase
     {
         public string Name { get; set; }
-        public string DataFieldY { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public List<SeriesItem> Items { get; } = new List<SeriesItem>();
         [PersistenceMode(PersistenceMode.InnerProperty)]
@@ -297,8 +272,6 @@ namespace Telerik.Web.UI
         public List<SeriesBase> Series { get; } = new List<SeriesBase>();
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public Axis XAxis { get; } = new Axis();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public Axis YAxis { get; } = new Axis();
     }
 
     [ParseChildren(true), PersistChildren(false)]
@@ -306,7 +279,6 @@ namespace Telerik.Web.UI
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public PlotArea PlotArea { get; } = new PlotArea();
-        public string Transitions { get; set; }
 
         protected override void RenderContents(HtmlTextWriter w)
         {
@@ -317,7 +289,7 @@ namespace Telerik.Web.UI
                 w.WriteEncodedText(series.Name ?? "");
                 w.RenderEndTag();
                 w.RenderBeginTag(HtmlTextWriterTag.Tr);
-                foreach (var h in new[] { PlotArea.XAxis.TitleAppearance.Text ?? "X", PlotArea.YAxis.TitleAppearance.Text ?? "Y" })
+                foreach (var h in new[] { PlotArea.XAxis.TitleAppearance.Text ?? "X", series.Name ?? "Y" })
                 {
                     w.RenderBeginTag(HtmlTextWriterTag.Th); w.WriteEncodedText(h); w.RenderEndTag();
                 }

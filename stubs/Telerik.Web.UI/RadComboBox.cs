@@ -24,11 +24,8 @@ namespace Telerik.Web.UI
 
         public bool Selected { get; set; }
         public bool Checked { get; set; }
-        public bool Checkable { get; set; } = true;
-        public bool IsSeparator { get; set; }
         public object DataItem { get; set; }
         public RadComboBox ComboBoxParent { get { return Parent as RadComboBox; } }
-        public int Index { get { return ComboBoxParent == null ? -1 : ComboBoxParent.Items.IndexOf(this); } }
 
         internal string PostValue { get { return string.IsNullOrEmpty(Value) ? Text : Value; } }
 
@@ -63,8 +60,6 @@ namespace Telerik.Web.UI
     public class RadComboBoxLocalization
     {
         public string AllItemsCheckedString { get; set; }
-        public string CheckAllString { get; set; }
-        public string ItemsCheckedString { get; set; }
     }
 
     public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
@@ -119,24 +114,12 @@ namespace Telerik.Web.UI
         public object DataSource { get; set; }
         public string DataTextField { get; set; }
         public string DataValueField { get; set; }
-        public string DataTextFormatString { get; set; }
-        public bool AppendDataBoundItems { get; set; }
         public bool AutoPostBack { get; set; }
         public bool CheckBoxes { get; set; }
         public bool AllowCustomText { get; set; }
         public bool EnableLoadOnDemand { get; set; }
-        public bool MarkFirstMatch { get; set; }
         public string EmptyMessage { get; set; }
         public int ZIndex { get; set; }
-        public string Filter { get; set; }
-        public string DropDownWidth { get; set; }
-        public string MaxHeight { get; set; }
-        public string OnClientSelectedIndexChanged { get; set; }
-        public string OnClientSelectedIndexChanging { get; set; }
-        public string OnClientDropDownOpening { get; set; }
-        public string OnClientDropDownClosing { get; set; }
-        public string OnClientItemChecked { get; set; }
-        public string OnClientLoad2 { get; set; }
 
         public event RadComboBoxSelectedIndexChangedEventHandler SelectedIndexChanged;
         public event RadComboBoxItemEventHandler ItemChecked;
@@ -182,13 +165,12 @@ namespace Telerik.Web.UI
         public override void DataBind()
         {
             OnDataBinding(EventArgs.Empty);
-            if (!AppendDataBoundItems) Items.Clear();
+            Items.Clear();
             var data = DataSource is IListSource ? ((IListSource)DataSource).GetList() : DataSource as IEnumerable;
             if (data == null) return;
             foreach (object o in data)
             {
                 string text = string.IsNullOrEmpty(DataTextField) ? Convert.ToString(o) : Convert.ToString(DataBinder.Eval(o, DataTextField));
-                if (!string.IsNullOrEmpty(DataTextFormatString)) text = string.Format(DataTextFormatString, text);
                 string value = string.IsNullOrEmpty(DataValueField) ? text : Convert.ToString(DataBinder.Eval(o, DataValueField));
                 Items.Add(new RadComboBoxItem(text, value) { DataItem = o });
             }

@@ -93,7 +93,6 @@ namespace Telerik.Web.UI
     {
         /// <summary>{0} page, {1} page count, {2} first item, {3} last item, {4} page links, {5} item count.</summary>
         public string PagerTextFormat { get; set; }
-        public bool AlwaysVisible { get; set; }
     }
 
     public class GridEditFormSettings { public string CaptionFormatString { get; set; } }
@@ -104,8 +103,6 @@ namespace Telerik.Web.UI
         public bool ShowExportToWordButton { get; set; }
         public bool ShowExportToCsvButton { get; set; }
         public bool ShowExportToPdfButton { get; set; }
-        public bool ShowRefreshButton { get; set; } = true;
-        public bool ShowAddNewRecordButton { get; set; }
     }
 
     /// <summary>The table of a grid. Controls[0] is the Table whose rows are the grid's items.</summary>
@@ -128,13 +125,10 @@ namespace Telerik.Web.UI
 
         [TypeConverter(typeof(StringArrayConverter))]
         public string[] DataKeyNames { get; set; } = new string[0];
-        [TypeConverter(typeof(StringArrayConverter))]
-        public string[] ClientDataKeyNames { get; set; } = new string[0];
 
         public string Name { get; set; }
         public string NoMasterRecordsText { get; set; } = "No records to display.";
         public bool? AutoGenerateColumns { get; set; }
-        public bool ShowHeader { get; set; } = true;
         public GridTableLayout TableLayout { get; set; }
         public GridChildLoadMode HierarchyLoadMode { get; set; }
         public GridCommandItemDisplay CommandItemDisplay { get; set; }
@@ -180,7 +174,6 @@ namespace Telerik.Web.UI
 
         public GridItemCollection GetSelectedItems() { return new GridItemCollection(Items.Where(i => i.Selected)); }
         public void ClearSelectedItems() { foreach (var i in Items) i.Selected = false; }
-        public void ClearEditItems() { foreach (var i in Items) i.Edit = false; }
 
         /// <summary>The data key values of each item, by item index.</summary>
         public IList<Hashtable> DataKeyValues
@@ -195,8 +188,6 @@ namespace Telerik.Web.UI
 
         public void Rebind() { OwnerGrid.Rebind(); }
         public void ExportToExcel() { OwnerGrid.Export(RadGrid.ExportToExcelCommandName); }
-        public void ExportToWord() { OwnerGrid.Export(RadGrid.ExportToWordCommandName); }
-        public void ExportToCsv() { OwnerGrid.Export(RadGrid.ExportToCsvCommandName); }
         public void ExportToPdf() { OwnerGrid.Export(RadGrid.ExportToPdfCommandName); }
 
         internal object SaveColumns() { return RenderColumns.Skip(2).Select(c => (object)c.SaveState()).ToArray(); }
@@ -262,10 +253,6 @@ namespace Telerik.Web.UI
         public GridExportSettings ExportSettings { get; } = new GridExportSettings();
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public TableItemStyle HeaderStyle { get; } = new TableItemStyle();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public TableItemStyle AlternatingItemStyle { get; } = new TableItemStyle();
 
         public GridColumnCollection Columns { get { return _master.Columns; } }
         public object DataSource { get; set; }
@@ -276,7 +263,6 @@ namespace Telerik.Web.UI
         public bool AllowMultiRowSelection { get; set; }
         public bool ShowFooter { get; set; }
         public bool ShowStatusBar { get; set; }
-        public bool ShowHeader { get { return _master.ShowHeader; } set { _master.ShowHeader = value; } }
         public GridLines GridLines { get; set; } = GridLines.Both;
         public CultureInfo Culture { get; set; }
         public int PageSize { get; set; } = 10;
@@ -471,7 +457,7 @@ namespace Telerik.Web.UI
                 if (m.Success) terms.Add(Tuple.Create(m.Groups[1].Value, m.Groups[2].Value.Replace("''", "'"), true));
             }
             foreach (var c in _master.RenderColumns.Where(c => !string.IsNullOrEmpty(c.CurrentFilterValue) && !string.IsNullOrEmpty(c.DataFieldForData)))
-                terms.Add(Tuple.Create(c.DataFieldForData, c.CurrentFilterValue, c.CurrentFilterFunction == "EqualTo"));
+                terms.Add(Tuple.Create(c.DataFieldForData, c.CurrentFilterValue, false));
             var result = data.Where(o => terms.All(t =>
             {
                 string v = Convert.ToString(SafeEval(o, t.Item1), CultureInfo.CurrentCulture);
@@ -690,7 +676,6 @@ namespace Telerik.Web.UI
                     }
                     else if (item is GridDataItem)
                     {
-                        cell.MergeStyle(column.ItemStyle);
                         if (item.ItemIndex >= 0 && (column is GridClientSelectColumn || (i == 1 && indicator)))
                             cell.Text = SelectBoxHtml(item);
                     }
@@ -712,11 +697,10 @@ namespace Telerik.Web.UI
                     last.Visible = true;
                     last.ColumnSpan = Math.Max(1, columns.Count(c => c.Visible) + (indicator ? 1 : 0));
                     last.Text = item is GridPagerItem ? PagerHtml() : CommandHtml();
-                    item.Visible = !(item is GridPagerItem) || PageCount > 1 || _master.PagerStyle.AlwaysVisible;
+                    item.Visible = !(item is GridPagerItem) || PageCount > 1;
                 }
                 else if (item is GridDataItem && item.ItemIndex >= 0)
                 {
-                    item.MergeStyle(item.ItemType == GridItemType.AlternatingItem ? AlternatingItemStyle : ItemStyle);
                     if (item.Selected) item.Attributes["aria-selected"] = "true";
                 }
             }
@@ -755,7 +739,6 @@ namespace Telerik.Web.UI
         {
             var s = _master.CommandItemSettings;
             var html = new StringBuilder();
-            if (s.ShowRefreshButton) html.Append(Link(RebindGridCommandName, "Refresh") + " ");
             if (s.ShowExportToExcelButton) html.Append(Link(ExportToExcelCommandName, "Excel") + " ");
             if (s.ShowExportToWordButton) html.Append(Link(ExportToWordCommandName, "Word") + " ");
             if (s.ShowExportToCsvButton) html.Append(Link(ExportToCsvCommandName, "CSV") + " ");

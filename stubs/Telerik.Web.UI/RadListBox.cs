@@ -20,14 +20,13 @@ namespace Telerik.Web.UI
         public RadListBoxItem(string text) { Text = text; }
         public RadListBoxItem(string text, string value) { Text = text; Value = value; }
         public bool Selected { get; set; }
-        public bool Checked { get; set; }
 
-        internal override object[] SaveItem() { return new object[] { base.SaveItem(), Selected, Checked }; }
+        internal override object[] SaveItem() { return new object[] { base.SaveItem(), Selected }; }
 
         internal override void LoadItem(object[] s)
         {
             base.LoadItem((object[])s[0]);
-            Selected = (bool)s[1]; Checked = (bool)s[2];
+            Selected = (bool)s[1];
         }
     }
 
@@ -61,27 +60,19 @@ namespace Telerik.Web.UI
         public RadListBoxItemCollection Items { get { return _items ?? (_items = new RadListBoxItemCollection(this)); } }
 
         public bool AllowTransfer { get; set; }
-        public bool AllowTransferOnDoubleClick { get; set; }
         public string TransferToID { get; set; }
         public bool AutoPostBack { get; set; }
-        public bool AutoPostBackOnTransfer { get; set; }
-        public bool CheckBoxes { get; set; }
         public ListBoxSelectionMode SelectionMode { get; set; }
-        public string OnClientSelectedIndexChanged { get; set; }
-        public string OnClientTransferring { get; set; }
-        public string OnClientTransferred { get; set; }
 
         public event EventHandler SelectedIndexChanged;
         public event RadListBoxTransferredEventHandler Transferred;
 
         public RadListBoxItem SelectedItem { get { return Items.FirstOrDefault(i => i.Selected); } }
-        public IList<RadListBoxItem> SelectedItems { get { return Items.Where(i => i.Selected).ToList(); } }
         public int SelectedIndex
         {
             get { return Items.IndexOf(SelectedItem); }
             set { for (int i = 0; i < Items.Count; i++) Items[i].Selected = i == value; }
         }
-        public string SelectedValue { get { var s = SelectedItem; return s == null ? "" : s.Value; } }
 
         public void ClearSelection() { foreach (var i in Items) i.Selected = false; }
 

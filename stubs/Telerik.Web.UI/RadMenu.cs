@@ -40,12 +40,8 @@ namespace Telerik.Web.UI
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public RadMenuItemCollection Items { get { return _items ?? (_items = new RadMenuItemCollection(this)); } }
 
-        public string OnClientItemClicking { get; set; }
-        public string OnClientItemClicked { get; set; }
-        public string OnClientShowing { get; set; }
         public event RadMenuEventHandler ItemClick;
 
-        public RadMenuItem FindItemByValue(string value) { return Items.FindItemByValue(value); }
 
         protected override object SaveViewState() { return new Pair(base.SaveViewState(), Items.Save()); }
 

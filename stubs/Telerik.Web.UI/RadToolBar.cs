@@ -14,7 +14,6 @@ namespace Telerik.Web.UI
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(RadToolBarItem)), Browsable(false)]
         public ITemplate ItemTemplate { get; set; }
 
-        public RadToolBar ToolBar { get { return Parent as RadToolBar; } }
 
         protected override void CreateChildControls()
         {
@@ -26,31 +25,22 @@ namespace Telerik.Web.UI
     {
         public RadToolBarButton() { }
         public RadToolBarButton(string text) { Text = text; }
-        public RadToolBarButton(string text, bool isChecked, string group) { Text = text; Checked = isChecked; Group = group; }
 
         public string CommandName { get; set; }
         public string CommandArgument { get; set; }
         public bool PostBack { get; set; } = true;
         public bool IsSeparator { get; set; }
-        public bool CheckOnClick { get; set; }
-        public bool Checked { get; set; }
-        public string Group { get; set; }
-        public string NavigateUrl { get; set; }
-        public string Target { get; set; }
-        public string DisabledImageUrl { get; set; }
-        public string HoveredImageUrl { get; set; }
-        public string CheckedImageUrl { get; set; }
 
         internal override object[] SaveItem()
         {
-            return new object[] { base.SaveItem(), CommandName, CommandArgument, PostBack, IsSeparator, Checked, NavigateUrl };
+            return new object[] { base.SaveItem(), CommandName, CommandArgument, PostBack, IsSeparator };
         }
 
         internal override void LoadItem(object[] s)
         {
             base.LoadItem((object[])s[0]);
             CommandName = (string)s[1]; CommandArgument = (string)s[2]; PostBack = (bool)s[3];
-            IsSeparator = (bool)s[4]; Checked = (bool)s[5]; NavigateUrl = (string)s[6];
+            IsSeparator = (bool)s[4];
         }
     }
 
@@ -76,9 +66,6 @@ namespace Telerik.Web.UI
         public RadToolBarItemCollection Items { get { return _items ?? (_items = new RadToolBarItemCollection(this)); } }
 
         public event RadToolBarEventHandler ButtonClick;
-        public string OnClientButtonClicking { get; set; }
-        public string OnClientButtonClicked { get; set; }
-        public bool AutoPostBack { get; set; }
 
         public RadToolBarItem FindItemByValue(string value) { return Items.FindItemByValue(value); }
         public RadToolBarItem FindItemByText(string text) { return Items.FindItemByText(text); }
@@ -102,8 +89,6 @@ namespace Telerik.Web.UI
         {
             int index;
             if (!int.TryParse(eventArgument, out index) || index < 0 || index >= Items.Count) return;
-            var button = Items[index] as RadToolBarButton;
-            if (button != null && button.CheckOnClick) button.Checked = !button.Checked;
             ButtonClick?.Invoke(this, new RadToolBarEventArgs(Items[index]));
         }
 
@@ -126,8 +111,7 @@ namespace Telerik.Web.UI
                 bool enabled = item.Enabled && Enabled;
                 if (enabled)
                 {
-                    string href = button != null && !string.IsNullOrEmpty(button.NavigateUrl) ? ResolveClientUrl(button.NavigateUrl)
-                        : button == null || button.PostBack ? PostBackHref(i.ToString()) : "#";
+                    string href = button == null || button.PostBack ? PostBackHref(i.ToString()) : "#";
                     w.AddAttribute(HtmlTextWriterAttribute.Href, href);
                     w.RenderBeginTag(HtmlTextWriterTag.A);
                 }

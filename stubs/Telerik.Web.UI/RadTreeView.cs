@@ -114,14 +114,12 @@ namespace Telerik.Web.UI
         public string SelectedImageUrl { get; set; }
         public string NavigateUrl { get; set; }
 
-        public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
         public int Index { get { return Container == null ? -1 : Container.Nodes.IndexOf(this); } }
         public string FullPath { get { return ParentNode == null ? Text : ParentNode.FullPath + "/" + Text; } }
 
         /// <summary>The index path used in postback arguments, e.g. "0_2_1".</summary>
         internal string Path { get { return ParentNode == null ? Index.ToString() : ParentNode.Path + "_" + Index; } }
 
-        public void ExpandParentNodes() { for (var p = ParentNode; p != null; p = p.ParentNode) p.Expanded = true; }
 
         internal override object[] SaveItem()
         {
@@ -178,7 +176,6 @@ namespace Telerik.Web.UI
     {
         public RadTreeNodeDragDropEventArgs(List<RadTreeNode> dragged, string htmlElementId) { DraggedNodes = dragged; HtmlElementID = htmlElementId; }
         public List<RadTreeNode> DraggedNodes { get; private set; }
-        public RadTreeNode SourceDragNode { get { return DraggedNodes.FirstOrDefault(); } }
         public string HtmlElementID { get; private set; }
     }
 
@@ -218,29 +215,16 @@ namespace Telerik.Web.UI
         public List<RadTreeViewContextMenu> ContextMenus { get; } = new List<RadTreeViewContextMenu>();
 
         public bool CheckBoxes { get; set; }
-        public bool TriStateCheckBoxes { get; set; }
         public bool MultipleSelect { get; set; }
         public bool AllowNodeEditing { get; set; }
-        public bool EnableDragAndDrop { get; set; }
-        public bool EnableDragAndDropBetweenNodes { get; set; }
         public bool PersistLoadOnDemandNodes { get; set; } = true;
-        public bool ShowLineImages { get; set; } = true;
         public string OnClientNodeClicking { get; set; }
         public string OnClientNodeClicked { get; set; }
         public string OnClientNodeExpanded { get; set; }
         public string OnClientNodeCollapsed { get; set; }
         public string OnClientNodeCollapsing { get; set; }
-        public string OnClientNodeChecked { get; set; }
-        public string OnClientNodePopulating { get; set; }
-        public string OnClientNodePopulated { get; set; }
-        public string OnClientNodeDropping { get; set; }
-        public string OnClientNodeDragStart { get; set; }
         public string OnClientKeyPressing { get; set; }
         public string OnClientContextMenuShowing { get; set; }
-        public string OnClientContextMenuItemClicking { get; set; }
-        public string OnClientNodeEditing { get; set; }
-        public string OnClientDoubleClick { get; set; }
-        public string OnClientMouseOver { get; set; }
 
         public event RadTreeViewEventHandler NodeClick;
         public event RadTreeViewEventHandler NodeExpand;
@@ -250,18 +234,14 @@ namespace Telerik.Web.UI
         public event RadTreeViewDragDropEventHandler NodeDrop;
         public event RadTreeViewContextMenuEventHandler ContextMenuItemClick;
 
-        public IList<RadTreeNode> GetAllNodes() { return Nodes.All().ToList(); }
         public RadTreeNode SelectedNode { get { return Nodes.All().FirstOrDefault(n => n.Selected); } }
         public IList<RadTreeNode> SelectedNodes { get { return Nodes.All().Where(n => n.Selected).ToList(); } }
-        public IList<RadTreeNode> CheckedNodes { get { return Nodes.All().Where(n => n.Checked).ToList(); } }
         public string SelectedValue { get { var n = SelectedNode; return n == null ? "" : n.Value; } }
 
         public RadTreeNode FindNodeByText(string text) { return Nodes.All().FirstOrDefault(n => n.Text == text); }
         public RadTreeNode FindNodeByValue(string value) { return Nodes.All().FirstOrDefault(n => n.Value == value); }
         public RadTreeNode FindNodeByAttribute(string name, string value) { return Nodes.All().FirstOrDefault(n => n.Attributes[name] == value); }
         public void ExpandAllNodes() { foreach (var n in Nodes.All()) n.Expanded = true; }
-        public void CollapseAllNodes() { foreach (var n in Nodes.All()) n.Expanded = false; }
-        public void UncheckAllNodes() { foreach (var n in Nodes.All()) n.Checked = false; }
         public void ClearSelectedNodes() { foreach (var n in Nodes.All()) n.Selected = false; }
 
         private RadTreeNode NodeAt(string path)

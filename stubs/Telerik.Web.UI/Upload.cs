@@ -1,7 +1,7 @@
 // Stand-in for the Telerik Web UI control library, written for this project from how its pages call it.
 // Uploads: RadUpload and RadAsyncUpload render <input type="file" name="UniqueID$fileN"> fields; the form
 // posts them (multipart) with the page and UploadedFiles / InvalidFiles read them from Request.Files,
-// sorted by AllowedFileExtensions and MaxFileSize. AsyncUploadHandler is the base of .ashx handlers: it
+// sorted by AllowedFileExtensions. AsyncUploadHandler is the base of .ashx handlers: it
 // saves each posted file under the temporary folder, calls the overridable Process method and writes the
 // result it returns as JSON. Progress areas and the progress context accept values and show nothing.
 using System;
@@ -21,17 +21,14 @@ namespace Telerik.Web.UI
 
         internal UploadedFile(HttpPostedFile file) { _file = file; }
 
-        public static UploadedFile FromHttpPostedFile(HttpPostedFile file) { return new UploadedFile(file); }
 
         /// <summary>The name as the browser sent it (may include a client path).</summary>
         public string FileName { get { return _file.FileName; } }
         public string ContentType { get { return _file.ContentType; } }
         public long ContentLength { get { return _file.ContentLength; } }
         public Stream InputStream { get { return _file.InputStream; } }
-        public DateTime LastModifiedDate { get; } = DateTime.Now;
 
         public string GetName() { return Path.GetFileName(FileName.Replace('\\', '/')); }
-        public string GetNameWithoutExtension() { return Path.GetFileNameWithoutExtension(GetName()); }
         public string GetExtension() { return Path.GetExtension(GetName()); }
 
         public void SaveAs(string fileName) { SaveAs(fileName, true); }
@@ -49,16 +46,7 @@ namespace Telerik.Web.UI
     public abstract class RadUploadBase : RadWebControl
     {
         public string[] AllowedFileExtensions { get; set; } = new string[0];
-        public string[] AllowedMimeTypes { get; set; } = new string[0];
-        public int MaxFileSize { get; set; }
-        public string TargetFolder { get; set; }
         public string TemporaryFolder { get; set; }
-        public int MaxFileInputsCount { get; set; }
-        public string OnClientFileSelected { get; set; }
-        public string OnClientFileUploaded { get; set; }
-        public string OnClientValidationFailed { get; set; }
-        public string OnClientFilesUploaded { get; set; }
-        public string Localization_Select { get; set; }
 
         private IEnumerable<UploadedFile> Posted()
         {
@@ -73,7 +61,7 @@ namespace Telerik.Web.UI
         {
             bool extensionOk = AllowedFileExtensions == null || AllowedFileExtensions.Length == 0
                 || AllowedFileExtensions.Any(x => string.Equals(x.StartsWith(".") ? x : "." + x, f.GetExtension(), StringComparison.OrdinalIgnoreCase));
-            return extensionOk && (MaxFileSize <= 0 || f.ContentLength <= MaxFileSize);
+            return extensionOk;
         }
 
         public UploadedFileCollection UploadedFiles { get { var c = new UploadedFileCollection(); c.AddRange(Posted().Where(IsValid)); return c; } }
@@ -103,18 +91,11 @@ namespace Telerik.Web.UI
 
     public class RadUpload : RadUploadBase
     {
-        public int InitialFileInputsCount { get { return FileInputs; } set { FileInputs = value; } }
-        public string ControlObjectsVisibility { get; set; }
-        public bool EnableFileInputSkinning { get; set; }
-        public bool OverwriteExistingFiles { get; set; }
     }
 
     public class RadAsyncUpload : RadUploadBase
     {
         public string HttpHandlerUrl { get; set; }
-        public bool MultipleFileSelection { get; set; }
-        public bool PostbackTriggers_Enabled { get; set; }
-        public int InitialFileInputsCount { get { return FileInputs; } set { FileInputs = value; } }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
@@ -125,18 +106,12 @@ namespace Telerik.Web.UI
 
     public interface IAsyncUploadConfiguration
     {
-        string TargetFolder { get; set; }
         string TempTargetFolder { get; set; }
-        int MaxFileSize { get; set; }
-        string[] AllowedFileExtensions { get; set; }
     }
 
     public class AsyncUploadConfiguration : IAsyncUploadConfiguration
     {
-        public string TargetFolder { get; set; }
         public string TempTargetFolder { get; set; }
-        public int MaxFileSize { get; set; }
-        public string[] AllowedFileExtensions { get; set; }
     }
 
     public interface IAsyncUploadResult
@@ -144,7 +119,6 @@ namespace Telerik.Web.UI
         string FileName { get; set; }
         long ContentLength { get; set; }
         string ContentType { get; set; }
-        string TempFileName { get; set; }
     }
 
     public class AsyncUploadResult : IAsyncUploadResult
@@ -152,7 +126,6 @@ namespace Telerik.Web.UI
         public string FileName { get; set; }
         public long ContentLength { get; set; }
         public string ContentType { get; set; }
-        public string TempFileName { get; set; }
     }
 
     /// <summary>
@@ -168,8 +141,7 @@ namespace Telerik.Web.UI
         {
             var configuration = new AsyncUploadConfiguration
             {
-                TempTargetFolder = context.Request.QueryString["TemporaryFolder"] ?? Path.GetTempPath(),
-                TargetFolder = context.Request.QueryString["TargetFolder"]
+                TempTargetFolder = context.Request.QueryString["TemporaryFolder"] ?? Path.GetTempPath()
             };
             Directory.CreateDirectory(configuration.TempTargetFolder);
             var results = new List<object>();
@@ -187,9 +159,7 @@ namespace Telerik.Web.UI
 
         protected virtual IAsyncUploadResult Process(UploadedFile file, HttpContext context, IAsyncUploadConfiguration configuration, string tempFileName)
         {
-            var result = CreateDefaultUploadResult<AsyncUploadResult>(file);
-            result.TempFileName = tempFileName;
-            return result;
+            return CreateDefaultUploadResult<AsyncUploadResult>(file);
         }
 
         protected T CreateDefaultUploadResult<T>(UploadedFile file) where T : IAsyncUploadResult, new()
@@ -203,11 +173,6 @@ namespace Telerik.Web.UI
         public string Uploaded { get; set; }
         public string UploadedFiles { get; set; }
         public string CurrentFileName { get; set; }
-        public string TotalFiles { get; set; }
-        public string ElapsedTime { get; set; }
-        public string EstimatedTime { get; set; }
-        public string TransferSpeed { get; set; }
-        public string Cancel { get; set; }
     }
 
     /// <summary>Shows progress while a long request runs; that needs client polling, so it renders nothing.</summary>
@@ -216,14 +181,11 @@ namespace Telerik.Web.UI
         public System.Globalization.CultureInfo Culture { get; set; }
         public Upload.ProgressIndicators ProgressIndicators { get; set; } = Upload.ProgressIndicators.All;
         public ProgressAreaLocalization Localization { get; } = new ProgressAreaLocalization();
-        public bool DisplayCancelButton { get; set; }
         protected override void Render(HtmlTextWriter writer) { }
     }
 
     public class RadProgressManager : Control
     {
-        public bool SuppressMissingHttpModuleError { get; set; }
-        public bool EnableMemoryOptimization { get; set; }
         protected override void Render(HtmlTextWriter writer) { }
     }
 
@@ -249,10 +211,7 @@ namespace Telerik.Web.UI
         public object SecondaryPercent { get; set; }
         public string CurrentOperationText { get; set; }
         public object Speed { get; set; }
-        public object TimeElapsed { get; set; }
         public object TimeEstimated { get; set; }
-        public bool OperationComplete { get; set; }
-        public bool IsClientConnected { get { return HttpContext.Current.Response.IsClientConnected; } }
     }
 }
 
