@@ -28,26 +28,6 @@ namespace Telerik.Web.UI
 
     public delegate void RadAjaxControlAjaxRequestEventHandler(object sender, AjaxRequestEventArgs e);
 
-    /// <summary>Accepts the AJAX settings of the markup; nothing uses them when pages post back in full.</summary>
-    public class AjaxSetting
-    {
-        public string AjaxControlID { get; set; }
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public List<AjaxUpdatedControl> UpdatedControls { get; } = new List<AjaxUpdatedControl>();
-    }
-
-    public class AjaxUpdatedControl
-    {
-        public string ControlID { get; set; }
-        public string LoadingPanelID { get; set; }
-    }
-
-    public class AjaxClientEvents
-    {
-        public string OnRequestStart { get; set; }
-        public string OnResponseEnd { get; set; }
-    }
-
     internal static class ResponseScriptWriter
     {
         internal static void Register(Control c, List<string> scripts)
@@ -64,24 +44,7 @@ namespace Telerik.Web.UI
         public List<string> ResponseScripts { get; } = new List<string>();
         public event RadAjaxControlAjaxRequestEventHandler AjaxRequest;
 
-        public static RadAjaxManager GetCurrent(Page page)
-        {
-            return page == null ? null : FindIn(page);
-        }
-
-        private static RadAjaxManager FindIn(Control c)
-        {
-            foreach (Control child in c.Controls)
-            {
-                var m = child as RadAjaxManager ?? FindIn(child);
-                if (m != null) return m;
-            }
-            return null;
-        }
-
         public void RaisePostBackEvent(string eventArgument) { AjaxRequest?.Invoke(this, new AjaxRequestEventArgs(eventArgument)); }
-
-        public string GetAjaxEventReference(string argument) { return Page.ClientScript.GetPostBackEventReference(this, argument); }
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -92,8 +55,6 @@ namespace Telerik.Web.UI
 
         protected override void Render(HtmlTextWriter writer) { }
     }
-
-    public class RadAjaxManagerProxy : RadAjaxManager { }
 
     public class RadAjaxPanel : Panel, IPostBackEventHandler
     {

@@ -262,8 +262,6 @@ namespace Telerik.Web.UI
     }
 
     public class LineSeries : SeriesBase { }
-    public class AreaSeries : SeriesBase { }
-    public class ColumnSeries : SeriesBase { }
     public class ScatterLineSeries : SeriesBase { }
 
     public class PlotArea
