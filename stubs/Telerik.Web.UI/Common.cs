@@ -18,6 +18,10 @@ namespace Telerik.Web.UI
     public abstract class ControlItem : WebControl
     {
         private string _text = "", _value = "";
+        private bool _visible = true;
+
+        /// <summary>The item's own visibility (a hidden owner does not hide it for later requests).</summary>
+        public override bool Visible { get { return _visible; } set { _visible = value; } }
 
         public virtual string Text { get { return _text; } set { _text = value ?? ""; } }
         public virtual string Value { get { return _value; } set { _value = value ?? ""; } }

@@ -87,9 +87,6 @@ namespace Telerik.Web.UI
     public class RadComboBoxItemsRequestedEventArgs : EventArgs
     {
         public string Text { get; set; }
-        public int NumberOfItems { get; set; }
-        public bool EndOfItems { get; set; }
-        public string Message { get; set; }
     }
 
     public delegate void RadComboBoxItemsRequestedEventHandler(object sender, RadComboBoxItemsRequestedEventArgs e);
@@ -101,6 +98,7 @@ namespace Telerik.Web.UI
         private string _customText;
         private readonly List<RadComboBoxItem> _changedChecks = new List<RadComboBoxItem>();
         private string[] _old;
+        private bool _selectionChanged;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public RadComboBoxItemCollection Items { get { return _items ?? (_items = new RadComboBoxItemCollection(this)); } }
@@ -198,7 +196,9 @@ namespace Telerik.Web.UI
         public bool LoadPostData(string postDataKey, NameValueCollection values)
         {
             if (!Enabled) return false;
-            _old = new[] { Text, SelectedValue };
+            // With nothing selected, a plain select shows (and posts) its first item: that is not a change.
+            int shown = SelectedIndex >= 0 || _customText != null || AllowCustomText || !string.IsNullOrEmpty(EmptyMessage) || Items.Count == 0 ? SelectedIndex : 0;
+            _old = shown == SelectedIndex ? new[] { Text, SelectedValue } : new[] { Items[shown].Text, Items[shown].Value };
             bool changed = false;
             string posted = values[postDataKey];
             if (posted != null)
@@ -206,7 +206,7 @@ namespace Telerik.Web.UI
                 int index = -1;
                 for (int i = 0; i < Items.Count && index < 0; i++)
                     if ((AllowCustomText ? Items[i].Text : Items[i].PostValue) == posted) index = i;
-                if (index >= 0) { if (index != SelectedIndex || _customText != null) { SelectedIndex = index; changed = true; } }
+                if (index >= 0) { if (index != SelectedIndex || _customText != null) { changed = index != shown || _customText != null; SelectedIndex = index; } }
                 else if (AllowCustomText && posted != Text) { SelectedIndex = -1; _customText = posted; changed = true; }
             }
             if (values[postDataKey + "$cb"] != null)
@@ -218,13 +218,14 @@ namespace Telerik.Web.UI
                     if (c != Items[i].Checked) { Items[i].Checked = c; _changedChecks.Add(Items[i]); }
                 }
             }
+            _selectionChanged = changed;
             return changed || _changedChecks.Count > 0;
         }
 
         public void RaisePostDataChangedEvent()
         {
             foreach (var item in _changedChecks) ItemChecked?.Invoke(this, new RadComboBoxItemEventArgs(item));
-            if (_old != null && (_old[0] != Text || _old[1] != SelectedValue))
+            if (_selectionChanged)
                 SelectedIndexChanged?.Invoke(this, new RadComboBoxSelectedIndexChangedEventArgs(Text, _old[0], SelectedValue, _old[1]));
         }
 
@@ -288,6 +289,7 @@ namespace Telerik.Web.UI
             if (autoPostBack != null) w.AddAttribute(HtmlTextWriterAttribute.Onchange, autoPostBack);
             w.RenderBeginTag(AllowCustomText ? HtmlTextWriterTag.Input : HtmlTextWriterTag.Select);
             if (AllowCustomText) { w.RenderEndTag(); w.AddAttribute(HtmlTextWriterAttribute.Id, listId); w.RenderBeginTag("datalist"); }
+            else if (SelectedItem == null && !string.IsNullOrEmpty(EmptyMessage)) new RadComboBoxItem(EmptyMessage, "").WriteOption(w, "", true);
             foreach (var item in Items)
             {
                 if (!item.Visible) continue;

@@ -6,9 +6,10 @@
 // own event (PageIndexChanged, SortCommand, SelectedIndexChanged, UpdateCommand...) and, unless canceled,
 // rebinds (raising NeedDataSource). Buttons in template cells bubble their CommandName the same way.
 // Row selection is posted as "<grid UniqueID>$selected" = comma-separated item indexes of the current page
-// (rendered as a check box per row when ClientSettings.Selecting.AllowRowSelect, else a hidden field).
-// The grid binds itself on the first load through NeedDataSource; on postbacks its rows (cell texts, data
-// keys, selection, edit state, paging) come back from view state. Exports write the grid's rows as a file.
+// (rendered as a check box per row when ClientSettings.Selecting.AllowRowSelect, else a hidden field), with
+// "<grid UniqueID>$rows" present whenever the grid was rendered. A grid with no rows yet binds itself through
+// NeedDataSource when it loads visible (or at PreRender); on postbacks its rows (cell texts, data keys,
+// selection, edit state, paging) come back from view state. Exports write the grid's rows as a file.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -474,22 +475,24 @@ namespace Telerik.Web.UI
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (!_bound) Rebind();
+            if (!_bound && Visible) Rebind();
         }
 
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
+            if (!_bound) Rebind();
             if (Page != null) Page.RegisterRequiresPostBack(this);
         }
 
         protected override object SaveViewState()
         {
+            bool hasItems = _bound;
             EnsureItems();
             var items = _master.Table.Rows.OfType<GridDataItem>().Where(i => i.ItemIndex >= 0).ToList();
             var keys = items.Select(i => (object)_master.DataKeyNames.Select(k => Storable(i.GetDataKeyValue(k))).ToArray()).ToArray();
             return new object[] { base.SaveViewState(), items.Count, keys, items.Where(i => i.Selected).Select(i => i.ItemIndex).ToArray(),
-                items.Where(i => i.Edit).Select(i => i.ItemIndex).ToArray(), _master.SaveColumns(), _autoFields.ToArray(), _bound || _restoreCount >= 0 || ChildControlsCreated };
+                items.Where(i => i.Edit).Select(i => i.ItemIndex).ToArray(), _master.SaveColumns(), _autoFields.ToArray(), hasItems };
         }
 
         private static object Storable(object v)
