@@ -51,12 +51,8 @@ namespace Telerik.Web.UI
     {
         public string ImageUrl { get; set; }
         public string ExpandedImageUrl { get; set; }
-        public string NavigateUrl { get; set; }
-        public string ToolTip { get; set; }
         public bool Checked { get; set; }
-        public bool Checkable { get; set; } = true;
         public bool Enabled { get; set; } = true;
-        public bool Expanded { get; set; }
         public TreeNodeExpandMode ExpandMode { get; set; }
     }
 
@@ -91,17 +87,12 @@ namespace Telerik.Web.UI
         public RadTreeNode() { }
         public RadTreeNode(string text) { Text = text; }
         public RadTreeNode(string text, string value) { Text = text; Value = value; }
-        public RadTreeNode(string text, string value, string navigateUrl) { Text = text; Value = value; NavigateUrl = navigateUrl; }
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public RadTreeNodeCollection Nodes { get { return _nodes ?? (_nodes = new RadTreeNodeCollection(this)); } }
 
         public RadTreeNode ParentNode { get; internal set; }
         internal IRadTreeNodeContainer Container { get; set; }
-        public RadTreeView TreeView
-        {
-            get { var c = Container; while (c is RadTreeNode) c = ((RadTreeNode)c).Container; return c as RadTreeView; }
-        }
 
         public bool Selected { get; set; }
         public bool Checked { get; set; }
@@ -112,7 +103,6 @@ namespace Telerik.Web.UI
         public string Category { get; set; } = "";
         public string ExpandedImageUrl { get; set; }
         public string SelectedImageUrl { get; set; }
-        public string NavigateUrl { get; set; }
 
         public int Index { get { return Container == null ? -1 : Container.Nodes.IndexOf(this); } }
         public string FullPath { get { return ParentNode == null ? Text : ParentNode.FullPath + "/" + Text; } }
@@ -126,7 +116,7 @@ namespace Telerik.Web.UI
             var children = new object[Nodes.Count];
             for (int i = 0; i < children.Length; i++) children[i] = Nodes[i].SaveItem();
             return new object[] { base.SaveItem(), Selected, Checked, Checkable, Expanded, AllowEdit, (int)ExpandMode,
-                Category, ExpandedImageUrl, SelectedImageUrl, NavigateUrl, children };
+                Category, ExpandedImageUrl, SelectedImageUrl, children };
         }
 
         internal override void LoadItem(object[] s)
@@ -134,17 +124,16 @@ namespace Telerik.Web.UI
             base.LoadItem((object[])s[0]);
             Selected = (bool)s[1]; Checked = (bool)s[2]; Checkable = (bool)s[3]; Expanded = (bool)s[4]; AllowEdit = (bool)s[5];
             ExpandMode = (TreeNodeExpandMode)(int)s[6]; Category = (string)s[7]; ExpandedImageUrl = (string)s[8];
-            SelectedImageUrl = (string)s[9]; NavigateUrl = (string)s[10];
+            SelectedImageUrl = (string)s[9];
             Nodes.Clear();
-            foreach (object[] c in (object[])s[11]) { var n = new RadTreeNode(); Nodes.Add(n); n.LoadItem(c); }
+            foreach (object[] c in (object[])s[10]) { var n = new RadTreeNode(); Nodes.Add(n); n.LoadItem(c); }
         }
 
         internal static RadTreeNode FromData(RadTreeNodeData d)
         {
             var n = new RadTreeNode(d.Text, d.Value)
             {
-                ImageUrl = d.ImageUrl, ExpandedImageUrl = d.ExpandedImageUrl, NavigateUrl = d.NavigateUrl, ToolTip = d.ToolTip,
-                Checked = d.Checked, Checkable = d.Checkable, Enabled = d.Enabled, Expanded = d.Expanded, ExpandMode = d.ExpandMode
+                ImageUrl = d.ImageUrl, ExpandedImageUrl = d.ExpandedImageUrl, Checked = d.Checked, Enabled = d.Enabled, ExpandMode = d.ExpandMode
             };
             foreach (var a in d.Attributes) n.Attributes[a.Key] = Convert.ToString(a.Value);
             return n;
@@ -153,8 +142,7 @@ namespace Telerik.Web.UI
         internal RadTreeNodeData ToData()
         {
             var d = new RadTreeNodeData { Text = Text, Value = Value, ImageUrl = ImageUrl, ExpandedImageUrl = ExpandedImageUrl,
-                NavigateUrl = NavigateUrl, ToolTip = ToolTip, Checked = Checked, Checkable = Checkable, Enabled = Enabled,
-                Expanded = Expanded, ExpandMode = ExpandMode };
+                Checked = Checked, Enabled = Enabled, ExpandMode = ExpandMode };
             foreach (string k in Attributes.Keys) d.Attributes[k] = Attributes[k];
             return d;
         }
@@ -242,7 +230,7 @@ namespace Telerik.Web.UI
         public RadTreeNode FindNodeByValue(string value) { return Nodes.All().FirstOrDefault(n => n.Value == value); }
         public RadTreeNode FindNodeByAttribute(string name, string value) { return Nodes.All().FirstOrDefault(n => n.Attributes[name] == value); }
         public void ExpandAllNodes() { foreach (var n in Nodes.All()) n.Expanded = true; }
-        public void ClearSelectedNodes() { foreach (var n in Nodes.All()) n.Selected = false; }
+        internal void ClearSelectedNodes() { foreach (var n in Nodes.All()) n.Selected = false; }
 
         private RadTreeNode NodeAt(string path)
         {
@@ -432,7 +420,7 @@ namespace Telerik.Web.UI
                     : n.Expanded && !string.IsNullOrEmpty(n.ExpandedImageUrl) ? n.ExpandedImageUrl : n.ImageUrl);
                 if (n.Enabled)
                 {
-                    w.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(n.NavigateUrl) ? PostBackHref("Click:" + path) : ResolveClientUrl(n.NavigateUrl));
+                    w.AddAttribute(HtmlTextWriterAttribute.Href, PostBackHref("Click:" + path));
                     w.RenderBeginTag(HtmlTextWriterTag.A);
                 }
                 else w.RenderBeginTag(HtmlTextWriterTag.Span);
