@@ -59,11 +59,12 @@ namespace Telerik.Web.UI
         internal virtual void InitializeCell(TableCell cell, GridItem item) { }
         internal virtual void BindCell(TableCell cell, GridItem item, object dataItem) { }
 
-        internal object[] SaveState() { return new object[] { HeaderText, Visible, Display, CurrentFilterValue }; }
+        internal object[] SaveState() { return new object[] { HeaderText, Visible, Display, CurrentFilterValue, DataType == null ? null : DataType.AssemblyQualifiedName }; }
 
         internal void LoadState(object[] s)
         {
             HeaderText = (string)s[0]; Visible = (bool)s[1]; Display = (bool)s[2]; CurrentFilterValue = (string)s[3];
+            if (s[4] != null) DataType = Type.GetType((string)s[4]);
         }
     }
 
