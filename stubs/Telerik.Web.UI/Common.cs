@@ -162,7 +162,5 @@ namespace Telerik.Web.UI
         {
             return Page != null ? Page.ClientScript.GetPostBackClientHyperlink(this, argument) : "#";
         }
-
-        internal static bool IsTrue(string s) { return string.Equals(s, "true", StringComparison.OrdinalIgnoreCase) || s == "on"; }
     }
 }

@@ -163,11 +163,6 @@ namespace Telerik.Web.UI
         }
 
         public GridColumn FindByUniqueNameSafe(string uniqueName) { return this.FirstOrDefault(c => c.UniqueName == uniqueName); }
-
-        public GridColumn FindByDataField(string dataField)
-        {
-            return this.FirstOrDefault(c => (c as GridBoundColumn)?.DataField == dataField || (c as GridTemplateColumn)?.DataField == dataField);
-        }
     }
 
     public class GridException : Exception
@@ -204,11 +199,6 @@ namespace Telerik.Web.UI
                     if (columns[i].UniqueName == columnUniqueName) return Cells[i];
                 throw new GridException("Cannot find a cell bound to column name '" + columnUniqueName + "'");
             }
-        }
-
-        public void FireCommandEvent(string commandName, object commandArgument)
-        {
-            OwnerTableView.OwnerGrid.HandleCommand(new GridCommandEventArgs(this, this, new CommandEventArgs(commandName, commandArgument)));
         }
 
         protected override bool OnBubbleEvent(object source, EventArgs args)

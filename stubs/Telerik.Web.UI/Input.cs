@@ -30,8 +30,6 @@ namespace Telerik.Web.UI
         public string GroupSeparator { get; set; } = ",";
     }
 
-    public enum NumericType { Number, Currency, Percent }
-
     public class RadNumericTextBox : RadInputControl
     {
         public double MinValue { get; set; } = double.MinValue;

@@ -22,14 +22,13 @@ namespace Telerik.Web.UI
         public RadTab(string text, string value) { Text = text; Value = value; }
         public bool Selected { get; set; }
         public string PageViewID { get; set; }
-        public string NavigateUrl { get; set; }
 
-        internal override object[] SaveItem() { return new object[] { base.SaveItem(), Selected, PageViewID, NavigateUrl }; }
+        internal override object[] SaveItem() { return new object[] { base.SaveItem(), Selected, PageViewID }; }
 
         internal override void LoadItem(object[] s)
         {
             base.LoadItem((object[])s[0]);
-            Selected = (bool)s[1]; PageViewID = (string)s[2]; NavigateUrl = (string)s[3];
+            Selected = (bool)s[1]; PageViewID = (string)s[2];
         }
     }
 
@@ -95,7 +94,7 @@ namespace Telerik.Web.UI
                 if (!tab.Visible) continue;
                 tab.RenderAttributes(w);
                 if (tab.Selected) w.AddAttribute("aria-selected", "true");
-                w.AddAttribute(HtmlTextWriterAttribute.Href, !string.IsNullOrEmpty(tab.NavigateUrl) ? ResolveClientUrl(tab.NavigateUrl) : PostBackHref(i.ToString()));
+                w.AddAttribute(HtmlTextWriterAttribute.Href, PostBackHref(i.ToString()));
                 w.RenderBeginTag(HtmlTextWriterTag.A);
                 ControlItem.RenderImage(w, this, tab.ImageUrl);
                 if (tab.Selected) w.RenderBeginTag(HtmlTextWriterTag.Strong);
@@ -108,13 +107,7 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class RadPageView : Panel
-    {
-        public bool Selected
-        {
-            get { var m = Parent as RadMultiPage; return m != null && m.SelectedIndex == m.PageViews.IndexOf(this); }
-        }
-    }
+    public class RadPageView : Panel { }
 
     [ParseChildren(false), PersistChildren(true)]
     public class RadMultiPage : WebControl
@@ -129,7 +122,7 @@ namespace Telerik.Web.UI
             set { ViewState["SelectedIndex"] = value; }
         }
 
-        public RadPageView SelectedPageView
+        internal RadPageView SelectedPageView
         {
             get { var views = PageViews; return SelectedIndex >= 0 && SelectedIndex < views.Count ? views[SelectedIndex] : null; }
         }
@@ -177,7 +170,7 @@ namespace Telerik.Web.UI
     public class RadDockZone : Panel
     {
         public string UniqueName { get; set; }
-        public IList<RadDock> Docks { get { return Controls.OfType<RadDock>().ToList(); } }
+        internal IList<RadDock> Docks { get { return Controls.OfType<RadDock>().ToList(); } }
     }
 
     public class RadDock : Panel, IPostBackDataHandler
@@ -190,7 +183,7 @@ namespace Telerik.Web.UI
         public DockMode DockMode { get; set; }
         public Dock.DefaultCommands DefaultCommands { get; set; } = Dock.DefaultCommands.All;
 
-        public RadDockZone DockZone { get { return Parent as RadDockZone; } }
+        internal RadDockZone DockZone { get { return Parent as RadDockZone; } }
         public string DockZoneID { get { return _zoneId ?? (DockZone == null ? "" : DockZone.ClientID); } }
         public int Index { get { return _index ?? (DockZone == null ? 0 : DockZone.Docks.IndexOf(this)); } }
 
@@ -199,7 +192,7 @@ namespace Telerik.Web.UI
             get { for (var c = Parent; c != null; c = c.Parent) if (c is RadDockLayout) return (RadDockLayout)c; return null; }
         }
 
-        public DockState GetState() { return new DockState { UniqueName = UniqueName, DockZoneID = DockZoneID, Index = Index }; }
+        internal DockState GetState() { return new DockState { UniqueName = UniqueName, DockZoneID = DockZoneID, Index = Index }; }
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -251,7 +244,7 @@ namespace Telerik.Web.UI
 
         public IList<RadDockZone> RegisteredZones { get { return Find<RadDockZone>(this).ToList(); } }
 
-        public IList<RadDock> RegisteredDocks { get { return Find<RadDock>(this).ToList(); } }
+        internal IList<RadDock> RegisteredDocks { get { return Find<RadDock>(this).ToList(); } }
 
         public List<DockState> GetRegisteredDocksState() { return RegisteredDocks.Select(d => d.GetState()).ToList(); }
 
