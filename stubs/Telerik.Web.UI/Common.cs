@@ -18,6 +18,10 @@ namespace Telerik.Web.UI
     public abstract class ControlItem : WebControl
     {
         private string _text = "", _value = "";
+        private bool _visible = true;
+
+        /// <summary>The item's own visibility (a hidden owner does not hide it for later requests).</summary>
+        public override bool Visible { get { return _visible; } set { _visible = value; } }
 
         public virtual string Text { get { return _text; } set { _text = value ?? ""; } }
         public virtual string Value { get { return _value; } set { _value = value ?? ""; } }
@@ -152,15 +156,11 @@ namespace Telerik.Web.UI
         public bool EnableEmbeddedBaseStylesheet { get; set; } = true;
         public bool EnableAjaxSkinRendering { get; set; }
         public string OnClientLoad { get; set; }
-        public bool RegisterWithScriptManager { get; set; } = true;
-        public string RenderMode { get; set; }
 
         /// <summary>The javascript: link that posts back to this control with the argument.</summary>
         internal string PostBackHref(string argument)
         {
             return Page != null ? Page.ClientScript.GetPostBackClientHyperlink(this, argument) : "#";
         }
-
-        internal static bool IsTrue(string s) { return string.Equals(s, "true", StringComparison.OrdinalIgnoreCase) || s == "on"; }
     }
 }

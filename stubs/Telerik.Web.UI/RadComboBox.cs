@@ -24,11 +24,8 @@ namespace Telerik.Web.UI
 
         public bool Selected { get; set; }
         public bool Checked { get; set; }
-        public bool Checkable { get; set; } = true;
-        public bool IsSeparator { get; set; }
         public object DataItem { get; set; }
         public RadComboBox ComboBoxParent { get { return Parent as RadComboBox; } }
-        public int Index { get { return ComboBoxParent == null ? -1 : ComboBoxParent.Items.IndexOf(this); } }
 
         internal string PostValue { get { return string.IsNullOrEmpty(Value) ? Text : Value; } }
 
@@ -63,8 +60,6 @@ namespace Telerik.Web.UI
     public class RadComboBoxLocalization
     {
         public string AllItemsCheckedString { get; set; }
-        public string CheckAllString { get; set; }
-        public string ItemsCheckedString { get; set; }
     }
 
     public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
@@ -92,9 +87,6 @@ namespace Telerik.Web.UI
     public class RadComboBoxItemsRequestedEventArgs : EventArgs
     {
         public string Text { get; set; }
-        public int NumberOfItems { get; set; }
-        public bool EndOfItems { get; set; }
-        public string Message { get; set; }
     }
 
     public delegate void RadComboBoxItemsRequestedEventHandler(object sender, RadComboBoxItemsRequestedEventArgs e);
@@ -106,6 +98,7 @@ namespace Telerik.Web.UI
         private string _customText;
         private readonly List<RadComboBoxItem> _changedChecks = new List<RadComboBoxItem>();
         private string[] _old;
+        private bool _selectionChanged;
 
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public RadComboBoxItemCollection Items { get { return _items ?? (_items = new RadComboBoxItemCollection(this)); } }
@@ -119,24 +112,12 @@ namespace Telerik.Web.UI
         public object DataSource { get; set; }
         public string DataTextField { get; set; }
         public string DataValueField { get; set; }
-        public string DataTextFormatString { get; set; }
-        public bool AppendDataBoundItems { get; set; }
         public bool AutoPostBack { get; set; }
         public bool CheckBoxes { get; set; }
         public bool AllowCustomText { get; set; }
         public bool EnableLoadOnDemand { get; set; }
-        public bool MarkFirstMatch { get; set; }
         public string EmptyMessage { get; set; }
         public int ZIndex { get; set; }
-        public string Filter { get; set; }
-        public string DropDownWidth { get; set; }
-        public string MaxHeight { get; set; }
-        public string OnClientSelectedIndexChanged { get; set; }
-        public string OnClientSelectedIndexChanging { get; set; }
-        public string OnClientDropDownOpening { get; set; }
-        public string OnClientDropDownClosing { get; set; }
-        public string OnClientItemChecked { get; set; }
-        public string OnClientLoad2 { get; set; }
 
         public event RadComboBoxSelectedIndexChangedEventHandler SelectedIndexChanged;
         public event RadComboBoxItemEventHandler ItemChecked;
@@ -182,13 +163,12 @@ namespace Telerik.Web.UI
         public override void DataBind()
         {
             OnDataBinding(EventArgs.Empty);
-            if (!AppendDataBoundItems) Items.Clear();
+            Items.Clear();
             var data = DataSource is IListSource ? ((IListSource)DataSource).GetList() : DataSource as IEnumerable;
             if (data == null) return;
             foreach (object o in data)
             {
                 string text = string.IsNullOrEmpty(DataTextField) ? Convert.ToString(o) : Convert.ToString(DataBinder.Eval(o, DataTextField));
-                if (!string.IsNullOrEmpty(DataTextFormatString)) text = string.Format(DataTextFormatString, text);
                 string value = string.IsNullOrEmpty(DataValueField) ? text : Convert.ToString(DataBinder.Eval(o, DataValueField));
                 Items.Add(new RadComboBoxItem(text, value) { DataItem = o });
             }
@@ -216,7 +196,9 @@ namespace Telerik.Web.UI
         public bool LoadPostData(string postDataKey, NameValueCollection values)
         {
             if (!Enabled) return false;
-            _old = new[] { Text, SelectedValue };
+            // With nothing selected, a plain select shows (and posts) its first item: that is not a change.
+            int shown = SelectedIndex >= 0 || _customText != null || AllowCustomText || !string.IsNullOrEmpty(EmptyMessage) || Items.Count == 0 ? SelectedIndex : 0;
+            _old = shown == SelectedIndex ? new[] { Text, SelectedValue } : new[] { Items[shown].Text, Items[shown].Value };
             bool changed = false;
             string posted = values[postDataKey];
             if (posted != null)
@@ -224,7 +206,7 @@ namespace Telerik.Web.UI
                 int index = -1;
                 for (int i = 0; i < Items.Count && index < 0; i++)
                     if ((AllowCustomText ? Items[i].Text : Items[i].PostValue) == posted) index = i;
-                if (index >= 0) { if (index != SelectedIndex || _customText != null) { SelectedIndex = index; changed = true; } }
+                if (index >= 0) { if (index != SelectedIndex || _customText != null) { changed = index != shown || _customText != null; SelectedIndex = index; } }
                 else if (AllowCustomText && posted != Text) { SelectedIndex = -1; _customText = posted; changed = true; }
             }
             if (values[postDataKey + "$cb"] != null)
@@ -236,13 +218,14 @@ namespace Telerik.Web.UI
                     if (c != Items[i].Checked) { Items[i].Checked = c; _changedChecks.Add(Items[i]); }
                 }
             }
+            _selectionChanged = changed;
             return changed || _changedChecks.Count > 0;
         }
 
         public void RaisePostDataChangedEvent()
         {
             foreach (var item in _changedChecks) ItemChecked?.Invoke(this, new RadComboBoxItemEventArgs(item));
-            if (_old != null && (_old[0] != Text || _old[1] != SelectedValue))
+            if (_selectionChanged)
                 SelectedIndexChanged?.Invoke(this, new RadComboBoxSelectedIndexChangedEventArgs(Text, _old[0], SelectedValue, _old[1]));
         }
 
@@ -306,6 +289,7 @@ namespace Telerik.Web.UI
             if (autoPostBack != null) w.AddAttribute(HtmlTextWriterAttribute.Onchange, autoPostBack);
             w.RenderBeginTag(AllowCustomText ? HtmlTextWriterTag.Input : HtmlTextWriterTag.Select);
             if (AllowCustomText) { w.RenderEndTag(); w.AddAttribute(HtmlTextWriterAttribute.Id, listId); w.RenderBeginTag("datalist"); }
+            else if (SelectedItem == null && !string.IsNullOrEmpty(EmptyMessage)) new RadComboBoxItem(EmptyMessage, "").WriteOption(w, "", true);
             foreach (var item in Items)
             {
                 if (!item.Visible) continue;
