@@ -7,7 +7,7 @@ using System.Web.UI;
 
 namespace AjaxControlToolkit
 {
-    public abstract class ExtenderControlBase : Control
+    public abstract partial class ExtenderControlBase : Control
     {
         [IDReferenceProperty]
         public string TargetControlID { get; set; }
@@ -20,13 +20,13 @@ namespace AjaxControlToolkit
     [Flags]
     public enum FilterTypes { Custom = 1, Numbers = 2, UppercaseLetters = 4, LowercaseLetters = 8 }
 
-    public class FilteredTextBoxExtender : ExtenderControlBase
+    public partial class FilteredTextBoxExtender : ExtenderControlBase
     {
         public FilterTypes FilterType { get; set; } = FilterTypes.Custom;
         public string ValidChars { get; set; }
     }
 
-    public class CollapsiblePanelExtender : ExtenderControlBase
+    public partial class CollapsiblePanelExtender : ExtenderControlBase
     {
         [IDReferenceProperty]
         public string CollapseControlID { get; set; }

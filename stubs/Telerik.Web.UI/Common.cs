@@ -15,7 +15,7 @@ namespace Telerik.Web.UI
     /// <summary>Base of all items. Items are web controls so that item templates can live inside them.</summary>
     [ParseChildren(true)]
     [PersistChildren(false)]
-    public abstract class ControlItem : WebControl
+    public abstract partial class ControlItem : WebControl
     {
         private string _text = "", _value = "";
         private bool _visible = true;
@@ -76,7 +76,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>A list of items that a control owns; items that are controls are kept in the owner's Controls.</summary>
-    public class ControlItemCollection<T> : IList<T>, IList where T : ControlItem
+    public partial class ControlItemCollection<T> : IList<T>, IList where T : ControlItem
     {
         private readonly List<T> _list = new List<T>();
         private readonly Control _owner;
@@ -138,7 +138,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>A list of child controls declared in a collection property; each one is also added to the owner.</summary>
-    public class ControlList<T> : System.Collections.ObjectModel.Collection<T> where T : Control
+    public partial class ControlList<T> : System.Collections.ObjectModel.Collection<T> where T : Control
     {
         private readonly Control _owner;
         internal ControlList(Control owner) { _owner = owner; }
@@ -148,7 +148,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>Base of the skinnable controls: skin settings are accepted and ignored.</summary>
-    public abstract class RadWebControl : WebControl
+    public abstract partial class RadWebControl : WebControl
     {
         protected RadWebControl() : base(HtmlTextWriterTag.Div) { }
         public virtual string Skin { get; set; }

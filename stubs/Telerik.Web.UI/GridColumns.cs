@@ -26,7 +26,7 @@ namespace Telerik.Web.UI
     public enum GridCommandItemDisplay { None, Top, Bottom, TopAndBottom }
     public enum GridRebindReason { InitialLoad, PostBackEvent, ExplicitRebind, PostbackViewStateNotPersisted, DetailTableBinding }
 
-    public abstract class GridColumn
+    public abstract partial class GridColumn
     {
         private string _uniqueName;
 
@@ -68,17 +68,17 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class GridExpandColumn : GridColumn
+    public partial class GridExpandColumn : GridColumn
     {
         public GridExpandColumn() { IsStructure = true; UniqueName = "ExpandColumn"; Visible = false; }
     }
 
-    public class GridRowIndicatorColumn : GridColumn
+    public partial class GridRowIndicatorColumn : GridColumn
     {
         public GridRowIndicatorColumn() { IsStructure = true; UniqueName = "RowIndicator"; Visible = false; }
     }
 
-    public class GridBoundColumn : GridColumn
+    public partial class GridBoundColumn : GridColumn
     {
         public string DataField { get; set; }
         public string DataFormatString { get; set; }
@@ -97,7 +97,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class GridTemplateColumn : GridColumn
+    public partial class GridTemplateColumn : GridColumn
     {
         public string DataField { get; set; }
         internal override string DataFieldForData { get { return string.IsNullOrEmpty(SortExpression) ? DataField : SortExpression; } }
@@ -120,7 +120,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>A link per row that raises the grid's ItemCommand (and Edit/Update/Delete/Select handling).</summary>
-    public class GridButtonColumn : GridColumn
+    public partial class GridButtonColumn : GridColumn
     {
         public string CommandName { get; set; }
         public string CommandArgument { get; set; }
@@ -143,12 +143,12 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>A check box per row; checked rows are the grid's selected items.</summary>
-    public class GridClientSelectColumn : GridColumn
+    public partial class GridClientSelectColumn : GridColumn
     {
         public override string UniqueName { get { return string.IsNullOrEmpty(base.UniqueName) ? "ClientSelectColumn" : base.UniqueName; } set { base.UniqueName = value; } }
     }
 
-    public class GridColumnCollection : Collection<GridColumn>
+    public partial class GridColumnCollection : Collection<GridColumn>
     {
         private readonly GridTableView _owner;
         internal GridColumnCollection(GridTableView owner) { _owner = owner; }
@@ -165,13 +165,13 @@ namespace Telerik.Web.UI
         public GridColumn FindByUniqueNameSafe(string uniqueName) { return this.FirstOrDefault(c => c.UniqueName == uniqueName); }
     }
 
-    public class GridException : Exception
+    public partial class GridException : Exception
     {
         public GridException(string message) : base(message) { }
     }
 
     /// <summary>A grid row. Items are naming containers, so template controls keep their IDs per row.</summary>
-    public abstract class GridItem : TableRow, INamingContainer
+    public abstract partial class GridItem : TableRow, INamingContainer
     {
         protected GridItem(GridTableView ownerTableView, int itemIndex, int dataSetIndex, GridItemType itemType)
         {
@@ -210,7 +210,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public abstract class GridEditableItem : GridItem
+    public abstract partial class GridEditableItem : GridItem
     {
         internal readonly Dictionary<string, object> Keys = new Dictionary<string, object>();
 
@@ -223,75 +223,75 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class GridDataItem : GridEditableItem
+    public partial class GridDataItem : GridEditableItem
     {
         public GridDataItem(GridTableView ownerTableView, int itemIndex, int dataSetIndex, GridItemType itemType)
             : base(ownerTableView, itemIndex, dataSetIndex, itemType) { }
     }
 
-    public class GridHeaderItem : GridItem
+    public partial class GridHeaderItem : GridItem
     {
         public GridHeaderItem(GridTableView owner) : base(owner, -1, -1, GridItemType.Header) { }
     }
 
-    public class GridFooterItem : GridItem
+    public partial class GridFooterItem : GridItem
     {
         public GridFooterItem(GridTableView owner) : base(owner, -1, -1, GridItemType.Footer) { }
     }
 
-    public class GridPagerItem : GridItem
+    public partial class GridPagerItem : GridItem
     {
         public GridPagerItem(GridTableView owner) : base(owner, -1, -1, GridItemType.Pager) { }
     }
 
-    public class GridCommandItem : GridItem
+    public partial class GridCommandItem : GridItem
     {
         public GridCommandItem(GridTableView owner) : base(owner, -1, -1, GridItemType.CommandItem) { }
     }
 
-    public class GridNoRecordsItem : GridItem
+    public partial class GridNoRecordsItem : GridItem
     {
         public GridNoRecordsItem(GridTableView owner) : base(owner, -1, -1, GridItemType.NoRecordsItem) { }
     }
 
     /// <summary>The row of filter boxes: each filterable column's cell holds a TextBox (a RadNumericTextBox for numbers).</summary>
-    public class GridFilteringItem : GridItem
+    public partial class GridFilteringItem : GridItem
     {
         public GridFilteringItem(GridTableView owner) : base(owner, -1, -1, GridItemType.FilteringItem) { }
     }
 
     /// <summary>Holds detail tables of a hierarchical grid; this grid binds no detail tables, so none is ever created.</summary>
-    public class GridNestedViewItem : GridItem
+    public partial class GridNestedViewItem : GridItem
     {
         public GridNestedViewItem(GridTableView owner) : base(owner, -1, -1, GridItemType.NestedView) { }
         public GridTableView[] NestedTableViews { get; } = new GridTableView[0];
     }
 
-    public class GridItemCollection : List<GridItem>
+    public partial class GridItemCollection : List<GridItem>
     {
         public GridItemCollection() { }
         public GridItemCollection(IEnumerable<GridItem> items) : base(items) { }
     }
 
-    public class GridDataItemCollection : List<GridDataItem>
+    public partial class GridDataItemCollection : List<GridDataItem>
     {
         public GridDataItemCollection(IEnumerable<GridDataItem> items) : base(items) { }
     }
 
-    public class GridItemEventArgs : EventArgs
+    public partial class GridItemEventArgs : EventArgs
     {
         public GridItemEventArgs(GridItem item) { Item = item; }
         public GridItem Item { get; private set; }
         public bool Canceled { get; set; }
     }
 
-    public class GridNeedDataSourceEventArgs : EventArgs
+    public partial class GridNeedDataSourceEventArgs : EventArgs
     {
         public GridNeedDataSourceEventArgs(GridRebindReason reason) { RebindReason = reason; }
         public GridRebindReason RebindReason { get; private set; }
     }
 
-    public class GridCommandEventArgs : CommandEventArgs
+    public partial class GridCommandEventArgs : CommandEventArgs
     {
         public GridCommandEventArgs(GridItem item, object commandSource, CommandEventArgs originalArgs) : base(originalArgs)
         {
@@ -302,14 +302,14 @@ namespace Telerik.Web.UI
         public bool Canceled { get; set; }
     }
 
-    public class GridPageChangedEventArgs : GridCommandEventArgs
+    public partial class GridPageChangedEventArgs : GridCommandEventArgs
     {
         public GridPageChangedEventArgs(GridItem item, object source, int newPageIndex)
             : base(item, source, new CommandEventArgs(RadGrid.PageCommandName, newPageIndex)) { NewPageIndex = newPageIndex; }
         public int NewPageIndex { get; private set; }
     }
 
-    public class GridSortCommandEventArgs : GridCommandEventArgs
+    public partial class GridSortCommandEventArgs : GridCommandEventArgs
     {
         public GridSortCommandEventArgs(GridItem item, object source, string sortExpression, GridSortOrder oldOrder, GridSortOrder newOrder)
             : base(item, source, new CommandEventArgs(RadGrid.SortCommandName, sortExpression))
@@ -321,20 +321,20 @@ namespace Telerik.Web.UI
         public GridSortOrder NewSortOrder { get; private set; }
     }
 
-    public class GridColumnCreatedEventArgs : EventArgs
+    public partial class GridColumnCreatedEventArgs : EventArgs
     {
         public GridColumnCreatedEventArgs(GridColumn column, GridTableView ownerTableView) { Column = column; OwnerTableView = ownerTableView; }
         public GridColumn Column { get; private set; }
         public GridTableView OwnerTableView { get; private set; }
     }
 
-    public class GridPdfExportingArgs : EventArgs
+    public partial class GridPdfExportingArgs : EventArgs
     {
         public GridPdfExportingArgs(string rawHtml) { RawHTML = rawHtml; }
         public string RawHTML { get; set; }
     }
 
-    public class GridDragDropEventArgs : EventArgs
+    public partial class GridDragDropEventArgs : EventArgs
     {
         public GridDragDropEventArgs(IList<GridDataItem> draggedItems, GridDataItem destination, string htmlElement)
         {

@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadInputControl : TextBox
+    public partial class RadInputControl : TextBox
     {
         public string Skin { get; set; }
         public bool EnableEmbeddedSkins { get; set; } = true;
@@ -23,14 +23,14 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadTextBox : RadInputControl { }
+    public partial class RadTextBox : RadInputControl { }
 
-    public class NumberFormat
+    public partial class NumberFormat
     {
         public string GroupSeparator { get; set; } = ",";
     }
 
-    public class RadNumericTextBox : RadInputControl
+    public partial class RadNumericTextBox : RadInputControl
     {
         public double MinValue { get; set; } = double.MinValue;
         public double MaxValue { get; set; } = double.MaxValue;
@@ -52,7 +52,7 @@ namespace Telerik.Web.UI
 
     }
 
-    public class TargetInput
+    public partial class TargetInput
     {
         public TargetInput() { }
         public TargetInput(string controlId, bool enabled) { ControlID = controlId; Enabled = enabled; }
@@ -60,16 +60,16 @@ namespace Telerik.Web.UI
         public bool Enabled { get; set; } = true;
     }
 
-    public class InputSettingClientEvents
+    public partial class InputSettingClientEvents
     {
         public string OnValidating { get; set; }
     }
 
-    public class InputSettingValidation
+    public partial class InputSettingValidation
     {
     }
 
-    public abstract class InputSetting
+    public abstract partial class InputSetting
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public List<TargetInput> TargetControls { get; } = new List<TargetInput>();
@@ -79,18 +79,18 @@ namespace Telerik.Web.UI
         public InputSettingValidation Validation { get; } = new InputSettingValidation();
     }
 
-    public class TextBoxSetting : InputSetting { }
+    public partial class TextBoxSetting : InputSetting { }
 
-    public class NumericTextBoxSetting : InputSetting
+    public partial class NumericTextBoxSetting : InputSetting
     {
     }
 
-    public class RegExpTextBoxSetting : InputSetting
+    public partial class RegExpTextBoxSetting : InputSetting
     {
     }
 
     [ParseChildren(true, "InputSettings"), PersistChildren(false)]
-    public class RadInputManager : Control
+    public partial class RadInputManager : Control
     {
         [PersistenceMode(PersistenceMode.InnerDefaultProperty)]
         public List<InputSetting> InputSettings { get; } = new List<InputSetting>();

@@ -15,7 +15,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadTab : ControlItem
+    public partial class RadTab : ControlItem
     {
         public RadTab() { }
         public RadTab(string text) { Text = text; }
@@ -32,12 +32,12 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadTabCollection : ControlItemCollection<RadTab>
+    public partial class RadTabCollection : ControlItemCollection<RadTab>
     {
         internal RadTabCollection(Control owner) : base(owner) { }
     }
 
-    public class RadTabStripEventArgs : EventArgs
+    public partial class RadTabStripEventArgs : EventArgs
     {
         public RadTabStripEventArgs(RadTab tab) { Tab = tab; }
         public RadTab Tab { get; private set; }
@@ -46,7 +46,7 @@ namespace Telerik.Web.UI
     public delegate void RadTabStripEventHandler(object sender, RadTabStripEventArgs e);
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadTabStrip : RadWebControl, IPostBackEventHandler, INamingContainer
+    public partial class RadTabStrip : RadWebControl, IPostBackEventHandler, INamingContainer
     {
         private RadTabCollection _tabs;
 
@@ -107,10 +107,10 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class RadPageView : Panel { }
+    public partial class RadPageView : Panel { }
 
     [ParseChildren(false), PersistChildren(true)]
-    public class RadMultiPage : WebControl
+    public partial class RadMultiPage : WebControl
     {
         public RadMultiPage() : base(HtmlTextWriterTag.Div) { }
 
@@ -138,16 +138,16 @@ namespace Telerik.Web.UI
 
     /// <summary>A plain container: splitters, panes, split bars and sliding zones only arrange their content.</summary>
     [ParseChildren(false), PersistChildren(true)]
-    public class RadLayoutContainer : Panel
+    public partial class RadLayoutContainer : Panel
     {
     }
 
-    public class RadSplitter : RadLayoutContainer { }
-    public class RadPane : RadLayoutContainer { }
-    public class RadSplitBar : RadLayoutContainer { }
-    public class RadSlidingZone : RadLayoutContainer { }
+    public partial class RadSplitter : RadLayoutContainer { }
+    public partial class RadPane : RadLayoutContainer { }
+    public partial class RadSplitBar : RadLayoutContainer { }
+    public partial class RadSlidingZone : RadLayoutContainer { }
 
-    public class RadSlidingPane : RadLayoutContainer
+    public partial class RadSlidingPane : RadLayoutContainer
     {
         public string Title { get; set; }
         public bool EnableDock { get; set; } = true;
@@ -160,20 +160,20 @@ namespace Telerik.Web.UI
 
     public enum DockMode { Default, Floating, Docked }
 
-    public class DockState
+    public partial class DockState
     {
         public string UniqueName { get; set; }
         public string DockZoneID { get; set; }
         public int Index { get; set; }
     }
 
-    public class RadDockZone : Panel
+    public partial class RadDockZone : Panel
     {
         public string UniqueName { get; set; }
         internal IList<RadDock> Docks { get { return Controls.OfType<RadDock>().ToList(); } }
     }
 
-    public class RadDock : Panel, IPostBackDataHandler
+    public partial class RadDock : Panel, IPostBackDataHandler
     {
         private string _zoneId;
         private int? _index;
@@ -239,7 +239,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadDockLayout : Control
+    public partial class RadDockLayout : Control
     {
 
         public IList<RadDockZone> RegisteredZones { get { return Find<RadDockZone>(this).ToList(); } }

@@ -13,14 +13,14 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadScriptManager : ScriptManager { }
+    public partial class RadScriptManager : ScriptManager { }
 
-    public class RadStyleSheetManager : Control
+    public partial class RadStyleSheetManager : Control
     {
         protected override void Render(HtmlTextWriter writer) { }
     }
 
-    public class AjaxRequestEventArgs : EventArgs
+    public partial class AjaxRequestEventArgs : EventArgs
     {
         public AjaxRequestEventArgs(string argument) { Argument = argument; }
         public string Argument { get; private set; }
@@ -39,7 +39,7 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadAjaxManager : Control, IPostBackEventHandler
+    public partial class RadAjaxManager : Control, IPostBackEventHandler
     {
         public List<string> ResponseScripts { get; } = new List<string>();
         public event RadAjaxControlAjaxRequestEventHandler AjaxRequest;
@@ -56,7 +56,7 @@ namespace Telerik.Web.UI
         protected override void Render(HtmlTextWriter writer) { }
     }
 
-    public class RadAjaxPanel : Panel, IPostBackEventHandler
+    public partial class RadAjaxPanel : Panel, IPostBackEventHandler
     {
         public string LoadingPanelID { get; set; }
         public List<string> ResponseScripts { get; } = new List<string>();
@@ -73,7 +73,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadAjaxLoadingPanel : Panel
+    public partial class RadAjaxLoadingPanel : Panel
     {
 
         /// <summary>Shown by client script only while a partial request runs, so it renders nothing.</summary>
@@ -81,7 +81,7 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(ChildrenAsProperties = true), PersistChildren(false)]
-    public class RadWindow : RadWebControl
+    public partial class RadWindow : RadWebControl
     {
         public string NavigateUrl { get; set; }
         public bool VisibleOnPageLoad { get; set; }
@@ -127,7 +127,7 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadWindowManager : RadWindow
+    public partial class RadWindowManager : RadWindow
     {
         private ControlList<RadWindow> _windows;
 

@@ -16,23 +16,23 @@ using Telerik.Web.UI.Calendar;
 
 namespace Telerik.Web.UI
 {
-    public class RadDate
+    public partial class RadDate
     {
         public RadDate(DateTime date) { Date = date; }
         public DateTime Date { get; private set; }
     }
 
-    public class DateTimeCollection : List<RadDate>
+    public partial class DateTimeCollection : List<RadDate>
     {
         public void Add(DateTime date) { Add(new RadDate(date)); }
     }
 
-    public class FastNavigationSettings
+    public partial class FastNavigationSettings
     {
         public string DateIsOutOfRangeMessage { get; set; }
     }
 
-    public class RadCalendar : RadWebControl, IPostBackEventHandler
+    public partial class RadCalendar : RadWebControl, IPostBackEventHandler
     {
         public DateTimeCollection SelectedDates { get; } = new DateTimeCollection();
         public FastNavigationSettings FastNavigationSettings { get; } = new FastNavigationSettings();
@@ -118,7 +118,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadEditor : RadWebControl, IPostBackDataHandler
+    public partial class RadEditor : RadWebControl, IPostBackDataHandler
     {
         public string Content
         {
@@ -149,7 +149,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadButton : RadWebControl, IPostBackEventHandler
+    public partial class RadButton : RadWebControl, IPostBackEventHandler
     {
         public string Text { get; set; }
         public event EventHandler Click;
@@ -167,7 +167,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadDropDownTree : RadWebControl, INamingContainer
+    public partial class RadDropDownTree : RadWebControl, INamingContainer
     {
         private RadTreeView _tree;
 
@@ -212,7 +212,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>A tooltip is shown by client script on hover; without it the control renders nothing.</summary>
-    public class RadToolTip : RadWebControl
+    public partial class RadToolTip : RadWebControl
     {
         public string TargetControlID { get; set; }
         public bool IsClientID { get; set; }
@@ -220,7 +220,7 @@ namespace Telerik.Web.UI
         protected override void Render(HtmlTextWriter writer) { }
     }
 
-    public class SeriesItem
+    public partial class SeriesItem
     {
         public SeriesItem() { }
         public SeriesItem(decimal? y) { Y = y; }
@@ -229,22 +229,22 @@ namespace Telerik.Web.UI
         public decimal? Y { get; set; }
     }
 
-    public class TooltipsAppearance { public string DataFormatString { get; set; } }
-    public class TitleAppearance { public string Text { get; set; } }
+    public partial class TooltipsAppearance { public string DataFormatString { get; set; } }
+    public partial class TitleAppearance { public string Text { get; set; } }
 
-    public class AxisItem
+    public partial class AxisItem
     {
         public AxisItem() { }
         public AxisItem(string text) { LabelText = text; }
         public string LabelText { get; set; }
     }
 
-    public class AxisItemsCollection : List<AxisItem>
+    public partial class AxisItemsCollection : List<AxisItem>
     {
         public void Add(string text) { Add(new AxisItem(text)); }
     }
 
-    public class Axis
+    public partial class Axis
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public AxisItemsCollection Items { get; } = new AxisItemsCollection();
@@ -252,7 +252,7 @@ namespace Telerik.Web.UI
         public TitleAppearance TitleAppearance { get; } = new TitleAppearance();
     }
 
-    public abstract class SeriesBase
+    public abstract partial class SeriesBase
     {
         public string Name { get; set; }
         [PersistenceMode(PersistenceMode.InnerProperty)]
@@ -261,10 +261,10 @@ namespace Telerik.Web.UI
         public TooltipsAppearance TooltipsAppearance { get; } = new TooltipsAppearance();
     }
 
-    public class LineSeries : SeriesBase { }
-    public class ScatterLineSeries : SeriesBase { }
+    public partial class LineSeries : SeriesBase { }
+    public partial class ScatterLineSeries : SeriesBase { }
 
-    public class PlotArea
+    public partial class PlotArea
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public List<SeriesBase> Series { get; } = new List<SeriesBase>();
@@ -273,7 +273,7 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadHtmlChart : RadWebControl
+    public partial class RadHtmlChart : RadWebControl
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public PlotArea PlotArea { get; } = new PlotArea();
@@ -307,7 +307,7 @@ namespace Telerik.Web.UI
 
 namespace Telerik.Web.UI.Calendar
 {
-    public class SelectedDatesEventArgs : EventArgs
+    public partial class SelectedDatesEventArgs : EventArgs
     {
         public SelectedDatesEventArgs(DateTimeCollection selectedDates) { SelectedDates = selectedDates; }
         public DateTimeCollection SelectedDates { get; private set; }

@@ -16,7 +16,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadComboBoxItem : ControlItem
+    public partial class RadComboBoxItem : ControlItem
     {
         public RadComboBoxItem() { }
         public RadComboBoxItem(string text) { Text = text; }
@@ -50,19 +50,19 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadComboBoxItemCollection : ControlItemCollection<RadComboBoxItem>
+    public partial class RadComboBoxItemCollection : ControlItemCollection<RadComboBoxItem>
     {
         internal RadComboBoxItemCollection(Control owner) : base(owner) { }
         public int FindItemIndexByValue(string value) { return IndexOf(FindItemByValue(value)); }
         public int FindItemIndexByText(string text) { return IndexOf(FindItemByText(text)); }
     }
 
-    public class RadComboBoxLocalization
+    public partial class RadComboBoxLocalization
     {
         public string AllItemsCheckedString { get; set; }
     }
 
-    public class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
+    public partial class RadComboBoxSelectedIndexChangedEventArgs : EventArgs
     {
         public RadComboBoxSelectedIndexChangedEventArgs(string text, string oldText, string value, string oldValue)
         {
@@ -76,7 +76,7 @@ namespace Telerik.Web.UI
 
     public delegate void RadComboBoxSelectedIndexChangedEventHandler(object sender, RadComboBoxSelectedIndexChangedEventArgs e);
 
-    public class RadComboBoxItemEventArgs : EventArgs
+    public partial class RadComboBoxItemEventArgs : EventArgs
     {
         public RadComboBoxItemEventArgs(RadComboBoxItem item) { Item = item; }
         public RadComboBoxItem Item { get; private set; }
@@ -84,7 +84,7 @@ namespace Telerik.Web.UI
 
     public delegate void RadComboBoxItemEventHandler(object sender, RadComboBoxItemEventArgs e);
 
-    public class RadComboBoxItemsRequestedEventArgs : EventArgs
+    public partial class RadComboBoxItemsRequestedEventArgs : EventArgs
     {
         public string Text { get; set; }
     }
@@ -92,7 +92,7 @@ namespace Telerik.Web.UI
     public delegate void RadComboBoxItemsRequestedEventHandler(object sender, RadComboBoxItemsRequestedEventArgs e);
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadComboBox : RadWebControl, IPostBackDataHandler, INamingContainer
+    public partial class RadComboBox : RadWebControl, IPostBackDataHandler, INamingContainer
     {
         private RadComboBoxItemCollection _items;
         private string _customText;

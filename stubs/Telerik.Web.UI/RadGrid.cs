@@ -27,7 +27,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class GridClientEvents
+    public partial class GridClientEvents
     {
         public string OnRowSelecting { get; set; }
         public string OnRowSelected { get; set; }
@@ -41,16 +41,16 @@ namespace Telerik.Web.UI
         public string OnColumnResizing { get; set; }
     }
 
-    public class GridSelectingSettings { public bool AllowRowSelect { get; set; } }
+    public partial class GridSelectingSettings { public bool AllowRowSelect { get; set; } }
 
-    public class GridScrollingSettings
+    public partial class GridScrollingSettings
     {
         public bool AllowScroll { get; set; }
         public bool UseStaticHeaders { get; set; }
         public Unit ScrollHeight { get; set; }
     }
 
-    public class GridClientSettings
+    public partial class GridClientSettings
     {
         [PersistenceMode(PersistenceMode.InnerProperty)]
         public GridSelectingSettings Selecting { get; } = new GridSelectingSettings();
@@ -64,9 +64,9 @@ namespace Telerik.Web.UI
 
     public enum GridExcelExportFormat { Html, ExcelML, Biff, Xlsx }
 
-    public class GridExcelSettings { public GridExcelExportFormat Format { get; set; } }
+    public partial class GridExcelSettings { public GridExcelExportFormat Format { get; set; } }
 
-    public class GridPdfSettings
+    public partial class GridPdfSettings
     {
         public enum GridPdfBorderType { NoBorder, AllBorders, OnlyOuterBorder }
         public enum GridPdfBorderStyle { Solid, Dashed, Dotted }
@@ -78,7 +78,7 @@ namespace Telerik.Web.UI
         public System.Drawing.Color BorderColor { get; set; }
     }
 
-    public class GridExportSettings
+    public partial class GridExportSettings
     {
         public bool IgnorePaging { get; set; }
         public bool OpenInNewWindow { get; set; }
@@ -90,15 +90,15 @@ namespace Telerik.Web.UI
         public GridPdfSettings Pdf { get; } = new GridPdfSettings();
     }
 
-    public class GridPagerStyle
+    public partial class GridPagerStyle
     {
         /// <summary>{0} page, {1} page count, {2} first item, {3} last item, {4} page links, {5} item count.</summary>
         public string PagerTextFormat { get; set; }
     }
 
-    public class GridEditFormSettings { public string CaptionFormatString { get; set; } }
+    public partial class GridEditFormSettings { public string CaptionFormatString { get; set; } }
 
-    public class GridCommandItemSettings
+    public partial class GridCommandItemSettings
     {
         public bool ShowExportToExcelButton { get; set; }
         public bool ShowExportToWordButton { get; set; }
@@ -108,7 +108,7 @@ namespace Telerik.Web.UI
 
     /// <summary>The table of a grid. Controls[0] is the Table whose rows are the grid's items.</summary>
     [ParseChildren(true), PersistChildren(false)]
-    public class GridTableView : WebControl, INamingContainer
+    public partial class GridTableView : WebControl, INamingContainer
     {
         internal readonly GridTable Table = new GridTable();
         internal readonly List<GridColumn> AutoColumns = new List<GridColumn>();
@@ -217,7 +217,7 @@ namespace Telerik.Web.UI
     }
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadGrid : RadWebControl, INamingContainer, IPostBackEventHandler, IPostBackDataHandler
+    public partial class RadGrid : RadWebControl, INamingContainer, IPostBackEventHandler, IPostBackDataHandler
     {
         public const string PageCommandName = "Page";
         public const string SortCommandName = "Sort";
@@ -913,7 +913,7 @@ namespace Telerik.Web.UI
 namespace Telerik.Web.UI.GridExcelBuilder
 {
     /// <summary>Writes rows of text as an Excel 2003 XML (SpreadsheetML) workbook.</summary>
-    public static class ExcelMLWorkbook
+    public static partial class ExcelMLWorkbook
     {
         public static string Write(IEnumerable<string[]> rows)
         {

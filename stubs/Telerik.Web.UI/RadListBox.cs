@@ -14,7 +14,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadListBoxItem : ControlItem
+    public partial class RadListBoxItem : ControlItem
     {
         public RadListBoxItem() { }
         public RadListBoxItem(string text) { Text = text; }
@@ -30,14 +30,14 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadListBoxItemCollection : ControlItemCollection<RadListBoxItem>
+    public partial class RadListBoxItemCollection : ControlItemCollection<RadListBoxItem>
     {
         internal RadListBoxItemCollection(Control owner) : base(owner) { }
     }
 
     public enum ListBoxSelectionMode { Single, Multiple }
 
-    public class RadListBoxTransferredEventArgs : EventArgs
+    public partial class RadListBoxTransferredEventArgs : EventArgs
     {
         public RadListBoxTransferredEventArgs(IList<ControlItem> items, RadListBox source, RadListBox destination)
         {
@@ -51,7 +51,7 @@ namespace Telerik.Web.UI
     public delegate void RadListBoxTransferredEventHandler(object sender, RadListBoxTransferredEventArgs e);
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadListBox : RadWebControl, IPostBackDataHandler, IPostBackEventHandler, INamingContainer
+    public partial class RadListBox : RadWebControl, IPostBackDataHandler, IPostBackEventHandler, INamingContainer
     {
         private RadListBoxItemCollection _items;
         private bool _selectionChanged;

@@ -8,7 +8,7 @@ using System.Web.UI;
 
 namespace Telerik.Web.UI
 {
-    public class RadMenuItem : ControlItem
+    public partial class RadMenuItem : ControlItem
     {
         public RadMenuItem() { }
         public RadMenuItem(string text) { Text = text; }
@@ -19,12 +19,12 @@ namespace Telerik.Web.UI
         public bool IsSeparator { get; set; }
     }
 
-    public class RadMenuItemCollection : ControlItemCollection<RadMenuItem>
+    public partial class RadMenuItemCollection : ControlItemCollection<RadMenuItem>
     {
         internal RadMenuItemCollection(Control owner) : base(owner) { }
     }
 
-    public class RadMenuEventArgs : EventArgs
+    public partial class RadMenuEventArgs : EventArgs
     {
         public RadMenuEventArgs(RadMenuItem item) { Item = item; }
         public RadMenuItem Item { get; private set; }
@@ -33,7 +33,7 @@ namespace Telerik.Web.UI
     public delegate void RadMenuEventHandler(object sender, RadMenuEventArgs e);
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadMenu : RadWebControl, IPostBackEventHandler, INamingContainer
+    public partial class RadMenu : RadWebControl, IPostBackEventHandler, INamingContainer
     {
         private RadMenuItemCollection _items;
 
@@ -81,5 +81,5 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadContextMenu : RadMenu { }
+    public partial class RadContextMenu : RadMenu { }
 }

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class RadToolBarItem : ControlItem
+    public partial class RadToolBarItem : ControlItem
     {
         [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(RadToolBarItem)), Browsable(false)]
         public ITemplate ItemTemplate { get; set; }
@@ -21,7 +21,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadToolBarButton : RadToolBarItem
+    public partial class RadToolBarButton : RadToolBarItem
     {
         public RadToolBarButton() { }
         public RadToolBarButton(string text) { Text = text; }
@@ -44,12 +44,12 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadToolBarItemCollection : ControlItemCollection<RadToolBarItem>
+    public partial class RadToolBarItemCollection : ControlItemCollection<RadToolBarItem>
     {
         internal RadToolBarItemCollection(Control owner) : base(owner) { }
     }
 
-    public class RadToolBarEventArgs : EventArgs
+    public partial class RadToolBarEventArgs : EventArgs
     {
         public RadToolBarEventArgs(RadToolBarItem item) { Item = item; }
         public RadToolBarItem Item { get; private set; }
@@ -58,7 +58,7 @@ namespace Telerik.Web.UI
     public delegate void RadToolBarEventHandler(object sender, RadToolBarEventArgs e);
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadToolBar : RadWebControl, IPostBackEventHandler, INamingContainer
+    public partial class RadToolBar : RadWebControl, IPostBackEventHandler, INamingContainer
     {
         private RadToolBarItemCollection _items;
 

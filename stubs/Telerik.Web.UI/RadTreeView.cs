@@ -28,13 +28,13 @@ namespace Telerik.Web.UI
 {
     public enum TreeNodeExpandMode { ClientSide, ServerSide, ServerSideCallBack, WebService }
 
-    public interface IRadTreeNodeContainer
+    public partial interface IRadTreeNodeContainer
     {
         RadTreeNodeCollection Nodes { get; }
     }
 
     /// <summary>Item data exchanged with web service methods (serializable by JavaScriptSerializer).</summary>
-    public class ControlItemData
+    public partial class ControlItemData
     {
         private IDictionary<string, object> _attributes;
         public string Text { get; set; }
@@ -47,7 +47,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>Node data exchanged with the tree's web service methods.</summary>
-    public class RadTreeNodeData : ControlItemData
+    public partial class RadTreeNodeData : ControlItemData
     {
         public string ImageUrl { get; set; }
         public string ExpandedImageUrl { get; set; }
@@ -56,7 +56,7 @@ namespace Telerik.Web.UI
         public TreeNodeExpandMode ExpandMode { get; set; }
     }
 
-    public class RadTreeNodeCollection : ControlItemCollection<RadTreeNode>
+    public partial class RadTreeNodeCollection : ControlItemCollection<RadTreeNode>
     {
         private readonly IRadTreeNodeContainer _owner;
 
@@ -80,7 +80,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadTreeNode : ControlItem, IRadTreeNodeContainer
+    public partial class RadTreeNode : ControlItem, IRadTreeNodeContainer
     {
         private RadTreeNodeCollection _nodes;
 
@@ -148,26 +148,26 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadTreeNodeEventArgs : EventArgs
+    public partial class RadTreeNodeEventArgs : EventArgs
     {
         public RadTreeNodeEventArgs(RadTreeNode node) { Node = node; }
         public RadTreeNode Node { get; private set; }
     }
 
-    public class RadTreeNodeEditEventArgs : RadTreeNodeEventArgs
+    public partial class RadTreeNodeEditEventArgs : RadTreeNodeEventArgs
     {
         public RadTreeNodeEditEventArgs(RadTreeNode node, string text) : base(node) { Text = text; }
         public string Text { get; private set; }
     }
 
-    public class RadTreeNodeDragDropEventArgs : EventArgs
+    public partial class RadTreeNodeDragDropEventArgs : EventArgs
     {
         public RadTreeNodeDragDropEventArgs(List<RadTreeNode> dragged, string htmlElementId) { DraggedNodes = dragged; HtmlElementID = htmlElementId; }
         public List<RadTreeNode> DraggedNodes { get; private set; }
         public string HtmlElementID { get; private set; }
     }
 
-    public class RadTreeViewContextMenuEventArgs : RadTreeNodeEventArgs
+    public partial class RadTreeViewContextMenuEventArgs : RadTreeNodeEventArgs
     {
         public RadTreeViewContextMenuEventArgs(RadTreeNode node, RadMenuItem menuItem) : base(node) { MenuItem = menuItem; }
         public RadMenuItem MenuItem { get; private set; }
@@ -178,16 +178,16 @@ namespace Telerik.Web.UI
     public delegate void RadTreeViewDragDropEventHandler(object sender, RadTreeNodeDragDropEventArgs e);
     public delegate void RadTreeViewContextMenuEventHandler(object sender, RadTreeViewContextMenuEventArgs e);
 
-    public class TreeViewWebServiceSettings
+    public partial class TreeViewWebServiceSettings
     {
         public string Path { get; set; }
         public string Method { get; set; }
     }
 
-    public class RadTreeViewContextMenu : RadContextMenu { }
+    public partial class RadTreeViewContextMenu : RadContextMenu { }
 
     [ParseChildren(true), PersistChildren(false)]
-    public class RadTreeView : RadWebControl, IRadTreeNodeContainer, IPostBackEventHandler, IPostBackDataHandler
+    public partial class RadTreeView : RadWebControl, IRadTreeNodeContainer, IPostBackEventHandler, IPostBackDataHandler
     {
         private RadTreeNodeCollection _nodes;
         private readonly List<RadTreeNode> _checkChanged = new List<RadTreeNode>();
@@ -227,6 +227,7 @@ namespace Telerik.Web.UI
         public string SelectedValue { get { var n = SelectedNode; return n == null ? "" : n.Value; } }
 
         public RadTreeNode FindNodeByText(string text) { return Nodes.All().FirstOrDefault(n => n.Text == text); }
+        public void CollapseAllNodes() { foreach (var node in Nodes.All()) node.Expanded = false; }
         public RadTreeNode FindNodeByValue(string value) { return Nodes.All().FirstOrDefault(n => n.Value == value); }
         public RadTreeNode FindNodeByAttribute(string name, string value) { return Nodes.All().FirstOrDefault(n => n.Attributes[name] == value); }
         public void ExpandAllNodes() { foreach (var n in Nodes.All()) n.Expanded = true; }

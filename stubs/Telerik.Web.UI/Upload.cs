@@ -15,7 +15,7 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public class UploadedFile
+    public partial class UploadedFile
     {
         private readonly HttpPostedFile _file;
 
@@ -40,10 +40,10 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class UploadedFileCollection : List<UploadedFile> { }
+    public partial class UploadedFileCollection : List<UploadedFile> { }
 
     /// <summary>Shared by the upload controls: which posted files are theirs and which of them are valid.</summary>
-    public abstract class RadUploadBase : RadWebControl
+    public abstract partial class RadUploadBase : RadWebControl
     {
         public string[] AllowedFileExtensions { get; set; } = new string[0];
         public string TemporaryFolder { get; set; }
@@ -89,11 +89,11 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class RadUpload : RadUploadBase
+    public partial class RadUpload : RadUploadBase
     {
     }
 
-    public class RadAsyncUpload : RadUploadBase
+    public partial class RadAsyncUpload : RadUploadBase
     {
         public string HttpHandlerUrl { get; set; }
 
@@ -104,24 +104,24 @@ namespace Telerik.Web.UI
         }
     }
 
-    public interface IAsyncUploadConfiguration
+    public partial interface IAsyncUploadConfiguration
     {
         string TempTargetFolder { get; set; }
     }
 
-    public class AsyncUploadConfiguration : IAsyncUploadConfiguration
+    public partial class AsyncUploadConfiguration : IAsyncUploadConfiguration
     {
         public string TempTargetFolder { get; set; }
     }
 
-    public interface IAsyncUploadResult
+    public partial interface IAsyncUploadResult
     {
         string FileName { get; set; }
         long ContentLength { get; set; }
         string ContentType { get; set; }
     }
 
-    public class AsyncUploadResult : IAsyncUploadResult
+    public partial class AsyncUploadResult : IAsyncUploadResult
     {
         public string FileName { get; set; }
         public long ContentLength { get; set; }
@@ -133,7 +133,7 @@ namespace Telerik.Web.UI
     /// (query "TemporaryFolder", else the system temp folder), then Process is called and its result written
     /// as a JSON array.
     /// </summary>
-    public class AsyncUploadHandler : IHttpHandler
+    public partial class AsyncUploadHandler : IHttpHandler
     {
         public virtual bool IsReusable { get { return false; } }
 
@@ -168,7 +168,7 @@ namespace Telerik.Web.UI
         }
     }
 
-    public class ProgressAreaLocalization
+    public partial class ProgressAreaLocalization
     {
         public string Uploaded { get; set; }
         public string UploadedFiles { get; set; }
@@ -176,7 +176,7 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>Shows progress while a long request runs; that needs client polling, so it renders nothing.</summary>
-    public class RadProgressArea : RadWebControl
+    public partial class RadProgressArea : RadWebControl
     {
         public System.Globalization.CultureInfo Culture { get; set; }
         public Upload.ProgressIndicators ProgressIndicators { get; set; } = Upload.ProgressIndicators.All;
@@ -184,13 +184,13 @@ namespace Telerik.Web.UI
         protected override void Render(HtmlTextWriter writer) { }
     }
 
-    public class RadProgressManager : Control
+    public partial class RadProgressManager : Control
     {
         protected override void Render(HtmlTextWriter writer) { }
     }
 
     /// <summary>Progress values of the current request; kept for the request's life.</summary>
-    public class RadProgressContext
+    public partial class RadProgressContext
     {
         public static RadProgressContext Current
         {

@@ -6,17 +6,17 @@ using IXVEVO.PC.Common.Configuration;
 
 namespace IXVEVO.PC.API.Common.Interfaces
 {
-    public interface IConfigurePcApi
+    public partial interface IConfigurePcApi
     {
         void ConfigurePcApi(HttpConfiguration configuration);
     }
 
-    public interface IAuthenticationInfo
+    public partial interface IAuthenticationInfo
     {
         string AuthenticationPoint { get; }
     }
 
-    public class PcApiConfiguration : IConfigurePcApi, IAuthenticationInfo
+    public partial class PcApiConfiguration : IConfigurePcApi, IAuthenticationInfo
     {
         /// <summary>The REST API's controllers live in the server, so there are no routes to add.</summary>
         public void ConfigurePcApi(HttpConfiguration configuration)
@@ -32,12 +32,12 @@ namespace IXVEVO.PC.API.Common.Interfaces
 
 namespace IXVEVO.PC.API.Model.Interfaces
 {
-    public interface IPcApiFileStorage
+    public partial interface IPcApiFileStorage
     {
         string GetPcApiRootTempDirectory();
     }
 
-    public class PcApiFileStorage : IPcApiFileStorage
+    public partial class PcApiFileStorage : IPcApiFileStorage
     {
         public string GetPcApiRootTempDirectory()
         {
@@ -48,7 +48,7 @@ namespace IXVEVO.PC.API.Model.Interfaces
 
 namespace IXVEVO.PC.API.Utils
 {
-    public static class PcApiServiceRegistry
+    public static partial class PcApiServiceRegistry
     {
         public static readonly StandInContainer Container = new StandInContainer();
     }
@@ -57,7 +57,7 @@ namespace IXVEVO.PC.API.Utils
 namespace PC.Internal.WebAPI.Configuration
 {
     /// <summary>The server's internal web API: hosted by the server, not by this site.</summary>
-    public class PcWebApiConfigurator
+    public partial class PcWebApiConfigurator
     {
         public void ConfigurePcApi(HttpConfiguration configuration)
         {
@@ -67,7 +67,7 @@ namespace PC.Internal.WebAPI.Configuration
 
 namespace IXVEVO.PC.PAL.Model.FileStorageManagemet
 {
-    public static class FileStorageHelperFunctions
+    public static partial class FileStorageHelperFunctions
     {
         public static string GetPalRootTempDirectory()
         {

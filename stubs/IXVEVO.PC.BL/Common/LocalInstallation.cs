@@ -6,7 +6,7 @@ using System.Web.Hosting;
 
 namespace IXVEVO.PC.Common.Configuration
 {
-    public static class LocalInstallation
+    public static partial class LocalInstallation
     {
         /// <summary>appSetting "PCRootDirectory"; "~/..." is taken relative to the site.</summary>
         public static string GetRootDirectoryPath()

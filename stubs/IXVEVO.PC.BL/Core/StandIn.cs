@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 namespace IXVEVO.PC.BL.StandIn
 {
     /// <summary>Resolves a service type to a new instance of the class of this assembly that implements it.</summary>
-    public class StandInContainer
+    public partial class StandInContainer
     {
         private static readonly ConcurrentDictionary<Type, Type> _implementations = new ConcurrentDictionary<Type, Type>();
 
@@ -36,7 +36,7 @@ namespace IXVEVO.PC.BL.StandIn
     }
 
     /// <summary>The stand-in's data: each Seed/&lt;name&gt;.json is read once into its type and then kept and changed in memory.</summary>
-    public static class StandInData
+    public static partial class StandInData
     {
         private static readonly ConcurrentDictionary<string, object> _sections = new ConcurrentDictionary<string, object>();
         private static int _lastId = 100000;
@@ -66,7 +66,7 @@ namespace IXVEVO.PC.BL.StandIn
 
 namespace IXVEVO.PC.BL
 {
-    public static class BLRegistry
+    public static partial class BLRegistry
     {
         public static T Resolve<T>()
         {

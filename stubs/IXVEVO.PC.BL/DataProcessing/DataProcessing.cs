@@ -20,7 +20,7 @@ namespace IXVEVO.PC.LT.Model
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public class DPTaskRecord
+    public partial class DPTaskRecord
     {
         public int Id { get; set; }
         public DateTime InsertTime { get; set; }
@@ -31,13 +31,13 @@ namespace IXVEVO.PC.BL.StandIn
         public OperationStatus Status { get; set; }
     }
 
-    public class DataProcessingSeed
+    public partial class DataProcessingSeed
     {
         public bool HasOperationalDataProcessors = true;
         public List<DPTaskRecord> Tasks = new List<DPTaskRecord>();
     }
 
-    public static class DPQueueData
+    public static partial class DPQueueData
     {
         public static DataProcessingSeed Data
         {
@@ -67,13 +67,13 @@ namespace IXVEVO.PC.BL.StandIn
 
 namespace IXVEVO.PC.DP.BL
 {
-    public interface IDataProcessorData
+    public partial interface IDataProcessorData
     {
         /// <summary>Tasks in any of the states: ID, INSERT_TIME, DP_OPERATION_TYPE, QC_PROJECT, QC_RUN_ID, QC_USERNAME, STATUS.</summary>
         DataTable GetTasksInStatusTable(params OperationStatus[] statuses);
     }
 
-    public class DataProcessorData : IDataProcessorData
+    public partial class DataProcessorData : IDataProcessorData
     {
         public DataTable GetTasksInStatusTable(params OperationStatus[] statuses)
         {
@@ -95,7 +95,7 @@ namespace IXVEVO.PC.DP.BL
 
 namespace IXVEVO.PC.LTEM.Utils
 {
-    public static class ServiceRegistry
+    public static partial class ServiceRegistry
     {
         public static readonly StandInContainer Container = new StandInContainer();
     }
@@ -103,7 +103,7 @@ namespace IXVEVO.PC.LTEM.Utils
 
 namespace IXVEVO.PC.DataProcessor
 {
-    public class DataProcessorManager
+    public partial class DataProcessorManager
     {
         /// <summary>Cancels the task when it is still pending; a task already running or done is left as it is.</summary>
         public void CancelPendingDPTask(int taskId)
@@ -120,7 +120,7 @@ namespace IXVEVO.PC.DataProcessor
 
 namespace IXVEVO.PC.Trending.Business.ProjectManagment
 {
-    public static class ProjectsManager
+    public static partial class ProjectsManager
     {
         public static bool HasOperationalDataProcessors()
         {

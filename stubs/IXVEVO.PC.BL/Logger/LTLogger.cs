@@ -8,7 +8,7 @@ using IXVEVO.PC.Common.Configuration;
 
 namespace IXVEVO.LT.Logger
 {
-    public interface ILTLogger
+    public partial interface ILTLogger
     {
         void Entry(string method);
         void Exit(string method);
@@ -28,7 +28,7 @@ namespace IXVEVO.LT.Logger
         void Fatal(string message, Exception ex);
     }
 
-    public static class LTLogger
+    public static partial class LTLogger
     {
         private static readonly object _sync = new object();
         private static DateTime _confStamp;

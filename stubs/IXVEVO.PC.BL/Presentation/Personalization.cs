@@ -12,7 +12,7 @@ namespace IXVEVO.PC.BL.Personalizations
     }
 
     /// <summary>One stored setting: a user's data under a path for an entity.</summary>
-    public interface IPersonalization
+    public partial interface IPersonalization
     {
         string Path { get; set; }
         int EntityID { get; set; }
@@ -20,7 +20,7 @@ namespace IXVEVO.PC.BL.Personalizations
         string Data { get; set; }
     }
 
-    public class Personalization : IPersonalization
+    public partial class Personalization : IPersonalization
     {
         public string Path { get; set; }
         public int EntityID { get; set; }
@@ -31,7 +31,7 @@ namespace IXVEVO.PC.BL.Personalizations
 
 namespace IXVEVO.PC.Web.Data.Fetchers
 {
-    public class PersonalizationFetcher
+    public partial class PersonalizationFetcher
     {
         private static readonly List<IPersonalization> _records = new List<IPersonalization>();
 

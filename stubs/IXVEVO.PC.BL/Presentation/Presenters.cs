@@ -34,7 +34,7 @@ namespace IXVEVO.PC.Web.Presentation.Layout
         TimeSlotCalendar
     }
 
-    public class GridSettingsCollection
+    public partial class GridSettingsCollection
     {
         public int CurrentPageIndex { get; set; }
     }
@@ -138,7 +138,7 @@ namespace IXVEVO.PC.BL.Workspace
 namespace IXVEVO.PC.Common.Exceptions
 {
     [Serializable]
-    public class PCException : Exception
+    public partial class PCException : Exception
     {
         public PCException(string message) : base(message) { }
         public PCException(string message, Exception inner) : base(message, inner) { }
@@ -148,13 +148,13 @@ namespace IXVEVO.PC.Common.Exceptions
 namespace IXVEVO.PC.BL.RemoteExceptions
 {
     [Serializable]
-    public class EntityNotFoundException : Exception
+    public partial class EntityNotFoundException : Exception
     {
         public EntityNotFoundException(string message) : base(message) { }
     }
 
     [Serializable]
-    public class UserNotInProjectException : Exception
+    public partial class UserNotInProjectException : Exception
     {
         public UserNotInProjectException(string message) : base(message) { }
     }
@@ -164,7 +164,7 @@ namespace IXVEVO.PC.BL.RemoteExceptions.Exceptions
 {
     /// <summary>The server refused the user's credentials.</summary>
     [Serializable]
-    public class AuthenticationException : Exception
+    public partial class AuthenticationException : Exception
     {
         public AuthenticationException(string message) : base(message) { }
     }
@@ -172,7 +172,7 @@ namespace IXVEVO.PC.BL.RemoteExceptions.Exceptions
 
 namespace IXVEVO.PC.PCS.Common.Consts
 {
-    public static class CommonConstants
+    public static partial class CommonConstants
     {
         /// <summary>The header that a script's POST carries to show it comes from the site's own pages.</summary>
         public const string XSRF_HEADER = "X-XSRF-HEADER";
@@ -182,7 +182,7 @@ namespace IXVEVO.PC.PCS.Common.Consts
 namespace IXVEVO.PC.DAL
 {
     [Serializable]
-    public class DALException : Exception
+    public partial class DALException : Exception
     {
         public DALException(string message) : base(message) { }
     }
@@ -191,7 +191,7 @@ namespace IXVEVO.PC.DAL
 namespace IXVEVO.PC.LT.Design.Model.Workload
 {
     /// <summary>A row of the designer's tables: its values by column name.</summary>
-    public interface IRow
+    public partial interface IRow
     {
         object this[string column] { get; }
     }

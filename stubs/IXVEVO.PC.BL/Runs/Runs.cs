@@ -30,7 +30,7 @@ namespace IXVEVO.PC.BL.StandIn
         public List<RunRecord> Runs = new List<RunRecord>();
     }
 
-    public static class RunData
+    public static partial class RunData
     {
         public static List<RunRecord> All
         {
@@ -81,7 +81,7 @@ namespace IXVEVO.PC.Online.PresentationModel
 namespace IXVEVO.PC.PCS.Util.Helper
 {
     /// <summary>Splits a controller address "host[:port]".</summary>
-    public class LTOPConnectionHelper
+    public partial class LTOPConnectionHelper
     {
         public LTOPConnectionHelper(string controller)
         {
@@ -99,7 +99,7 @@ namespace IXVEVO.PC.PCS.Util.Helper
 namespace IXVEVO.PC.Online.Model
 {
     /// <summary>A load generator of a running test.</summary>
-    public class OnlineLoadGeneratorData
+    public partial class OnlineLoadGeneratorData
     {
         public enum HostStatus { ADDING, DOWN, INIT, DISCONNECTING, READY, BUSY, ACTIVE, FAILED, NOT_VALID }
         public enum HostPlatform { Windows, Linux, Docker }
@@ -111,7 +111,7 @@ namespace IXVEVO.PC.Online.Model
         public HostUtilization Utilization { get; set; }
     }
 
-    public class MOFWDetails
+    public partial class MOFWDetails
     {
         public string Name { get; set; }
     }
@@ -120,7 +120,7 @@ namespace IXVEVO.PC.Online.Model
 namespace IXVEVO.PC.LTOP.Proxy
 {
     /// <summary>The controller's view of a running test.</summary>
-    public interface ILTOPOnlineProxy : IDisposable
+    public partial interface ILTOPOnlineProxy : IDisposable
     {
         string HostName { get; set; }
         void SetConnectionParams(string machine, int port);
@@ -128,7 +128,7 @@ namespace IXVEVO.PC.LTOP.Proxy
         IEnumerable<Online.Model.MOFWDetails> GetMOFWDetails(int runId);
     }
 
-    public class LTOPOnlineProxy : ILTOPOnlineProxy
+    public partial class LTOPOnlineProxy : ILTOPOnlineProxy
     {
         public string HostName { get; set; }
 
@@ -157,13 +157,13 @@ namespace IXVEVO.PC.LTOP.Proxy
 
 namespace IXVEVO.PC.LTEM.Services
 {
-    public interface IPCRunTimeManagement
+    public partial interface IPCRunTimeManagement
     {
         void ConnectGenerators(int runId, List<string> names);
         void DisconnectGenerators(int runId, List<string> names);
     }
 
-    public class PCRunTimeManagement : IPCRunTimeManagement
+    public partial class PCRunTimeManagement : IPCRunTimeManagement
     {
         public void ConnectGenerators(int runId, List<string> names)
         {
@@ -188,12 +188,12 @@ namespace IXVEVO.PC.LTEM.Services
 
 namespace IXVEVO.PC.Registry
 {
-    public static class GlobalRegistry
+    public static partial class GlobalRegistry
     {
         /// <summary>Service containers by configuration string; every one hands out the stand-in's classes.</summary>
         public static readonly ContainerSet Containers = new ContainerSet();
 
-        public class ContainerSet
+        public partial class ContainerSet
         {
             private readonly StandInContainer _container = new StandInContainer();
 

@@ -8,7 +8,7 @@ using System.Web.SessionState;
 namespace IXVEVO.PC.Security.SSO
 {
     [Serializable]
-    public class AppContext
+    public partial class AppContext
     {
         [ThreadStatic]
         private static AppContext _threadContext;
@@ -64,7 +64,7 @@ namespace IXVEVO.PC.Security.SSO
     /// <summary>
     /// Signs each request in: the session keeps its AppContext under "AppContext"; a new session gets a new one.
     /// </summary>
-    public class SSOHttpModule : IHttpModule
+    public partial class SSOHttpModule : IHttpModule
     {
         private const string SessionKey = "AppContext";
 
@@ -104,7 +104,7 @@ namespace IXVEVO.PC.Security.SSO
 namespace IXVEVO.PC.Security.SSO.Interfaces
 {
     /// <summary>Marks HTTP handlers of the server's REST API that need a signed-in caller.</summary>
-    public interface IAuthenticationRequiredForPcApi
+    public partial interface IAuthenticationRequiredForPcApi
     {
     }
 }

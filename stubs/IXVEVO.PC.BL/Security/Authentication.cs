@@ -10,12 +10,12 @@ using IXVEVO.PC.Security.SSO;
 
 namespace IXVEVO.PC.BL.Authentication
 {
-    public interface IAuthenticationBL
+    public partial interface IAuthenticationBL
     {
         void LogOut();
     }
 
-    public class AuthenticationBL : IAuthenticationBL
+    public partial class AuthenticationBL : IAuthenticationBL
     {
         public void LogOut()
         {
@@ -26,7 +26,7 @@ namespace IXVEVO.PC.BL.Authentication
     }
 
     /// <summary>Runs the enclosed code as the current user in another domain and project, then restores the context.</summary>
-    public class UserImpersonationScope : IDisposable
+    public partial class UserImpersonationScope : IDisposable
     {
         private readonly AppContext _previous;
 
@@ -48,13 +48,13 @@ namespace IXVEVO.PC.BL.Authentication
 
 namespace IXVEVO.PC.BL.Authorization
 {
-    public interface IAuthorizationManager
+    public partial interface IAuthorizationManager
     {
         bool IsActionAllowed(string entity, string action);
     }
 
     /// <summary>Allows every action except those that Seed/users.json denies to the signed-in user.</summary>
-    public class AuthorizationManager : IAuthorizationManager
+    public partial class AuthorizationManager : IAuthorizationManager
     {
         public bool IsActionAllowed(string entity, string action)
         {
@@ -66,7 +66,7 @@ namespace IXVEVO.PC.BL.Authorization
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public class UserRecord
+    public partial class UserRecord
     {
         public UserRecord()
         {
@@ -78,12 +78,12 @@ namespace IXVEVO.PC.BL.StandIn
         public List<string> DeniedActions { get; set; }
     }
 
-    public class UsersSeed
+    public partial class UsersSeed
     {
         public List<UserRecord> Users = new List<UserRecord>();
     }
 
-    public static class UserDirectory
+    public static partial class UserDirectory
     {
         public static UserRecord Find(string name)
         {
@@ -96,7 +96,7 @@ namespace IXVEVO.PC.BL.StandIn
 namespace IXVEVO.PC.Common.Security
 {
     /// <summary>Reversible encryption of short texts (cookies, stored passwords): AES with a key derived from appSetting "CryptographyKey".</summary>
-    public class Cryptography
+    public partial class Cryptography
     {
         public string Encrypt(string text)
         {

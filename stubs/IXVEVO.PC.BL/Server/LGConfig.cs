@@ -15,7 +15,7 @@ namespace Mercury.PC.BL.OFW
     }
 
     /// <summary>A load generator as the over-firewall configuration names it.</summary>
-    public class Resource
+    public partial class Resource
     {
         public int Id { get; set; }
         public string Name { get; set; }
@@ -50,7 +50,7 @@ namespace Mercury.PC.BL.LGConfig
         Failure
     }
 
-    public interface ILGSettings
+    public partial interface ILGSettings
     {
         int ConnectionTimeout { get; }
         string MIListenerUserName { get; }
@@ -67,7 +67,7 @@ namespace Mercury.PC.BL.LGConfig
         bool UseClientCertificate { get; }
     }
 
-    public class LGSettings : ILGSettings
+    public partial class LGSettings : ILGSettings
     {
         public int ConnectionTimeout { get; set; }
         public string MIListenerUserName { get; set; }
@@ -85,13 +85,13 @@ namespace Mercury.PC.BL.LGConfig
         public bool UseClientCertificate { get; set; }
     }
 
-    public interface ILGTaskStatus
+    public partial interface ILGTaskStatus
     {
         TaskStatus Status { get; }
         string Error { get; }
     }
 
-    public class RemoteLGConfig
+    public partial class RemoteLGConfig
     {
         private static readonly Dictionary<int, LGTask> _tasks = new Dictionary<int, LGTask>();
 
@@ -173,7 +173,7 @@ namespace Mercury.PC.BL.LGConfig
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public class LGConfigSeed
+    public partial class LGConfigSeed
     {
         public Dictionary<string, LGSettings> Settings = new Dictionary<string, LGSettings>(StringComparer.OrdinalIgnoreCase);
     }

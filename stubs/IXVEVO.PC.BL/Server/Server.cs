@@ -12,14 +12,14 @@ using IXVEVO.PC.Security.SSO;
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public class ProjectRecord
+    public partial class ProjectRecord
     {
         public int Id { get; set; }
         public string Domain { get; set; }
         public string Name { get; set; }
     }
 
-    public class ServerSeed
+    public partial class ServerSeed
     {
         public string QCUrl = "";
         public string Culture = "en-US";
@@ -27,7 +27,7 @@ namespace IXVEVO.PC.BL.StandIn
         public List<ProjectRecord> Projects = new List<ProjectRecord>();
     }
 
-    public static class ServerData
+    public static partial class ServerData
     {
         public static ServerSeed Data
         {
@@ -38,17 +38,17 @@ namespace IXVEVO.PC.BL.StandIn
 
 namespace IXVEVO.PC.BL.Server
 {
-    public class ServerSettings
+    public partial class ServerSettings
     {
         public string QCUrl { get; set; }
     }
 
-    public interface IServerBL
+    public partial interface IServerBL
     {
         ServerSettings GetServerSettings();
     }
 
-    public class ServerBL : IServerBL
+    public partial class ServerBL : IServerBL
     {
         public ServerSettings GetServerSettings()
         {
@@ -70,7 +70,7 @@ namespace IXVEVO.PC.LTOM.Model.Model.Security
 namespace IXVEVO.PC.Web.Presentation.Impl
 {
     /// <summary>Signs a user in to a domain and project of the stand-in (user names of Seed/users.json; passwords are not kept).</summary>
-    public class LoginPresenter
+    public partial class LoginPresenter
     {
         private readonly string _serverUrl;
 
@@ -137,7 +137,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
 namespace IXVEVO.PC.Common.Utils
 {
-    public static class ServerCulture
+    public static partial class ServerCulture
     {
         /// <summary>The culture the server is set to (Seed/server.json), or null when it names none.</summary>
         public static CultureInfo GetCulture()
@@ -150,7 +150,7 @@ namespace IXVEVO.PC.Common.Utils
 
 namespace IXVEVO.PC.Services.ReportingEx
 {
-    public static class ReportsRemoteProvider
+    public static partial class ReportsRemoteProvider
     {
         /// <summary>The projects of the current domain: columns PROJECTID and PROJECT.</summary>
         public static DataTable GetProjects()
@@ -170,7 +170,7 @@ namespace IXVEVO.PC.Services.ReportingEx
 namespace IXVEVO.PC.Web.UI.Mail
 {
     /// <summary>Stand-in for the server's mail service: "sends" by appending the message to &lt;root&gt;\orchidtmp\mail\outbox.txt.</summary>
-    public class MailService
+    public partial class MailService
     {
         public static string AdminEmails
         {

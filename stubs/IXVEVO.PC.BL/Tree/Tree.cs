@@ -7,7 +7,7 @@ using IXVEVO.PC.BL.Tree.Model;
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public class TreeEntry
+    public partial class TreeEntry
     {
         public int Id { get; set; }
         public int ParentId { get; set; }
@@ -22,12 +22,12 @@ namespace IXVEVO.PC.BL.StandIn
         }
     }
 
-    public class TestPlanSeed
+    public partial class TestPlanSeed
     {
         public List<TreeEntry> Entries = new List<TreeEntry>();
     }
 
-    public static class TestPlanData
+    public static partial class TestPlanData
     {
         public static List<TreeEntry> Entries
         {
@@ -38,7 +38,7 @@ namespace IXVEVO.PC.BL.StandIn
 
 namespace IXVEVO.PC.BL.Tree.Model
 {
-    public abstract class Node
+    public abstract partial class Node
     {
         protected Node()
         {
@@ -54,11 +54,11 @@ namespace IXVEVO.PC.BL.Tree.Model
         public Dictionary<string, object> Properties { get; set; }
     }
 
-    public class Folder : Node
+    public partial class Folder : Node
     {
     }
 
-    public class Item : Node
+    public partial class Item : Node
     {
     }
 }
@@ -72,21 +72,21 @@ namespace IXVEVO.PC.BL.Tree
     }
 
     /// <summary>A tree of the server: the node with the given id and its children.</summary>
-    public interface ITreeBL
+    public partial interface ITreeBL
     {
         Node GetTree(int id, TreeDepth depth, bool foldersOnly);
     }
 
-    public interface IScriptTreeBL : ITreeBL
+    public partial interface IScriptTreeBL : ITreeBL
     {
     }
 
-    public interface ITestPlanTreeBL : ITreeBL
+    public partial interface ITestPlanTreeBL : ITreeBL
     {
     }
 
     /// <summary>A tree over the test plan's entries.</summary>
-    public abstract class TestPlanTreeBase
+    public abstract partial class TestPlanTreeBase
     {
         public virtual Node GetTree(int id, TreeDepth depth, bool foldersOnly)
         {
@@ -120,7 +120,7 @@ namespace IXVEVO.PC.BL.Tree
     }
 
     /// <summary>The test plan: folders and every kind of test.</summary>
-    public class TestPlanTreeBL : TestPlanTreeBase, ITestPlanTreeBL
+    public partial class TestPlanTreeBL : TestPlanTreeBase, ITestPlanTreeBL
     {
         protected override bool Includes(TreeEntry entry)
         {
@@ -129,7 +129,7 @@ namespace IXVEVO.PC.BL.Tree
     }
 
     /// <summary>The test plan's folders and scripts (no other tests).</summary>
-    public class ScriptTreeBL : TestPlanTreeBase, IScriptTreeBL
+    public partial class ScriptTreeBL : TestPlanTreeBase, IScriptTreeBL
     {
         protected override bool Includes(TreeEntry entry)
         {
@@ -137,13 +137,13 @@ namespace IXVEVO.PC.BL.Tree
         }
     }
 
-    public interface ITreeManager
+    public partial interface ITreeManager
     {
         Node GetTree(int id, TreeDepth depth);
     }
 
     /// <summary>Reads the tree of the BL interface TBL.</summary>
-    public class TreeManager<TBL> : ITreeManager where TBL : ITreeBL
+    public partial class TreeManager<TBL> : ITreeManager where TBL : ITreeBL
     {
         private readonly bool _foldersOnly;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace IXVEVO.PC.Web.UI.GenericTree
 {
-    public class Node
+    public partial class Node
     {
         public Node()
         {
