@@ -8,7 +8,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
 	/// Base class of the site's master pages: the body element, the page-wide skin, the session
 	/// keep-alive frame and the browser compatibility meta tag.
 	/// </summary>
-	public abstract class MasterBase : MasterPage
+	public abstract partial class MasterBase : MasterPage
 	{
 		internal const string SessionKeepAliveKey = "MasterBase.SessionKeepAlive";
 
