@@ -3,6 +3,7 @@
 # 127.0.0.1:$FCGI_PORT (default 9000) behind nginx. Builds the site first when it has not been built.
 # Stop it with Ctrl+C (or by ending this script's process group).
 set -e
+PATH="$PATH:/usr/sbin:/sbin"
 ROOT=$(cd "$(dirname "$0")" && pwd)
 HTTP_PORT=${HTTP_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}

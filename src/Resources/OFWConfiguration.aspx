@@ -5,7 +5,7 @@
         <asp:Label ID="lblSubHeader" runat="server" />
         <asp:Label ID="Label3" runat="server" Text="Connection timeout" AssociatedControlID="txtConnectionTimeout" />
         <asp:TextBox ID="txtConnectionTimeout" runat="server" />
-        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredConnectionTimeout" runat="server" TargetControlID="txtConnectionTimeout" FilterType="Numbers" />
+        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredConnectionTimeout" runat="server" TargetControlID="txtConnectionTimeout" />
         <asp:RegularExpressionValidator ID="ConnectionTimeoutValidator" runat="server" ControlToValidate="txtConnectionTimeout" ValidationExpression="\d+" ErrorMessage="The connection timeout must be a number." EnableClientScript="false" />
         <asp:RequiredFieldValidator ID="ConnectionTimeoutValidatorRequiredValidator" runat="server" ControlToValidate="txtConnectionTimeout" ErrorMessage="The connection timeout is required." EnableClientScript="false" />
         <asp:CustomValidator ID="ConnectionTimeoutCustomValidator" runat="server" ControlToValidate="txtConnectionTimeout" OnServerValidate="ConnectionTimeoutCustomValidator_ServerValidate" ErrorMessage="The connection timeout must be at least 1." EnableClientScript="false" />
@@ -20,10 +20,10 @@
         </asp:RadioButtonList>
         <asp:Label ID="Label5" runat="server" Text="Proxy name" AssociatedControlID="txtProxyName" />
         <asp:TextBox ID="txtProxyName" runat="server" />
-        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredProxyName" runat="server" TargetControlID="txtProxyName" FilterType="Custom" FilterMode="InvalidChars" InvalidChars=" " />
+        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredProxyName" runat="server" TargetControlID="txtProxyName" />
         <asp:Label ID="Label6" runat="server" Text="Proxy port" AssociatedControlID="txtProxyPort" />
         <asp:TextBox ID="txtProxyPort" runat="server" />
-        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredProxyPort" runat="server" TargetControlID="txtProxyPort" FilterType="Numbers" />
+        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredProxyPort" runat="server" TargetControlID="txtProxyPort" />
         <asp:RegularExpressionValidator ID="ProxyPortValidator" runat="server" ControlToValidate="txtProxyPort" ValidationExpression="\d+" ErrorMessage="The proxy port must be a number." EnableClientScript="false" />
         <asp:Label ID="Label7" runat="server" Text="Proxy user" AssociatedControlID="txtProxyUsername" />
         <asp:TextBox ID="txtProxyUsername" runat="server" />

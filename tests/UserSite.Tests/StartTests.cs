@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -102,6 +103,101 @@ namespace UserSite.Tests
 		{
 			var start = html.IndexOf("name=\"" + name + "\"");
 			return html.Substring(start, html.IndexOf("</select>", start) - start);
+		}
+	}
+}
+
+namespace UserSite.Tests
+{
+	[Collection("site")]
+	public class StartToolsTests
+	{
+		private readonly SiteFixture _site;
+
+		public StartToolsTests(SiteFixture site)
+		{
+			_site = site;
+		}
+
+		[Fact]
+		public void ScriptTranslatorReplacesResourceTokensAndHonoursTheBrowserCopy()
+		{
+			var script = _site.NewBrowser().Get("Templates/LoadingOverlayScreen.js.axd");
+			Assert.Equal("application/javascript", script.ContentType);
+			Assert.Contains("label.innerHTML = 'Preparing the page, please wait...';", script.Html);
+			Assert.DoesNotContain("Resources:JSResource", script.Html);
+
+			var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, new System.Uri(_site.BaseUri, "Templates/LoadingOverlayScreen.js.axd"));
+			request.Headers.IfModifiedSince = System.DateTimeOffset.UtcNow.AddMinutes(1);
+			using (var client = new System.Net.Http.HttpClient())
+				Assert.Equal(HttpStatusCode.NotModified, client.SendAsync(request).Result.StatusCode);
+		}
+
+		[Fact]
+		public void LogViewerShowsServerLogSwitchesLevelAndExports()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Log/Logs.aspx");
+			var conf = Path.Combine(_site.PCRoot, "dat", "ltlogconf.xml");
+			try
+			{
+				page = browser.PostBack(page, "ctl00$PageContent$RadToolBar1", "5");
+				Assert.Contains("<level value=\"Debug\" />", File.ReadAllText(conf));
+				browser.Get("General/dpq.aspx");
+				page = browser.PostBack(page, "ctl00$PageContent$RadToolBar1", "0");
+				Assert.Contains("DEBUG IXVEVO.PC.Web.UI.UserSite.General.dpq - Entry NeedDataSource", page.Html);
+
+				var export = browser.PostBack(page, "ctl00$PageContent$RadToolBar1", "6");
+				Assert.Contains("<Workbook", export.Html);
+				Assert.Contains("Entry NeedDataSource", export.Html);
+			}
+			finally
+			{
+				browser.PostBack(browser.Get("Log/Logs.aspx"), "ctl00$PageContent$RadToolBar1", "4");
+			}
+			Assert.Contains("<level value=\"Error\" />", File.ReadAllText(conf));
+			Assert.StartsWith("<?xml", File.ReadAllText(conf));
+		}
+
+		[Fact]
+		public void LogViewerShowsNoLinesForALogThatDoesNotExist()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.PostBack(browser.Get("Log/Logs.aspx"), "ctl00$PageContent$RadToolBar1", "3");
+			Assert.DoesNotContain("<td>Error</td>", page.Html);
+		}
+
+		[Fact]
+		public void OverFirewallSettingsAreShownSavedAndTheTaskEndReported()
+		{
+			var browser = _site.NewBrowser();
+			const string url = "Resources/OFWConfiguration.aspx?name=lg3&lname=lg3&mi=mil1&time=30";
+			var page = browser.Get(url);
+			Assert.Equal("Communication settings of lg3 through mil1", page.Text("lblSubHeader"));
+			Assert.Contains("value=\"20\" name=\"ctl00$PageContent$txtConnectionTimeout\"", page.Html);
+
+			var saving = browser.Click(page, "ctl00$PageContent$btnSaveOFWSetting", new Dictionary<string, string>
+			{
+				{ "txtConnectionTimeout", "45" },
+				{ "rdoConnectionType", "1" },
+				{ "txtProxyName", "proxy9" },
+				{ "txtProxyPort", "3128" }
+			});
+			Assert.Contains("name=\"ctl00$PageContent$ShowLoadingFrm\" value=\"true\"", saving.Html);
+			System.Threading.Thread.Sleep(1200);
+			var done = browser.PostBack(saving, "ctl00$PageContent$UpdateTaskTimer");
+			Assert.Equal("Over-firewall communication was configured.", done.Text("lblErrorTitle"));
+
+			var again = browser.Get(url);
+			Assert.Contains("value=\"45\" name=\"ctl00$PageContent$txtConnectionTimeout\"", again.Html);
+			Assert.Contains("value=\"proxy9\"", again.Html);
+		}
+
+		[Fact]
+		public void OverFirewallPageWithoutHostDetailsSaysSo()
+		{
+			var page = _site.NewBrowser().Get("Resources/OFWConfiguration.aspx?name=lg1");
+			Assert.Equal("The load generator details are missing from the request.", page.Text("lblError"));
 		}
 	}
 }
