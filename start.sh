@@ -1,7 +1,7 @@
 #!/bin/sh
 # Serves the site at http://127.0.0.1:$HTTP_PORT/loadtest/ (default 8080): Mono's FastCGI server on
 # 127.0.0.1:$FCGI_PORT (default 9000) behind nginx. Builds the site first when it has not been built.
-# Stop it with Ctrl+C (or by ending this script's process group).
+# Stop it with Ctrl+C or by sending this script TERM: it stops both servers.
 set -e
 PATH="$PATH:/usr/sbin:/sbin"
 ROOT=$(cd "$(dirname "$0")" && pwd)
@@ -37,7 +37,10 @@ http {
     }
 }
 CONF
-trap 'kill $FCGI 2>/dev/null' EXIT INT TERM
+trap 'kill $FCGI $NGINX 2>/dev/null' EXIT
+trap 'exit 0' INT TERM
 MONO_IOMAP=all fastcgi-mono-server4 /applications=/loadtest:"$ROOT/src/" /socket=tcp:127.0.0.1:$FCGI_PORT /printlog=false &
 FCGI=$!
-nginx -c "$RUN/nginx/nginx.conf" -p "$RUN/nginx"
+nginx -c "$RUN/nginx/nginx.conf" -p "$RUN/nginx" &
+NGINX=$!
+wait

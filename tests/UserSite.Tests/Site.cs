@@ -24,7 +24,7 @@ namespace UserSite.Tests
 			while (!File.Exists(Path.Combine(Root, "start.sh")))
 				Root = Path.GetDirectoryName(Root.TrimEnd('/'));
 			var httpPort = FreePort();
-			var start = new ProcessStartInfo("setsid", "./start.sh") { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+			var start = new ProcessStartInfo("/bin/sh", "start.sh") { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			start.EnvironmentVariables["HTTP_PORT"] = httpPort.ToString();
 			start.EnvironmentVariables["FCGI_PORT"] = FreePort().ToString();
 			start.EnvironmentVariables["RUN_DIR"] = Path.Combine(Root, "run", "test-" + httpPort);
@@ -67,7 +67,7 @@ namespace UserSite.Tests
 
 		public void Dispose()
 		{
-			Process.Start("kill", "-TERM -" + _site.Id).WaitForExit();
+			Process.Start("kill", "-TERM " + _site.Id).WaitForExit();
 			_site.WaitForExit(10000);
 		}
 
