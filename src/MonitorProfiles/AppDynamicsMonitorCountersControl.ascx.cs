@@ -1,5 +1,5 @@
 using IXVEVO.PC.LTOM.Model.Model.Entities;
-using IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls.AppDynamicsPropertiesControl;
+using static IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls.AppDynamicsPropertiesControl;
 using System;
 using System.Collections.Generic;
 using System.Linq;

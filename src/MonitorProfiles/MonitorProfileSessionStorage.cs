@@ -6,7 +6,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
     /// <summary>
     /// MonitorCenter storage for all sessions parameters.
     /// </summary>
-    public class MonitorProfileSessionStorage
+    public partial class MonitorProfileSessionStorage
     {
         /// <summary>
         /// All values share one dictionary stored under this session key, so ClearSessionParams

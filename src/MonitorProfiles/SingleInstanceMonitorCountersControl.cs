@@ -6,7 +6,7 @@ using IXVEVO.PC.WebUI.UserSite;
 using IXVEVO.PC.Web.UI.UserSite.MonitorProfiles;
 using Telerik.Web.UI;
 using System.Web.UI.WebControls;
-using TelerikSkinManager = IXVEVO.PC.Web.UI.UserSite.TelerikSkinManagerUtility;
+using TelerikSkinManager = IXVEVO.PC.Web.UI.TelerikSkinManagerUtility;
 using IXVEVO.LT.Utilities;
 using IXVEVO.PC.LTOM.Model;
 using IXVEVO.PC.Utilities.Measure;

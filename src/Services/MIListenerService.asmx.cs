@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.Services;
+using System.Web.Script.Services;
 
 namespace IXVEVO.PC.Web.UI.UserSite.Services
 {

@@ -21,7 +21,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
 	}
 
 	/// <summary>A toolbar button that is disabled when the signed-in user may not do its Permissions on its Entity.</summary>
-	public class AuthorizationToolBarButton : RadToolBarButton
+	public partial class AuthorizationToolBarButton : RadToolBarButton
 	{
 		public string Entity { get; set; }
 		public string Permissions { get; set; }
