@@ -1,0 +1,14 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls.TuxedoPropertiesControl" %>
+<asp:UpdatePanel ID="UpdatePanelTuxedoProperties" runat="server">
+    <ContentTemplate>
+        <asp:Label ID="LabelServer" runat="server" Text="Server" />
+        <asp:TextBox ID="TxtServer" runat="server" />
+        <asp:RequiredFieldValidator ID="ServerFieldValidator" runat="server" ControlToValidate="TxtServer" Text="*" />
+        <asp:Label ID="LabelClient" runat="server" Text="Client" />
+        <asp:TextBox ID="TxtClient" runat="server" />
+        <asp:Label ID="LabelUserName" runat="server" Text="User name" />
+        <asp:TextBox ID="TxtUserName" runat="server" />
+        <asp:Label ID="LabelPassword" runat="server" Text="Password" />
+        <asp:TextBox ID="TxtPassword" runat="server" TextMode="Password" />
+    </ContentTemplate>
+</asp:UpdatePanel>

@@ -1,0 +1,4 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.SiteScopeMonitorCountersControl" %>
+<telerik:RadTreeView ID="CountersRadTreeView" runat="server" CheckBoxes="true" OnNodeCheck="HandleNodeCheckedEvent">
+    <WebServiceSettings Path="~/MonitorProfiles/MonitorProfileEditMonitor.aspx" Method="LoadNodes" />
+</telerik:RadTreeView>
