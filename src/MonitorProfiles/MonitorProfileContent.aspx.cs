@@ -877,7 +877,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         private IEnumerable<IXVEVO.PC.BL.Tests.ITest> GetRelatedTests()
         {
             
-            Int32 profileId = Convert.ToInt32(MonitorProfileSessionStorage.GetSessionParam(Session, "ProfileId"));
+            Int32 profileId = _profile.ID;
            return TypedSession.iPCPresenter.GetTestPlanPresenter().GetRelatedTestsByMonitorId(profileId);
 
              

@@ -19,7 +19,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
     /// Popup page that pastes the monitor held in session into each profile chosen in the entity
     /// tree, collecting a message for each profile that is refused or fails.
     /// </summary>
-    public class MonitorProfileCopyMonitor : PageBase
+    public partial class MonitorProfileCopyMonitor : PageBase
     {
         private static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(MonitorProfileCopyMonitor));
 

@@ -45,7 +45,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
                 GetConnectedeLGList(true);
             }
             
-            return new { count = query.Count, items = query };
+            return new { count = query.Count, items = query.Skip(startIndex).Take(maximumRows) };
 
             
         }

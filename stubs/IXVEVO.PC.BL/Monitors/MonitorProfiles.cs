@@ -18,6 +18,8 @@ namespace IXVEVO.PC.BL.StandIn
     public partial class MonitorProfileRecord : MonitorProfile
     {
         public int ParentId { get; set; }
+        /// <summary>The user who holds the profile's edit lock, if any.</summary>
+        public string LockedBy { get; set; }
         /// <summary>The checked-in versions of a versioned profile, oldest first.</summary>
         public List<MonitorProfileVersion> Versions { get; set; }
     }
@@ -48,9 +50,6 @@ namespace IXVEVO.PC.BL.StandIn
 
     public static partial class MonitorsData
     {
-        /// <summary>Profile id to the session context that locked it for editing.</summary>
-        public static readonly Dictionary<int, Guid> Locks = new Dictionary<int, Guid>();
-
         public static MonitorsSeed Data
         {
             get { return StandInData.Get<MonitorsSeed>("monitors"); }
@@ -158,7 +157,7 @@ namespace IXVEVO.PC.MonitorProfileManager
         }
     }
 
-    /// <summary>Reads and changes the profiles of the stand-in. A change locks the profile for the session that makes it, until that session unlocks it; a profile locked by another session can't be changed.</summary>
+    /// <summary>Reads and changes the profiles of the stand-in. A design-time change locks the profile for the user who makes it until it is unlocked; a profile locked by another user can't be changed.</summary>
     public partial class MonitorProfileManager : IMonitorProfileManager
     {
         private readonly int _runId;
@@ -283,13 +282,12 @@ namespace IXVEVO.PC.MonitorProfileManager
             lock (StandInData.Sync)
             {
                 var record = MonitorsData.Find(profileId);
-                Guid owner;
-                var context = AppContext.Current == null ? Guid.Empty : AppContext.Current.ContextId;
+                var user = AppContext.Current == null ? null : AppContext.Current.UserName;
                 if (_runId == 0)
                 {
-                    if (MonitorsData.Locks.TryGetValue(profileId, out owner) && owner != context)
-                        throw new InvalidOperationException(string.Format("Monitor profile {0} is locked by another user.", profileId));
-                    MonitorsData.Locks[profileId] = context;
+                    if (record.LockedBy != null && !string.Equals(record.LockedBy, user, StringComparison.OrdinalIgnoreCase))
+                        throw new InvalidOperationException(string.Format("Monitor profile {0} is locked by {1}.", profileId, record.LockedBy));
+                    record.LockedBy = user;
                 }
                 change(record);
                 record.VerStamp++;
@@ -343,15 +341,11 @@ namespace IXVEVO.PC.BL.MonitorProfiles
 
     public partial class MonitorProfileBL : IMonitorProfileBL
     {
-        /// <summary>Releases the session's lock on the profile.</summary>
+        /// <summary>Releases the profile's edit lock.</summary>
         public void UnLock(int profileId)
         {
             lock (StandInData.Sync)
-            {
-                Guid owner;
-                if (MonitorsData.Locks.TryGetValue(profileId, out owner) && AppContext.Current != null && owner == AppContext.Current.ContextId)
-                    MonitorsData.Locks.Remove(profileId);
-            }
+                MonitorsData.Find(profileId).LockedBy = null;
         }
     }
 }
