@@ -30,6 +30,13 @@ namespace IXVEVO.PC.Web.UI.WebControls
 			_target = target;
 		}
 
+		protected override void OnPreRender(System.EventArgs e)
+		{
+			base.OnPreRender(e);
+			// Makes the page include the client callback script (WebForm_DoCallback).
+			Page.ClientScript.GetCallbackEventReference(this, "''", "null", null);
+		}
+
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "submit");
