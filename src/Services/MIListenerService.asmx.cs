@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.Services;
+using System.Web.Script.Services;
 
 namespace IXVEVO.PC.Web.UI.UserSite.Services
 {
@@ -44,7 +45,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
                 GetConnectedeLGList(true);
             }
             
-            return new { count = query.Count, items = query };
+            return new { count = query.Count, items = query.Skip(startIndex).Take(maximumRows) };
 
             
         }
