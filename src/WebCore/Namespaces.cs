@@ -8,3 +8,5 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static cla
 namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.WebControls { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.WebControls.Tools { internal static class NamespaceAnchor { } }

@@ -2,6 +2,7 @@
 namespace IXVEVO.LT.Log { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Activation { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.BL.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BLOL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Statistics { internal static class NamespaceAnchor { } }
@@ -27,6 +28,9 @@ namespace IXVEVO.PC.PCS.Common.Helper { internal static class NamespaceAnchor { 
 namespace IXVEVO.PC.PCS.Common.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common.Web.Security { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.ResourcesManager { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.ResourcesManager.Common { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Sched.ModelProvider { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Security.SSO.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Security.SSO.MessageHandlers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Topology.Model { internal static class NamespaceAnchor { } }

@@ -108,7 +108,7 @@ namespace IXVEVO.PC.Common.Security
             return DecryptData(text);
         }
 
-        public static string EncryptData(string text)
+        public string EncryptData(string text)
         {
             if (string.IsNullOrEmpty(text))
                 return text;
@@ -121,7 +121,7 @@ namespace IXVEVO.PC.Common.Security
             }
         }
 
-        public static string DecryptData(string text)
+        public string DecryptData(string text)
         {
             if (string.IsNullOrEmpty(text))
                 return text;
