@@ -314,6 +314,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.License
                 {
                     errors.Append(Translate("Filename") + " " + Server.HtmlEncode(file.GetName()) + "<br />");
                 }
+                lblNote.Text = errors.ToString();
             }
             else
             {
@@ -333,9 +334,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.License
             btnInstall.Enabled = true;
             SetToolbarStates();
 
-            // Read after the loop; if no file was uploaded, DataSource may not be a license list
-            // here.
-            if ((GridViewControl.DataSource as IList<IXVEVO.PC.Licenses.Model.Api.ILicense>).Count == 0)
+            // Read after the loop; when no valid file was uploaded there is no license list here.
+            if ((GridViewControl.DataSource as IList<IXVEVO.PC.Licenses.Model.Api.ILicense>)?.Count == 0)
             {
                 lblNote.Text = Translate("allLicensesAreInstalledOrExpired");
             }

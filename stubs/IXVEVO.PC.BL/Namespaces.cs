@@ -18,6 +18,11 @@ namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static c
 namespace IXVEVO.PC.LTOM.Model.BO { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.Users { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Licenses.ManageLicenses { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.Model.Api { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.PCLicense { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.PresenterInterfaces { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.Presenters { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Models { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Online.PresentationModel.Exceptions { internal static class NamespaceAnchor { } }
@@ -45,3 +50,4 @@ namespace IXVEVO.PC.Web.Util { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PCS.Common.Helper { internal static class NamespaceAnchor { } }
 namespace IXVEVO.SEV.BL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } }
+namespace Properties { internal static class NamespaceAnchor { } }

@@ -1,0 +1,3 @@
+function wopenModal(url, name, width, height) {
+    return window.open(url, name, 'width=' + width + ',height=' + height + ',resizable=yes');
+}
