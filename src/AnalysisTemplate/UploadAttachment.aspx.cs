@@ -274,7 +274,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
         {
             get
             {
-                string externalSessionID = TypedSession.ExternalSessionID;
+                string externalSessionID = UserSite.TypedSession.ExternalSessionID;
                 return string.Format(@"{0}\{1}{2}\", GetAppPath(), "orchidtmp\\InternalTempFiles\\", externalSessionID);
             }
 

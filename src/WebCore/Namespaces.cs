@@ -2,6 +2,7 @@
 namespace IXVEVO.PC.Web.UI.Uitilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.AGCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Administration { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.Common.Messages.Utility { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Controls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls.TestTree { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static class NamespaceAnchor { } }

@@ -68,7 +68,8 @@ namespace IXVEVO.PC.BL.Tree
     public enum TreeDepth
     {
         DIRECT_CHILDREN,
-        ALL
+        ALL,
+        Tests
     }
 
     /// <summary>A tree of the server: the node with the given id and its children.</summary>
