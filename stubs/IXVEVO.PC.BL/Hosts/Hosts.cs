@@ -300,14 +300,11 @@ namespace IXVEVO.PC.LTOP.Proxy
 				return HostData.Reach(HostName).Services.ToList();
 		}
 
-		/// <summary>The results of every check (-1) or of the check at that index.</summary>
+		/// <summary>The results of the host's default checks.</summary>
 		public IList<HostCheckResult> GetHostCheckResultsDefault(int checkId)
 		{
 			lock (StandInData.Sync)
-			{
-				var results = HostData.Reach(HostName).CheckResults;
-				return checkId < 0 ? results.ToList() : results.Skip(checkId).Take(1).ToList();
-			}
+				return HostData.Reach(HostName).CheckResults.ToList();
 		}
 
 		public void Dispose()
