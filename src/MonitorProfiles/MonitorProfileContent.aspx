@@ -42,7 +42,7 @@
     <telerik:RadGrid ID="RelatedTestsGrid" runat="server" AutoGenerateColumns="false" OnItemDataBound="RelatedTestsGrid_ItemDataBound">
         <MasterTableView>
             <Columns>
-                <telerik:GridTemplateColumn UniqueName="Id" HeaderText="ID"><ItemTemplate><asp:HyperLink ID="lnkTestId" runat="server" Text='<%# Eval("Id") %>' /></ItemTemplate></telerik:GridTemplateColumn>
+                <telerik:GridTemplateColumn UniqueName="Id" HeaderText="ID"><ItemTemplate><asp:HyperLink ID="lnkTestId" runat="server" Text='<%# Eval("ID") %>' /></ItemTemplate></telerik:GridTemplateColumn>
                 <telerik:GridBoundColumn UniqueName="Name" DataField="Name" HeaderText="Name" />
                 <telerik:GridBoundColumn UniqueName="Description" DataField="Description" HeaderText="Description" />
             </Columns>

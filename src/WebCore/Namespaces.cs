@@ -3,6 +3,7 @@ namespace IXVEVO.PC.Web.UI.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Uitilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.AGCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Administration { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.Common.Messages.Utility { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Controls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls.TestTree { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static class NamespaceAnchor { } }
@@ -10,3 +11,4 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorTemplates { internal static class Nam
 namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.WebControls.Tools { internal static class NamespaceAnchor { } }

@@ -9,13 +9,15 @@ namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Statistics { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users.Repositories { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.BL.Versions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Error.APIResponses { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Interfaces.Online { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.PCEntities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataLayerProvider { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Controllers { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.FileUtils.FileStorageAPI { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.LT.Common.Message.Api { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.LT.Common.Message.Impl.LocalizationMessages { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTEM.ProxyClient { internal static class NamespaceAnchor { } }
@@ -24,6 +26,8 @@ namespace IXVEVO.PC.LTOM.Model.Model.Entities { internal static class NamespaceA
 namespace IXVEVO.PC.LTOM.Model.PropertiesControls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.Users { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Licenses.ManageLicenses { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.PCLicense { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Licenses.Security { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.MachineRegistry { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Models { internal static class NamespaceAnchor { } }
@@ -39,8 +43,11 @@ namespace IXVEVO.PC.PCSGateway { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common.Web.Security { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Presentation { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.ResourcesManager { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.ResourcesManager.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.RuntimeService { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.RuntimeService.Common { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Sched.ModelProvider { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Security.SSO.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Security.SSO.MessageHandlers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Topology.Model { internal static class NamespaceAnchor { } }
@@ -51,7 +58,6 @@ namespace IXVEVO.PC.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Utilities.Measure { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.BusLogic { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Data.Releases { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.LoadTest { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.UserSite { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Util { internal static class NamespaceAnchor { } }
@@ -61,4 +67,6 @@ namespace IXVEVO.PC.WebUI.UserSite { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PCS.Common.Helper { internal static class NamespaceAnchor { } }
 namespace IXVEVO.SEV.BL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } }
+namespace Ionic.Zip { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
+namespace Properties { internal static class NamespaceAnchor { } }

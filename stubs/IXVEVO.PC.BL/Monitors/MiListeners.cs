@@ -47,15 +47,6 @@ namespace IXVEVO.PC.PCS
         Dictionary<int, List<MILConnectedLG>> GetConnectedLGsPerMIL(List<int> miListenerIds);
     }
 
-    public static partial class LabProxyFactory
-    {
-        /// <summary>The proxy of the lab service of the server at serverUri (answered in memory).</summary>
-        public static ILabProxy GetProxy(string serverUri)
-        {
-            return new LabProxy();
-        }
-    }
-
     public partial class LabProxy : ILabProxy
     {
         /// <summary>The load generators connected through each of the listeners.</summary>
@@ -64,10 +55,6 @@ namespace IXVEVO.PC.PCS
             lock (StandInData.Sync)
                 return StandInData.Get<MiListenersSeed>("milisteners").Listeners.Where(l => miListenerIds.Contains(l.Id))
                     .ToDictionary(l => l.Id, l => (l.ConnectedLGs ?? new List<string>()).Select(n => new MILConnectedLG { Name = n }).ToList());
-        }
-
-        public void Dispose()
-        {
         }
     }
 }
@@ -80,22 +67,11 @@ namespace IXVEVO.PC.Web.Presentation
     }
 }
 
-namespace IXVEVO.PC.BL.Tests
-{
-    public partial interface ITest
-    {
-        int Id { get; }
-        string Name { get; }
-        string Description { get; }
-    }
-}
-
 namespace IXVEVO.PC.Web.Presentation.Api
 {
     public partial interface IPresenter
     {
         IMiListenerPresenter GetMiListenerPresenter();
-        ITestPlanPresenter GetTestPlanPresenter();
     }
 
     public partial interface IMiListenerPresenter
@@ -120,11 +96,6 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         public Api.IMiListenerPresenter GetMiListenerPresenter()
         {
             return _miListenerPresenter ?? (_miListenerPresenter = new MiListenerPresenter());
-        }
-
-        public Api.ITestPlanPresenter GetTestPlanPresenter()
-        {
-            return new TestPlanPresenter();
         }
     }
 
@@ -154,16 +125,9 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             lock (StandInData.Sync)
                 return TestPlanData.Entries.Where(e => !e.IsFolder && e.Properties != null && e.Properties.ContainsKey("MonitorProfiles")
                         && e.Properties["MonitorProfiles"].ToString().Split(',').Contains(monitorProfileId.ToString()))
-                    .Select(e => new RelatedTest { Id = e.Id, Name = e.Name, Description = e.Properties.ContainsKey("Description") ? e.Properties["Description"].ToString() : "" })
+                    .Select(ScriptData.ToTest)
                     .ToList();
         }
-    }
-
-    public partial class RelatedTest : BL.Tests.ITest
-    {
-        public int Id { get; set; }
-        public string Name { get; set; }
-        public string Description { get; set; }
     }
 }
 

@@ -105,20 +105,23 @@ namespace IXVEVO.PC.LTOM.Model
         public string VcStatus { get; set; }
         public string VcCheckedOutBy { get; set; }
     }
+}
 
+namespace IXVEVO.PC
+{
     public static partial class VcHelper
     {
-        public static bool IsVersioned(MonitorProfile profile)
+        public static bool IsVersioned(LTOM.Model.MonitorProfile profile)
         {
             return !string.IsNullOrEmpty(profile.VcStatus);
         }
 
-        public static bool IsCheckedOut(MonitorProfile profile)
+        public static bool IsCheckedOut(LTOM.Model.MonitorProfile profile)
         {
             return profile.VcStatus == "Checked_Out";
         }
 
-        public static bool IsCheckedOutBy(MonitorProfile profile, string userName)
+        public static bool IsCheckedOutBy(LTOM.Model.MonitorProfile profile, string userName)
         {
             return IsCheckedOut(profile) && string.Equals(profile.VcCheckedOutBy, userName, StringComparison.OrdinalIgnoreCase);
         }
