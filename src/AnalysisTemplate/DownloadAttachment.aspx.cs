@@ -173,7 +173,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
         {
             get
             {
-                var SessionID = UserSite.TypedSession.ExternalSessionID;
+                var SessionID = TypedSession.ExternalSessionID;
                 return string.Format("{0}\\{1}{2}\\", GetAppPath(), "orchidtmp\\TempFiles\\", SessionID);
             }
         }

@@ -274,7 +274,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
         {
             get
             {
-                string externalSessionID = UserSite.TypedSession.ExternalSessionID;
+                string externalSessionID = TypedSession.ExternalSessionID;
                 return string.Format(@"{0}\{1}{2}\", GetAppPath(), "orchidtmp\\InternalTempFiles\\", externalSessionID);
             }
 

@@ -463,7 +463,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.License
             // One directory per session and file, named from the upper-cased file name with .TXT
             // and .DAT removed, e.g. keys.txt gives ...\KEYS.
             localPath = String.Format("{0}\\orchidtmp\\TempFiles\\{1}\\{2}",
-                LocalInstallation.GetRootDirectoryPath(), this.TypedSession.ExternalSessionID, fileName.ToUpper().Replace(".TXT", "")).Replace(".DAT", "");
+                LocalInstallation.GetRootDirectoryPath(), TypedSession.ExternalSessionID, fileName.ToUpper().Replace(".TXT", "")).Replace(".DAT", "");
             // The directory is cleared before saving, so the File.Exists check below finds nothing
             // and the upload is always written fresh.
             if (Directory.Exists(localPath)) { Directory.Delete(localPath, true); };

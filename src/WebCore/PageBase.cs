@@ -60,12 +60,6 @@ namespace IXVEVO.PC.Web.UI.Core
 			get { return string.Equals(Request.QueryString["fromQC"], "Y", StringComparison.OrdinalIgnoreCase); }
 		}
 
-		/// <summary>Instance access to the typed session, for pages that read it through "this".</summary>
-		public TypedSessionAccessor TypedSession
-		{
-			get { return TypedSessionAccessor.Instance; }
-		}
-
 		/// <summary>Asks the master page to embed the keep-alive frame (General/Defibrillator.aspx).</summary>
 		public void EnableSessionKeepAlive()
 		{

@@ -7,11 +7,6 @@ namespace IXVEVO.PC.Web.UI
 	/// <summary>Base class of the site's user controls: local-resource translation and toolbar images.</summary>
 	public partial class UserControlBase : UserControl
 	{
-		public TypedSessionAccessor TypedSession
-		{
-			get { return TypedSessionAccessor.Instance; }
-		}
-
 		public string Translate(string key)
 		{
 			return Core.PageBase.Translate(this, key);
