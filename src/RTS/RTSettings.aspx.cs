@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.LTOM.Model;

@@ -8,3 +8,4 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static cla
 namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.Utils.LoadTestWizardHelpers { internal static class NamespaceAnchor { } }

@@ -23,10 +23,7 @@ namespace IXVEVO.PC.Web.UI.Core
 		}
 
 		/// <summary>Pages that are posted from other pages skip the view-state hash comparison.</summary>
-		public virtual bool IgnoreXSRFPostBackCheck
-		{
-			get { return false; }
-		}
+		public virtual bool IgnoreXSRFPostBackCheck { get; set; }
 
 		public MasterBase CurrentMaster
 		{

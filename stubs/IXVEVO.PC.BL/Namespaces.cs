@@ -1,17 +1,22 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
+namespace IXVEVO.LT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Log { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Activation { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.BL.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BLOL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.BL.Projects { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Statistics { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users.Repositories { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Common.Config { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Error.APIResponses { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Interfaces.Online { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.PCEntities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Controllers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.LT.DB.Validation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.BO { internal static class NamespaceAnchor { } }
@@ -34,10 +39,11 @@ namespace IXVEVO.PC.Trending.Controllers { internal static class NamespaceAnchor
 namespace IXVEVO.PC.Trending.Presentation.Resources { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Util { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Data.Releases { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.LoadTest { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Model.Tests { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Util { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PCS.Common.Helper { internal static class NamespaceAnchor { } }
-namespace IXVEVO.SEV.BL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } }
+namespace Ionic.Zip { internal static class NamespaceAnchor { } }
+namespace PC.DynamicHostProvision { internal static class NamespaceAnchor { } }

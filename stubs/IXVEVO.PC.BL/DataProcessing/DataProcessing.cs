@@ -14,7 +14,10 @@ namespace IXVEVO.PC.LT.Model
         InProgress,
         Completed,
         Failed,
-        Canceled
+        Canceled,
+        FINISHED = Completed,
+        Finished = Completed,
+        FAILED = Failed
     }
 }
 
