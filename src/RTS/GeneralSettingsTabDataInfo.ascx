@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="IXVEVO.PC.Web.UI.UserSite.RTS.GeneralSettingsTabDataInfo" %>
+<h3><asp:Label ID="lblTitle" runat="server" /></h3>
+<asp:PlaceHolder ID="PlaceHolder1" runat="server" />
