@@ -18,7 +18,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
             // lets PreRender tell a real click apart from a postback that merely restores the
             // stored setting.
             cbSkipThisPage.Attributes["onclick"] = "SetClickedCheckbox('SkipThisPage')";
-            cbSkipThisPage.Checked = Wizard.SkipIntroduction == "1";
+            if (!IsPostBack)
+                cbSkipThisPage.Checked = Wizard.SkipIntroduction == "1";
         }
 
         protected override void OnPreRender(EventArgs e)

@@ -14,7 +14,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
         protected void Page_Load(object sender, EventArgs e)
         {
             listAvailableTransactions.AllowTransfer = true;
-            InitTransactionsList();
+            // Rebuilt from the definition, except on a transfer, whose items and selection come back with the post.
+            if (Request.Form["__EVENTTARGET"] != listAvailableTransactions.UniqueID)
+            {
+                listAvailableTransactions.Items.Clear();
+                listSelectedTransactions.Items.Clear();
+                InitTransactionsList();
+            }
             // Event handlers are not kept between requests, so this one is attached on every load.
             listAvailableTransactions.Transferred += new RadListBoxTransferredEventHandler(ListAvailableTransactionsTransferred);
         }

@@ -34,10 +34,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 			}
 		}
 
-		/// <summary>The designed test, or null when the request names none that the server has.</summary>
+		/// <summary>The designed test as the session's designer presenter holds it, or null when the request names no test that the server has.</summary>
 		public DesignLoadTest LoadTestObject
 		{
-			get { return _loadTestObject ?? (_loadTestObject = DesignLoadTestManager.GetDesignLoadTest(TestId)); }
+			get
+			{
+				if (_loadTestObject == null && DesignLoadTestManager.GetDesignLoadTest(TestId) != null)
+					_loadTestObject = GetPresenter(TestId).GetDesignLoadTest();
+				return _loadTestObject;
+			}
 		}
 
 		/// <summary>The run of a running test (query "runID"), 0 when there is none.</summary>

@@ -366,6 +366,7 @@ namespace IXVEVO.PC.DataProcessor
             {
                 task.TrendStartTime = start;
                 task.TrendEndTime = end;
+                task.PublishState = "waiting";
             }
             Task.Run(() => Process(task));
             return task.Id;
