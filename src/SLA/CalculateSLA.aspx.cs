@@ -438,7 +438,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
                 TaskId = -1;
 
                 // Any end status other than FINISHED, including FAILED, shows the failure panel.
-                if (dpTask.ProgerssStatus == OperationStatus.FINISHED)
+                if (dpTask.ProgerssStatus == OperationStatus.Completed)
                 {
                     OperationSuccessPanel.Visible = true;
                 }
@@ -463,7 +463,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
         /// <param name="task">DataProcessor task</param>
         private string GetProgressState(DPTaskProperties task)
         {
-            if (task.ProgerssStatus == OperationStatus.FAILED)
+            if (task.ProgerssStatus == OperationStatus.Failed)
             {
                 // For a failed task the sub-status names the step that failed, and that is what is
                 // shown.

@@ -423,7 +423,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
                 if (tasks != null)
                 {
                     var slaTasks = tasks.Where((DPTaskProperties t) => ((t.DpOperation == Operation.CostPerTransaction || t.DpOperation == Operation.SLA) &&
-                        t.ProgerssStatus == OperationStatus.Finished)).ToList();
+                        t.ProgerssStatus == OperationStatus.Completed)).ToList();
                     DateTime from = testRun.StartTime.Value;
                     DateTime to = testRun.EndTime.Value;
                     

@@ -14,10 +14,7 @@ namespace IXVEVO.PC.LT.Model
         InProgress,
         Completed,
         Failed,
-        Canceled,
-        FINISHED = Completed,
-        Finished = Completed,
-        FAILED = Failed
+        Canceled
     }
 }
 

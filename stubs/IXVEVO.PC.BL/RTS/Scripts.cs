@@ -30,7 +30,7 @@ namespace IXVEVO.PC.BL.StandIn
 
     public static partial class ScriptFiles
     {
-        /// <summary>The script's files in a zip under its folder, as a download from the server gives them.</summary>
+        /// <summary>The script's files in a zip under its folder, with the server's download notes, as a download from the server gives them.</summary>
         public static void WriteZip(int scriptId, string zipPath)
         {
             var script = RtsData.Script(scriptId);
@@ -42,6 +42,9 @@ namespace IXVEVO.PC.BL.StandIn
                 lock (StandInData.Sync)
                     foreach (var file in script.Files)
                         zip.AddEntry(folder + "/" + file.Key, file.Value, Encoding.UTF8);
+                // What the test-management server adds to every script it hands out.
+                zip.AddEntry(folder + "/Download.xml", string.Format("<Download ScriptId=\"{0}\" />", scriptId), Encoding.UTF8);
+                zip.AddEntry(folder + "/information.txt", "Script " + folder, Encoding.UTF8);
                 zip.Save(zipPath);
             }
         }
@@ -55,7 +58,9 @@ namespace IXVEVO.PC.BL.StandIn
                     using (var stream = new MemoryStream())
                     {
                         entry.Extract(stream);
-                        files[Path.GetFileName(entry.FileName)] = Encoding.UTF8.GetString(stream.ToArray());
+                        stream.Position = 0;
+                        using (var reader = new StreamReader(stream, Encoding.UTF8, true))
+                            files[Path.GetFileName(entry.FileName)] = reader.ReadToEnd();
                     }
             lock (StandInData.Sync)
             {
