@@ -140,7 +140,9 @@ namespace IXVEVO.PC.Web.LoadTest.SEV
                         entry.ExtractWithPassword(stream, password);
                     else
                         entry.Extract(stream);
-                    project = JsonConvert.DeserializeObject<SevProjectFile>(System.Text.Encoding.UTF8.GetString(stream.ToArray()));
+                    stream.Position = 0;
+                    using (var reader = new StreamReader(stream, System.Text.Encoding.UTF8, true))
+                        project = JsonConvert.DeserializeObject<SevProjectFile>(reader.ReadToEnd());
                 }
             }
             foreach (var service in project.Services)
