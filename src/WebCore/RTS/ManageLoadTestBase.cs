@@ -113,7 +113,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 		}
 
 		/// <summary>True when the design is opened read only (query "readOnly=1") or may not be changed.</summary>
-		protected bool UIShouldBeDisabled()
+		protected internal bool UIShouldBeDisabled()
 		{
 			return Request.QueryString["readOnly"] == "1" || (LoadTestObject != null && LoadTestObject.IsReadOnly);
 		}
@@ -239,7 +239,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
-			if (ManagePage != null && Request.QueryString["readOnly"] == "1" || LoadTestObject != null && LoadTestObject.IsReadOnly)
+			if (ManagePage != null && ManagePage.UIShouldBeDisabled())
 				foreach (var control in ControlsToDisable.ToList())
 					foreach (var c in new[] { control }.Concat(ManageLoadTestBase.Descendants(control)).OfType<WebControl>())
 						c.Enabled = false;
