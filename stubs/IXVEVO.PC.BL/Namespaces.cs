@@ -1,4 +1,5 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
+namespace IXVEVO.LT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.ExceptionManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Log { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Utilities { internal static class NamespaceAnchor { } }
@@ -9,6 +10,7 @@ namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Statistics { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users.Repositories { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Common.Config { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Error.APIResponses { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Interfaces.Online { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.PCEntities { internal static class NamespaceAnchor { } }
@@ -18,6 +20,7 @@ namespace IXVEVO.PC.FileUtils.FileStorageAPI { internal static class NamespaceAn
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Common.Message.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Common.Message.Impl.LocalizationMessages { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.LT.DB.Validation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTEM.ProxyClient { internal static class NamespaceAnchor { } }
@@ -58,6 +61,7 @@ namespace IXVEVO.PC.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Utilities.Measure { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.BusLogic { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Data.Releases { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Model.Tests { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.UserSite { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Util { internal static class NamespaceAnchor { } }
@@ -65,8 +69,8 @@ namespace IXVEVO.PC.WebLayer.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.WebUI.UI { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.WebUI.UserSite { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PCS.Common.Helper { internal static class NamespaceAnchor { } }
-namespace IXVEVO.SEV.BL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } }
 namespace Ionic.Zip { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
+namespace PC.DynamicHostProvision { internal static class NamespaceAnchor { } }
 namespace Properties { internal static class NamespaceAnchor { } }

@@ -200,7 +200,7 @@ namespace UserSite.Tests
 			var zip = browser.Click(browser.Get("Scripts/DownloadScript.aspx?ScriptId=101"), Content + "btnDownload");
 			Assert.Equal("application/zip", zip.ContentType);
 			using (var archive = ZipFile.Read(new MemoryStream(zip.Body)))
-				Assert.Equal(new[] { "Action.c", "globals.h", "Login script.usr", "vuser_end.c", "vuser_init.c" }, archive.EntryFileNames.OrderBy(n => n));
+				Assert.Equal(new[] { "Action.c", "globals.h", "Login script.usr", "Login.prm", "users.dat", "vuser_end.c", "vuser_init.c" }, archive.EntryFileNames.OrderBy(n => n));
 		}
 
 		[Fact]

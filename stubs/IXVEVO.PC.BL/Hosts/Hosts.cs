@@ -345,7 +345,7 @@ namespace IXVEVO.PC.BL.GeneralSettings
 
 namespace IXVEVO.PC.RTS.BL
 {
-	public static partial class RTSGeneralSettings
+	public partial class RTSGeneralSettings
 	{
 		/// <summary>The server's general settings by name (Seed/hosts.json "GeneralSettings").</summary>
 		public static IDictionary<string, IGeneralSetting> GetGeneralSettingsResources()

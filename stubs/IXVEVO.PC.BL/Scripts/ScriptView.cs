@@ -17,23 +17,22 @@ namespace IXVEVO.PC.Web.LoadTest
 	}
 
 	/// <summary>
-	/// A script's files in &lt;root&gt;/orchidtmp/TempFiles/&lt;session&gt;/Script_&lt;id&gt;: the zip, and unless only the zip is
-	/// wanted, its files unpacked beside it. A .usr names its actions in its [Actions] section ("name=file") and
+	/// A script's files in &lt;root&gt;/orchidtmp/TempFiles/&lt;session&gt;/Script_&lt;id&gt;: the zip, and once a file of it is
+	/// asked for, its files unpacked beside it. A .usr names its actions in its [Actions] section ("name=file") and
 	/// its other files in [ExtraFiles].
 	/// </summary>
 	public partial class ScriptLogicManager
 	{
 		private readonly int _scriptId;
 		private readonly string _folder;
-		private readonly bool _zipOnly;
 		private readonly string _name;
 		private string _scriptFolder;
 
-		public ScriptLogicManager(int scriptId, string sessionId, int? version, bool zipOnly, string name)
+		/// <summary>showAllScripts: the server's choice of which of a test's scripts to show; a script id names one here.</summary>
+		public ScriptLogicManager(int scriptId, string sessionId, int? version, bool showAllScripts, string name = "")
 		{
 			_scriptId = scriptId;
-			_zipOnly = zipOnly;
-			_name = name;
+			_name = name ?? "";
 			_folder = Path.Combine(LocalInstallation.GetRootDirectoryPath(), "orchidtmp", "TempFiles", sessionId, "Script_" + scriptId);
 		}
 
@@ -107,9 +106,8 @@ namespace IXVEVO.PC.Web.LoadTest
 					var files = Path.Combine(_folder, "files");
 					if (Directory.Exists(files))
 						Directory.Delete(files, true);
-					if (!_zipOnly)
-						using (var archive = ZipFile.Read(zip))
-							archive.ExtractAll(files);
+					using (var archive = ZipFile.Read(zip))
+						archive.ExtractAll(files);
 					var script = Directory.Exists(files) ? Directory.GetFiles(files, "*.*", SearchOption.AllDirectories)
 						.FirstOrDefault(f => f.EndsWith(".usr", StringComparison.OrdinalIgnoreCase) || f.EndsWith(".jmx", StringComparison.OrdinalIgnoreCase)) : null;
 					_scriptFolder = script == null ? files : Path.GetDirectoryName(script);
@@ -129,19 +127,6 @@ namespace IXVEVO.PC.Web.LoadTest
 	}
 }
 
-namespace IXVEVO.PC.LTOM.Model
-{
-	public partial class GroupScript
-	{
-		public int ID { get; set; }
-	}
-
-	public partial class Group
-	{
-		public GroupScript Script { get; set; }
-	}
-}
-
 namespace IXVEVO.PC.Online.PresentationModel.Interface
 {
 	public partial interface IGroupsManager
@@ -158,16 +143,8 @@ namespace IXVEVO.PC.Online.PresentationModel.Interface
 
 namespace IXVEVO.PC.Online.PresentationModel.Presenter
 {
-	public partial class Presenter
-	{
-		public Interface.IDesignGroupPresenter GetDesignGroupPresenter()
-		{
-			return new DesignGroupPresenter();
-		}
-	}
-
-	/// <summary>The run's Vuser groups: the stand-in's runs have none.</summary>
-	internal partial class DesignGroupPresenter : Interface.IDesignGroupPresenter, Interface.IGroupsManager
+	/// <summary>The run's Vuser groups as the script view reads them (the run's presenter, RTS/LoadTest.cs).</summary>
+	internal partial class DesignGroupPresenter : Interface.IGroupsManager
 	{
 		public Interface.IGroupsManager GroupsManager
 		{
@@ -180,7 +157,7 @@ namespace IXVEVO.PC.Online.PresentationModel.Presenter
 
 		public LTOM.Model.Group GetGroupDataByName(string groupName)
 		{
-			return null;
+			return LoadGroup(groupName);
 		}
 	}
 }

@@ -82,7 +82,15 @@ namespace IXVEVO.PC.BL.StandIn
 			object protocol = null;
 			if (entry.Properties != null)
 				entry.Properties.TryGetValue("ProtocolType", out protocol);
-			return new TestEntity { ID = entry.Id, Name = entry.Name, ProtocolType = protocol as string, Description = entry.Description, LastModified = script == null ? (DateTime?)null : script.LastModified };
+			object user = null;
+			if (entry.Properties != null)
+				entry.Properties.TryGetValue("VcUserName", out user);
+			return new TestEntity
+			{
+				ID = entry.Id, Name = entry.Name, ProtocolType = protocol as string, Description = entry.Description,
+				LastModified = script == null ? (DateTime?)null : script.LastModified,
+				VcUserName = user as string, VcStatus = user == null ? null : BL.Versions.VcStatus.CheckedOut.ToString()
+			};
 		}
 	}
 }
@@ -171,6 +179,8 @@ namespace IXVEVO.PC.BL.Tests
 		string VcStatus { get; }
 		string Description { get; set; }
 		DateTime? LastModified { get; }
+		/// <summary>The user who has the test checked out, or null.</summary>
+		string VcUserName { get; }
 	}
 
 	public partial class TestEntity : ITest
@@ -181,6 +191,7 @@ namespace IXVEVO.PC.BL.Tests
 		public string VcStatus { get; set; }
 		public string Description { get; set; }
 		public DateTime? LastModified { get; set; }
+		public string VcUserName { get; set; }
 	}
 
 	public partial interface ITestBL
@@ -313,6 +324,16 @@ namespace IXVEVO.PC.BL.Versions
 		{
 			return PC.VcHelper.IsVersioningEnabled();
 		}
+
+		public static bool IsCheckedOut(BL.Tests.ITest test)
+		{
+			return PC.VcHelper.IsCheckedOut(test);
+		}
+
+		public static bool IsCheckedOutByMe(BL.Tests.ITest test)
+		{
+			return PC.VcHelper.IsCheckedOutByMe(test);
+		}
 	}
 }
 
@@ -327,10 +348,16 @@ namespace IXVEVO.PC
 			return project != null && project.VersioningEnabled;
 		}
 
-		/// <summary>Nothing is ever checked out in the stand-in: a test's status is checked out by the current user only when it says so.</summary>
+		/// <summary>A test is checked out when a user holds it (test-plan property "VcUserName").</summary>
+		public static bool IsCheckedOut(BL.Tests.ITest test)
+		{
+			return test != null && test.VcStatus == BL.Versions.VcStatus.CheckedOut.ToString();
+		}
+
 		public static bool IsCheckedOutByMe(BL.Tests.ITest test)
 		{
-			return test.VcStatus == BL.Versions.VcStatus.CheckedOut.ToString();
+			return IsCheckedOut(test) && Security.SSO.AppContext.Current != null
+				&& string.Equals(test.VcUserName, Security.SSO.AppContext.Current.UserName, StringComparison.OrdinalIgnoreCase);
 		}
 	}
 }
