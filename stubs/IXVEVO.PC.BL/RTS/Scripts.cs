@@ -1,4 +1,4 @@
-// Stand-in for the server's test and script store as the run-time settings services use it: tests of Seed/testplan.json, script files of Seed/rts.json handed out and taken back as zips, and the analysis-data flows whose scripts have run-time settings.
+// Stand-in for the server's script store as the run-time settings services use it: a script zip taken back as the script's new content (Seed/scripts.json store), and the analysis-data flows whose scripts have run-time settings.
 using System;
 using System.Collections.Generic;
 using System.IO;
