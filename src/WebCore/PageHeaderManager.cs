@@ -25,17 +25,17 @@ namespace IXVEVO.PC.Web.UI
 			page.Header.Controls.Add(script);
 		}
 
-		public static void RegisterStylesheetLink(Page page, string key, string url, bool last)
+		public static void RegisterStylesheetLink(Page page, string key, string url, bool addInFront)
 		{
 			if (!Register(page, "css:" + key) || page.Header == null)
 				return;
 			var link = new HtmlLink { Href = url };
 			link.Attributes["rel"] = "stylesheet";
 			link.Attributes["type"] = "text/css";
-			if (last)
-				page.Header.Controls.Add(link);
-			else
+			if (addInFront)
 				page.Header.Controls.AddAt(0, link);
+			else
+				page.Header.Controls.Add(link);
 		}
 
 		public static void RegisterJavascript(Page page, Type type, string script)

@@ -12,13 +12,14 @@ using IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard.UserUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using IXVEVO.PC.Web.Presentation.Common;
 using Telerik.Web.UI;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
 {
-    public partial class AssignTestToTestSet : Presentation.Common.iPCPersistPage
+    public partial class AssignTestToTestSet : IXVEVO.PC.Web.Presentation.Common.iPCPersistPage
     {
         private const string ERR_CREATE_NEW_TEST_INSTANCE = "UnableToCreate";
         private const string ERR_NO_TEST_SELECTED = "NoTestSelected";

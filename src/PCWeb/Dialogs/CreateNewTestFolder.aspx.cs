@@ -4,8 +4,6 @@ using System.Web.UI;
 using IXVEVO.PC.Web.Model.Impl;
 using IXVEVO.PC.Utils;
 using IXVEVO.PC.Web.Model.Api;
-using IXVEVO.PC.Web.UI.UserSite.Security.Enums;
-using IXVEVO.PC.Web.UI.UserSite.Security;
 using IXVEVO.PC.Web.UI.UserSite.Images;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs

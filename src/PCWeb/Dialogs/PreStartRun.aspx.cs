@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.UI;
 using IXVEVO.PC.Common;
 using IXVEVO.PC.Web.Model.Api;
 using IXVEVO.PC.Web.Model.Impl;

@@ -68,7 +68,9 @@ namespace IXVEVO.PC.BL.Tree
     public enum TreeDepth
     {
         DIRECT_CHILDREN,
-        ALL
+        ALL,
+        /// <summary>The node and its direct children, tests included.</summary>
+        Tests
     }
 
     /// <summary>A tree of the server: the node with the given id and its children.</summary>
