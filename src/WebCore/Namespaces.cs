@@ -12,6 +12,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAn
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard.UserUtils { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.ResourcesPC { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.WebControls { internal static class NamespaceAnchor { } }

@@ -918,7 +918,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             Session["CandidateReservationsResponse"] = candidateReservationsResponse;
             if (candidateReservationsResponse != null)
             {
-                LoadTest loadTest = BLRegistry.Resolve<ILoadTestBL>().Get(LoadTestID);
+                var loadTest = BLRegistry.Resolve<ILoadTestBL>().Get(LoadTestID);
 
                 bool isTestValid = candidateReservationsResponse.IsTestValid &&
                                    (!TestSetPresenter.IsTestSupportsVersioning() || loadTest.VcVersionNumber != 1);

@@ -41,10 +41,44 @@ namespace IXVEVO.PC.BL.StandIn
         public int Id { get; set; }
         public int TestSetId { get; set; }
         public int TestId { get; set; }
+        public string Responsible { get; set; }
+    }
+
+    /// <summary>What a load test demands of the lab; a test-plan test without a record demands 1 Vuser and a controller.</summary>
+    public partial class LoadTestRecord
+    {
+        public LoadTestRecord()
+        {
+            Hosts = new List<string>();
+        }
+
+        public int Id { get; set; }
+        public int Vusers { get; set; }
+        public List<string> Hosts { get; set; }
+        public string Controller { get; set; }
+        public bool IsInvalid { get; set; }
+    }
+
+    /// <summary>A timeslot of a test instance; its times are minutes from the site's start.</summary>
+    public partial class ReservationRecord
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public int TestInstanceId { get; set; }
+        public int StartsInMinutes { get; set; }
+        public int DurationInMinutes { get; set; }
+        public int Hosts { get; set; }
+        public int Vusers { get; set; }
+        public int? PostRunAction { get; set; }
+        public int? VUDs { get; set; }
     }
 
     public partial class DialogsSeed
     {
+        public int VuserLimit;
+        public int HostLimit;
+        public List<LoadTestRecord> LoadTests = new List<LoadTestRecord>();
+        public List<ReservationRecord> Reservations = new List<ReservationRecord>();
         public List<string> VersionedProjects = new List<string>();
         public List<string> LayoutZones = new List<string>();
         public List<LayoutItemRecord> DefaultLayout = new List<LayoutItemRecord>();
@@ -58,6 +92,24 @@ namespace IXVEVO.PC.BL.StandIn
         public static DialogsSeed Data
         {
             get { return StandInData.Get<DialogsSeed>("dialogs"); }
+        }
+
+        /// <summary>When the site started: the seed's timeslot times count from here.</summary>
+        public static readonly System.DateTime Started = System.DateTime.Now;
+
+        /// <summary>The test's demands (a default record for a test the seed does not name).</summary>
+        public static LoadTestRecord LoadTest(int testId)
+        {
+            lock (StandInData.Sync)
+            {
+                var record = Data.LoadTests.FirstOrDefault(l => l.Id == testId);
+                if (record == null)
+                {
+                    record = new LoadTestRecord { Id = testId, Vusers = 1, Hosts = new List<string> { "Controller: Dedicated" }, Controller = "controller1" };
+                    Data.LoadTests.Add(record);
+                }
+                return record;
+            }
         }
 
         /// <summary>Bumped on every change of the test plan or the test sets, so trees know when to rebind.</summary>

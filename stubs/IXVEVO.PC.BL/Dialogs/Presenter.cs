@@ -89,7 +89,7 @@ namespace IXVEVO.PC.BL.Tests
     /// <summary>A test of the test plan.</summary>
     public partial interface ITest
     {
-        int ID { get; }
+        int Id { get; }
         string Name { get; }
         /// <summary>The user who has the test checked out, or null.</summary>
         string VcUserName { get; }
@@ -97,7 +97,7 @@ namespace IXVEVO.PC.BL.Tests
 
     public partial class Test : ITest
     {
-        public int ID { get; set; }
+        public int Id { get; set; }
         public string Name { get; set; }
         public string VcUserName { get; set; }
 
@@ -105,7 +105,7 @@ namespace IXVEVO.PC.BL.Tests
         public static Test Find(int id)
         {
             var entry = DialogsData.FindTest(id);
-            return entry == null || entry.IsFolder ? null : new Test { ID = entry.Id, Name = entry.Name, VcUserName = DialogsData.Property(entry, "VcUserName") };
+            return entry == null || entry.IsFolder ? null : new Test { Id = entry.Id, Name = entry.Name, VcUserName = DialogsData.Property(entry, "VcUserName") };
         }
     }
 }

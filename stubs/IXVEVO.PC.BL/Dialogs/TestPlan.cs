@@ -52,11 +52,14 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 if (entry == null)
                     return -1;
                 if (DialogsData.IsVersioningEnabled)
+                {
                     DialogsData.SetProperty(entry, "VcUserName", userName);
+                    DialogsData.SetProperty(entry, "Version", 1);
+                }
                 if (dataSetId.HasValue)
                     DialogsData.SetProperty(entry, "DataSetId", dataSetId.Value);
                 if (addToTestSet)
-                    TestSetPresenter.AddInstance(testSetId, entry.Id);
+                    TestSetPresenter.AddInstance(testSetId, entry.Id, userName);
                 return entry.Id;
             }
         }

@@ -154,16 +154,16 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         public int CreateTestInstance(int testSetId, int testId, string userName)
         {
             lock (StandInData.Sync)
-                return AddInstance(testSetId, testId);
+                return AddInstance(testSetId, testId, userName);
         }
 
         /// <summary>A new instance of an existing test in an existing test set, else -1.</summary>
-        internal static int AddInstance(int testSetId, int testId)
+        internal static int AddInstance(int testSetId, int testId, string userName)
         {
             var test = DialogsData.FindTest(testId);
             if (test == null || test.IsFolder || !Sets.Any(s => s.Id == testSetId && !s.IsFolder))
                 return -1;
-            var instance = new InstanceRecord { Id = StandInData.NewId(), TestSetId = testSetId, TestId = testId };
+            var instance = new InstanceRecord { Id = StandInData.NewId(), TestSetId = testSetId, TestId = testId, Responsible = userName };
             DialogsData.Data.Instances.Add(instance);
             DialogsData.Version++;
             return instance.Id;
