@@ -9,9 +9,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.Controls { internal static class NamespaceAn
 namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls.TestTree { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Activation { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.General { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard.UserUtils { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ResourcesPC { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.WebControls { internal static class NamespaceAnchor { } }

@@ -3,6 +3,7 @@ namespace IXVEVO.LT.Exceptions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Log { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.API.ClientBL { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.API.Common.Impl { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Activation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BLOL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BV.BuildingBlock { internal static class NamespaceAnchor { } }
@@ -20,10 +21,12 @@ namespace IXVEVO.PC.Common.Error.APIResponses { internal static class NamespaceA
 namespace IXVEVO.PC.Common.Interfaces.Online { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.PCEntities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Resources { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.DataProcessor.Client { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Controllers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Models { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Globalization { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Infra.Library.Utilities.API { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Model.Security { internal static class NamespaceAnchor { } }
@@ -52,6 +55,7 @@ namespace IXVEVO.PC.Trending.Controllers { internal static class NamespaceAnchor
 namespace IXVEVO.PC.Trending.Presentation.Resources { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Util { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Utils { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.WEB { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Data.Releases { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Api.LoadTest { internal static class NamespaceAnchor { } }

@@ -9,6 +9,7 @@ using IXVEVO.PC.BL.Hosts;
 using IXVEVO.PC.Web.Model.Api;
 using IXVEVO.PC.Web.Presentation.Common;
 using Telerik.Web.UI;
+using IHost = IXVEVO.PC.Web.Model.Api.IHost;
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
 {
     public partial class AddHost : iPCPage

@@ -26,7 +26,6 @@ using IXVEVO.PC.BL;
 using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.Hosts;
 using IXVEVO.PC.PCS.Util;
-using Microsoft.Reporting.WebForms;
 using IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs

@@ -38,6 +38,7 @@ using IXVEVO.PC.BL.Hosts;
 using IXVEVO.PC.LTOM.Model.Enums;
 using IXVEVO.PC.QC.Common;
 using IReservation = IXVEVO.PC.Web.Model.Api.IReservation;
+using IHost = IXVEVO.PC.BL.Hosts.IHost;
 using PostRunActionEnforce = IXVEVO.PC.LT.Model.PostRunActionEnforce;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs

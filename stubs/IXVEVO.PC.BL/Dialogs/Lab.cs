@@ -7,7 +7,6 @@ using IXVEVO.PC.BL.StandIn;
 using IXVEVO.PC.BL.Tree;
 using IXVEVO.PC.BL.Tree.Model;
 using IXVEVO.PC.LTOM.Model;
-using IHost = IXVEVO.PC.Web.Model.Api.IHost;
 
 namespace IXVEVO.PC.BL.StandIn
 {
@@ -63,15 +62,41 @@ namespace IXVEVO.PC.BL.Hosts
 {
     public enum HostState
     {
+        Operational,
+        NonOperational,
+        Unavailable,
         Active,
-        Idle,
-        Unavailable
+        Idle
     }
 
     public enum HostRunTimeState
     {
+        Idle,
         Unallocated,
         Allocated
+    }
+
+    /// <summary>A host of the lab.</summary>
+    public partial interface IHost
+    {
+        int ID { get; set; }
+        string Name { get; set; }
+        string Installation { get; set; }
+        string OsType { get; set; }
+        HostState State { get; set; }
+        HostRunTimeState RunTimeState { get; set; }
+        HostPurposes Purposes { get; set; }
+        string LocationID { get; set; }
+        string MIListnerID { get; set; }
+        string Attributes { get; set; }
+        string Priority { get; set; }
+        bool SSLEnabled { get; set; }
+        bool SisEnabled { get; set; }
+        DateTime CreationTime { get; set; }
+        int BelongsToPools { get; set; }
+        string PUID { get; set; }
+        string Domain { get; set; }
+        string Source { get; set; }
     }
 
     public partial interface IHostBL
@@ -120,35 +145,9 @@ namespace IXVEVO.PC.BL.Hosts
     }
 }
 
-namespace IXVEVO.PC.Web.Model.Api
-{
-    /// <summary>A host of the lab.</summary>
-    public partial interface IHost
-    {
-        int ID { get; set; }
-        string Name { get; set; }
-        string Installation { get; set; }
-        string OsType { get; set; }
-        HostState State { get; set; }
-        HostRunTimeState RunTimeState { get; set; }
-        HostPurposes Purposes { get; set; }
-        string LocationID { get; set; }
-        string MIListnerID { get; set; }
-        string Attributes { get; set; }
-        string Priority { get; set; }
-        bool SSLEnabled { get; set; }
-        bool SisEnabled { get; set; }
-        DateTime CreationTime { get; set; }
-        int BelongsToPools { get; set; }
-        string PUID { get; set; }
-        string Domain { get; set; }
-        string Source { get; set; }
-    }
-}
-
 namespace IXVEVO.PC.Web.Model.Impl
 {
-    public partial class HostModel : Api.IHost
+    public partial class HostModel : BL.Hosts.IHost
     {
         public int ID { get; set; }
         public string Name { get; set; }
@@ -169,7 +168,7 @@ namespace IXVEVO.PC.Web.Model.Impl
         public string Domain { get; set; }
         public string Source { get; set; }
 
-        internal static Api.IHost From(LabHostRecord record)
+        internal static BL.Hosts.IHost From(LabHostRecord record)
         {
             HostState state;
             HostRunTimeState runTimeState;
@@ -179,11 +178,13 @@ namespace IXVEVO.PC.Web.Model.Impl
             {
                 ID = record.Id, Name = record.Name, Installation = record.Installation, OsType = record.OsType, State = state, RunTimeState = runTimeState,
                 Purposes = new HostPurposes(record.Purposes), LocationID = record.LocationID, MIListnerID = record.MIListnerID, Attributes = record.Attributes,
-                Priority = record.Priority, SSLEnabled = record.SSLEnabled, SisEnabled = record.SisEnabled, Source = record.Source
+                Priority = record.Priority, SSLEnabled = record.SSLEnabled, SisEnabled = record.SisEnabled, Source = record.Source,
+                LogicalName = record.LogicalName, CloudAccount = record.CloudAccount,
+                MIListnerName = DialogsData.Data.MIListeners.Where(l => l.Id.ToString() == record.MIListnerID).Select(l => l.Name).FirstOrDefault() ?? "None"
             };
         }
 
-        internal static void CopyTo(Api.IHost host, LabHostRecord record)
+        internal static void CopyTo(BL.Hosts.IHost host, LabHostRecord record)
         {
             record.Name = host.Name;
             record.Installation = host.Installation;
