@@ -1,6 +1,7 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
 namespace IXVEVO.PC.Web.UI.DataBinding { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Grids { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.ResultsManageSystem.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Uitilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.AGCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Administration { internal static class NamespaceAnchor { } }

@@ -5,6 +5,7 @@ namespace IXVEVO.LT.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.API.ClientBL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.API.Common.Impl { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Activation { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BLOL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BV.BuildingBlock { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.ColumnSets { internal static class NamespaceAnchor { } }
@@ -37,6 +38,8 @@ namespace IXVEVO.PC.Licenses.ManageLicenses { internal static class NamespaceAnc
 namespace IXVEVO.PC.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Models { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Online.PresentationModel.Exceptions { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.PC { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.PC.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.DB { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.DB.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.Data { internal static class NamespaceAnchor { } }
@@ -66,6 +69,7 @@ namespace IXVEVO.PC.Web.Presentation.Grids { internal static class NamespaceAnch
 namespace IXVEVO.PC.Web.Presentation.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Util { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Websites { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PCS.Common.Helper { internal static class NamespaceAnchor { } }
 namespace IXVEVO.SEV.BL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } }

@@ -13,7 +13,6 @@ using Telerik.Web.UI;
 using System.Web.UI;
 using IXVEVO.PC.Web.UI.UserSite.Templates;
 using IXVEVO.PC.Web.UI.UserSite.Images;
-using IXVEVO.PC.Web.UI.UserSite.PCWeb.Resources;
 using System.Web;
 using System.Web.Services;
 using System.Web.UI.WebControls;

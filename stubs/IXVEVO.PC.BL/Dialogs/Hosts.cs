@@ -339,7 +339,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             lock (StandInData.Sync)
             {
                 if (DialogsData.Data.Hosts.Any(h => string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
-                    throw new PC.Common.Exceptions.PCException(string.Format("The lab already has a host named {0}.", name));
+                    throw new global::IXVEVO.PC.Common.Exceptions.PCException(string.Format("The lab already has a host named {0}.", name));
                 var record = new LabHostRecord { Id = StandInData.NewId(), Private = true, Source = QC.Common.QCListNames.ListNames.HOST_SOURCE_LOCAL, RunTimeState = HostRunTimeState.Unallocated.ToString() };
                 Set(record, name, installation, platform, state, purposes, locationId, miListenerId, attributes, priority, sslEnabled);
                 DialogsData.Data.Hosts.Add(record);
@@ -356,7 +356,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 if (record == null)
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Host {0} was not found.", hostId));
                 if (DialogsData.Data.Hosts.Any(h => h.Id != hostId && string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
-                    throw new PC.Common.Exceptions.PCException(string.Format("The lab already has a host named {0}.", name));
+                    throw new global::IXVEVO.PC.Common.Exceptions.PCException(string.Format("The lab already has a host named {0}.", name));
                 Set(record, name, installation, platform, state, purposes, locationId, miListenerId, attributes, priority, sslEnabled);
             }
         }
@@ -380,7 +380,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             lock (StandInData.Sync)
             {
                 if (DialogsData.Data.AutHosts.Any(h => string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
-                    throw new PC.Common.Exceptions.PCException(string.Format("There is already an AUT host named {0}.", name));
+                    throw new global::IXVEVO.PC.Common.Exceptions.PCException(string.Format("There is already an AUT host named {0}.", name));
                 DialogsData.Data.AutHosts.Add(new AutHostRecord { Name = name, LogicalName = logicalName, Platform = platform, Protocol = protocol, OsType = osType, UnixPrompt = unixPrompt, UserName = userName });
             }
         }

@@ -1,0 +1,22 @@
+<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Templates/CleanAjaxTemplate.Master" Inherits="IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.CreateAnalysisTemplate" Title="Analysis Template" %>
+<asp:Content ContentPlaceHolderID="PageContent" runat="server">
+    <asp:Panel ID="PanelCreate" runat="server">
+        <asp:UpdatePanel ID="UpdatePanel2" runat="server">
+            <ContentTemplate>
+                <table>
+                    <tr><td><asp:Label ID="lblName" runat="server" Text="Name:" /></td>
+                        <td><asp:TextBox ID="txtName" runat="server" MaxLength="255" />
+                            <asp:RequiredFieldValidator ID="RVAnalysisTemplateName" runat="server" ControlToValidate="txtName" Display="Dynamic" /></td></tr>
+                    <tr id="trMPTree" runat="server"><td><asp:Label ID="lblAnalysisTemplate" runat="server" Text="Folder:" /></td>
+                        <td><asp:PlaceHolder ID="placeHolderAnalysisTemplate" runat="server" /></td></tr>
+                    <tr><td><asp:Label ID="lblDescription" runat="server" Text="Description:" /></td>
+                        <td><asp:TextBox ID="txtDescription" runat="server" TextMode="MultiLine" /></td></tr>
+                </table>
+                <asp:Label ID="lblMessagesTitle" runat="server" />
+                <asp:Label ID="lblMessages" runat="server" />
+            </ContentTemplate>
+        </asp:UpdatePanel>
+    </asp:Panel>
+    <asp:Button ID="btnOK" runat="server" Text="OK" OnClick="btnCreate_Click" />
+    <asp:Button ID="btnClose" runat="server" Text="Cancel" OnClientClick="GetRadWindow().Close();return false;" CausesValidation="false" />
+</asp:Content>

@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Templates/CleanAjaxTemplate.Master" Inherits="IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.CreateTopologyFolder" Title="Create Topology Folder" %>
+<asp:Content ContentPlaceHolderID="PageContent" runat="server">
+    <asp:Panel ID="PanelCreateTopologyFolder" runat="server">
+        <asp:Label ID="LblTopologyFolderName" runat="server" Text="Folder name:" />
+        <asp:TextBox ID="TxtTopologyFolderName" runat="server" MaxLength="255" />
+        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredTextBoxExtender1" runat="server" TargetControlID="TxtTopologyFolderName" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="TxtTopologyFolderName" Display="Dynamic" />
+        <asp:Label ID="lblCreateMessagesTitle" runat="server" />
+        <asp:Label ID="lblCreateMessages" runat="server" />
+    </asp:Panel>
+    <asp:Button ID="linkButton" runat="server" Text="Cancel" OnClientClick="GetRadWindow().Close();return false;" CausesValidation="false" />
+    <asp:Button ID="btnOK" runat="server" Text="OK" OnClick="btnOK_Click" />
+</asp:Content>
