@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.BL.Api;
-using IXVEVO.PC.BL.BLRegistry;
+using IXVEVO.PC.BL;
 using IXVEVO.PC.BL.LoadTests;
 using IXVEVO.PC.BL.Runs;
 using IXVEVO.PC.Web.Model;
@@ -57,7 +57,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             IRunBL runBL = BLRegistry.Resolve<IRunBL>();
             IRun run = runBL.Get(Presenter.SelectedRunId);
             ILoadTestBL lTestBL = BLRegistry.Resolve<ILoadTestBL>();
-            LoadTest lTest = lTestBL.Get(run.LoadTestID);
+            var lTest = lTestBL.Get(run.LoadTestID);
 
             HashSet<int> ids = new HashSet<int>();
             foreach (var g in lTest.Groups)

@@ -304,6 +304,7 @@ namespace IXVEVO.PC.BL.LoadTests
             {
                 ID = id, Name = entry.Name, Domain = Security.SSO.AppContext.Current.Domain, Project = Security.SSO.AppContext.Current.Project,
                 Controller = new ActualHost { Name = record.Controller },
+                Groups = (record.Scripts ?? new List<int>()).Select(s => new Group { Script = new Script { ID = s } }).ToList(),
                 VcVersionNumber = int.TryParse(DialogsData.Property(entry, "Version"), out version) ? version : 2
             };
         }

@@ -82,7 +82,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.PAL
         {
             if (string.IsNullOrEmpty(newName))
             {
-                lblCreateMessages.Text = Resources.NameIsEmpty;
+                lblCreateMessages.Text = Properties.Resources.NameIsEmpty;
                 return false;
             }
 
@@ -90,7 +90,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.PAL
             {
                 lblCreateMessages.Text =
                     "<table class='InfoMessage' style='width:200px;'><tr><td><img src='" +
-                    ConstImages.WARNING_IMAGE + "' /></td><td><font color='red'>" + Resources.NameAlreadyExists + "</font></td></tr></table>";
+                    ConstImages.WARNING_IMAGE + "' /></td><td><font color='red'>" + Properties.Resources.NameAlreadyExists + "</font></td></tr></table>";
                 return false;
             }
 

@@ -27,7 +27,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.PAL
                                                                 ConstImages.ERROR_MESSAGE + "'/>" +
                                                             "</div>" +
                                                             "<div style='display: inline-block;' class='fieldValidator'>" +
-                                                                Resources.NameIsEmpty +
+                                                                Properties.Resources.NameIsEmpty +
                                                             "</div>" +
                                                         "</div>";
             if (!Page.IsPostBack)
@@ -103,7 +103,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.PAL
                                                 "<img style='vertical-align: middle; margin-right: 10px; padding-bottom: 4px;' " +
                                                         "src='" + ConstImages.ERROR_MESSAGE + "'/>" +
                                                 "</div>" +
-                                                "<div style='display: inline-block;' class='fieldValidator'>"+ Resources.NameIsEmpty +  "</div>" +
+                                                "<div style='display: inline-block;' class='fieldValidator'>"+ Properties.Resources.NameIsEmpty +  "</div>" +
                                                 "</div>";
                 return false;
             }
@@ -115,7 +115,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.PAL
                                             "<img style='vertical-align: middle; margin-right: 10px; padding-bottom: 4px;' " +
                                                 "src='" + ConstImages.ERROR_MESSAGE + "'/>" +
                                                 "</div>" +
-                                                "<div style='display: inline-block;' class='fieldValidator'>" + Resources.NameAlreadyExists + "</div>" +
+                                                "<div style='display: inline-block;' class='fieldValidator'>" + Properties.Resources.NameAlreadyExists + "</div>" +
                                                 "</div>";
                 return false;
             }

@@ -1,0 +1,15 @@
+<%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Templates/CleanAjaxTemplate.Master" Inherits="IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.PAL.CreateNewPALReportFolder" %>
+<asp:Content ContentPlaceHolderID="PageContent" runat="server">
+    <asp:Panel ID="PanelCreateNewTestFolder" runat="server">
+        <asp:Label ID="LblTestFolderName" runat="server" Text="Name:" />
+        <asp:TextBox ID="txtFolderName" runat="server" MaxLength="255" />
+        <ajaxToolkit:FilteredTextBoxExtender ID="FilteredTextBoxExtender1" runat="server" TargetControlID="txtFolderName" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtFolderName" Display="Dynamic" />
+        <asp:Label ID="lblDescription" runat="server" Text="Description:" />
+        <asp:TextBox ID="txtNewDescription" runat="server" TextMode="MultiLine" />
+        <asp:Label ID="lblCreateMessagesTitle" runat="server" />
+        <asp:Label ID="lblCreateMessages" runat="server" />
+    </asp:Panel>
+    <asp:Button ID="linkButton" runat="server" Text="Cancel" OnClientClick="GetRadWindow().Close();return false;" CausesValidation="false" />
+    <asp:Button ID="btnOK" runat="server" Text="OK" OnClick="btnOK_Click" />
+</asp:Content>
