@@ -314,6 +314,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.License
                 {
                     errors.Append(Translate("Filename") + " " + Server.HtmlEncode(file.GetName()) + "<br />");
                 }
+                lblNote.Text = errors.ToString();
             }
             else
             {
@@ -333,9 +334,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.License
             btnInstall.Enabled = true;
             SetToolbarStates();
 
-            // Read after the loop; if no file was uploaded, DataSource may not be a license list
-            // here.
-            if ((GridViewControl.DataSource as IList<IXVEVO.PC.Licenses.Model.Api.ILicense>).Count == 0)
+            // Read after the loop; when no valid file was uploaded there is no license list here.
+            if ((GridViewControl.DataSource as IList<IXVEVO.PC.Licenses.Model.Api.ILicense>)?.Count == 0)
             {
                 lblNote.Text = Translate("allLicensesAreInstalledOrExpired");
             }
@@ -463,7 +463,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.License
             // One directory per session and file, named from the upper-cased file name with .TXT
             // and .DAT removed, e.g. keys.txt gives ...\KEYS.
             localPath = String.Format("{0}\\orchidtmp\\TempFiles\\{1}\\{2}",
-                LocalInstallation.GetRootDirectoryPath(), this.TypedSession.ExternalSessionID, fileName.ToUpper().Replace(".TXT", "")).Replace(".DAT", "");
+                LocalInstallation.GetRootDirectoryPath(), TypedSession.ExternalSessionID, fileName.ToUpper().Replace(".TXT", "")).Replace(".DAT", "");
             // The directory is cleared before saving, so the File.Exists check below finds nothing
             // and the upload is always written fresh.
             if (Directory.Exists(localPath)) { Directory.Delete(localPath, true); };

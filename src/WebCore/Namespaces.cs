@@ -1,14 +1,17 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
+namespace IXVEVO.PC.Web.UI.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.DataBinding { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Grids { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.ResultsManageSystem.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Uitilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.AGCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Administration { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.Common.Messages.Utility { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Constants { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Controls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls.TestTree { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.MonitorTemplates { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Activation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.General { internal static class NamespaceAnchor { } }
@@ -18,4 +21,4 @@ namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class Names
 namespace IXVEVO.PC.Web.UI.UserSite.ResourcesPC { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.UI.WebControls { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.WebControls.Tools { internal static class NamespaceAnchor { } }

@@ -24,7 +24,7 @@
             <telerik:RadComboBox ID="radComboBoxHostStatus" runat="server">
                 <Items>
                     <telerik:RadComboBoxItem Text="Operational" Value="Operational" />
-                    <telerik:RadComboBoxItem Text="NonOperational" Value="NonOperational" />
+                    <telerik:RadComboBoxItem Text="Non_Operational" Value="Non_Operational" />
                     <telerik:RadComboBoxItem Text="Unavailable" Value="Unavailable" />
                 </Items>
             </telerik:RadComboBox>
@@ -39,7 +39,9 @@
             <asp:Label ID="lblHostLocation" runat="server" Text="Location:" />
             <telerik:RadComboBox ID="radComboBoxHostLocation" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ComboBoxHostLocation_SelectedIndexChanged" />
             <asp:Label ID="lblHostMil" runat="server" Text="MI Listener:" />
-            <telerik:RadComboBox ID="radComboBoxHostMIL" runat="server" />
+            <telerik:RadComboBox ID="radComboBoxHostMIL" runat="server">
+                <Items><telerik:RadComboBoxItem Text="None" Value="" /></Items>
+            </telerik:RadComboBox>
             <asp:Label ID="lblHostAttributes" runat="server" Text="Attributes:" />
             <telerik:RadComboBox ID="radComboBoxHostAttributes" runat="server" CheckBoxes="true" />
             <asp:Label ID="lblHostPriority" runat="server" Text="Priority:" />

@@ -15,7 +15,6 @@ using IXVEVO.PC.Web.Presentation.Common;
 using IXVEVO.PC.Web.UI.UserSite.Images;
 using IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls;
 using IXVEVO.PC.Web.UI.UserSite.Templates;
-using  IXVEVO.PC.PCS.LabProxy;
 using System.Web.Services;
 using IXVEVO.PC.BL.Tree;
 using Telerik.Web.UI;

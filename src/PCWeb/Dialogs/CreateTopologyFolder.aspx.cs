@@ -10,11 +10,9 @@ using IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel;
 using IXVEVO.PC.Websites;
 
 using Telerik.Web.UI;
-using IXVEVO.PC.PC;
 using IXVEVO.PC.Web.Presentation.Common;
 
 using IXVEVO.PC.Web.Model.Impl;
-using IXVEVO.PC.PC.Common;
 using IXVEVO.PC.Web.UI.UserSite.Images;
 using IXVEVO.PC.Web.UI.UserSite.Constants;
 

@@ -39,7 +39,7 @@ namespace IXVEVO.PC.Web.Presentation.Common
 			base.OnInit(e);
 			LoadUserSettings(PageAspect);
 			if (!IsGlobalAspect)
-				TypedSession.UsProvider.LoadUserSettings(TypedSession.GetEntitySettings(Presenter.TemplateId), PageAspect);
+				IXVEVO.PC.Web.UI.UserSite.TypedSession.UsProvider.LoadUserSettings(IXVEVO.PC.Web.UI.UserSite.TypedSession.GetEntitySettings(Presenter.TemplateId), PageAspect);
 		}
 
 		/// <summary>The perspectives: the server's and the user's own.</summary>

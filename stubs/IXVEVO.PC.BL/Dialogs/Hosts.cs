@@ -9,23 +9,11 @@ using ModelHost = IXVEVO.PC.Web.Model.Api.IHost;
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public partial class LabHostRecord
-    {
-        public string LogicalName { get; set; }
-        public string CloudAccount { get; set; }
-    }
-
     public partial class LocationRecord
     {
         public int Id { get; set; }
         public string Name { get; set; }
         public bool IsOfw { get; set; }
-    }
-
-    public partial class DialogMiListener
-    {
-        public int Id { get; set; }
-        public string Name { get; set; }
     }
 
     public partial class AutHostRecord
@@ -58,7 +46,6 @@ namespace IXVEVO.PC.BL.StandIn
     {
         public List<LocationRecord> Locations = new List<LocationRecord>();
         public List<string> HostProperties = new List<string>();
-        public List<DialogMiListener> MIListeners = new List<DialogMiListener>();
         public List<AutHostRecord> AutHosts = new List<AutHostRecord>();
         public List<TaskRecord> Tasks = new List<TaskRecord>();
     }
@@ -68,8 +55,6 @@ namespace IXVEVO.PC.BL.Hosts
 {
     public partial interface IHost
     {
-        string LogicalName { get; }
-        string MIListnerName { get; }
         string CloudAccount { get; }
         bool IsLoadGenerator { get; }
     }
@@ -85,26 +70,11 @@ namespace IXVEVO.PC.BL.Hosts
         {
             lock (StandInData.Sync)
             {
-                var record = DialogsData.Data.Hosts.FirstOrDefault(h => h.Id == id);
+                var record = HostData.Data.Hosts.FirstOrDefault(h => h.Id == id);
                 if (record == null)
                     throw new RemoteExceptions.EntityNotFoundException(string.Format("Host {0} was not found.", id));
-                return Web.Model.Impl.HostModel.From(record);
+                return LabHost.From(record);
             }
-        }
-    }
-}
-
-namespace IXVEVO.PC.Web.Model.Impl
-{
-    public partial class HostModel
-    {
-        public string LogicalName { get; set; }
-        public string MIListnerName { get; set; }
-        public string CloudAccount { get; set; }
-
-        public bool IsLoadGenerator
-        {
-            get { return Purposes != null && Purposes.Contains("Load Generator"); }
         }
     }
 }
@@ -137,12 +107,6 @@ namespace IXVEVO.PC.Web.Model.Api
         int Id { get; }
         string Name { get; }
         bool IsOfw { get; }
-    }
-
-    public partial interface IMIListener
-    {
-        int Id { get; }
-        string Name { get; }
     }
 
     public partial interface ITask
@@ -189,12 +153,6 @@ namespace IXVEVO.PC.Web.Model.Impl
         public int Id { get; set; }
         public string Name { get; set; }
         public bool IsOfw { get; set; }
-    }
-
-    public partial class MIListener : IMIListener
-    {
-        public int Id { get; set; }
-        public string Name { get; set; }
     }
 
     public partial class LabTask : ITask
@@ -297,15 +255,14 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         {
             lock (StandInData.Sync)
             {
-                var record = DialogsData.Data.Hosts.FirstOrDefault(h => h.Id == hostId);
+                var record = HostData.Data.Hosts.FirstOrDefault(h => h.Id == hostId);
                 if (record == null)
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Host {0} was not found.", hostId));
                 var location = DialogsData.Data.Locations.FirstOrDefault(l => l.Id.ToString() == record.LocationID);
-                var listener = DialogsData.Data.MIListeners.FirstOrDefault(l => l.Id.ToString() == record.MIListnerID);
                 return new Web.Model.Impl.HostView
                 {
                     Id = record.Id, Name = record.Name, State = record.State, Installation = record.Installation,
-                    MIListnerName = listener == null ? "None" : listener.Name, Purpose = string.Join(", ", record.Purposes),
+                    MIListnerName = MIListenerName(record), Purpose = string.Join(", ", record.Purposes),
                     Location = location == null ? "" : location.Name, Attributes = record.Attributes ?? "", Priority = record.Priority,
                     SSLEnabled = record.SSLEnabled, IsPrivateHost = record.Private, IsHostIdle = record.RunTimeState != HostRunTimeState.Allocated.ToString()
                 };
@@ -330,7 +287,14 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         public IEnumerable<IMIListener> GetMIListeners()
         {
             lock (StandInData.Sync)
-                return DialogsData.Data.MIListeners.Select(l => (IMIListener)new Web.Model.Impl.MIListener { Id = l.Id, Name = l.Name }).ToList();
+                return StandInData.Get<MiListenersSeed>("milisteners").Listeners.Cast<IMIListener>().ToList();
+        }
+
+        /// <summary>The name of the host's MI listener, or "None".</summary>
+        internal static string MIListenerName(HostRecord record)
+        {
+            var listener = StandInData.Get<MiListenersSeed>("milisteners").Listeners.FirstOrDefault(l => l.Id.ToString() == record.MIListnerID);
+            return listener != null ? listener.Name : record.MIListnerName ?? "None";
         }
 
         public ModelHost Add(string name, string installation, string platform, HostState state, List<string> purposes, string locationId, string miListenerId, string attributes, string priority, bool sslEnabled)
@@ -338,11 +302,11 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             int id;
             lock (StandInData.Sync)
             {
-                if (DialogsData.Data.Hosts.Any(h => string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
+                if (HostData.Data.Hosts.Any(h => string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
                     throw new global::IXVEVO.PC.Common.Exceptions.PCException(string.Format("The lab already has a host named {0}.", name));
-                var record = new LabHostRecord { Id = StandInData.NewId(), Private = true, Source = QC.Common.QCListNames.ListNames.HOST_SOURCE_LOCAL, RunTimeState = HostRunTimeState.Unallocated.ToString() };
+                var record = new HostRecord { Id = StandInData.NewId(), Private = true, Source = QC.Common.QCListNames.ListNames.HOST_SOURCE_LOCAL, RunTimeState = HostRunTimeState.Unallocated.ToString() };
                 Set(record, name, installation, platform, state, purposes, locationId, miListenerId, attributes, priority, sslEnabled);
-                DialogsData.Data.Hosts.Add(record);
+                HostData.Data.Hosts.Add(record);
                 id = record.Id;
             }
             return GetHost(id);
@@ -352,16 +316,16 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         {
             lock (StandInData.Sync)
             {
-                var record = DialogsData.Data.Hosts.FirstOrDefault(h => h.Id == hostId);
+                var record = HostData.Data.Hosts.FirstOrDefault(h => h.Id == hostId);
                 if (record == null)
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Host {0} was not found.", hostId));
-                if (DialogsData.Data.Hosts.Any(h => h.Id != hostId && string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
+                if (HostData.Data.Hosts.Any(h => h.Id != hostId && string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase)))
                     throw new global::IXVEVO.PC.Common.Exceptions.PCException(string.Format("The lab already has a host named {0}.", name));
                 Set(record, name, installation, platform, state, purposes, locationId, miListenerId, attributes, priority, sslEnabled);
             }
         }
 
-        private static void Set(LabHostRecord record, string name, string installation, string platform, HostState state, List<string> purposes, string locationId, string miListenerId, string attributes, string priority, bool sslEnabled)
+        private static void Set(HostRecord record, string name, string installation, string platform, HostState state, List<string> purposes, string locationId, string miListenerId, string attributes, string priority, bool sslEnabled)
         {
             record.Name = name;
             record.Installation = installation;

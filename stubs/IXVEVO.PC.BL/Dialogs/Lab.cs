@@ -10,28 +10,23 @@ using IXVEVO.PC.LTOM.Model;
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    public partial class LabHostRecord
+    /// <summary>What the lab keeps of a host beside its installation (Seed/hosts.json).</summary>
+    public partial class HostRecord
     {
-        public LabHostRecord()
-        {
-            Purposes = new List<string>();
-        }
-
         public int Id { get; set; }
-        public string Name { get; set; }
-        public string Installation { get; set; }
         public string OsType { get; set; }
         public string State { get; set; }
         public string RunTimeState { get; set; }
-        public List<string> Purposes { get; set; }
+        public List<string> Purposes { get; set; } = new List<string>();
         public string LocationID { get; set; }
         public string MIListnerID { get; set; }
         public string Attributes { get; set; }
         public string Priority { get; set; }
         public bool SSLEnabled { get; set; }
         public bool SisEnabled { get; set; }
-        public string Source { get; set; }
+        /// <summary>True when the host belongs to this project alone.</summary>
         public bool Private { get; set; }
+        public string CloudAccount { get; set; }
     }
 
     public partial class ProjectSeedRecord
@@ -54,21 +49,11 @@ namespace IXVEVO.PC.BL.StandIn
     {
         public ProjectSeedRecord Project = new ProjectSeedRecord();
         public List<AutEnvironmentRecord> AutEnvironments = new List<AutEnvironmentRecord>();
-        public List<LabHostRecord> Hosts = new List<LabHostRecord>();
     }
 }
 
 namespace IXVEVO.PC.BL.Hosts
 {
-    public enum HostState
-    {
-        Operational,
-        NonOperational,
-        Unavailable,
-        Active,
-        Idle
-    }
-
     public enum HostRunTimeState
     {
         Idle,
@@ -80,8 +65,6 @@ namespace IXVEVO.PC.BL.Hosts
     public partial interface IHost
     {
         int ID { get; set; }
-        string Name { get; set; }
-        string Installation { get; set; }
         string OsType { get; set; }
         HostState State { get; set; }
         HostRunTimeState RunTimeState { get; set; }
@@ -95,14 +78,11 @@ namespace IXVEVO.PC.BL.Hosts
         DateTime CreationTime { get; set; }
         int BelongsToPools { get; set; }
         string PUID { get; set; }
-        string Domain { get; set; }
-        string Source { get; set; }
     }
 
     public partial interface IHostBL
     {
         IHost Create(IHost host);
-        IList<IHost> GetByNames(List<string> names);
         void Update(int id, IHost host);
         void Delete(int id);
     }
@@ -113,45 +93,44 @@ namespace IXVEVO.PC.BL.Hosts
         {
             lock (StandInData.Sync)
             {
-                var record = new LabHostRecord { Id = StandInData.NewId() };
-                Web.Model.Impl.HostModel.CopyTo(host, record);
-                DialogsData.Data.Hosts.Add(record);
-                return Web.Model.Impl.HostModel.From(record);
+                var record = new HostRecord { Id = StandInData.NewId() };
+                LabHost.CopyTo(host, record);
+                HostData.Data.Hosts.Add(record);
+                return LabHost.From(record);
             }
-        }
-
-        public IList<IHost> GetByNames(List<string> names)
-        {
-            lock (StandInData.Sync)
-                return DialogsData.Data.Hosts.Where(h => names.Contains(h.Name, StringComparer.OrdinalIgnoreCase)).Select(Web.Model.Impl.HostModel.From).ToList();
         }
 
         public void Update(int id, IHost host)
         {
             lock (StandInData.Sync)
             {
-                var record = DialogsData.Data.Hosts.FirstOrDefault(h => h.Id == id);
+                var record = HostData.Data.Hosts.FirstOrDefault(h => h.Id == id);
                 if (record == null)
                     throw new RemoteExceptions.EntityNotFoundException(string.Format("Host {0} was not found.", id));
-                Web.Model.Impl.HostModel.CopyTo(host, record);
+                LabHost.CopyTo(host, record);
             }
         }
 
         public void Delete(int id)
         {
             lock (StandInData.Sync)
-                DialogsData.Data.Hosts.RemoveAll(h => h.Id == id);
+                HostData.Data.Hosts.RemoveAll(h => h.Id == id);
         }
     }
 }
 
-namespace IXVEVO.PC.Web.Model.Impl
+namespace IXVEVO.PC.BL.Hosts
 {
-    public partial class HostModel : BL.Hosts.IHost
+    public partial class LabHost
     {
+        public string CloudAccount { get; set; }
+
+        public bool IsLoadGenerator
+        {
+            get { return Purposes != null && Purposes.Contains("Load Generator"); }
+        }
+
         public int ID { get; set; }
-        public string Name { get; set; }
-        public string Installation { get; set; }
         public string OsType { get; set; }
         public HostState State { get; set; }
         public HostRunTimeState RunTimeState { get; set; }
@@ -165,26 +144,24 @@ namespace IXVEVO.PC.Web.Model.Impl
         public DateTime CreationTime { get; set; }
         public int BelongsToPools { get; set; }
         public string PUID { get; set; }
-        public string Domain { get; set; }
-        public string Source { get; set; }
 
-        internal static BL.Hosts.IHost From(LabHostRecord record)
+        internal static IHost From(HostRecord record)
         {
             HostState state;
             HostRunTimeState runTimeState;
             Enum.TryParse(record.State, out state);
             Enum.TryParse(record.RunTimeState, out runTimeState);
-            return new HostModel
+            return new LabHost
             {
                 ID = record.Id, Name = record.Name, Installation = record.Installation, OsType = record.OsType, State = state, RunTimeState = runTimeState,
                 Purposes = new HostPurposes(record.Purposes), LocationID = record.LocationID, MIListnerID = record.MIListnerID, Attributes = record.Attributes,
                 Priority = record.Priority, SSLEnabled = record.SSLEnabled, SisEnabled = record.SisEnabled, Source = record.Source,
-                LogicalName = record.LogicalName, CloudAccount = record.CloudAccount,
-                MIListnerName = DialogsData.Data.MIListeners.Where(l => l.Id.ToString() == record.MIListnerID).Select(l => l.Name).FirstOrDefault() ?? "None"
+                LogicalName = record.LogicalName, CloudAccount = record.CloudAccount, IsOFW = record.IsOFW, UserName = record.UserName, Password = record.Password, Domain = record.Domain,
+                MIListnerName = Web.Presentation.Impl.Presenter.MIListenerName(record)
             };
         }
 
-        internal static void CopyTo(BL.Hosts.IHost host, LabHostRecord record)
+        internal static void CopyTo(IHost host, HostRecord record)
         {
             record.Name = host.Name;
             record.Installation = host.Installation;
@@ -304,7 +281,7 @@ namespace IXVEVO.PC.BL.LoadTests
             {
                 ID = id, Name = entry.Name, Domain = Security.SSO.AppContext.Current.Domain, Project = Security.SSO.AppContext.Current.Project,
                 Controller = new ActualHost { Name = record.Controller },
-                Groups = (record.Scripts ?? new List<int>()).Select(s => new Group { Script = new Script { ID = s } }).ToList(),
+                Groups = (record.Scripts ?? new List<int>()).Select(s => new Group { Script = new GroupScript { ID = s } }).ToList(),
                 VcVersionNumber = int.TryParse(DialogsData.Property(entry, "Version"), out version) ? version : 2
             };
         }
@@ -327,24 +304,29 @@ namespace IXVEVO.PC.BL.Projects
         string Domain { get; }
     }
 
-    public partial class Project : IProject
+    public partial class Project
     {
-        public int HostPoolID { get; set; }
-        public string UniqueID { get; set; }
-        public string Domain { get; set; }
-    }
-
-    public partial interface IProjectBL
-    {
-        IProject GetCurrent();
-    }
-
-    public partial class ProjectBL : IProjectBL
-    {
-        public IProject GetCurrent()
+        public int HostPoolID
         {
-            lock (StandInData.Sync)
-                return new Project { HostPoolID = DialogsData.Data.Project.HostPoolID, UniqueID = DialogsData.Data.Project.UniqueID, Domain = Security.SSO.AppContext.Current.Domain };
+            get
+            {
+                lock (StandInData.Sync)
+                    return DialogsData.Data.Project.HostPoolID;
+            }
+        }
+
+        public string UniqueID
+        {
+            get
+            {
+                lock (StandInData.Sync)
+                    return DialogsData.Data.Project.UniqueID;
+            }
+        }
+
+        public string Domain
+        {
+            get { return Security.SSO.AppContext.Current.Domain; }
         }
     }
 }

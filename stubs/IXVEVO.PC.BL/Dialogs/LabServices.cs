@@ -58,7 +58,7 @@ namespace IXVEVO.PC.PCS.Lab
         {
             lock (StandInData.Sync)
             {
-                var host = DialogsData.Data.Hosts.FirstOrDefault(h => string.Equals(h.Name, hostName, StringComparison.OrdinalIgnoreCase));
+                var host = HostData.Data.Hosts.FirstOrDefault(h => string.Equals(h.Name, hostName, StringComparison.OrdinalIgnoreCase));
                 return new NetworkProfile { EnableSSL = host != null && host.SSLEnabled };
             }
         }

@@ -318,17 +318,6 @@ namespace IXVEVO.PC.BL.Runs
 
 namespace IXVEVO.PC.LTOM.Model
 {
-    public partial class Script
-    {
-        public int ID { get; set; }
-    }
-
-    /// <summary>A group of Vusers of a load test and the script it runs.</summary>
-    public partial class Group
-    {
-        public Script Script { get; set; }
-    }
-
     public partial class LoadTest
     {
         public List<Group> Groups { get; set; }

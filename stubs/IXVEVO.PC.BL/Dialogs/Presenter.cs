@@ -15,7 +15,6 @@ namespace IXVEVO.PC.Web.Presentation.Api
         /// <summary>Renames the selected test; false when a test beside it has that name.</summary>
         bool Rename(string newName);
         ITestSetPresenter GetTestSetPresenter();
-        ITestPlanPresenter GetTestPlanPresenter();
         IDashboardPresenter GetDashboardPresenter();
     }
 
@@ -54,7 +53,10 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
         public ITest GetSelectedTest()
         {
-            return Test.Find(_testSetPresenter.SelectedTest_Id);
+            var test = new TestBL().TryGet(_testSetPresenter.SelectedTest_Id) as TestEntity;
+            if (test != null && test.VcUserName != null)
+                test.VcStatus = test.VcUserName == Security.SSO.AppContext.Current.UserName ? BL.Versions.VcStatus.CheckedOut.ToString() : BL.Versions.VcStatus.Checkedin.ToString();
+            return test;
         }
 
         public bool Rename(string newName)
@@ -65,11 +67,6 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         public ITestSetPresenter GetTestSetPresenter()
         {
             return _testSetPresenter;
-        }
-
-        public ITestPlanPresenter GetTestPlanPresenter()
-        {
-            return _testPlanPresenter;
         }
 
         public IDashboardPresenter GetDashboardPresenter()
@@ -86,44 +83,29 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
 namespace IXVEVO.PC.BL.Tests
 {
-    /// <summary>A test of the test plan.</summary>
     public partial interface ITest
     {
-        int Id { get; }
-        string Name { get; }
         /// <summary>The user who has the test checked out, or null.</summary>
         string VcUserName { get; }
     }
 
-    public partial class Test : ITest
+    public partial class TestEntity
     {
-        public int Id { get; set; }
-        public string Name { get; set; }
-        public string VcUserName { get; set; }
-
-        /// <summary>The test-plan entry with that id, or null.</summary>
-        public static Test Find(int id)
+        public string VcUserName
         {
-            var entry = DialogsData.FindTest(id);
-            return entry == null || entry.IsFolder ? null : new Test { Id = entry.Id, Name = entry.Name, VcUserName = DialogsData.Property(entry, "VcUserName") };
+            get { return DialogsData.Property(DialogsData.FindTest(ID), "VcUserName"); }
         }
     }
 }
 
-namespace IXVEVO.PC.BL.Versions
+namespace IXVEVO.PC
 {
-    /// <summary>Check-out state of versioned entities.</summary>
     public static partial class VcHelper
     {
-        public static bool IsCheckedOut(ITest test)
+        /// <summary>True when a user has the test checked out.</summary>
+        public static bool IsCheckedOut(BL.Tests.ITest test)
         {
             return test != null && !string.IsNullOrEmpty(test.VcUserName);
-        }
-
-        public static bool IsCheckedOutByMe(ITest test)
-        {
-            return IsCheckedOut(test) && Security.SSO.AppContext.Current != null
-                && string.Equals(test.VcUserName, Security.SSO.AppContext.Current.UserName, System.StringComparison.OrdinalIgnoreCase);
         }
     }
 }
