@@ -17,6 +17,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Activation { internal static class Nam
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.General { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard.UserUtils { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.UserControls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ResourcesPC { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel { internal static class NamespaceAnchor { } }

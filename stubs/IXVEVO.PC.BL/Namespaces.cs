@@ -12,6 +12,7 @@ namespace IXVEVO.PC.BL.BV.BuildingBlock { internal static class NamespaceAnchor 
 namespace IXVEVO.PC.BL.ColumnSets { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Groups { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.LabManagement { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.BL.Locations { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Locking { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Projections { internal static class NamespaceAnchor { } }

@@ -105,7 +105,7 @@ namespace IXVEVO.PC.Web.Model.Api
     public partial interface ILocation
     {
         int Id { get; }
-        string Name { get; }
+        string Name { get; set; }
         bool IsOfw { get; }
     }
 
