@@ -9,6 +9,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Administration { internal static class Names
 namespace IXVEVO.PC.Web.UI.UserSite.Common.Messages.Utility { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Constants { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Controls { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSite.DataBind { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls.TestTree { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.ManageProject.Controls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.MonitorTemplates { internal static class NamespaceAnchor { } }
@@ -22,4 +23,5 @@ namespace IXVEVO.PC.Web.UI.UserSite.ProjectManager { internal static class Names
 namespace IXVEVO.PC.Web.UI.UserSite.ResourcesPC { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.UI.LTDesign.BPModel { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Utilities { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.UI.UserSiteSession { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.WebControls.Tools { internal static class NamespaceAnchor { } }

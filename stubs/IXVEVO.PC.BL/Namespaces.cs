@@ -12,10 +12,10 @@ namespace IXVEVO.PC.BL.BV.BuildingBlock { internal static class NamespaceAnchor 
 namespace IXVEVO.PC.BL.ColumnSets { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Groups { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.LabManagement { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.BL.Locations { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Locking { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Projections { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.BL.Results { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Scripts { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Statistics { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Users { internal static class NamespaceAnchor { } }
@@ -83,11 +83,13 @@ namespace IXVEVO.PC.Web.Data.Releases { internal static class NamespaceAnchor { 
 namespace IXVEVO.PC.Web.Model.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Api.LoadTest { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Common.Util { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Presentation.Controls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Dashboard.Impl { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Exceptions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Grids { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.UserSite { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Presentation.View.AgileTestDesigner { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Util { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.WebLayer.Model { internal static class NamespaceAnchor { } }

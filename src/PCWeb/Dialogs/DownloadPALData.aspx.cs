@@ -38,7 +38,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
        
         protected void btnOK_Click(object sender, EventArgs e)
         {
-            DownloadManager downloadManager = new DownloadManager(this.TypedSession.ExternalSessionID);
+            DownloadManager downloadManager = new DownloadManager(TypedSession.ExternalSessionID);
             // The same name is used for the zipped folder and the file sent to the browser, for
             // example run 42 gives "Package_42.zip".
             string dirName = string.Format("Package_{0}", this.RunId);

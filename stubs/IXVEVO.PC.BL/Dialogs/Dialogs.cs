@@ -45,9 +45,9 @@ namespace IXVEVO.PC.BL.StandIn
     }
 
     /// <summary>What a load test demands of the lab; a test-plan test without a record demands 1 Vuser and a controller.</summary>
-    public partial class LoadTestRecord
+    public partial class TestDemandRecord
     {
-        public LoadTestRecord()
+        public TestDemandRecord()
         {
             Hosts = new List<string>();
         }
@@ -77,7 +77,7 @@ namespace IXVEVO.PC.BL.StandIn
     {
         public int VuserLimit;
         public int HostLimit;
-        public List<LoadTestRecord> LoadTests = new List<LoadTestRecord>();
+        public List<TestDemandRecord> LoadTests = new List<TestDemandRecord>();
         public List<ReservationRecord> Reservations = new List<ReservationRecord>();
         public List<string> VersionedProjects = new List<string>();
         public List<string> LayoutZones = new List<string>();
@@ -98,14 +98,14 @@ namespace IXVEVO.PC.BL.StandIn
         public static readonly System.DateTime Started = System.DateTime.Now;
 
         /// <summary>The test's demands (a default record for a test the seed does not name).</summary>
-        public static LoadTestRecord LoadTest(int testId)
+        public static TestDemandRecord LoadTest(int testId)
         {
             lock (StandInData.Sync)
             {
                 var record = Data.LoadTests.FirstOrDefault(l => l.Id == testId);
                 if (record == null)
                 {
-                    record = new LoadTestRecord { Id = testId, Vusers = 1, Hosts = new List<string> { "Controller: Dedicated" }, Controller = "controller1" };
+                    record = new TestDemandRecord { Id = testId, Vusers = 1, Hosts = new List<string> { "Controller: Dedicated" }, Controller = "controller1" };
                     Data.LoadTests.Add(record);
                 }
                 return record;

@@ -34,7 +34,7 @@ namespace IXVEVO.PC.BL.StandIn
         public int ApplicationId { get; set; }
     }
 
-    public partial class LoadTestRecord
+    public partial class TestDemandRecord
     {
         /// <summary>The scripts that the test's groups run.</summary>
         public List<int> Scripts { get; set; }
