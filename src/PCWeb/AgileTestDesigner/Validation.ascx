@@ -1,7 +1,7 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="IXVEVO.PC.Web.UI.UserSite.PCWeb.AgileTestDesigner.Validation" %>
 <asp:Label ID="lblPostRunActions" runat="server" Text="After the run:" />
 <input type="radio" id="RadioNoCollate" name="postRunAction" runat="server" /> Do not collate
-<input type="radio" id="RadioCollate" name="postRunAction" runat="server" checked="checked" /> Collate results
+<input type="radio" id="RadioCollate" name="postRunAction" runat="server" checked="true" /> Collate results
 <input type="radio" id="RadioCollateAndAnalyze" name="postRunAction" runat="server" /> Collate and analyze results
 <asp:Label ID="lblTestValidation" runat="server" Text="Validation:" />
 <telerik:RadGrid ID="validityTable" runat="server" AutoGenerateColumns="false" OnNeedDataSource="GetInvalidity" OnItemCreated="OnValidityGridItemCreated">
