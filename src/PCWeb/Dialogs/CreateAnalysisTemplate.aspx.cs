@@ -130,7 +130,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             // With no valid parent the presenter is never called and -1 is returned.
             if (parentId > 0)
             {
-                IAnalysisTemplate analysisTemplate = new AnalysisTemplate();
+                IAnalysisTemplate analysisTemplate = new IXVEVO.PC.Web.Model.Impl.AnalysisTemplate();
                 analysisTemplate.Parent = parentId;
                 analysisTemplate.Name = txtName.Text;
                 analysisTemplate.Responsible = this.CurrentUserName;

@@ -38,6 +38,8 @@ using IXVEVO.PC.BL.Hosts;
 using IXVEVO.PC.LTOM.Model.Enums;
 using IXVEVO.PC.QC.Common;
 using IReservation = IXVEVO.PC.Web.Model.Api.IReservation;
+using IHost = IXVEVO.PC.BL.Hosts.IHost;
+using IRun = IXVEVO.PC.BL.Runs.IRun;
 using PostRunActionEnforce = IXVEVO.PC.LT.Model.PostRunActionEnforce;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
@@ -918,7 +920,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             Session["CandidateReservationsResponse"] = candidateReservationsResponse;
             if (candidateReservationsResponse != null)
             {
-                LoadTest loadTest = BLRegistry.Resolve<ILoadTestBL>().Get(LoadTestID);
+                var loadTest = BLRegistry.Resolve<ILoadTestBL>().Get(LoadTestID);
 
                 bool isTestValid = candidateReservationsResponse.IsTestValid &&
                                    (!TestSetPresenter.IsTestSupportsVersioning() || loadTest.VcVersionNumber != 1);

@@ -119,20 +119,25 @@ namespace IXVEVO.PC.BL.Hosts
 	{
 		Occupied,
 		Free,
-		Available
+		Available,
+		Operational,
+		Non_Operational,
+		Unavailable,
+		Active,
+		Idle
 	}
 
 	public partial interface IHost
 	{
-		string Name { get; }
-		string LogicalName { get; }
-		string Installation { get; }
-		string Source { get; }
+		string Name { get; set; }
+		string LogicalName { get; set; }
+		string Installation { get; set; }
+		string Source { get; set; }
 		bool IsOFW { get; }
 		string UserName { get; }
 		string Password { get; }
-		string Domain { get; }
-		string MIListnerName { get; }
+		string Domain { get; set; }
+		string MIListnerName { get; set; }
 	}
 
 	public partial class LabHost : IHost
@@ -160,11 +165,7 @@ namespace IXVEVO.PC.BL.Hosts
 		{
 			lock (StandInData.Sync)
 				return HostData.Data.Hosts.Where(h => names.Contains(h.Name, StringComparer.OrdinalIgnoreCase))
-					.Select(h => (IHost)new LabHost
-					{
-						Name = h.Name, LogicalName = h.LogicalName, Installation = h.Installation, Source = h.Source, IsOFW = h.IsOFW,
-						UserName = h.UserName, Password = h.Password, Domain = h.Domain, MIListnerName = h.MIListnerName
-					}).ToList();
+					.Select(LabHost.From).ToList();
 		}
 	}
 }

@@ -82,7 +82,6 @@ namespace IXVEVO.PC.Web.Presentation.Api
     public partial interface IPresenter
     {
         IPALScenarioPresenter GetPalScenarioPresenter();
-        IPALDataSetPresenter GetPALDataSetPresenter();
     }
 
     public partial interface IPALScenarioPresenter
@@ -93,26 +92,15 @@ namespace IXVEVO.PC.Web.Presentation.Api
         void SetRTS(int dataSetId, int flowId, string rts, string runLogic);
     }
 
-    public partial interface IPALDataSetPresenter
-    {
-        int SelectedDataSetId { get; set; }
-    }
 }
 
 namespace IXVEVO.PC.Web.Presentation.Impl
 {
-    public partial class Presenter : IPALDataSetPresenter
+    public partial class Presenter
     {
-        public int SelectedDataSetId { get; set; }
-
         public IPALScenarioPresenter GetPalScenarioPresenter()
         {
             return new PALScenarioPresenter();
-        }
-
-        public IPALDataSetPresenter GetPALDataSetPresenter()
-        {
-            return this;
         }
     }
 

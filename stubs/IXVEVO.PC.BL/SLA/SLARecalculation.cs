@@ -171,6 +171,8 @@ namespace IXVEVO.PC.BL.Runs
         int? Duration { get; }
         string SLAData { get; }
         string ResultsStatistics { get; }
+        int? TestSetId { get; }
+        int? TestInstanceId { get; }
     }
 
     public partial interface IRunBL
@@ -179,14 +181,22 @@ namespace IXVEVO.PC.BL.Runs
         IRun Get(int runId);
     }
 
-    internal partial class Run : IRun
+    public partial class Run : IRun
     {
         private readonly RunRecord _run;
 
-        public Run(RunRecord run)
+        internal Run(RunRecord run)
         {
             _run = run;
         }
+
+        internal static IRun From(RunRecord run)
+        {
+            return new Run(run);
+        }
+
+        public int? TestSetId { get { return _run.TestSetId; } }
+        public int? TestInstanceId { get { return _run.TestInstanceId; } }
 
         public int ID { get { return _run.Id; } }
         public string Name { get { return _run.Name; } }

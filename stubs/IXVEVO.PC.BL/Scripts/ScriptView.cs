@@ -193,7 +193,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
 		public Api.ITestPlanPresenter GetTestPlanPresenter()
 		{
-			return new TestPlanPresenter();
+			return _testPlanPresenter;
 		}
 	}
 

@@ -351,7 +351,7 @@ namespace IXVEVO.PC
 		/// <summary>A test is checked out when a user holds it (test-plan property "VcUserName").</summary>
 		public static bool IsCheckedOut(BL.Tests.ITest test)
 		{
-			return test != null && test.VcStatus == BL.Versions.VcStatus.CheckedOut.ToString();
+			return test != null && !string.IsNullOrEmpty(test.VcUserName);
 		}
 
 		public static bool IsCheckedOutByMe(BL.Tests.ITest test)

@@ -69,6 +69,7 @@ namespace IXVEVO.PC.BL.Tree
     {
         DIRECT_CHILDREN,
         ALL,
+        /// <summary>The node and its direct children, tests included.</summary>
         Tests
     }
 
