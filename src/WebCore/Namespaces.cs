@@ -1,5 +1,6 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
 namespace IXVEVO.LT.Exception { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.DataBinding { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.Grids { internal static class NamespaceAnchor { } }
