@@ -261,6 +261,23 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void AttachmentsOfATestAreUploadedDescribedAndDeletedThroughTheAttachmentsPage()
+		{
+			var browser = _site.NewBrowser();
+			const string page = "PCWeb/Attachments/AttachmentsPage.aspx?testID=6202";
+			Assert.Equal(HttpStatusCode.OK, browser.Get(page).Status);
+			var upload = new MultipartFormDataContent();
+			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("notes of the run")), "file1", "notes.txt");
+			var listed = browser.Post(page + "&FileUpload=1", upload);
+			var id = System.Text.RegularExpressions.Regex.Match(listed.Html, "downloadAttachment\\(&#39;(\\d+)&#39;,&#39;notes.txt&#39;\\)").Groups[1].Value;
+			Assert.NotEqual("", id);
+
+			var described = browser.Post(page + "&ChangeDescription=1&AttachmentId=" + id, new StringContent("run notes"));
+			Assert.Contains("<td>run notes</td>", described.Html);
+			Assert.DoesNotContain("notes.txt", browser.Get(page + "&DeleteAttachment=" + id).Html);
+		}
+
+		[Fact]
 		public void AgileDesignerDrawsTheRampUpAndValidatesOrRunsTheTest()
 		{
 			var browser = _site.NewBrowser();

@@ -137,9 +137,12 @@ namespace UserSite.Tests
 			return Post(page, form, fields);
 		}
 
+		/// <summary>A POST of the page's own script (which sends the site's XSRF header), not of its form.</summary>
 		public Page Post(string path, HttpContent content, bool follow = true)
 		{
-			return Send(new HttpRequestMessage(HttpMethod.Post, new Uri(_base, path)) { Content = content }, follow);
+			var request = new HttpRequestMessage(HttpMethod.Post, new Uri(_base, path)) { Content = content };
+			request.Headers.Add("X-XSRF-HEADER", "1");
+			return Send(request, follow);
 		}
 
 		private Page Post(Page page, Dictionary<string, string> form, IDictionary<string, string> fields)
