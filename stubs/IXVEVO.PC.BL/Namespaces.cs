@@ -6,7 +6,6 @@ namespace IXVEVO.LT.Log { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.API.ClientBL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.API.Common.Impl { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Activation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BLOL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BV.BuildingBlock { internal static class NamespaceAnchor { } }
@@ -104,5 +103,4 @@ namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } 
 namespace Ionic.Zip { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Util.Logics { internal static class NamespaceAnchor { } }
-namespace PC.DynamicHostProvision { internal static class NamespaceAnchor { } }
 namespace Properties { internal static class NamespaceAnchor { } }

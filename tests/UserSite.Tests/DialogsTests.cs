@@ -129,6 +129,7 @@ namespace UserSite.Tests
 			Assert.Contains("ReservationID=6301", run.Html);
 			Assert.Contains("<td>Controller</td>", browser.Get(Dialogs + "TimeSlotHosts.aspx?timeslot=6301").Html);
 			Assert.Equal(HttpStatusCode.OK, browser.Get(Dialogs + "ErrorSummaryReasons.aspx").Status);
+			Assert.Contains("btnCancel", browser.Get(Dialogs + "ProvisionDockerCont.aspx?loadTestId=201").Html);
 		}
 
 		[Fact]

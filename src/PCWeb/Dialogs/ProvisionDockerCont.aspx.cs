@@ -24,7 +24,7 @@ using IProject = IXVEVO.PC.BL.Projects.IProject;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
 {
-    public partial class ProvisionDockerCont : Presentation.Common.iPCPersistPage
+    public partial class ProvisionDockerCont : Web.Presentation.Common.iPCPersistPage
     {
         private int _loadTestId = -1;
 
@@ -88,7 +88,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             }
         }
 
-        private void ProvisionSequenceActivityError(object sender, Activation.Activities.ErrorEventArgs e)
+        private void ProvisionSequenceActivityError(object sender, PC.Activation.Activities.ErrorEventArgs e)
         {
             RoleBack();
         }
@@ -149,7 +149,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
         /// </summary>
         private bool IsAbleToRunTest()
         {
-            var options = new RTS.BL.ControlerOptions(TypedSession.ExternalSessionID);
+            var options = new PC.RTS.BL.ControlerOptions(TypedSession.ExternalSessionID);
             if (!options.Data.ContainsKey("General") || !options.Data["General"].ContainsKey("General:PostRunAction"))
             {
                 return true;
@@ -183,7 +183,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             {
                 var hostPurposes = new List<string>() { "Controller" };
 
-                var pPage = API.Utils.PcApiServiceRegistry.Container.Resolve<Presentation.Api.IPresenter>();
+                var pPage = API.Utils.PcApiServiceRegistry.Container.Resolve<Web.Presentation.Api.IPresenter>();
                 IHostsPresenter hostsPresenter = pPage.GetHostsPresenter();
                 _hostInLab = hostsPresenter.Add(dockerController.Name, "Windows  Host", WINDOWS, BL.Hosts.HostState.Idle,
                     hostPurposes, "", "1000", "", "5", false, CurrentProject);

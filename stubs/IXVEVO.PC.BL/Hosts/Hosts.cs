@@ -316,11 +316,6 @@ namespace IXVEVO.PC.LTOP.Proxy
 
 namespace IXVEVO.PC.Globalization
 {
-	public enum StringKey
-	{
-		MSG_UNAUTHORIZED_ACTION
-	}
-
 	/// <summary>The server's localized texts by key.</summary>
 	public static partial class ResourceManager
 	{

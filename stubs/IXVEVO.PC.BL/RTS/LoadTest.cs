@@ -92,10 +92,8 @@ namespace IXVEVO.PC.LTOM.Model
     }
 
     /// <summary>The stored load test that a design edits.</summary>
-    public partial class LoadTestModel
+    public partial class LoadTest
     {
-        public int ID { get; set; }
-        public string Name { get; set; }
         public string VcStatus { get; set; }
         /// <summary>The SLA definitions as XML (SLAHelper.GetSLADefinitionsXML).</summary>
         public string SLADefinitions { get; set; }
@@ -104,12 +102,12 @@ namespace IXVEVO.PC.LTOM.Model
     /// <summary>The model's name for the version-control helper (IXVEVO.PC.VcHelper).</summary>
     public static partial class VcHelper
     {
-        public static bool IsVersioned(LoadTestModel test)
+        public static bool IsVersioned(LoadTest test)
         {
             return PC.VcHelper.IsVersioned(test);
         }
 
-        public static bool IsCheckedOut(LoadTestModel test)
+        public static bool IsCheckedOut(LoadTest test)
         {
             return PC.VcHelper.IsCheckedOut(test);
         }
@@ -120,12 +118,12 @@ namespace IXVEVO.PC
 {
     public static partial class VcHelper
     {
-        public static bool IsVersioned(LTOM.Model.LoadTestModel test)
+        public static bool IsVersioned(LTOM.Model.LoadTest test)
         {
             return !string.IsNullOrEmpty(test.VcStatus);
         }
 
-        public static bool IsCheckedOut(LTOM.Model.LoadTestModel test)
+        public static bool IsCheckedOut(LTOM.Model.LoadTest test)
         {
             return test.VcStatus == "Checked_Out";
         }
@@ -157,7 +155,8 @@ namespace IXVEVO.PC.Web.LoadTest
     {
         internal DesignLoadTest(LoadTestRecord record)
         {
-            LT = new LoadTestModel { ID = record.Id, Name = record.Name, VcStatus = record.VcStatus };
+            var context = Security.SSO.AppContext.Current;
+            LT = new LTOM.Model.LoadTest { ID = record.Id, Name = record.Name, VcStatus = record.VcStatus, Domain = context == null ? null : context.Domain, Project = context == null ? null : context.Project };
             GroupsData = new GroupDataManagerBase();
             GroupsData.Groups.AddRange(record.Groups.Select(LoadTestData.NewGroup));
             SLA = new LoadTestSLA();
@@ -169,7 +168,7 @@ namespace IXVEVO.PC.Web.LoadTest
             get { return LT.ID; }
         }
 
-        public LoadTestModel LT { get; private set; }
+        public LTOM.Model.LoadTest LT { get; private set; }
         public GroupDataManagerBase GroupsData { get; private set; }
         public LoadTestSLA SLA { get; private set; }
 

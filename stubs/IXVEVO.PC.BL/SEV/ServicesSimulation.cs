@@ -50,7 +50,7 @@ namespace IXVEVO.PC.BL.StandIn
 
 namespace IXVEVO.PC.LTOM.Model
 {
-    public partial class LoadTestModel
+    public partial class LoadTest
     {
         private EmulationConfiguration _servicesSimulation = new EmulationConfiguration();
 
@@ -220,9 +220,9 @@ namespace IXVEVO.PC.Web.LoadTest.SEV
     /// <summary>The services simulation of a designed test.</summary>
     public partial class ServicesSimulationDesignTimePresenter : ServicesSimulationPresenter
     {
-        private readonly LoadTestModel _loadTest;
+        private readonly LTOM.Model.LoadTest _loadTest;
 
-        public ServicesSimulationDesignTimePresenter(LoadTestModel loadTest)
+        public ServicesSimulationDesignTimePresenter(LTOM.Model.LoadTest loadTest)
         {
             _loadTest = loadTest;
             lock (StandInData.Sync)
