@@ -63,6 +63,18 @@ namespace IXVEVO.PC.Web.UI.Core
 			Context.Items[MasterBase.SessionKeepAliveKey] = true;
 		}
 
+		/// <summary>
+		/// A page that has turned its response into a file renders no markup into it: under Mono,
+		/// Response.End inside a try does not stop the page, as it does under IIS.
+		/// </summary>
+		protected override void Render(HtmlTextWriter writer)
+		{
+			if (Response.ContentType == "text/html")
+			{
+				base.Render(writer);
+			}
+		}
+
 		public string Translate(string key)
 		{
 			return Translate(this, key);

@@ -258,7 +258,7 @@ namespace UserSite.Tests
 			Assert.Contains("urlAttachmentCreatedSuccessfully();", browser.Click(add, Content + "btnOK", Fields("txtName", "docs", "txtURL", "http://example.com/docs")).Html);
 			Assert.DoesNotContain("urlAttachmentCreatedSuccessfully();", browser.Click(add, Content + "btnOK", Fields("txtName", "bad name!", "txtURL", "http://example.com/docs")).Html);
 			var download = browser.Click(browser.Get("PCWeb/Attachments/DownloadAttachment.aspx?attachmentId=6911&attachmentName=requirements.txt&testID=201"), Content + "btnOK");
-			Assert.StartsWith("200 users at peak, 2 second response time", Encoding.UTF8.GetString(download.Body));
+			Assert.Equal("200 users at peak, 2 second response time", Encoding.UTF8.GetString(download.Body));
 		}
 
 		[Fact]

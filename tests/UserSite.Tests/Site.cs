@@ -171,7 +171,7 @@ namespace UserSite.Tests
 				var type = (Attribute(input.Value, "type") ?? "text").ToLowerInvariant();
 				if (name == null || type == "submit" || type == "button" || type == "image" || type == "file")
 					continue;
-				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(input.Value, "\\bchecked\\b"))
+				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(input.Value, "\\schecked(=|\\s|/?>)"))
 					continue;
 				form[name] = Attribute(input.Value, "value") ?? (type == "checkbox" ? "on" : "");
 			}
