@@ -14,20 +14,28 @@ namespace IXVEVO.PC.Common.Configuration
             return Resolve(ConfigurationManager.AppSettings["PCRootDirectory"] ?? "~/App_Data/pc");
         }
 
-        /// <summary>appSetting "PCDatDirectory", by default the "dat" folder of the root; an installation without ltlogconf.xml gets the seed's.</summary>
+        /// <summary>
+        /// appSetting "PCDatDirectory", by default the "dat" folder of the root, with a closing separator as its
+        /// callers append file names to it; an installation without its configuration files (ltlogconf.xml,
+        /// monitors/NewRelicConfiguration.xml) gets the seed's.
+        /// </summary>
         public static string GetDatDirectoryPath()
         {
             var setting = ConfigurationManager.AppSettings["PCDatDirectory"];
             var dat = setting == null ? Path.Combine(GetRootDirectoryPath(), "dat") : Resolve(setting);
-            var conf = Path.Combine(dat, "ltlogconf.xml");
-            if (!File.Exists(conf))
-            {
-                Directory.CreateDirectory(dat);
-                using (var seed = typeof(LocalInstallation).Assembly.GetManifestResourceStream("IXVEVO.PC.BL.Seed.ltlogconf.xml"))
-                using (var file = File.Create(conf))
-                    seed.CopyTo(file);
-            }
-            return dat;
+            Install(Path.Combine(dat, "ltlogconf.xml"), "ltlogconf.xml");
+            Install(Path.Combine(dat, "monitors", "NewRelicConfiguration.xml"), "NewRelicConfiguration.xml");
+            return dat + Path.DirectorySeparatorChar;
+        }
+
+        private static void Install(string path, string seedName)
+        {
+            if (File.Exists(path))
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var seed = typeof(LocalInstallation).Assembly.GetManifestResourceStream("IXVEVO.PC.BL.Seed." + seedName))
+            using (var file = File.Create(path))
+                seed.CopyTo(file);
         }
 
         private static string Resolve(string path)
