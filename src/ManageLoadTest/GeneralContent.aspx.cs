@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Telerik.Web.UI;
-using IXVEVO.PC.Web.UI.UserSite.Global;
+using IXVEVO.PC.Web.UI.UserSite;
 using IXVEVO.PC.LT.Design.Presentation;
 using IXVEVO.PC.LT.Design.Model.Summary;
 using IXVEVO.PC.LT.Design.Model.Workload;

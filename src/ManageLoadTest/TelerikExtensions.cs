@@ -15,7 +15,6 @@ using BLDtm = IXVEVO.PC.BL.Topology.BLDtm;
 
 namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 {
-    public delegate string ToolTipDelegate(string paeramters);
 }
 
 namespace IXVEVO.PC.Web.UI.UserSite

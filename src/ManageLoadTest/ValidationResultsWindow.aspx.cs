@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using IXVEVO.PC.Web.UI.UserSite.Properties;
 using Telerik.Web.UI;
 using IXVEVO.PC.LTOM.Model;
+using IXVEVO.PC.Web.Model.ViewModel.Common;
 using IXVEVO.PC.Web.UI.UserSite.Base;
 using IXVEVO.PC.LTOM.Model.Enums;
 using IXVEVO.PC.Platform.Common;

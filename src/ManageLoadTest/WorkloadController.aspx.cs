@@ -5,6 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using IXVEVO.LT.Common;
+using IXVEVO.PC.BL;
 using IXVEVO.PC.BL.Api;
 using IXVEVO.PC.BL.Hosts;
 using IXVEVO.PC.LTOM.Model;

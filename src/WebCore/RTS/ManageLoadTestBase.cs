@@ -16,7 +16,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 	/// Base of the load-test designer's pages and dialogs: the designed test (query "testID", else the opener's),
 	/// the running test (query "runID"), the designer's presenter, read-only handling and entity settings.
 	/// </summary>
-	public class ManageLoadTestBase : PageBase
+	public partial class ManageLoadTestBase : PageBase
 	{
 		private DesignLoadTest _loadTestObject;
 
@@ -208,7 +208,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 	}
 
 	/// <summary>A control of a designer page: the page's designed and running test and presenter, and its read-only handling.</summary>
-	public class ManageLoadTestUserControlBase : UserControlBase
+	public partial class ManageLoadTestUserControlBase : UserControlBase
 	{
 		private ManageLoadTestBase ManagePage
 		{

@@ -223,7 +223,7 @@ namespace IXVEVO.PC.LTOM.Model
     }
 
     /// <summary>A host of a load test's definition.</summary>
-    public abstract partial class TestHost
+    public abstract partial class HostBase
     {
         public int ID { get; set; }
         public string Name { get; set; }
@@ -232,7 +232,7 @@ namespace IXVEVO.PC.LTOM.Model
     }
 
     /// <summary>A lab host named by the test.</summary>
-    public partial class ActualHost : TestHost
+    public partial class ActualHost : HostBase
     {
         public HostPurpose Purpose { get; set; }
         public string Context { get; set; }
@@ -243,7 +243,7 @@ namespace IXVEVO.PC.LTOM.Model
     }
 
     /// <summary>A host that a container platform provides when the test runs.</summary>
-    public partial class DockerHost : TestHost
+    public partial class DockerHost : HostBase
     {
     }
 
@@ -254,7 +254,7 @@ namespace IXVEVO.PC.LTOM.Model
         public string Name { get; set; }
         public string Domain { get; set; }
         public string Project { get; set; }
-        public TestHost Controller { get; set; }
+        public HostBase Controller { get; set; }
         /// <summary>1 while the test has never been checked in.</summary>
         public int VcVersionNumber { get; set; }
     }
@@ -424,7 +424,7 @@ namespace IXVEVO.PC.QC.Common
 
 namespace IXVEVO.PC.Web.LoadTest
 {
-    public static partial class HostManager
+    public partial class HostManager
     {
         public const string HOST_PURPOSE_CONTROLLER = "Controller";
         public const string DEDICATED = "Dedicated";

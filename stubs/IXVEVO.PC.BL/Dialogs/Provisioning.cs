@@ -43,12 +43,12 @@ namespace IXVEVO.PC.BL.Orchestration
 
     public partial interface IDockerImageBL
     {
-        DockerImage GetDockerControllerImage(int? imageId);
+        IDockerImage GetDockerControllerImage(int? imageId);
     }
 
     public partial class DockerImageBL : IDockerImageBL
     {
-        public DockerImage GetDockerControllerImage(int? imageId)
+        public IDockerImage GetDockerControllerImage(int? imageId)
         {
             throw new InvalidOperationException(string.Format("There is no controller image {0}.", imageId));
         }

@@ -275,8 +275,8 @@ namespace IXVEVO.PC.LTOM.Model
 
 namespace IXVEVO.PC.Web.LoadTest
 {
-    public static partial class HostManager
+    public partial class HostManager
     {
-        public const string HOST_PROPERTIES_PHYSICAL_FIELD_NAME = "HOST_PROPERTIES";
+        public const string HOST_PROPERTIES_PHYSICAL_FIELD_NAME = "HOST_PROP1";
     }
 }

@@ -135,7 +135,10 @@ namespace IXVEVO.PC.BL.Authorization
 {
     public enum PermissionTypes
     {
-        Edit
+        Edit,
+        Read,
+        View,
+        Execute
     }
 
     public partial interface IAuthorizationManager

@@ -44,7 +44,7 @@ namespace IXVEVO.PC.LT.Design.Presentation.Workload.Api
 {
     public partial interface IWorkloadPresenter
     {
-        bool IsLocked { get; }
+        bool IsLocked { get; set; }
     }
 }
 
@@ -84,6 +84,14 @@ namespace IXVEVO.PC.LT.Design.Presentation.Workload.Impl
             {
                 lock (StandInData.Sync)
                     return DesignLocks.Locked.Contains(_loadTestId);
+            }
+            set
+            {
+                lock (StandInData.Sync)
+                    if (value)
+                        DesignLocks.Locked.Add(_loadTestId);
+                    else
+                        DesignLocks.Locked.Remove(_loadTestId);
             }
         }
     }

@@ -161,7 +161,11 @@ namespace IXVEVO.PC.Web.LoadTest
             GroupsData.Groups.AddRange(record.Groups.Select(LoadTestData.NewGroup));
             SLA = new LoadTestSLA();
             SLA.SLADefinitions.AddRange(record.SLA.Select(s => s.ToDefinition()));
+            OnCreated(record);
         }
+
+        /// <summary>The rest of the design (hosts, schedule, monitors...) from the record.</summary>
+        partial void OnCreated(LoadTestRecord record);
 
         public int LoadTestID
         {
@@ -172,10 +176,13 @@ namespace IXVEVO.PC.Web.LoadTest
         public GroupDataManagerBase GroupsData { get; private set; }
         public LoadTestSLA SLA { get; private set; }
 
-        /// <summary>A design of a test that is versioned and checked in (or out by someone else) is read only.</summary>
+        private bool _isReadOnly;
+
+        /// <summary>A design of a test that is versioned and checked in (or out by someone else), or opened read only, is read only.</summary>
         public bool IsReadOnly
         {
-            get { return VcHelper.IsVersioned(LT) && !VcHelper.IsCheckedOut(LT); }
+            get { return _isReadOnly || (VcHelper.IsVersioned(LT) && !VcHelper.IsCheckedOut(LT)); }
+            set { _isReadOnly = value; }
         }
 
         public override GroupDataManagerBase GroupDataBase
@@ -184,7 +191,7 @@ namespace IXVEVO.PC.Web.LoadTest
         }
     }
 
-    public static partial class DesignLoadTestManager
+    public partial class DesignLoadTestManager
     {
         /// <summary>The design of the test, or null when the server has no such test.</summary>
         public static DesignLoadTest GetDesignLoadTest(int loadTestId)

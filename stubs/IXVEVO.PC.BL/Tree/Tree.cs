@@ -70,7 +70,9 @@ namespace IXVEVO.PC.BL.Tree
         DIRECT_CHILDREN,
         ALL,
         /// <summary>The node and its direct children, tests included.</summary>
-        Tests
+        Tests,
+        TwoLevels,
+        NextLevel
     }
 
     /// <summary>A tree of the server: the node with the given id and its children.</summary>

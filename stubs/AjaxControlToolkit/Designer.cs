@@ -1,0 +1,38 @@
+// Stand-in for the AJAX control toolkit, written for this project from how the load-test designer's pages call it: a modal popup shows its panel when the server asks, an animation adds only client behaviour.
+using System.Web.UI;
+
+namespace AjaxControlToolkit
+{
+    /// <summary>Shows the popup panel (PopupControlID) only after Show() on the server; hidden otherwise.</summary>
+    public partial class ModalPopupExtender : ExtenderControlBase
+    {
+        private bool _shown;
+
+        public string PopupControlID { get; set; }
+        public string BackgroundCssClass { get; set; }
+        public string CancelControlID { get; set; }
+        public string OkControlID { get; set; }
+
+        public void Show()
+        {
+            _shown = true;
+        }
+
+        public void Hide()
+        {
+            _shown = false;
+        }
+
+        protected override void OnPreRender(System.EventArgs e)
+        {
+            base.OnPreRender(e);
+            var popup = string.IsNullOrEmpty(PopupControlID) || NamingContainer == null ? null : NamingContainer.FindControl(PopupControlID);
+            if (popup != null)
+                popup.Visible = _shown;
+        }
+    }
+
+    public partial class AnimationExtender : ExtenderControlBase
+    {
+    }
+}
