@@ -3,7 +3,7 @@ using System.Web.UI;
 
 namespace AjaxControlToolkit
 {
-    /// <summary>Shows the popup panel (PopupControlID) only after Show() on the server; hidden otherwise.</summary>
+    /// <summary>Shows the popup panel (PopupControlID) only after Show() on the server; hidden (display:none, its controls still post back) otherwise.</summary>
     public partial class ModalPopupExtender : ExtenderControlBase
     {
         private bool _shown;
@@ -26,9 +26,9 @@ namespace AjaxControlToolkit
         protected override void OnPreRender(System.EventArgs e)
         {
             base.OnPreRender(e);
-            var popup = string.IsNullOrEmpty(PopupControlID) || NamingContainer == null ? null : NamingContainer.FindControl(PopupControlID);
+            var popup = string.IsNullOrEmpty(PopupControlID) || NamingContainer == null ? null : NamingContainer.FindControl(PopupControlID) as System.Web.UI.WebControls.WebControl;
             if (popup != null)
-                popup.Visible = _shown;
+                popup.Style[HtmlTextWriterStyle.Display] = _shown ? "" : "none";
         }
     }
 

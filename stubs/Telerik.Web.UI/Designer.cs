@@ -135,6 +135,9 @@ namespace Telerik.Web.UI
         public string DataValueField { get; set; }
         public bool ShowLineImages { get; set; }
 
+        /// <summary>Raised once the nodes are bound.</summary>
+        public event EventHandler DataBound;
+
         public override void DataBind()
         {
             OnDataBinding(EventArgs.Empty);
@@ -145,6 +148,8 @@ namespace Telerik.Web.UI
                 var value = string.IsNullOrEmpty(DataValueField) ? text : Convert.ToString(DataBinder.Eval(o, DataValueField));
                 Nodes.Add(new RadTreeNode(text, value));
             }
+            if (DataBound != null)
+                DataBound(this, EventArgs.Empty);
         }
 
         public void UncheckAllNodes()
@@ -205,6 +210,26 @@ namespace Telerik.Web.UI
         {
             var editable = this as GridEditableItem;
             return editable == null ? null : editable.GetDataKeyValue(keyName);
+        }
+    }
+}
+
+namespace Telerik.Web.UI
+{
+    public partial class GridTableView
+    {
+        /// <summary>The content of the command row (CommandItemDisplay), instantiated in its first cell.</summary>
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(GridItem)), Browsable(false)]
+        public ITemplate CommandItemTemplate { get; set; }
+    }
+
+    public partial class GridCommandItem
+    {
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (OwnerTableView.CommandItemTemplate != null && Cells.Count > 0)
+                OwnerTableView.CommandItemTemplate.InstantiateIn(Cells[Cells.Count - 1]);
         }
     }
 }

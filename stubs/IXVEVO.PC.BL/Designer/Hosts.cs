@@ -225,8 +225,26 @@ namespace IXVEVO.PC.Web.LoadTest
             get { return new Collection<VirtualHost>(_virtualHosts.ToList()); }
         }
 
-        /// <summary>Automatch load generators added in a dialog that has not been applied yet (null when there is none).</summary>
-        public ICollection<VirtualHost> OfflineVirtualHosts { get; set; }
+        private List<VirtualHost> _offline;
+
+        /// <summary>
+        /// The automatch load generators as the demands dialog edits them: copies of the test's, plus those the dialog adds.
+        /// ApplyChanges makes them the test's; setting null drops them.
+        /// </summary>
+        public ICollection<VirtualHost> OfflineVirtualHosts
+        {
+            get { return _offline ?? (_offline = _virtualHosts.Select(Copy).ToList()); }
+            set { _offline = value == null ? null : value.ToList(); }
+        }
+
+        private static VirtualHost Copy(VirtualHost host)
+        {
+            var copy = new VirtualHost { ID = host.ID, Name = host.Name, VirtualLocationName = host.VirtualLocationName, TerminalSession = host.TerminalSession, UseRDP = host.UseRDP };
+            foreach (var field in host.Demand.HostProperties.Properties)
+                foreach (string value in field.Value)
+                    copy.Demand.HostProperties.Add(field.Key, value);
+            return copy;
+        }
 
         public ICollection<DockerHost> DockerHosts
         {
@@ -288,9 +306,10 @@ namespace IXVEVO.PC.Web.LoadTest
             return new Collection<ActualHost>(ActualHosts.Where(h => h.Purposes.Any(purposes.Contains)).ToList());
         }
 
+        /// <summary>The hosts by kind; while the demands dialog is open its copies stand for the automatch ones.</summary>
         private IEnumerable<HostBase> AllHosts
         {
-            get { return _virtualHosts.Cast<HostBase>().Concat(ActualHosts).Concat(_dockerHosts); }
+            get { return (_offline ?? _virtualHosts).Cast<HostBase>().Concat(ActualHosts).Concat(_dockerHosts); }
         }
 
         public HostBase GetHost(int id, HostType type)
@@ -306,7 +325,7 @@ namespace IXVEVO.PC.Web.LoadTest
 
         public HostBase GetHost(string name)
         {
-            return AllHosts.FirstOrDefault(h => string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase));
+            return AllHosts.FirstOrDefault(h => h.Name == name) ?? AllHosts.FirstOrDefault(h => string.Equals(h.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         public ICollection<HostBase> GetHostsByIds(int[] ids)
@@ -323,14 +342,15 @@ namespace IXVEVO.PC.Web.LoadTest
                 return HostData.Data.Hosts.All(h => h.Id != id);
         }
 
-        /// <summary>Adds count automatch load generators named on from the highest LGn.</summary>
+        /// <summary>Adds count automatch load generators named on from the highest LGn (to the dialog's copies while it is open).</summary>
         public void AddVirtualHosts(int count)
         {
-            var next = _virtualHosts.Select(h => h.ID).DefaultIfEmpty(0).Max();
+            var hosts = _offline ?? _virtualHosts;
+            var next = _virtualHosts.Concat(hosts).Select(h => h.ID).DefaultIfEmpty(0).Max();
             for (var i = 0; i < count; i++)
             {
                 next++;
-                _virtualHosts.Add(new VirtualHost { ID = next, Name = VIRTUAL_HOST_PREFIX + next });
+                hosts.Add(new VirtualHost { ID = next, Name = VIRTUAL_HOST_PREFIX + next });
             }
         }
 
@@ -354,10 +374,25 @@ namespace IXVEVO.PC.Web.LoadTest
             _dockerHosts.RemoveAll(h => names.Contains(h.Name));
         }
 
-        /// <summary>The changes of the hosts are made on the hosts themselves; the offline list is done with.</summary>
+        /// <summary>The demands dialog's copies become the test's automatch load generators (the groups keep theirs).</summary>
         public void ApplyChanges()
         {
-            OfflineVirtualHosts = null;
+            if (_offline == null)
+                return;
+            foreach (var copy in _offline)
+            {
+                var host = _virtualHosts.FirstOrDefault(h => h.ID == copy.ID);
+                if (host == null)
+                {
+                    _virtualHosts.Add(copy);
+                    continue;
+                }
+                host.Demand.HostProperties = copy.Demand.HostProperties;
+                host.VirtualLocationName = copy.VirtualLocationName;
+                host.TerminalSession = copy.TerminalSession;
+                host.UseRDP = copy.UseRDP;
+            }
+            _offline = null;
         }
 
         public ICollection<ILocation> ProjectHostLocations

@@ -27,6 +27,8 @@ namespace IXVEVO.PC.BL.StandIn
         public int VirtualHosts;
         public int TopologyId;
         public string TopologyName;
+        /// <summary>The names of the test's virtual locations.</summary>
+        public List<string> VirtualLocations = new List<string>();
     }
 }
 
@@ -344,6 +346,9 @@ namespace IXVEVO.PC.Web.LoadTest
             HostManager = new HostManager();
             HostManager.AddVirtualHosts(record.VirtualHosts);
             LocationManager = new LocationManager(this);
+            foreach (var name in record.VirtualLocations)
+                LocationManager.AddNewVirtualLocation(new VirtualLocation(LocationManager.GetNextLocationId(), name, "", "<Location Name=\"" + name + "\"/>"));
+            LocationManager.StoreNetworkVirtualizationData();
             Diagnostics = new LoadTestDiagnostics(record.Groups.Select(g => g.Name));
             Topology = new TestTopology { ID = record.TopologyId, Name = record.TopologyName, Exists = record.TopologyId != 0 };
             Profiles = new TestProfiles(LT);
@@ -354,6 +359,11 @@ namespace IXVEVO.PC.Web.LoadTest
                 group.ID = i + 1;
                 group.Vusers = record.Groups[i].Vusers;
                 group.CommandLine = record.Groups[i].CommandLine;
+                var script = TestPlanData.Entries.FirstOrDefault(e => e.Id == group.Script.ID);
+                object protocol = null;
+                if (script != null && script.Properties != null)
+                    script.Properties.TryGetValue("ProtocolType", out protocol);
+                group.Script.ProtocolType = script != null && script.Type == "JMETER-TEST" ? "JMETER" : protocol as string;
                 foreach (var host in record.Groups[i].Hosts)
                     GroupsData.AddHostToGroup(group, HostManager.GetHost(host));
             }
