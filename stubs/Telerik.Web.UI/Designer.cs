@@ -233,3 +233,24 @@ namespace Telerik.Web.UI
         }
     }
 }
+
+namespace Telerik.Web.UI
+{
+    /// <summary>Every page view is rendered, as in the browser: those not selected are hidden (display:none), so their fields still post.</summary>
+    public partial class RadMultiPage
+    {
+        protected override void Render(HtmlTextWriter writer)
+        {
+            RenderBeginTag(writer);
+            var selected = SelectedPageView;
+            foreach (Control c in Controls)
+            {
+                var view = c as RadPageView;
+                if (view != null && view != selected)
+                    view.Style[HtmlTextWriterStyle.Display] = "none";
+                c.RenderControl(writer);
+            }
+            RenderEndTag(writer);
+        }
+    }
+}

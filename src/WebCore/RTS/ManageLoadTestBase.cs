@@ -115,7 +115,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 		/// <summary>True when the design is opened read only (query "readOnly=1") or may not be changed.</summary>
 		protected internal bool UIShouldBeDisabled()
 		{
-			return Request.QueryString["readOnly"] == "1" || (LoadTestObject != null && LoadTestObject.IsReadOnly);
+			return Request.QueryString["readOnly"] == "1" || (LoadTestObject != null && (LoadTestObject.IsReadOnly || VcHelper.IsVersioned(LoadTestObject.LT) && !VcHelper.IsCheckedOut(LoadTestObject.LT)));
 		}
 
 		/// <summary>Disables the control and the controls in it.</summary>

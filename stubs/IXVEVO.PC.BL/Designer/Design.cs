@@ -73,6 +73,7 @@ namespace IXVEVO.PC.Web.LoadTest
                 source = new DesignLoadTest(LoadTestData.Data.Tests.First(t => t.Id == design.LoadTestID));
             var map = new Dictionary<object, object>(ReferenceComparer.Instance) { { source, design } };
             CopyFields(source, design, map);
+            BL.Tests.TestBL.ApplyHolder(design);
         }
 
         private static DesignLoadTest Copy(DesignLoadTest design)

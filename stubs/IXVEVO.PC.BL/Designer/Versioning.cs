@@ -134,8 +134,8 @@ namespace IXVEVO.PC.BL.Tests
                 var entry = TestPlanData.Entries.FirstOrDefault(e => e.Id == id && !e.IsFolder);
                 if (entry == null || Versioning.CanCheckIn(Holder(entry)) != CheckInStatus.Success)
                     throw new InvalidOperationException(string.Format("Test {0} is not checked out by {1}.", id, Versioning.Me));
-                SetHolder(entry, null);
                 Web.LoadTest.LoadTestStore.UndoCheckOut(id);
+                SetHolder(entry, null);
             }
         }
 
@@ -157,10 +157,19 @@ namespace IXVEVO.PC.BL.Tests
                 entry.Properties["VcUserName"] = user;
             var design = Web.LoadTest.LoadTestStore.Open(entry.Id);
             if (design != null)
-            {
-                design.LT.VcUserName = user;
+                ApplyHolder(design);
+        }
+
+        /// <summary>The design's version control state as the test plan has it (a design under no version control stays so).</summary>
+        internal static void ApplyHolder(Web.LoadTest.DesignLoadTest design)
+        {
+            var entry = TestPlanData.Entries.FirstOrDefault(e => e.Id == design.LoadTestID && !e.IsFolder);
+            if (entry == null)
+                return;
+            var user = Holder(entry);
+            design.LT.VcUserName = user;
+            if (design.LT.VcStatus != null)
                 design.LT.VcStatus = user == null ? "Checked_In" : "Checked_Out";
-            }
         }
     }
 }

@@ -176,14 +176,8 @@ namespace IXVEVO.PC.Web.LoadTest
         public GroupDataManagerBase GroupsData { get; private set; }
         public LoadTestSLA SLA { get; private set; }
 
-        private bool _isReadOnly;
-
-        /// <summary>A design of a test that is versioned and checked in (or out by someone else), or opened read only, is read only.</summary>
-        public bool IsReadOnly
-        {
-            get { return _isReadOnly || (VcHelper.IsVersioned(LT) && !VcHelper.IsCheckedOut(LT)); }
-            set { _isReadOnly = value; }
-        }
+        /// <summary>The design was opened by a user who may not change it (its version control state aside).</summary>
+        public bool IsReadOnly { get; set; }
 
         public override GroupDataManagerBase GroupDataBase
         {
