@@ -1,0 +1,422 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace UserSite.Tests
+{
+	/// <summary>The load-test designer: opening, saving and versioning a test, its summary, hosts, groups, monitors, topology and diagnostics.</summary>
+	[Collection("site")]
+	public class DesignerTests
+	{
+		private const string Content = "ctl00$PageContent$";
+		private const string Designer = "ManageLoadTest/";
+		private readonly SiteFixture _site;
+
+		public DesignerTests(SiteFixture site)
+		{
+			_site = site;
+		}
+
+		private static Dictionary<string, string> Fields(params string[] pairs)
+		{
+			var fields = new Dictionary<string, string>();
+			for (var i = 0; i < pairs.Length; i += 2)
+				fields[pairs[i]] = pairs[i + 1];
+			return fields;
+		}
+
+		/// <summary>Opens the test afresh in the designer, as the test list does; where the designer sent the browser.</summary>
+		private static string Open(Browser browser, int testId, string query = "")
+		{
+			var page = browser.Get(Designer + "PreManageLoadTest.aspx?testID=" + testId + query);
+			return browser.Click(page, Content + "btnLoadData", null).Url.PathAndQuery;
+		}
+
+		private static string Call(Browser browser, string path, string json)
+		{
+			var response = browser.Post(path, new StringContent(json, Encoding.UTF8, "application/json"));
+			Assert.Equal(HttpStatusCode.OK, response.Status);
+			return response.Html;
+		}
+
+		private static string Value(Page page, string name)
+		{
+			var input = Regex.Matches(page.Html, "<input\\b[^>]*>").Cast<Match>().Select(m => m.Value).FirstOrDefault(i => i.Contains("$" + name + "\""));
+			var value = input == null ? null : Regex.Match(input, "value=\"([^\"]*)\"");
+			return value == null || !value.Success ? null : HttpUtility.HtmlDecode(value.Groups[1].Value);
+		}
+
+		private static string CommandLine(Browser browser, int testId, string group)
+		{
+			return Value(browser.Get(Designer + "CommandLine.aspx?testID=" + testId + "&groupName=" + group), "txtCommandLine");
+		}
+
+		private static void SetCommandLine(Browser browser, int testId, string group, string commandLine, string apply = "0")
+		{
+			var page = browser.Get(Designer + "CommandLine.aspx?testID=" + testId + "&groupName=" + group);
+			Assert.Contains("changeWasMade()", browser.Click(page, Content + "btnOk", Fields("txtCommandLine", commandLine, "cmbCommandLine", apply)).Html);
+		}
+
+		/// <summary>The groups of the test's summary: name → load generators.</summary>
+		private static Dictionary<string, string> GroupHosts(Browser browser, int testId)
+		{
+			var html = browser.Get(Designer + "GeneralContent.aspx?testID=" + testId).Html;
+			return Regex.Matches(html, "<td title=\"\\w+\">(\\w+)</td><td[^>]*>[^<]*</td><td[^>]*>\\d+</td><td[^>]*>([^<]*)</td>").Cast<Match>()
+				.ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value.Replace("&nbsp;", ""));
+		}
+
+		private static string Actions(Browser browser, int testId)
+		{
+			var html = browser.Get(Designer + "Actions.aspx?testID=" + testId).Html;
+			return string.Join(",", new[] { "btnCheckout", "btnCheckin", "btnUndoCheckout", "btnSave" }.Where(b => html.Contains("$" + b + "\"")));
+		}
+
+		private static Page Versioning(Browser browser, int testId, string action, Dictionary<string, string> fields = null)
+		{
+			return browser.Click(browser.Get(Designer + "VersioningComments.aspx?testID=" + testId + "&action=" + action), Content + "btnOk", fields);
+		}
+
+		[Fact]
+		public void OpeningATestLandsInTheDesignerShellNamedAfterIt()
+		{
+			var browser = _site.NewBrowser();
+			Assert.Equal("/loadtest/ManageLoadTest/Management.aspx?testID=7001&StartRun=True", Open(browser, 7001, "&StartRun=true"));
+			Assert.Equal("Load Test: Designer test", Regex.Match(browser.Get(Designer + "Management.aspx?testID=7001").Html, "<title>\\s*(.*?)\\s*</title>").Groups[1].Value);
+			Assert.Equal(5, Regex.Matches(browser.Get(Designer + "Tabs.aspx?testID=7001").Html, "__doPostBack\\(&#39;ctl00\\$PageContent\\$TabsStrip1&#39;").Count);
+
+			Assert.Equal("/loadtest/ManageLoadTest/Management.aspx?testID=7001&readOnly=1&StartRun=False", Open(browser, 7001, "&readOnly=1&pageName=//example.com/x"));
+			Assert.Equal("/loadtest/ManageLoadTest/GeneralContent.aspx?testID=7001&StartRun=False", Open(browser, 7001, "&pageName=GeneralContent.aspx"));
+			Assert.Contains("Management.aspx?testID=7001&StartRun=False", Call(browser, "Services/TestService.asmx/LoadTestData", "{\"loadTestID\":7001,\"pageNameReq\":\"\",\"readOnlyReq\":\"\",\"testVersionReq\":\"\",\"startRunReq\":\"\"}"));
+		}
+
+		[Fact]
+		public void TheActiveTabDecidesWhichTabPageRenders()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Assert.DoesNotContain("SelectedMonProfilesRadGrid", browser.Get(Designer + "Monitors.aspx?testID=7001").Html);
+			Assert.Contains("monitors", Call(browser, Designer + "Tabs.aspx/SetActiveTab", "{\"testID\":7001,\"tabName\":\"monitors\"}"));
+			Assert.Contains("SelectedMonProfilesRadGrid", browser.Get(Designer + "Monitors.aspx?testID=7001").Html);
+		}
+
+		[Fact]
+		public void SaveKeepsTheDesignAndAFreshOpenDropsWhatWasNotSaved()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7003);
+			SetCommandLine(browser, 7003, "browsers", "-saved");
+			var saved = browser.Click(browser.Get(Designer + "Actions.aspx?testID=7003"), Content + "btnSave");
+			Assert.Equal("The load test was saved.", saved.Text("lblStatus"));
+			SetCommandLine(browser, 7003, "browsers", "-unsaved");
+			Assert.Equal("-unsaved", CommandLine(_site.NewBrowser(), 7003, "browsers"));
+
+			Open(browser, 7003);
+			Assert.Equal("-saved", CommandLine(browser, 7003, "browsers"));
+		}
+
+		[Fact]
+		public void SaveAndRunOpensTheDialogThatFitsTheTestsInstances()
+		{
+			var browser = _site.NewBrowser();
+			var run = browser.Click(browser.Get(Designer + "Actions.aspx?testID=7003"), Content + "btnSaveAndRun");
+			Assert.Contains("openRadWindow('/loadtest/PcWeb/Dialogs/PreStartRun.aspx?loadTestId=7003'", run.Html);
+			Assert.Contains("openRadWindow('/loadtest/PCWeb/Dialogs/StartRun.aspx?ShowInstance=true&id=6101&loadTestId=201'", browser.Get(Designer + "Actions.aspx?testID=201&StartRun=true").Html);
+		}
+
+		[Fact]
+		public void ATestIsCheckedOutChangedAndCheckedInOrItsCheckOutUndone()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7002);
+			Assert.Equal("btnCheckout,btnSave", Actions(browser, 7002));
+			Assert.Contains("'status':'Success','entityId':'7002'", Versioning(browser, 7002, "CheckOut").Html);
+			Assert.Equal("btnCheckin,btnUndoCheckout,btnSave", Actions(browser, 7002));
+			Assert.Contains("alert('The test is already checked out.')", Versioning(browser, 7002, "CheckOut").Html);
+
+			SetCommandLine(browser, 7002, "browsers", "-v1");
+			browser.Click(browser.Get(Designer + "Actions.aspx?testID=7002"), Content + "btnSave");
+			Versioning(browser, 7002, "CheckIn", Fields(Content + "chkKeepCheckOut", "on"));
+			Assert.Equal("btnCheckin,btnUndoCheckout,btnSave", Actions(browser, 7002));
+
+			SetCommandLine(browser, 7002, "browsers", "-v2");
+			browser.Click(browser.Get(Designer + "Actions.aspx?testID=7002"), Content + "btnSave");
+			Assert.Contains("Actions_ReloadWorkload('7002')", browser.Click(browser.Get(Designer + "Actions.aspx?testID=7002"), Content + "btnUndoCheckout").Html);
+			Assert.Equal("-v1", CommandLine(browser, 7002, "browsers"));
+			Assert.Equal("btnCheckout,btnSave", Actions(browser, 7002));
+			Assert.Contains("alert('The test is not checked out.')", Versioning(browser, 7002, "CheckIn").Html);
+		}
+
+		[Fact]
+		public void TheSummaryKeepsTheDescriptionAndRemovesTheSelectedSla()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var summary = browser.Get(Designer + "GeneralContent.aspx?testID=7001");
+			Assert.Contains("<td>Max90PercentileResponse</td>", summary.Html);
+			Assert.Contains("getElement('btnRefresh').click();changeWasMade();", browser.PostBack(summary, Content + "slaToolbar", "2", Fields(Content + "SLARadGrid$selected", "0")).Html);
+			Assert.DoesNotContain("<td>Max90PercentileResponse</td>", browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html);
+
+			browser.Click(summary, Content + "btnSaveDescription", Fields(Content + "ediDescription", "Checkout flow under load"));
+			Assert.Contains("Checkout flow under load", _site.NewBrowser().Get(Designer + "GeneralContent.aspx?testID=7001").Html);
+		}
+
+		[Fact]
+		public void TheControllerIsALabHostOrOneTheLabPicks()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var dialog = browser.Get(Designer + "WorkloadController.aspx?testID=7001");
+			Assert.Contains(">controller1</td>", dialog.Html);
+			Assert.Contains("btnRefreshController", browser.Click(dialog, Content + "btnOk", Fields(Content + "controller", "rdBtnActual", Content + "grdActualHosts$selected", "0")).Html);
+			Assert.Matches("<td>Controller</td><td>.*?</td><td>controller1</td>", browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html);
+
+			browser.Click(browser.Get(Designer + "WorkloadController.aspx?testID=7001"), Content + "btnOk", Fields(Content + "controller", "rdBtnVirtual"));
+			Assert.Matches("<td>Controller</td><td>.*?</td><td>Controller</td>", browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html);
+		}
+
+		[Fact]
+		public void AGroupGetsTheLoadGeneratorsCheckedInBothTabs()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Assert.Equal("lg1", GroupHosts(browser, 7001)["bookers"]);
+			var dialog = browser.Get(Designer + "AssignHostsToGroup.aspx?testID=7001&groupName=bookers");
+			var boxes = Regex.Matches(dialog.Html, "name=\"([^\"]*HostRowChkbox)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+			var fields = boxes.ToDictionary(b => b, b => b.Contains("grdVirtualHosts") ? "on" : null);
+			Assert.Contains("RefreshGroups()", browser.Click(dialog, Content + "btnOk", fields).Html);
+			Assert.Equal("LG1, LG2", GroupHosts(browser, 7001)["bookers"]);
+		}
+
+		[Fact]
+		public void LoadGeneratorsAreAddedToAndRemovedFromSeveralGroups()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var dialog = browser.Get(Designer + "AssignMultipleHostsToGroups.aspx?testID=7001");
+			var added = browser.Click(dialog, Content + "btnAddHosts", Fields(Content + "grdVirtualHosts$selected", "1", Content + "grdGroups$selected", "0,1"));
+			Assert.Contains("The operation completed.", added.Html);
+			Assert.Equal("LG1, LG2", GroupHosts(browser, 7001)["browsers"]);
+			browser.Click(added, Content + "btnRemoveHosts", Fields(Content + "grdVirtualHosts$selected", "0", Content + "grdGroups$selected", "0"));
+			Assert.Equal("LG2", GroupHosts(browser, 7001)["browsers"]);
+			Assert.Contains("Select load generators and groups.", browser.Click(added, Content + "btnAddHosts").Html);
+		}
+
+		[Fact]
+		public void HostDemandsAreAppliedOnOkAndNewLoadGeneratorsDroppedOnCancel()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var dialog = browser.Get(Designer + "ConfigureHostDemands.aspx?testID=7001");
+			dialog = browser.PostBack(dialog, Content + "treeLoadGenerators", "", Fields(Content + "treeLoadGenerators", "0"));
+			dialog = browser.PostBack(dialog, Content + "cmbLocation", "", Fields(Content + "cmbLocation", "6701"));
+			dialog = browser.PostBack(dialog, Content + "treeHostProperties", "", Fields(Content + "treeHostProperties$checked", "0"));
+			dialog = browser.Click(dialog, Content + "AddHosts", Fields("txtAddHosts", "2"));
+			Assert.Contains(">LG4</option>", dialog.Html);
+			Assert.Contains("GetRadWindow().Close(0)", browser.Click(dialog, Content + "btnOK").Html);
+			var hosts = Call(browser, "Services/TestService.asmx/GetVirtualHosts", "{\"testID\":7001}");
+			Assert.Contains("\"Name\":\"LG4\"", hosts);
+			Assert.Contains("\"HOST_LOCATION_ID\":[\"6701\"],\"HOST_PROP1\":[\"Fast\"]", hosts);
+
+			dialog = browser.Click(browser.Get(Designer + "ConfigureHostDemands.aspx?testID=7001"), Content + "AddHosts", Fields("txtAddHosts", "1"));
+			browser.Click(dialog, Content + "btnCancel");
+			Assert.DoesNotContain("\"Name\":\"LG5\"", Call(browser, "Services/TestService.asmx/GetVirtualHosts", "{\"testID\":7001}"));
+		}
+
+		[Fact]
+		public void TerminalSessionsKeepTheirSettingsWithTheCredentialEncrypted()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var dialog = browser.Get(Designer + "TerminalSessions.aspx?testID=7001&hostsIds=1_2");
+			Assert.Contains("closeWindow()", browser.Click(dialog, Content + "btnOk", Fields(Content + "chkEnableTerminalSessions", "on", "txtTerminalSessionsNum", "3", "txtMaxVusers", "20", "txtUserName", "tsuser", "txtPassword", "secret")).Html);
+			var shown = browser.Get(Designer + "TerminalSessions.aspx?testID=7001&hostsIds=2");
+			Assert.Equal("3", Value(shown, "txtTerminalSessionsNum"));
+			Assert.Equal("tsuser", Value(shown, "txtUserName"));
+			var hosts = Call(browser, "Services/TestService.asmx/GetVirtualHosts", "{\"testID\":7001}");
+			Assert.Contains("\"SessionCount\":3,\"VuserLimitPerSession\":20", hosts);
+			Assert.DoesNotContain("secret", hosts);
+		}
+
+		[Fact]
+		public void ACommandLineIsSetOnOneGroupOrAppendedToAll()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			SetCommandLine(browser, 7001, "browsers", "-a");
+			SetCommandLine(browser, 7001, "bookers", "-b");
+			SetCommandLine(browser, 7001, "bookers", "-c", "2");
+			Assert.Equal("-a -c", CommandLine(browser, 7001, "browsers"));
+			Assert.Equal("-b -c", CommandLine(browser, 7001, "bookers"));
+			SetCommandLine(browser, 7001, "bookers", "-d", "1");
+			Assert.Equal("-d", CommandLine(browser, 7001, "browsers"));
+		}
+
+		[Fact]
+		public void RunTimeSettingsFromTheEditorAndTheirPacingCopyToOtherGroups()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var stored = browser.Get(Designer + "GroupsUpdateRTS.aspx?testID=7001&groupName=browsers&RTSettings=" + HttpUtility.UrlEncode("[General]\nContinueOnError=1\n")
+				+ "&RunLogic=" + HttpUtility.UrlEncode("[RunLogicRunRoot]\nRunLogicPaceType=Fixed\nRunLogicNumOfIterations=4\n"));
+			Assert.Contains("parent.opener.changeWasMade();parent.close();", stored.Html);
+
+			var dialog = browser.Get(Designer + "DuplicateRTSettings.aspx?testID=7001&groupName=browsers");
+			Assert.Contains("<td>bookers</td>", dialog.Html);
+			browser.Click(dialog, Content + "btnOk", Fields(Content + "RadGridTargetGroups$selected", "0"));
+			var bookers = browser.Get("RTS/RTSettings.aspx?testID=7001&groupName=bookers&scriptId=7101").Html;
+			Assert.Contains("\"ContinueOnError\":\"1\"", bookers);
+			Assert.Contains("\"RunLogicPaceType\":\"Fixed\"", bookers);
+			Assert.Contains("\"RunLogicNumOfIterations\":\"1\"", bookers);
+		}
+
+		[Fact]
+		public void RendezvousPointsComeFromTheScriptsAndTheirPolicySaves()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var dialog = browser.Get(Designer + "Rendezvous.aspx?testID=7001");
+			Assert.Contains("<td>book</td><td>Enabled</td><td>Booking script ;</td>", dialog.Html);
+			dialog = browser.PostBack(dialog, Content + "rendezvousToolbar", "4", Fields(Content + "list$selected", "0"));
+			Assert.Contains("<td>book</td><td>Disabled</td>", dialog.Html);
+			var policy = Fields(Content + "list$selected", "0", "txtNum", "150", "txtTimeOutSeconds", "60");
+			Assert.Contains("alert('A percentage can't be more than 100.')", browser.Click(dialog, Content + "btnSave", policy).Html);
+			policy["txtNum"] = "50";
+			Assert.Contains("onClientClose(true);", browser.Click(dialog, Content + "btnSave", policy).Html);
+
+			var reopened = browser.Get(Designer + "Rendezvous.aspx?testID=7001");
+			Assert.Contains("<td>book</td><td>Disabled</td>", reopened.Html);
+			Assert.Equal("60", Value(reopened, "txtTimeOutSeconds"));
+		}
+
+		[Fact]
+		public void MonitorProfilesAreAttachedFromTheTreeAndRemoved()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Call(browser, Designer + "Tabs.aspx/SetActiveTab", "{\"testID\":7001,\"tabName\":\"monitors\"}");
+			const string tree = "ctl00$EntityTreeSelection$_uiMonitorProfileTreeSelectionControl$";
+			var page = browser.Get(Designer + "Monitors.aspx?testID=7001");
+			page = browser.PostBack(browser.PostBack(page, tree + "EntityTreeView", "Expand:0"), tree + "EntityTreeView", "Expand:0_0");
+			Assert.Contains(">App servers<", page.Html);
+			page = browser.PostBack(browser.PostBack(page, tree + "EntityTreeView", "Click:0_0_0"), tree + "treeSelectionToolbar", "0");
+			Assert.Contains("<td>App servers</td><td>Monitor profile</td>", page.Html);
+
+			browser.PostBack(page, "ctl00$ToolbarPlaceHolder$_uiMonitorProfileToolbar$monitorsToolbar", "3", Fields(Content + "SelectedMonProfilesRadGrid$selected", "0"));
+			Assert.DoesNotContain("App servers", browser.Get(Designer + "Monitors.aspx?testID=7001").Html);
+		}
+
+		[Fact]
+		public void ATopologyIsAssociatedAndCleared()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Call(browser, Designer + "Tabs.aspx/SetActiveTab", "{\"testID\":7001,\"tabName\":\"topology\"}");
+			var page = browser.Get(Designer + "TopologyPage.aspx?testID=7001");
+			Assert.Contains("No topology selected", page.Html);
+			Assert.Contains("reInitDesigner(6961);", browser.PostBack(page, Content + "_uiCommandButton", "6961&Shop").Html);
+			Assert.Contains("Topology: Shop", browser.Get(Designer + "TopologyPage.aspx?testID=7001").Html);
+			Assert.Contains("true", Call(browser, Designer + "TopologyPage.aspx/Clear", "{\"testId\":7001}"));
+			Assert.Contains("No topology selected", browser.Get(Designer + "TopologyPage.aspx?testID=7001").Html);
+		}
+
+		[Fact]
+		public void DiagnosticsAreTurnedOnModuleByModuleWithoutADiagnosticsServer()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Call(browser, Designer + "Tabs.aspx/SetActiveTab", "{\"testID\":7001,\"tabName\":\"diagnostics\"}");
+			var page = browser.Get(Designer + "Diagnostics.aspx?testID=7001");
+			Assert.Equal("The project has no diagnostics server.", page.Text("lblWarning"));
+			page = browser.PostBack(page, Content + "chbEnableDiagnostics", "", Fields(Content + "chbEnableDiagnostics", "on"));
+			const string web = Content + "DiagnosticsRadGrid$ctl00$r1$CheckBox1";
+			const string server = Content + "DiagnosticsRadGrid$ctl00$r2$CheckBox1";
+			Assert.Matches("name=\"" + Regex.Escape(server) + "\" disabled=\"disabled\"", page.Html);
+			browser.PostBack(page, web, "", Fields(web, "on"));
+			Assert.Matches("name=\"" + Regex.Escape(web) + "\" checked=\"checked\"", browser.Get(Designer + "Diagnostics.aspx?testID=7001").Html);
+		}
+
+		[Fact]
+		public void AMediatorsServersChangeOnlyWhenTheDialogIsConfirmed()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			const string url = Designer + "DiagnosticsConfigurationWin.aspx?testID=7001&dgsType=3&dgsName=Siebel";
+			const string server = Content + "SiebelServer$";
+			var dialog = browser.Click(browser.Get(url), Content + "AddHiddenButton");
+			dialog = browser.Click(dialog, server + "btnOk", Fields(server + "serverNameTextBox", "siebel1", server + "serverIDTextBox", "7", server + "logDirectoryTextBox", "/logs", server + "userNameTextBox", "admin"));
+			Assert.Contains("<td>siebel1</td>", dialog.Html);
+			Assert.Equal("The mediator did not answer.", browser.Click(dialog, Content + "btnTestMediator").Text("lblTestMediatorMes"));
+			Assert.DoesNotContain("<td>siebel1</td>", browser.Get(url).Html);
+
+			dialog = browser.Click(browser.Get(url), Content + "AddHiddenButton");
+			dialog = browser.Click(dialog, server + "btnOk", Fields(server + "serverNameTextBox", "siebel1", server + "serverIDTextBox", "7", server + "logDirectoryTextBox", "/logs", server + "userNameTextBox", "admin"));
+			browser.Click(dialog, Content + "btnOk");
+			Assert.Contains("<td>siebel1</td>", browser.Get(url).Html);
+		}
+
+		[Fact]
+		public void AGroupRunsBehindTheChosenVirtualLocation()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			const string url = Designer + "NetworkVirtualizationSelectLocation.aspx?testID=7001&groupName=browsers";
+			var dialog = browser.Get(url);
+			Assert.Matches("value=\"DoNotUse\" checked=\"checked\"", dialog.Html);
+			Assert.Contains("saveAndClose()", browser.Click(dialog, Content + "btnOk", Fields(Content + "gridLocations$selected", "0", "HidLocationUsageEnabled", "1")).Html);
+			Assert.Matches("value=\"Use\" checked=\"checked\"", browser.Get(url).Html);
+		}
+
+		[Fact]
+		public void AnAnalysisTemplateIsPickedFromTheResources()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			const string tree = Content + "SelectAnalysisTemplateTree$ComboTree$TreeInCombo";
+			var dialog = browser.Get(Designer + "AnalysisTemplateSelectionDialog.aspx?testID=7001");
+			Assert.Contains("alert('Select an analysis template.');", browser.Click(dialog, Content + "btnOK", Fields(Content + "template", "rdoSelectResource")).Html);
+			dialog = browser.PostBack(browser.PostBack(dialog, tree, "Expand:0"), tree, "Expand:0_0");
+			dialog = browser.PostBack(dialog, tree, "Click:0_0_0");
+			Assert.Contains("btnOK_Click(true);", browser.Click(dialog, Content + "btnOK", Fields(Content + "template", "rdoSelectResource")).Html);
+			var reopened = browser.Get(Designer + "AnalysisTemplateSelectionDialog.aspx?testID=7001");
+			Assert.Matches("value=\"rdoSelectResource\" checked=\"checked\"", reopened.Html);
+			Assert.Contains("Web analysis", reopened.Html);
+		}
+
+		[Fact]
+		public void ValidationListsTheDesignsIssues()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Assert.Contains("No records to display.", browser.Get(Designer + "ValidationResultsWindow.aspx?testID=7001").Html);
+			Call(browser, "Services/TestService.asmx/RemoveLgsFromGroups", "{\"GroupsNames\":\"[{\\\"Name\\\":\\\"bookers\\\"}]\",\"SelectedHosts\":\"[{\\\"recid\\\":1,\\\"Type\\\":\\\"AutoMatch\\\"},{\\\"recid\\\":6602,\\\"Type\\\":\\\"Specific\\\"}]\",\"testId\":\"7001\"}");
+			var issues = browser.Get(Designer + "ValidationResultsWindow.aspx?testID=7001");
+			Assert.Matches("<td>Error</td><td[^>]*>Group bookers has no load generator.</td>", issues.Html);
+			Assert.DoesNotContain("browsers has no", issues.Html);
+		}
+
+		[Fact]
+		public void LoadGeneratorsAreAssignedThroughTheTestService()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			Call(browser, "Services/TestService.asmx/AddVirtualHosts", "{\"testID\":7001,\"hostNumber\":1}");
+			Call(browser, "Services/TestService.asmx/PerformLGAssignemmentChange", "{\"testId\":7001,\"changes\":\"{\\\"browsers\\\":[\\\"LG3\\\",\\\"lg1\\\"]}\"}");
+			Assert.Equal("LG3, lg1", GroupHosts(browser, 7001)["browsers"]);
+			Call(browser, "Services/TestService.asmx/ChangeMachines", "{\"testId\":7001,\"hostList\":\"{\\\"LG3\\\":{\\\"name\\\":\\\"LG3\\\",\\\"type\\\":\\\"automatch\\\",\\\"properties\\\":[\\\"Large memory\\\"],\\\"location\\\":\\\"1\\\",\\\"bUseRDP\\\":true}}\"}");
+			var hosts = Call(browser, "Services/TestService.asmx/GetVirtualHosts", "{\"testID\":7001}");
+			Assert.Contains("\"UseRDP\":true,\"Location\":null,\"ID\":3,\"Name\":\"LG3\"", hosts);
+			Assert.Contains("\"HostProperties\":{\"Properties\":{\"HOST_PROP1\":[\"Large memory\"],\"HOST_LOCATION_ID\":[\"1\"]}}", hosts);
+		}
+
+		[Fact]
+		public void TheServiceTestLauncherNamesTheSignedInUserAndTheTest()
+		{
+			Assert.Contains("ServiceTest://?domain=DEFAULT&project=Project1&username=sa&testid=7001", _site.NewBrowser().Get(Designer + "STLauncher.aspx?testid=7001").Html);
+		}
+	}
+}
