@@ -29,7 +29,7 @@
     <telerik:RadMultiPage ID="TestDetails" runat="server">
         <telerik:RadPageView ID="Groups" runat="server">
             <telerik:RadGrid ID="DLTGroupsGrid" runat="server" AutoGenerateColumns="false" OnNeedDataSource="OnDLTGroupsGrid_NeedDataSource">
-                <MasterTableView DataKeyNames="ID">
+                <MasterTableView DataKeyNames="Id">
                     <Columns>
                         <telerik:GridBoundColumn UniqueName="GroupName" DataField="GroupName" HeaderText="Group" />
                         <telerik:GridBoundColumn UniqueName="ScriptName" DataField="ScriptName" HeaderText="Script" />

@@ -36,3 +36,14 @@ namespace AjaxControlToolkit
     {
     }
 }
+
+namespace AjaxControlToolkit
+{
+    /// <summary>Keeps a text box's input to a mask (e.g. 99:99:99) in the browser; the server reads the text as typed.</summary>
+    public partial class MaskedEditExtender : ExtenderControlBase
+    {
+        public string Mask { get; set; }
+        public bool ClearMaskOnLostFocus { get; set; }
+        public string CultureName { get; set; }
+    }
+}

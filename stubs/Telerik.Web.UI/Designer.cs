@@ -254,3 +254,329 @@ namespace Telerik.Web.UI
         }
     }
 }
+
+namespace Telerik.Web.UI
+{
+    /// <summary>A toolbar item that holds buttons (a drop-down, a split button): it renders its name and then its buttons, each posting back on its own.</summary>
+    [ParseChildren(true), PersistChildren(false)]
+    public abstract partial class RadToolBarButtonContainer : RadToolBarItem
+    {
+        private ControlItemCollection<RadToolBarButton> _buttons;
+
+        protected RadToolBarButtonContainer()
+        {
+            ItemTemplate = new NoTemplate();
+        }
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public ControlItemCollection<RadToolBarButton> Buttons
+        {
+            get { return _buttons ?? (_buttons = new ControlItemCollection<RadToolBarButton>(this)); }
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible)
+                return;
+            w.RenderBeginTag(HtmlTextWriterTag.Span);
+            w.WriteEncodedText(Text);
+            w.Write(": ");
+            foreach (var button in Buttons.Where(b => b.Visible))
+            {
+                button.RenderAttributes(w);
+                if (!string.IsNullOrEmpty(button.CommandName)) w.AddAttribute("data-command", button.CommandName);
+                if (button.Enabled && Enabled && Page != null)
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Href, button.PostBack ? Page.ClientScript.GetPostBackClientHyperlink(button, "") : "#");
+                    w.RenderBeginTag(HtmlTextWriterTag.A);
+                }
+                else
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+                    w.RenderBeginTag(HtmlTextWriterTag.Span);
+                }
+                ControlItem.RenderImage(w, this, button.ImageUrl);
+                w.WriteEncodedText(button.Text);
+                w.RenderEndTag();
+                w.Write(" ");
+            }
+            w.RenderEndTag();
+        }
+
+        private sealed class NoTemplate : ITemplate
+        {
+            public void InstantiateIn(Control container)
+            {
+            }
+        }
+    }
+
+    public partial class RadToolBarItem
+    {
+        /// <summary>A templated item's controls exist from the start, so they get their posted values and raise their events.</summary>
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (ItemTemplate != null)
+                EnsureChildControls();
+        }
+
+        /// <summary>An item's ID is also its "ID" attribute, by which toolbars find items.</summary>
+        public override string ID
+        {
+            get { return base.ID; }
+            set
+            {
+                base.ID = value;
+                if (value != null)
+                    Attributes["ID"] = value;
+            }
+        }
+    }
+
+    public partial class RadToolBarDropDown : RadToolBarButtonContainer
+    {
+    }
+
+    public partial class RadToolBarSplitButton : RadToolBarButtonContainer
+    {
+    }
+
+    /// <summary>A button inside a drop-down posts back to itself and is raised as the toolbar's click.</summary>
+    public partial class RadToolBarButton : IPostBackEventHandler
+    {
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            var toolBar = Parent;
+            while (toolBar != null && !(toolBar is RadToolBar))
+                toolBar = toolBar.Parent;
+            if (toolBar != null && Enabled)
+                ((RadToolBar)toolBar).RaiseButtonClick(this);
+        }
+    }
+
+    public partial class RadToolBar
+    {
+        internal void RaiseButtonClick(RadToolBarItem item)
+        {
+            var handler = ButtonClick;
+            if (handler != null)
+                handler(this, new RadToolBarEventArgs(item));
+        }
+
+        /// <summary>The toolbar's items and the buttons inside its drop-downs.</summary>
+        public IList<RadToolBarItem> GetAllItems()
+        {
+            var all = new List<RadToolBarItem>();
+            foreach (var item in Items)
+            {
+                all.Add(item);
+                var container = item as RadToolBarButtonContainer;
+                if (container != null)
+                    all.AddRange(container.Buttons);
+            }
+            return all;
+        }
+    }
+}
+
+namespace Telerik.Web.UI
+{
+    public enum RadComboBoxDropDownAutoWidth
+    {
+        Disabled,
+        Enabled
+    }
+
+    public partial class RadComboBox
+    {
+        /// <summary>Client script run when the choice changes (none runs here).</summary>
+        public string OnClientSelectedIndexChanged { get; set; }
+        public bool EnableItemCaching { get; set; }
+        public RadComboBoxDropDownAutoWidth DropDownAutoWidth { get; set; }
+    }
+
+    /// <summary>A panel bar: a plain container of its content.</summary>
+    [ParseChildren(false), PersistChildren(true)]
+    public partial class RadPanelBar : RadLayoutContainer
+    {
+    }
+
+    /// <summary>In an edited or inserted row a bound column's cell holds a text box (TB_ + the column's UniqueName) with its value.</summary>
+    public partial class GridBoundColumn
+    {
+        internal override void InitializeCell(TableCell cell, GridItem item)
+        {
+            if (item is GridDataItem && item.Edit && !string.IsNullOrEmpty(DataField))
+                cell.Controls.Add(new TextBox { ID = "TB_" + UniqueName });
+        }
+    }
+
+    public partial class GridEditableItem
+    {
+        /// <summary>The values typed in the row's text boxes, by data field.</summary>
+        public void ExtractValues(System.Collections.IDictionary values)
+        {
+            var columns = OwnerTableView.RenderColumns;
+            for (int i = 0; i < columns.Length && i < Cells.Count; i++)
+            {
+                var column = columns[i] as GridBoundColumn;
+                var box = column == null ? null : Cells[i].FindControl("TB_" + column.UniqueName) as TextBox;
+                if (box != null)
+                    values[column.DataField] = box.Text.Length == 0 ? null : box.Text;
+            }
+        }
+
+        /// <summary>The row's values as it was bound (its data keys).</summary>
+        public System.Collections.IDictionary SavedOldValues
+        {
+            get { return new System.Collections.Hashtable(Keys); }
+        }
+
+        /// <summary>An edited row gets its values in text boxes once bound, and Update and Cancel links.</summary>
+        protected override void OnDataBinding(EventArgs e)
+        {
+            base.OnDataBinding(e);
+            if (!Edit || this is GridDataInsertItem)
+                return;
+            var columns = OwnerTableView.RenderColumns;
+            for (int i = 0; i < columns.Length && i < Cells.Count; i++)
+            {
+                var column = columns[i] as GridBoundColumn;
+                if (column == null || string.IsNullOrEmpty(column.DataField) || Cells[i].FindControl("TB_" + column.UniqueName) != null)
+                    continue;
+                var text = Cells[i].Text == "&nbsp;" ? "" : System.Web.HttpUtility.HtmlDecode(Cells[i].Text);
+                Cells[i].Controls.Clear();
+                Cells[i].Controls.Add(new TextBox { ID = "TB_" + column.UniqueName, Text = text });
+            }
+            AddEditLinks();
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (Edit && !(this is GridDataInsertItem) && DataItem == null)
+                AddEditLinks();
+        }
+
+        private void AddEditLinks()
+        {
+            if (Cells.Count == 0 || FindControl("UpdateButton") != null)
+                return;
+            var last = Cells[Cells.Count - 1];
+            last.Controls.Add(new LinkButton { ID = "UpdateButton", Text = "Update", CommandName = RadGrid.UpdateCommandName });
+            last.Controls.Add(new LinkButton { ID = "CancelButton", Text = "Cancel", CommandName = RadGrid.CancelCommandName });
+        }
+    }
+
+    /// <summary>The row of a grid's new item; Insert raises the grid's InsertCommand.</summary>
+    public partial class GridDataInsertItem : GridDataItem, IPostBackEventHandler
+    {
+        public GridDataInsertItem(GridTableView ownerTableView)
+            : base(ownerTableView, -1, -1, GridItemType.EditFormItem)
+        {
+            Edit = true;
+        }
+
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            if (eventArgument == "PerformInsert")
+                OwnerTableView.OwnerGrid.RaiseInsertCommand(this);
+            else
+            {
+                OwnerTableView.IsItemInserted = false;
+                OwnerTableView.Rebind();
+            }
+        }
+
+        internal sealed class Link : Control
+        {
+            private readonly string _argument, _text;
+
+            public Link(string argument, string text)
+            {
+                _argument = argument;
+                _text = text;
+            }
+
+            protected override void Render(HtmlTextWriter w)
+            {
+                var item = NamingContainer;
+                w.AddAttribute(HtmlTextWriterAttribute.Href, Page.ClientScript.GetPostBackClientHyperlink(item, _argument));
+                w.RenderBeginTag(HtmlTextWriterTag.A);
+                w.WriteEncodedText(_text);
+                w.RenderEndTag();
+                w.Write(" ");
+            }
+        }
+    }
+
+    public partial class GridTableView
+    {
+        /// <summary>The grid shows a row for a new item.</summary>
+        public bool IsItemInserted
+        {
+            get { return (bool)(ViewState["IsItemInserted"] ?? false); }
+            set { ViewState["IsItemInserted"] = value; }
+        }
+
+        /// <summary>The new item's row (added after the header), or null when no item is inserted.</summary>
+        public GridEditableItem GetInsertItem()
+        {
+            if (!IsItemInserted)
+                return null;
+            OwnerGrid.EnsureItems();
+            var item = Table.Rows.OfType<GridDataInsertItem>().FirstOrDefault();
+            if (item != null)
+                return item;
+            item = new GridDataInsertItem(this) { ID = "insert" };
+            foreach (var column in RenderColumns)
+            {
+                var cell = new TableCell();
+                item.Cells.Add(cell);
+                column.InitializeCell(cell, item);
+            }
+            var last = item.Cells[item.Cells.Count - 1];
+            last.Controls.Add(new GridDataInsertItem.Link("PerformInsert", "Insert"));
+            last.Controls.Add(new GridDataInsertItem.Link("CancelInsert", "Cancel"));
+            var header = Table.Rows.OfType<GridHeaderItem>().FirstOrDefault();
+            Table.Rows.AddAt(header == null ? 0 : Table.Rows.GetRowIndex(header) + 1, item);
+            return item;
+        }
+
+        public void ClearEditItems()
+        {
+            foreach (var item in Items)
+                item.Edit = false;
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            GetInsertItem();
+        }
+    }
+
+    public partial class RadGrid
+    {
+        public event GridCommandEventHandler InsertCommand;
+
+        /// <summary>Raises ItemCommand and InsertCommand for the new item; unless canceled the new row closes and the grid binds again.</summary>
+        internal void RaiseInsertCommand(GridEditableItem item)
+        {
+            var e = new GridCommandEventArgs(item, item, new CommandEventArgs("PerformInsert", ""));
+            var itemCommand = ItemCommand;
+            if (itemCommand != null)
+                itemCommand(this, e);
+            if (e.Canceled)
+                return;
+            var insertCommand = InsertCommand;
+            if (insertCommand != null)
+                insertCommand(this, e);
+            if (e.Canceled)
+                return;
+            MasterTableView.IsItemInserted = false;
+            Rebind();
+        }
+    }
+}

@@ -72,7 +72,7 @@ namespace Telerik.Web.UI
 
         public RadToolBarButton FindButtonByCommandName(string commandName)
         {
-            return Items.OfType<RadToolBarButton>().FirstOrDefault(b => b.CommandName == commandName);
+            return GetAllItems().OfType<RadToolBarButton>().FirstOrDefault(b => b.CommandName == commandName);
         }
 
         protected override object SaveViewState() { return new Pair(base.SaveViewState(), Items.Save()); }

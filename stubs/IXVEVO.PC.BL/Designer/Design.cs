@@ -74,6 +74,7 @@ namespace IXVEVO.PC.Web.LoadTest
             var map = new Dictionary<object, object>(ReferenceComparer.Instance) { { source, design } };
             CopyFields(source, design, map);
             BL.Tests.TestBL.ApplyHolder(design);
+            design.UpdateDemand();
         }
 
         private static DesignLoadTest Copy(DesignLoadTest design)

@@ -385,6 +385,7 @@ namespace IXVEVO.PC.Web.LoadTest
                     if (MonitorsData.Data.Profiles.Any(p => p.ID.ToString() == id))
                         Profiles.AddProfile(int.Parse(id));
             }
+            UpdateDemand();
         }
     }
 

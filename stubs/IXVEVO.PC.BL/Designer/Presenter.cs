@@ -75,6 +75,7 @@ namespace IXVEVO.PC.LT.Design.Model.Workload
     {
         GroupName,
         ScriptName,
+        Script = ScriptName,
         ScriptType,
         VusersNum,
         VusersPercent,
@@ -103,11 +104,18 @@ namespace IXVEVO.PC.LT.Design.Model.Workload
             Validity = new RowValidity();
         }
 
-        public int ID { get; set; }
+        /// <summary>A group is known by its name.</summary>
+        public string Id
+        {
+            get { return GroupName; }
+        }
+
         public string GroupName { get; set; }
         public int ScriptId { get; set; }
         public string ScriptName { get; set; }
         public string ScriptType { get; set; }
+        /// <summary>The script's protocol ("JMETER" for a load plan).</summary>
+        public string ProtocolType { get; set; }
         public int VusersNum { get; set; }
         public int VusersPercent { get; set; }
         public string LoadGenerators { get; set; }
@@ -347,8 +355,9 @@ namespace IXVEVO.PC.LT.Design.Presentation.Workload.Impl
             {
                 var row = new GroupRow
                 {
-                    ID = g.ID, GroupName = g.Name, ScriptId = g.Script == null ? 0 : g.Script.ID, ScriptName = g.Script == null ? null : g.Script.Name,
-                    ScriptType = g.Script == null ? null : g.Script.ProtocolType, VusersNum = g.Vusers,
+                    GroupName = g.Name, ScriptId = g.Script == null ? 0 : g.Script.ID, ScriptName = g.Script == null ? null : g.Script.Name,
+                    ScriptType = g.Script == null ? null : TestPlanData.Entries.Where(e => e.Id == g.Script.ID).Select(e => e.Type).FirstOrDefault(),
+                    ProtocolType = g.Script == null ? "" : g.Script.ProtocolType ?? "", VusersNum = g.Vusers,
                     VusersPercent = lt.IsPercentageMode ? g.VusersPercentage : g.Vusers * 100 / total,
                     LoadGenerators = string.Join(", ", g.Hosts.Select(h => h.Name)), CommandLine = g.CommandLine
                 };
@@ -364,9 +373,10 @@ namespace IXVEVO.PC.LT.Design.Presentation.Workload.Impl
             }).ToList();
         }
 
+        /// <summary>A new group's row: 10 Vusers.</summary>
         public GroupRow New()
         {
-            return new GroupRow();
+            return new GroupRow { VusersNum = 10 };
         }
 
         /// <summary>Adds the row's script as a new group of the design, named after the script (made unique).</summary>
@@ -380,21 +390,416 @@ namespace IXVEVO.PC.LT.Design.Presentation.Workload.Impl
             var group = new Group
             {
                 ID = groups.Select(g => g.ID).DefaultIfEmpty(0).Max() + 1, Name = unique, Vusers = row.VusersNum,
-                Script = new Script { ID = row.ScriptId, Name = row.ScriptName, ProtocolType = row.ScriptType }
+                Script = new Script { ID = row.ScriptId, Name = row.ScriptName, ProtocolType = row.ProtocolType ?? Protocol(row.ScriptId) ?? row.ScriptType }
             };
             groups.Add(group);
+            row.ProtocolType = group.Script.ProtocolType;
+            _design.RaiseToolbarDataChanged(this);
+            _design.RaiseSchedulerDataChanged(this);
             _design.Diagnostics.Distribution.Add(new DiagnosticsDistribution { GroupName = unique, Distribution = Math.Max(0, _design.Diagnostics.PercentLimit) });
-            row.ID = group.ID;
             row.GroupName = unique;
         }
 
+        /// <summary>The rows become the selected groups; the first one is the group being edited.</summary>
         public void AddToSelectedRows(IEnumerable<GroupRow> rows)
         {
+            _design.SelectedGroups = rows.Select(r => r.GroupName).ToList();
+            if (_design.SelectedGroups.Count > 0)
+                _design.EditedGroup = _design.SelectedGroups[0];
+        }
+
+        /// <summary>The protocol of a test-plan script: "JMETER" for a load plan, else the script's own.</summary>
+        internal static string Protocol(int scriptId)
+        {
+            var script = TestPlanData.Entries.FirstOrDefault(e => e.Id == scriptId);
+            if (script == null)
+                return null;
+            if (script.Type == "JMETER-TEST")
+                return "JMETER";
+            object protocol = null;
+            if (script.Properties != null)
+                script.Properties.TryGetValue("ProtocolType", out protocol);
+            return protocol as string;
         }
 
         public void ChangeLocationColumnVisibility(bool visible)
         {
             LocationColumnVisible = visible;
+        }
+    }
+}
+
+namespace IXVEVO.PC.Web.LoadTest
+{
+    public partial class DesignLoadTest
+    {
+        /// <summary>The groups chosen in the groups grid, and the one being edited.</summary>
+        internal List<string> SelectedGroups { get; set; }
+        internal string EditedGroup { get; set; }
+
+        /// <summary>Handlers of the pages showing the design (not kept with a saved design).</summary>
+        internal EventHandler<EventArgs> ToolbarDataChanged;
+        internal EventHandler SchedulerDataChanged;
+
+        internal void RaiseToolbarDataChanged(object sender)
+        {
+            UpdateDemand();
+            var handler = ToolbarDataChanged;
+            if (handler != null)
+                handler(sender, EventArgs.Empty);
+        }
+
+        internal void RaiseSchedulerDataChanged(object sender)
+        {
+            var handler = SchedulerDataChanged;
+            if (handler != null)
+                handler(sender, EventArgs.Empty);
+        }
+    }
+}
+
+namespace IXVEVO.PC.LT.Design.Presentation.Workload.Api
+{
+    /// <summary>The controls of the workload page's toolbars.</summary>
+    public enum ControlId
+    {
+        SelectScripts,
+        ViewScript,
+        EditScriptParameters,
+        DeleteGroup,
+        EditRuntimeSettings,
+        DuplicateRuntimeSettings,
+        EditCommandLine,
+        SetRelativeDistribution,
+        ViewRendezvous,
+        DuplicateSchedulerSettings,
+        AssignLG,
+        ConfigHostDemands,
+        AssignMultipleHosts,
+        NetworkVirtualization,
+        SetLGs,
+        DistributeEqually,
+        AssignSLA,
+        EditGoal,
+        TotalVusers
+    }
+
+    /// <summary>The columns of the presenters' rows.</summary>
+    public enum ColumnId
+    {
+        Id
+    }
+
+    /// <summary>How a toolbar control is shown: whether it is there and can be used, and its text.</summary>
+    public partial class WorkloadControl
+    {
+        public WorkloadControl(ControlId id)
+        {
+            Id = id;
+            Visible = true;
+            Enable = true;
+            Text = System.Text.RegularExpressions.Regex.Replace(id.ToString(), "(?<=[a-z])(?=[A-Z])", " ");
+            Tooltip = Text;
+            Color = System.Drawing.Color.Black;
+        }
+
+        public ControlId Id { get; private set; }
+        public bool Enable { get; set; }
+        public bool Visible { get; set; }
+        public string Text { get; set; }
+        public string Tooltip { get; set; }
+        public System.Drawing.Color Color { get; set; }
+    }
+
+    public partial interface IToolbarPresenter
+    {
+        event EventHandler<EventArgs> OnToolbarDataChanged;
+        IDictionary<ControlId, WorkloadControl> GetControls();
+        void UpdateTotalVusers(int totalVusers);
+        void UpdateNumberOfLGs(short numberOfLGs);
+        int GetNumberOfLGs();
+        HostDistributionModes GetDistributionMode();
+    }
+
+    public partial interface IGroupsPresenter
+    {
+        GroupRow GetEditedRow();
+        void SetEditedRow(GroupRow row);
+        /// <summary>Deletes the groups (and their schedules).</summary>
+        void Delete(IEnumerable<string> groupNames);
+        /// <summary>Sets the group's Vusers (by-number mode) or its share of them (by-percentage mode).</summary>
+        void UpdateVusers(string groupName, int vusers);
+    }
+
+    public partial interface IWorkloadPresenter
+    {
+        /// <summary>The workload type in words.</summary>
+        string GetWorkload();
+        void UpdateWorkloadType(WorkloadTypes workloadType, VUserModes vuserMode);
+    }
+
+    /// <summary>The scheduler side of the designer.</summary>
+    public partial interface ISchedulerPresenter
+    {
+        event EventHandler OnSchedulerDataChanged;
+        /// <summary>The design's groups take the Vusers of the edited schedule.</summary>
+        void UpdateScheduler();
+        /// <summary>The group's schedule is the one shown.</summary>
+        void SetActiveGroup(string groupName);
+    }
+}
+
+namespace IXVEVO.PC.LT.Design.Presentation.Workload.Impl
+{
+    public partial class Presenter : Api.IToolbarPresenter
+    {
+        public event EventHandler<EventArgs> OnToolbarDataChanged
+        {
+            add { Design.ToolbarDataChanged += value; }
+            remove { Design.ToolbarDataChanged -= value; }
+        }
+
+        public event EventHandler OnSchedulerDataChanged
+        {
+            add { Design.SchedulerDataChanged += value; }
+            remove { Design.SchedulerDataChanged -= value; }
+        }
+
+        public Api.ISchedulerPresenter GetSchedulerPresenter()
+        {
+            return new SchedulerPresenter(Design);
+        }
+
+        private Api.IToolbarPresenter Toolbar
+        {
+            get { return GetToolbarPresenter(); }
+        }
+
+        int Api.IToolbarPresenter.GetVUsersNumber()
+        {
+            return Toolbar.GetVUsersNumber();
+        }
+
+        void Api.IToolbarPresenter.UpdateDistributionMode(HostDistributionModes mode)
+        {
+            Toolbar.UpdateDistributionMode(mode);
+        }
+
+        IDictionary<Api.ControlId, Api.WorkloadControl> Api.IToolbarPresenter.GetControls()
+        {
+            return Toolbar.GetControls();
+        }
+
+        void Api.IToolbarPresenter.UpdateTotalVusers(int totalVusers)
+        {
+            Toolbar.UpdateTotalVusers(totalVusers);
+        }
+
+        void Api.IToolbarPresenter.UpdateNumberOfLGs(short numberOfLGs)
+        {
+            Toolbar.UpdateNumberOfLGs(numberOfLGs);
+        }
+
+        int Api.IToolbarPresenter.GetNumberOfLGs()
+        {
+            return Toolbar.GetNumberOfLGs();
+        }
+
+        HostDistributionModes Api.IToolbarPresenter.GetDistributionMode()
+        {
+            return Toolbar.GetDistributionMode();
+        }
+    }
+
+    /// <summary>The workload toolbar's presenter also answers for the groups grid (the edited group decides what the toolbar offers).</summary>
+    internal partial class ToolbarPresenter : Api.IGroupsPresenter
+    {
+        private DesignLoadTest Design
+        {
+            get { return DesignLoadTestManager.GetDesignLoadTest(_loadTestId); }
+        }
+
+        private Api.IGroupsPresenter Groups
+        {
+            get { return new GroupsPresenter(Design); }
+        }
+
+        public event EventHandler<EventArgs> OnToolbarDataChanged
+        {
+            add { Design.ToolbarDataChanged += value; }
+            remove { Design.ToolbarDataChanged -= value; }
+        }
+
+        /// <summary>What the toolbars offer: the group tools need an edited group, the script tools a script, the load generator tools the automatic distribution or the groups' own hosts; the total Vusers are typed only when the groups share them by percentage.</summary>
+        public IDictionary<Api.ControlId, Api.WorkloadControl> GetControls()
+        {
+            var design = Design;
+            var controls = Enum.GetValues(typeof(Api.ControlId)).Cast<Api.ControlId>().ToDictionary(id => id, id => new Api.WorkloadControl(id));
+            var edited = Groups.GetEditedRow();
+            var locked = design.IsReadOnly;
+            foreach (var id in new[] { Api.ControlId.ViewScript, Api.ControlId.EditScriptParameters, Api.ControlId.DeleteGroup, Api.ControlId.EditRuntimeSettings, Api.ControlId.DuplicateRuntimeSettings, Api.ControlId.EditCommandLine, Api.ControlId.ViewRendezvous, Api.ControlId.AssignLG })
+                controls[id].Enable = edited != null && !locked;
+            controls[Api.ControlId.DuplicateSchedulerSettings].Enable = edited != null && !locked && design.Scheduler.IsScheduledByGroup() && design.GroupsData.Groups.Count > 1;
+            controls[Api.ControlId.SelectScripts].Enable = !locked;
+            controls[Api.ControlId.SetRelativeDistribution].Enable = !locked && design.LT.IsPercentageMode;
+            controls[Api.ControlId.SetLGs].Enable = !locked && design.LT.HostDistributionMode != HostDistributionModes.GroupAssignment;
+            controls[Api.ControlId.DistributeEqually].Enable = !locked;
+            controls[Api.ControlId.TotalVusers].Enable = !locked && design.LT.IsPercentageMode;
+            controls[Api.ControlId.ConfigHostDemands].Enable = !locked;
+            controls[Api.ControlId.AssignMultipleHosts].Enable = !locked && design.LT.HostDistributionMode == HostDistributionModes.GroupAssignment;
+            return controls;
+        }
+
+        /// <summary>The groups share the total in the ratio of their Vusers (or percentages).</summary>
+        public void UpdateTotalVusers(int totalVusers)
+        {
+            var design = Design;
+            design.GroupsData.SetSchedulerByNumberOrByPercentage(design.LT.IsPercentageMode);
+            design.GroupsData.updateNumberOfVusersInGroups(Math.Max(0, totalVusers));
+            design.RaiseToolbarDataChanged(this);
+        }
+
+        /// <summary>The test gets that many automatch load generators (LG1..LGn).</summary>
+        public void UpdateNumberOfLGs(short numberOfLGs)
+        {
+            var hosts = Design.HostManager;
+            var count = hosts.VirtualHosts.Count;
+            if (numberOfLGs > count)
+                hosts.AddVirtualHosts(numberOfLGs - count);
+            else if (numberOfLGs >= 0 && numberOfLGs < count)
+                hosts.RemoveVirtualHosts(hosts.VirtualHosts.OrderBy(h => h.ID).Skip(numberOfLGs).Select(h => h.Name).ToList());
+            Design.RaiseToolbarDataChanged(this);
+        }
+
+        public int GetNumberOfLGs()
+        {
+            return Design.HostManager.VirtualHosts.Count;
+        }
+
+        public HostDistributionModes GetDistributionMode()
+        {
+            return Design.LT.HostDistributionMode;
+        }
+
+        public IList<GroupRow> GetGroups() { return Groups.GetGroups(); }
+        public GroupRow New() { return Groups.New(); }
+        public void Add(GroupRow row) { Groups.Add(row); }
+        public void AddToSelectedRows(IEnumerable<GroupRow> rows) { Groups.AddToSelectedRows(rows); }
+        public void ChangeLocationColumnVisibility(bool visible) { Groups.ChangeLocationColumnVisibility(visible); }
+        public GroupRow GetEditedRow() { return Groups.GetEditedRow(); }
+        public void SetEditedRow(GroupRow row) { Groups.SetEditedRow(row); }
+        public void Delete(IEnumerable<string> groupNames) { Groups.Delete(groupNames); }
+        public void UpdateVusers(string groupName, int vusers) { Groups.UpdateVusers(groupName, vusers); }
+    }
+
+    internal partial class GroupsPresenter
+    {
+        public GroupRow GetEditedRow()
+        {
+            return GetGroups().FirstOrDefault(r => r.GroupName == _design.EditedGroup);
+        }
+
+        public void SetEditedRow(GroupRow row)
+        {
+            _design.EditedGroup = row == null ? null : row.GroupName;
+        }
+
+        /// <summary>The groups go, with their schedules, diagnostics shares and the scheduler's choices of them.</summary>
+        public void Delete(IEnumerable<string> groupNames)
+        {
+            var names = groupNames.ToList();
+            _design.GroupsData.Groups.RemoveAll(g => names.Contains(g.Name));
+            _design.Diagnostics.Distribution.RemoveAll(d => names.Contains(d.GroupName));
+            if (names.Contains(_design.EditedGroup))
+                _design.EditedGroup = null;
+            _design.SelectedGroups = null;
+            _design.RaiseToolbarDataChanged(this);
+            _design.RaiseSchedulerDataChanged(this);
+        }
+
+        /// <summary>The group's Vusers (by number) or its percentage; the groups' schedules follow in simple mode.</summary>
+        public void UpdateVusers(string groupName, int vusers)
+        {
+            var group = _design.GroupsData.getGroupDataByName(groupName);
+            if (group == null || vusers < 0)
+                return;
+            if (_design.LT.IsPercentageMode)
+            {
+                group.VusersPercentage = vusers;
+                _design.GroupsData.UpdateRatioOfVusersCountInGroups();
+            }
+            else
+                group.Vusers = vusers;
+            _design.Scheduler.PCSchedulerDataModel.GroupVusersQuantityChanged(groupName, group.Vusers);
+            _design.RaiseToolbarDataChanged(this);
+        }
+    }
+
+    /// <summary>The scheduler's presenter of a design.</summary>
+    internal partial class SchedulerPresenter : Api.ISchedulerPresenter
+    {
+        private readonly DesignLoadTest _design;
+
+        public SchedulerPresenter(DesignLoadTest design)
+        {
+            _design = design;
+        }
+
+        public event EventHandler OnSchedulerDataChanged
+        {
+            add { _design.SchedulerDataChanged += value; }
+            remove { _design.SchedulerDataChanged -= value; }
+        }
+
+        public void UpdateScheduler()
+        {
+            _design.GroupsData.SyncSchedulerWithNumberVusersInGroups();
+            _design.RaiseToolbarDataChanged(this);
+        }
+
+        public void SetActiveGroup(string groupName)
+        {
+            var data = _design.Scheduler.PCSchedulerDataModel;
+            var group = data.Groups[groupName];
+            if (group == null)
+                return;
+            data.Groups.ActiveGroup = group;
+            _design.RaiseSchedulerDataChanged(this);
+        }
+    }
+
+    internal partial class WorkloadPresenter
+    {
+        private static readonly Dictionary<WorkloadTypes, string> WorkloadNames = new Dictionary<WorkloadTypes, string>
+        {
+            { WorkloadTypes.SimpleByLT, "Basic schedule, by test" },
+            { WorkloadTypes.SimpleByGroup, "Basic schedule, by group" },
+            { WorkloadTypes.ComplexByLT, "Real-world schedule, by test" },
+            { WorkloadTypes.ComplexByGroup, "Real-world schedule, by group" },
+            { WorkloadTypes.Goals, "Goal-oriented" }
+        };
+
+        /// <summary>The workload type of the design's schedule, in words.</summary>
+        public string GetWorkload()
+        {
+            var scheduler = Design.Scheduler;
+            var data = scheduler.PCSchedulerDataModel;
+            WorkloadTypes type;
+            if (data.ActiveManualSchedulerType == SchedulerUI.SchedulerDataModel.ManualSchedulerType.Goals)
+                type = WorkloadTypes.Goals;
+            else if (scheduler.IsClassicMode)
+                type = scheduler.IsScheduledByGroup() ? WorkloadTypes.SimpleByGroup : WorkloadTypes.SimpleByLT;
+            else
+                type = scheduler.IsScheduledByGroup() ? WorkloadTypes.ComplexByGroup : WorkloadTypes.ComplexByLT;
+            var name = WorkloadNames[type];
+            return type == WorkloadTypes.SimpleByLT || type == WorkloadTypes.ComplexByLT ? name + (Design.LT.IsPercentageMode ? ", by percentage" : ", by number") : name;
+        }
+
+        /// <summary>The schedule already follows the dialog's choice (through the scheduler's events); the design keeps the Vuser mode.</summary>
+        public void UpdateWorkloadType(WorkloadTypes workloadType, VUserModes vuserMode)
+        {
+            Design.LT.IsPercentageMode = vuserMode == VUserModes.Percentage && workloadType != WorkloadTypes.SimpleByGroup && workloadType != WorkloadTypes.ComplexByGroup;
+            Design.RaiseToolbarDataChanged(this);
         }
     }
 }
