@@ -418,5 +418,181 @@ namespace UserSite.Tests
 		{
 			Assert.Contains("ServiceTest://?domain=DEFAULT&project=Project1&username=sa&testid=7001", _site.NewBrowser().Get(Designer + "STLauncher.aspx?testid=7001").Html);
 		}
+
+		private const string Steps = Content + "Scheduler$SchedulerGrid$";
+
+		/// <summary>Opens the test afresh and shows its workload.</summary>
+		private static Page Workload(Browser browser, int testId)
+		{
+			Open(browser, testId);
+			return browser.Get(Designer + "Workload/Workload.aspx?testID=" + testId);
+		}
+
+		private static Page SetWorkloadType(Browser browser, Page page, string type, string percentage = "0")
+		{
+			return browser.Click(page, Content + "WorkloadCntrl$btnOk", Fields(Content + "WorkloadCntrl$hidSchedulerType", type, Content + "WorkloadCntrl$hidPercentageMode", percentage));
+		}
+
+		/// <summary>The schedule's steps as the grid lists them (the chosen step shows its editor instead of its text).</summary>
+		private static List<string> ScheduleSteps(Page page)
+		{
+			return Regex.Matches(page.Html, "<tr id=\"[^\"]*RowId\\d+\"[^>]*>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>()
+				.Select(m => HttpUtility.HtmlDecode(Regex.Replace(Regex.Replace(Regex.Replace(m.Groups[1].Value, "<select.*?</select>", "", RegexOptions.Singleline), "<[^>]+>", " "), "\\s+", " ")).Trim())
+				.ToList();
+		}
+
+		/// <summary>Clicks a step of the schedule (keeping the chosen step's editor values as posted).</summary>
+		private static Page ChooseStep(Browser browser, Page page, int row)
+		{
+			return browser.Click(page, Steps + "btnID" + row, Fields(Steps + "txtSelectedRowId", row.ToString()));
+		}
+
+		/// <summary>Saves the chosen step as the given kind with the editor's values (name, value pairs).</summary>
+		private static Page SaveStep(Browser browser, Page page, int row, string type, params string[] values)
+		{
+			var fields = Fields(Steps + "txtSelectedRowId", row.ToString(), Steps + "hidSelectedRowType", type, Steps + "txtActionInfo", "Save");
+			for (var i = 0; i < values.Length; i += 2)
+				fields[Steps + values[i]] = values[i + 1];
+			return browser.Click(page, Steps + "btnID" + row, fields);
+		}
+
+		private static List<string> WorkloadGroups(Page page)
+		{
+			return Regex.Matches(page.Html, "lnkGroup\"[^>]*>([^<]*)<").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+		}
+
+		[Fact]
+		public void ScriptsChosenInTheTreeBecomeGroupsWhoseVusersAndDeletionChangeTheTotal()
+		{
+			var browser = _site.NewBrowser();
+			var page = Workload(browser, 7004);
+			Assert.Equal(new[] { "shoppers", "bookers" }, WorkloadGroups(page));
+			Assert.Equal("10", page.Text("lblTotalVusers"));
+
+			page = browser.PostBack(page, Content + "_uiScriptsTreeSelectionControl$EntityTreeView", "Click:0");
+			page = browser.PostBack(page, Content + "_uiScriptsTreeSelectionControl$treeSelectionToolbar", "0");
+			var groups = WorkloadGroups(page);
+			Assert.Equal(new[] { "shoppers", "bookers", "Booking script", "Checkout script", "Login script" }, groups.Take(5));
+			var total = 10 + 10 * (groups.Count - 2);
+			Assert.Equal(total.ToString(), page.Text("lblTotalVusers"));
+
+			page = browser.PostBack(page, Content + "Groups$GroupsGrid$ctl02$txtVusers", "", Fields(Content + "Groups$GroupsGrid$ctl02$txtVusers", "16"));
+			Assert.Equal((total + 10).ToString(), page.Text("lblTotalVusers"));
+			page = browser.PostBack(page, Content + "WorkloadToolBar$groupsToolbar", "3", Fields(Content + "Groups$GroupsGrid$ctl03$chkSelected", "on"));
+			Assert.Equal(new[] { "shoppers", "Booking script" }, WorkloadGroups(page).Take(2));
+			Assert.Equal((total + 6).ToString(), page.Text("lblTotalVusers"));
+
+			var loadGenerators = Content + "WorkloadToolBar$groupsToolbar$txtLoadGenerators";
+			Assert.Equal("3", Value(browser.PostBack(page, loadGenerators, "", Fields(loadGenerators, "3")), "txtLoadGenerators"));
+		}
+
+		[Fact]
+		public void NoiseUrlsMustBeWebAddressesAndAreAddedAsANoiseGroup()
+		{
+			var browser = _site.NewBrowser();
+			var page = Workload(browser, 7004);
+			var toolbar = Content + "treeSelectionToolbar";
+			var url = Content + "NoiseGrid$ctl00$insert$TB_Name";
+			page = browser.PostBack(browser.PostBack(page, toolbar, "1"), Content + "NoiseGrid$ctl00$insert", "PerformInsert", Fields(url, "noise.example.com"));
+			Assert.Equal("The noise URL is not a valid http, https or ftp address.", page.Text("lblErrMsg"));
+
+			page = browser.PostBack(browser.PostBack(page, toolbar, "1"), Content + "NoiseGrid$ctl00$insert", "PerformInsert", Fields(url, "http://noise.example.com/7004"));
+			Assert.Contains("<td>http://noise.example.com/7004</td>", page.Html);
+			page = browser.PostBack(page, toolbar, "0", Fields(Content + "NoiseGrid$selected", "0"));
+			Assert.Equal(new[] { "shoppers", "bookers", "Noise" }, WorkloadGroups(page));
+			Assert.Contains("<td>http://noise.example.com/7004</td>", browser.Get(Designer + "Workload/Workload.aspx?testID=7003").Html);
+		}
+
+		[Fact]
+		public void TheWorkloadTypeDecidesWhoseScheduleIsShownAndHowVusersAreCounted()
+		{
+			var browser = _site.NewBrowser();
+			var page = Workload(browser, 7004);
+			Assert.Equal("Basic schedule, by test, by number", page.Text("lblWorkloadTypeText"));
+			Assert.Equal("Start Vusers Start all Vusers: 2 every 00:00:15 (HH:MM:SS)", ScheduleSteps(page)[1]);
+
+			page = SetWorkloadType(browser, page, "ComplexByGroup");
+			Assert.Equal("Real-world schedule, by group", page.Text("lblWorkloadTypeText"));
+			Assert.Equal("Schedule by group", page.Text("lblSchedulerName"));
+			Assert.Equal("Start Vusers Start 6 Vusers: 2 every 00:00:15 (HH:MM:SS)", ScheduleSteps(page)[2]);
+
+			page = SetWorkloadType(browser, page, "SimpleByLT", "1");
+			Assert.Equal("Basic schedule, by test, by percentage", page.Text("lblWorkloadTypeText"));
+			page = browser.PostBack(page, Content + "txtTotalVusers", "", Fields(Content + "txtTotalVusers", "20"));
+			Assert.Equal("20", Value(page, "txtTotalVusers"));
+			Assert.Equal(new[] { "60", "40" }, new[] { Value(page, "ctl02$txtVusers"), Value(page, "ctl03$txtVusers") });
+
+			page = SetWorkloadType(browser, page, "Goals");
+			Assert.Equal("Goal-oriented", page.Text("lblWorkloadTypeText"));
+			Assert.Equal("Goal definition for", page.Text("lblSchedulerName"));
+		}
+
+		[Fact]
+		public void ARealWorldScheduleStartsRunsAndStopsTheVusersItSays()
+		{
+			var browser = _site.NewBrowser();
+			var page = SetWorkloadType(browser, Workload(browser, 7004), "ComplexByLT");
+			page = SaveStep(browser, ChooseStep(browser, page, 1), 1, "RAMP_UP", "TotalVusers", "20", "VusersCount", "5", "TimeIntervalSecs", "00:00:10");
+			Assert.Equal("20", page.Text("lblTotalVusers"));
+			Assert.Equal(new[] { "12", "8" }, new[] { Value(page, "ctl02$txtVusers"), Value(page, "ctl03$txtVusers") });
+
+			page = browser.PostBack(ChooseStep(browser, page, 2), Steps + "schedulerToolbar$toolDurationAction");
+			page = SaveStep(browser, page, 3, "DURATION", "DayNTimeIntervalSecs", "00.00:01:00");
+			page = browser.PostBack(ChooseStep(browser, page, 1), Steps + "schedulerToolbar", "2");
+			Assert.Equal(new[] { "Start Vusers Start 10 Vusers: 5 every 00:00:10 (HH:MM:SS)", "Duration Run for 00:05:00 (HH:MM:SS)", "Duration Run for 00:01:00 (HH:MM:SS)", "Stop Vusers Stop all Vusers simultaneously" },
+				ScheduleSteps(ChooseStep(browser, page, 0)).Skip(2));
+			Assert.Matches("UpdateSchedulerChartData\\(\\[\\{data:\\[\\{x:0,y:0\\}\\],id:'Global Schedule:0'", page.Html);
+		}
+
+		[Fact]
+		public void AScheduleKeepsNoMoreStopsThanRunningVusersAndWarnsOfAStopRightAfterAStart()
+		{
+			var browser = _site.NewBrowser();
+			var page = ChooseStep(browser, SetWorkloadType(browser, Workload(browser, 7004), "ComplexByLT"), 3);
+			page = SaveStep(browser, page, 3, "STOP", "TotalVusers", "50");
+			Assert.Equal("Stop Vusers Stop all Vusers simultaneously", ScheduleSteps(ChooseStep(browser, page, 2))[3]);
+
+			Assert.DoesNotContain("schedulerToolbar&#39;,&#39;1&#39;", ChooseStep(browser, page, 0).Html);
+			page = browser.PostBack(ChooseStep(browser, page, 2), Steps + "schedulerToolbar", "1");
+			Assert.Equal("Vusers are started and immediately stopped: add a duration between them.", page.Text("txtMessages"));
+		}
+
+		[Fact]
+		public void SchedulerOptionsAndTheGoalOfAGoalOrientedTestAreKept()
+		{
+			var browser = _site.NewBrowser();
+			var page = Workload(browser, 7004);
+			var options = Content + "SchedulerOptionsPopup$";
+			browser.Click(page, options + "btnOk", Fields(options + "chkMaxConcurrentVusers", "on", options + "txtMaxConcurrentVusers", "50", options + "chkStartDelay", "on", options + "txtStartModeDelayTime", "00:10:00"));
+			page = browser.Get(Designer + "Workload/Workload.aspx?testID=7004");
+			Assert.Equal(new[] { "50", "00:10:00" }, new[] { Value(page, "txtMaxConcurrentVusers"), Value(page, "txtStartModeDelayTime") });
+
+			var goal = Content + "Scheduler$GOSGrid$";
+			page = SetWorkloadType(browser, page, "Goals");
+			page = browser.Click(page, goal + "HiddenBtn", Fields(goal + "goalDefenitionType", "TransactionsPerSec", goal + "TransactionTextBox", ""));
+			Assert.Equal("Error: The transaction name cannot be empty.", page.Text("GOSGrid_txtMessages"));
+			browser.Click(page, goal + "HiddenBtn", Fields(goal + "goalDefenitionType", "Vusers", goal + "ReachGoalNumericTextBox", "40", goal + "RunForTextBox1", "00:00:20:00"));
+			page = browser.Get(Designer + "Workload/Workload.aspx?testID=7004");
+			Assert.Equal(new[] { "Vusers", "40", "00:00:20:00" }, new[] { Value(page, "goalDefenitionType"), Value(page, "ReachGoalNumericTextBox"), Value(page, "RunForTextBox1") });
+		}
+
+		[Fact]
+		public void AGroupsScheduleIsCopiedToTheChosenGroupsOnlyWhileGroupsHaveTheirOwn()
+		{
+			var browser = _site.NewBrowser();
+			var page = SetWorkloadType(browser, Workload(browser, 7004), "ComplexByGroup");
+			page = SaveStep(browser, ChooseStep(browser, page, 3), 3, "DURATION", "DayNTimeIntervalSecs", "00.00:02:00");
+			var copy = browser.Get(Designer + "DuplicateScheduleSettingsMultiple.aspx?testID=7004&groupName=shoppers");
+			Assert.Contains("RefreshAfterDuplicateSchedulerSetting(true);", browser.Click(copy, Content + "btnOk", Fields(Content + "RadGridTargetGroups$selected", "0")).Html);
+			page = browser.PostBack(browser.Get(Designer + "Workload/Workload.aspx?testID=7004"), Content + "cmbGroups", "", Fields(Content + "cmbGroups", "bookers"));
+			Assert.Equal("Duration Run for 00:02:00 (HH:MM:SS)", ScheduleSteps(page)[3]);
+
+			page = SaveStep(browser, ChooseStep(browser, page, 3), 3, "DURATION", "DayNTimeIntervalSecs", "00.00:03:00");
+			page = SetWorkloadType(browser, page, "ComplexByLT");
+			copy = browser.Get(Designer + "DuplicateScheduleSettingsMultiple.aspx?testID=7004&groupName=shoppers");
+			browser.Click(copy, Content + "btnOk", Fields(Content + "RadGridTargetGroups$selected", "0"));
+			page = SetWorkloadType(browser, browser.Get(Designer + "Workload/Workload.aspx?testID=7004"), "ComplexByGroup");
+			Assert.Equal("00.00:03:00", Value(browser.PostBack(page, Content + "cmbGroups", "", Fields(Content + "cmbGroups", "bookers")), "DayNTimeIntervalSecs"));
+		}
 	}
 }

@@ -384,6 +384,9 @@ namespace IXVEVO.PC.Web.LoadTest
                 foreach (var id in (profiles as string ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                     if (MonitorsData.Data.Profiles.Any(p => p.ID.ToString() == id))
                         Profiles.AddProfile(int.Parse(id));
+                // a test whose groups name no Vusers shares those its lab demands among them
+                if (GroupsData.GetTotalVusersInGroups() == 0 && DialogsData.Data.LoadTests.Any(l => l.Id == record.Id))
+                    GroupsData.updateNumberOfVusersInGroups(DialogsData.LoadTest(record.Id).Vusers);
             }
             UpdateDemand();
         }

@@ -587,8 +587,13 @@ namespace SchedulerUI.SchedulerDataModel
         public bool HasRampUpAndImmediatelyRampDown()
         {
             for (var i = 1; i < Actions.Count; i++)
-                if (Actions[i - 1].ActionData is ActionTypes.IStartsVusers && Actions[i].ActionData is ActionTypes.IStopsVusers)
+            {
+                var start = Actions[i - 1].ActionData;
+                var stop = Actions[i].ActionData;
+                if ((start is ActionTypes.IStartsVusers || start is ActionTypes.RunAll || start is ActionTypes.RampUpAll)
+                    && (stop is ActionTypes.IStopsVusers || stop is ActionTypes.StopAll || stop is ActionTypes.RampDownAll))
                     return true;
+            }
             return false;
         }
 
