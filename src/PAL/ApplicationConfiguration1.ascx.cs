@@ -43,7 +43,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
         {
             // Counted once up front so both the no-data test and the choice of link text below use
             // the same number of published operational items.
-            var publishedReportItems = PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(Model.DataType.Operational).Count();
+            var publishedReportItems = PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(IXVEVO.PC.PAL.Model.DataType.Operational).Count();
             // The message replaces the main view when report data is null, report data is empty,
             // or there are no published operational items, even if report data exists.
             if (PAL.Presenter.GetDataSetsPresenter().ReportData == null ||

@@ -117,7 +117,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                 {
                     // The item is matched by ContextId. If none matches, or it has no
                     // configuration, the list stays empty.
-                    var reportItem = this.PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(PAL.Model.DataType.Operational).FirstOrDefault(a => a.ReportItem.ContextId == _dataSetID);
+                    var reportItem = this.PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(IXVEVO.PC.PAL.Model.DataType.Operational).FirstOrDefault(a => a.ReportItem.ContextId == _dataSetID);
                     if (reportItem != null && (reportItem.ConfigurationData != null))
                     {
                         findResult = reportItem.ConfigurationData.Network.IPs;

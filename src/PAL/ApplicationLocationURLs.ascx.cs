@@ -86,7 +86,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                 {
                     // Inside a report, the first published operational item whose ContextId
                     // matches is used. If none matches, the list stays empty.
-                    var reportItem = this.PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(PAL.Model.DataType.Operational).FirstOrDefault(a => a.ReportItem.ContextId == _dataSetID);
+                    var reportItem = this.PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(IXVEVO.PC.PAL.Model.DataType.Operational).FirstOrDefault(a => a.ReportItem.ContextId == _dataSetID);
                     if (reportItem != null && (reportItem.ConfigurationData != null))
                     {
                         findResult = reportItem.ConfigurationData.Network.Urls;

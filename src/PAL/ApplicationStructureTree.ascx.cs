@@ -113,7 +113,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
             else
             {
                 // Items without configuration data are left out, so every node has a name.
-                datasets = this.PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(PAL.Model.DataType.Operational)
+                datasets = this.PAL.Presenter.GetDataSetsPresenter().GetPublishedReportItems(IXVEVO.PC.PAL.Model.DataType.Operational)
                     .Where(a => a.ConfigurationData != null)
                      .Select(a => Tuple.Create<int,string>(a.ReportItem.ContextId, a.ConfigurationData.Name)).ToList<Tuple<int, string>>();
             }

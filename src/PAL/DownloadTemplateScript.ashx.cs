@@ -39,7 +39,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
             }
 
             // The data set always comes from the session selection, never from the query string.
-            int selectedDataSetId = ((IPALDataSetPresenter)hp.PCN.TypedSession.iPCPresenter).SelectedDataSetId;
+            int selectedDataSetId = ((IPALDataSetPresenter)TypedSession.iPCPresenter).SelectedDataSetId;
 
             string actualScriptName;
             string scriptTemplatesPath = context.Server.MapPath(EmptyTemplatePath); // Only "\LoadTest\PAL" folder content is valid as script template

@@ -89,7 +89,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
         /// registers the value with PresenterManager but does not update the cache, so a get that
         /// was already cached on this page still returns the old object.
         /// </summary>
-        public PresenterImpl.Presenter PALPresenter
+        public IXVEVO.PC.PAL.PresentationModel.PresenterImpl.Presenter PALPresenter
         {
             get
             {
@@ -128,7 +128,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                 // but empty is not null, so it skips the session and parses to 0.
                 if (id == null)
                 {
-                    id = this.TypedSession.iPCPresenter.GetPALReportPresenter().SelectedReportId.ToString();
+                    id = TypedSession.iPCPresenter.GetPALReportPresenter().SelectedReportId.ToString();
                 }
                 int result;
                 int.TryParse(id, out result);

@@ -7,14 +7,12 @@ using IXVEVO.PC.Web.Model.Api;
 using IXVEVO.PC.Web.Presentation.Api;
 using IXVEVO.PC.Web.Presentation.Context;
 using Utils = IXVEVO.PC.Common.Utils;
-using RES = IXVEVO.PC.Web.UI.Resource.ResourceUtils;
 using IXVEVO.PC.Web.UI.UserSite.Images;
 using IXVEVO.PC.Web.UI.UserSite.PAL.Controllers;
 using IXVEVO.PC.Web.UI.UserSite.PAL.Views;
 using IXVEVO.PC.Security.SSO;
 using IXVEVO.LT.Logger;
 using DataSet = IXVEVO.PC.Web.Model.Api.DataSet;
-using Translation = IXVEVO.PC.Web.UI.Resource.ResourceUtils;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PAL
 
@@ -54,7 +52,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
             // then left untouched, without the "no report" message.
             if (selectedDataSetId > 0)
             {
-                var reportIDList = this.TypedSession.iPCPresenter.GetPALReportIdByDataSetId(selectedDataSetId);
+                var reportIDList = TypedSession.iPCPresenter.GetPALReportIdByDataSetId(selectedDataSetId);
 
                 if (reportIDList != null && reportIDList.Count > 0)
                 {
@@ -92,7 +90,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
         {
             get
             {
-                return this.TypedSession.iPCPresenter.GetPALReportPresenter();
+                return TypedSession.iPCPresenter.GetPALReportPresenter();
             }
         }
 

@@ -14,6 +14,7 @@ using Telerik.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI;
 using System.Web;
+using MappingType = IXVEVO.PC.PAL.PresentationModel.Model.MappingType;
 
 
 namespace IXVEVO.PC.Web.UI.UserSite.PAL

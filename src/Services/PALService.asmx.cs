@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Web;
 using System.Web.Services;
+using System.Web.Script.Services;
 using IXVEVO.PC.PAL.PresentationModel.Model.Scenario;
 using IXVEVO.PC.Web.LoadTest;
 using IXVEVO.PC.Web.UI.UserSite.Services;

@@ -11,5 +11,11 @@ namespace IXVEVO.PC.Web.UI
 			bool isLocal;
 			return bool.TryParse(ConfigurationManager.AppSettings["IsLocalHelp"], out isLocal) && isLocal;
 		}
+
+		/// <summary>The help's address: appSetting "HelpUrl", else the site's Help folder.</summary>
+		public static string GetHelpUrl()
+		{
+			return ConfigurationManager.AppSettings["HelpUrl"] ?? "/loadtest/Help/";
+		}
 	}
 }

@@ -14,6 +14,7 @@ using IXVEVO.PC.Web.UI.UserSite.PCWeb;
 using Telerik.Web.UI;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Group = IXVEVO.PC.PAL.PresentationModel.Model.Group;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 {

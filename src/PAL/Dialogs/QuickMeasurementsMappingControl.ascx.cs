@@ -4,6 +4,7 @@ using IXVEVO.PC.PAL.PresentationModel.Presenters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml.Serialization;
 using IXVEVO.PC.Web.UI.UserSite.PCWeb;

@@ -61,7 +61,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
 
         protected bool IsReportContainsTests()
         {
-            return Presenter.GetDataSetsPresenter().ReportData.Any(item => item.ContextType == Model.DataType.Test);
+            return Presenter.GetDataSetsPresenter().ReportData.Any(item => item.ContextType == IXVEVO.PC.PAL.Model.DataType.Test);
         }
 
         /// <summary>

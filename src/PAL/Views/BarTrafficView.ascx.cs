@@ -135,7 +135,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
             {
                 if (_view == null)
                 {
-                    _view = new TrafficView(PAL.Presenter.GetReportsPresenter().ReportProperties, ComparisonMode, DataSetsPresenter.ReportData, CurrentWebPartElement);
+                    _view = new IXVEVO.PC.PAL.PresentationModel.View.TrafficView(PAL.Presenter.GetReportsPresenter().ReportProperties, ComparisonMode, DataSetsPresenter.ReportData, CurrentWebPartElement);
                 }
 
                 return _view;

@@ -492,11 +492,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
 
         protected ImageButton LegendArrowControl { get { return imgLegendArrow; } }
 
-        public TrafficView View
+        public IXVEVO.PC.PAL.PresentationModel.View.TrafficView View
         {
             get
             {
-                return ViewData as TrafficView;
+                return ViewData as IXVEVO.PC.PAL.PresentationModel.View.TrafficView;
             }
         }
 
@@ -508,7 +508,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 // exists. Otherwise this returns null, and View is null too.
                 if (CurrentWebPartElement != null && _view == null)
                 {
-                    _view = new TrafficView(Presenter.GetReportsPresenter().ReportProperties, ComparisonMode, DataSetsPresenter.ReportData, CurrentWebPartElement);
+                    _view = new IXVEVO.PC.PAL.PresentationModel.View.TrafficView(Presenter.GetReportsPresenter().ReportProperties, ComparisonMode, DataSetsPresenter.ReportData, CurrentWebPartElement);
                 }
                 return _view;
             }

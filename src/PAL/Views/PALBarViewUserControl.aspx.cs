@@ -548,7 +548,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 {
                     foreach (var reportItemAdapter in DataSetsPresenter.ReportData)
                     {
-                        string itemId = reportItemAdapter.ID;
+                        int itemId = reportItemAdapter.ID;
                         //Get Color
                         Color color = Presenter.GetReportsPresenter().ReportProperties.ReportItemAdapterProperties[itemId].Color;
                         SetItemLegendStatus(ref legendIndex, COLOR_CELL, color);

@@ -23,13 +23,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                     if (HttpContext.Current.Session[UserControlBase.iPCPresenterKey] == null)
                     {
                         _presenter = new IXVEVO.PC.Web.Presentation.Impl.Presenter();
-                        HttpContext.Current.Session[IXVEVO.PC.Web.UI.UserSite.UserControlBase.iPCPresenterKey] = _presenter;
+                        HttpContext.Current.Session[IXVEVO.PC.Web.UI.UserControlBase.iPCPresenterKey] = _presenter;
                     }
                     else
                     {
                         // If the session holds an object of another type, this yields null and the
                         // lookup repeats on every access.
-                        _presenter = HttpContext.Current.Session[IXVEVO.PC.Web.UI.UserSite.UserControlBase.iPCPresenterKey] as IPresenter;
+                        _presenter = HttpContext.Current.Session[IXVEVO.PC.Web.UI.UserControlBase.iPCPresenterKey] as IPresenter;
                     }
                 }
                 return _presenter;

@@ -505,7 +505,13 @@ namespace IXVEVO.PC.ScriptUploader.Model
 			OverwrittenScriptSouccessfully,
 			RenamedSuccsessfully,
 			AlreadyExists,
-			Error
+			Error,
+			// the data-set upload's outcomes
+			Success,
+			Warning,
+			NameChanged,
+			SameNameFailure,
+			UploadError
 		}
 
 		public bool Succeeded { get; set; }

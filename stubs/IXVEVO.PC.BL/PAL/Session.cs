@@ -1,0 +1,190 @@
+// Stand-in for what the production-analysis pages ask of the server's session presenter and run cache beyond their own data: the dashboard's sizes, a test by id, the operations report, and the run context and cache of a run the report follows.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ionic.Zip;
+using IXVEVO.PC.BL.StandIn;
+using IXVEVO.PC.BL.Tests;
+using IXVEVO.PC.Web.Model.Api;
+
+namespace IXVEVO.PC.Web.Presentation.Api
+{
+    public partial interface IDashboardPresenter
+    {
+        /// <summary>Pixels a grid row takes.</summary>
+        int GridRowHeight { get; }
+    }
+
+    public partial interface ITestPlanPresenter
+    {
+        /// <summary>The test (or script), or null when there is none with that id.</summary>
+        ITest GetTestById(int id);
+    }
+
+    public partial interface IReportsPresenter
+    {
+        /// <summary>Writes the project's operations report (its runs) as a workbook; the file's path.</summary>
+        string DownloadOperationsData(string sessionId);
+    }
+
+    public partial interface IPresenter
+    {
+        int ClientHeight { get; set; }
+        /// <summary>The presenter's own list is the selected run's results (its data-set list is GetPALDataSetPresenter's).</summary>
+        new IEnumerable<IResult> Get();
+        IReportsPresenter GetReportsPresenter();
+    }
+}
+
+namespace IXVEVO.PC.Web.Presentation.Impl
+{
+    public partial class Presenter : Api.IReportsPresenter
+    {
+        public int GridRowHeight
+        {
+            get { return 30; }
+        }
+
+        public Api.IReportsPresenter GetReportsPresenter()
+        {
+            return this;
+        }
+
+        /// <summary>A one-sheet workbook (Office Open XML) with a row for each of the project's runs.</summary>
+        public string DownloadOperationsData(string sessionId)
+        {
+            List<RunRecord> runs;
+            lock (StandInData.Sync)
+                runs = RunData.All.Where(r => r.Project == Security.SSO.AppContext.Current.Project).ToList();
+            Func<string, string> cell = v => "<c t=\"inlineStr\"><is><t>" + System.Security.SecurityElement.Escape(v ?? "") + "</t></is></c>";
+            var rows = new[] { "<row>" + cell("Run") + cell("Name") + cell("State") + cell("Start") + cell("End") + "</row>" }
+                .Concat(runs.Select(r => "<row>" + cell(r.Id.ToString()) + cell(r.Name) + cell(r.State) + cell(r.StartTime.ToString()) + cell(r.EndTime.ToString()) + "</row>"));
+            var folder = DownloadManager.GetSessionLocalPath(sessionId);
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, "operationsReport.xlsx");
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>");
+                zip.AddEntry("_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>");
+                zip.AddEntry("xl/workbook.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Operations\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
+                zip.AddEntry("xl/_rels/workbook.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>");
+                zip.AddEntry("xl/worksheets/sheet1.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>" + string.Concat(rows) + "</sheetData></worksheet>");
+                zip.Save(path);
+            }
+            return path;
+        }
+    }
+
+    public partial class TestPlanPresenter
+    {
+        public ITest GetTestById(int id)
+        {
+            return new TestBL().TryGet(id);
+        }
+    }
+}
+
+namespace IXVEVO.PC.LT.Model.Execution
+{
+    public partial class RunContext
+    {
+        /// <summary>The run's id in the server.</summary>
+        public int Id { get; set; }
+    }
+}
+
+namespace IXVEVO.PC.LTEM
+{
+    /// <summary>What the server keeps of a running test.</summary>
+    public partial class RunCache
+    {
+        public int TopologyId { get; set; }
+    }
+
+    public partial class RunCacheManager
+    {
+        /// <summary>The context of the run with that id in the test-management project, or null.</summary>
+        public LT.Model.Execution.RunContext GetRunContextByQCRunId(int qcRunId)
+        {
+            var run = RunData.Find(qcRunId);
+            return run == null ? null : new LT.Model.Execution.RunContext { Id = run.Id, QcRunId = run.Id };
+        }
+
+        /// <summary>The running test's cache (no topology: 0), or null when the run is not running.</summary>
+        public RunCache GetRunCache(LT.Model.Execution.RunContext context)
+        {
+            var run = context == null ? null : RunData.Find(context.Id);
+            return run == null || run.State != "Running" ? null : new RunCache();
+        }
+    }
+}
+
+namespace ORCHIDSECURITYLib
+{
+    /// <summary>The security library's cipher (a COM object in the server): reversible, with the key of appSetting "CryptographyKey".</summary>
+    public partial interface Crypto
+    {
+        string Encrypt(string text);
+    }
+
+    public partial class CryptoClass : Crypto
+    {
+        public string Encrypt(string text)
+        {
+            return new IXVEVO.PC.Common.Security.Cryptography().Encrypt(text);
+        }
+    }
+}
+
+namespace IXVEVO.PC.Common.InteropServices
+{
+    /// <summary>Releases a COM object at the end of a using block (a stand-in object is released if it is disposable).</summary>
+    public partial class ComObjectScope : IDisposable
+    {
+        private readonly object _comObject;
+
+        public ComObjectScope(object comObject)
+        {
+            _comObject = comObject;
+        }
+
+        public void Dispose()
+        {
+            var disposable = _comObject as IDisposable;
+            if (disposable != null)
+                disposable.Dispose();
+        }
+    }
+}
+
+namespace IXVEVO.PC.BL.StandIn
+{
+    public partial class PalSeed
+    {
+        public List<Trending.Business.ReportManagement.Report> TrendReports = new List<Trending.Business.ReportManagement.Report>();
+    }
+}
+
+namespace IXVEVO.PC.Trending.Business.ReportManagement
+{
+    /// <summary>A trend report.</summary>
+    public partial class Report
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string Owner { get; set; }
+        public DateTime LastModified { get; set; }
+    }
+
+    /// <summary>The project's trend reports (Seed/pal.json, "TrendReports").</summary>
+    public static partial class ReportsManager
+    {
+        public static IEnumerable<Report> GetReports()
+        {
+            lock (StandInData.Sync)
+                return PalData.Data.TrendReports.ToList();
+        }
+    }
+}

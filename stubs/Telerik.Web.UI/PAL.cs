@@ -1,0 +1,322 @@
+// Stand-in for the Telerik Web UI control library, written for this project from how its pages call it: the pieces the
+// production-analysis pages add. A toolbar drop-down renders its buttons as links that post back to the drop-down with
+// the button's index (__EVENTARGUMENT) and raises the toolbar's ButtonClick with that button. A panel bar renders its
+// items' content templates (single instance, so their controls are the page's fields). A list view repeats its item
+// template for each item of its data source.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Telerik.Web.UI
+{
+    public partial class RadToolBarButtonCollection : ControlItemCollection<RadToolBarButton>
+    {
+        internal RadToolBarButtonCollection(Control owner) : base(owner) { }
+    }
+
+    public partial class RadToolBarDropDown : RadToolBarItem, IPostBackEventHandler
+    {
+        private RadToolBarButtonCollection _buttons;
+
+        public RadToolBarDropDown()
+        {
+            ItemTemplate = new NoTemplate();
+        }
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public RadToolBarButtonCollection Buttons { get { return _buttons ?? (_buttons = new RadToolBarButtonCollection(this)); } }
+
+        internal override object[] SaveItem()
+        {
+            return new object[] { base.SaveItem(), Buttons.Save() };
+        }
+
+        internal override void LoadItem(object[] s)
+        {
+            base.LoadItem((object[])s[0]);
+            Buttons.Load(s[1], () => new RadToolBarButton());
+        }
+
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            int index;
+            var toolBar = Parent as RadToolBar;
+            if (toolBar != null && int.TryParse(eventArgument, out index) && index >= 0 && index < Buttons.Count)
+                toolBar.RaiseButtonClick(Buttons[index]);
+        }
+
+        /// <summary>The drop-down's text, then each of its visible buttons (a link when it is enabled and posts back).</summary>
+        protected override void Render(HtmlTextWriter w)
+        {
+            w.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+            w.AddAttribute(HtmlTextWriterAttribute.Class, "rtbDropDown");
+            if (!string.IsNullOrEmpty(ToolTip)) w.AddAttribute(HtmlTextWriterAttribute.Title, ToolTip);
+            w.RenderBeginTag(HtmlTextWriterTag.Span);
+            ControlItem.RenderImage(w, this, ImageUrl);
+            w.WriteEncodedText(Text);
+            var enabled = Enabled && (Parent == null || Parent is WebControl == false || ((WebControl)Parent).Enabled);
+            for (int i = 0; i < Buttons.Count; i++)
+            {
+                var button = Buttons[i];
+                if (!button.Visible) continue;
+                if (!string.IsNullOrEmpty(button.CommandName)) w.AddAttribute("data-command", button.CommandName);
+                if (!string.IsNullOrEmpty(button.CommandArgument)) w.AddAttribute("data-argument", button.CommandArgument);
+                if (!string.IsNullOrEmpty(button.ToolTip)) w.AddAttribute(HtmlTextWriterAttribute.Title, button.ToolTip);
+                if (enabled && button.Enabled)
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Href, button.PostBack ? "javascript:" + Page.ClientScript.GetPostBackEventReference(this, i.ToString()) : "#");
+                    w.RenderBeginTag(HtmlTextWriterTag.A);
+                }
+                else
+                {
+                    w.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+                    w.RenderBeginTag(HtmlTextWriterTag.Span);
+                }
+                ControlItem.RenderImage(w, this, button.ImageUrl);
+                w.WriteEncodedText(button.Text);
+                w.RenderEndTag();
+            }
+            w.RenderEndTag();
+        }
+
+        private class NoTemplate : ITemplate
+        {
+            public void InstantiateIn(Control container)
+            {
+            }
+        }
+    }
+
+    public partial class RadToolBar
+    {
+        internal void RaiseButtonClick(RadToolBarItem item)
+        {
+            ButtonClick?.Invoke(this, new RadToolBarEventArgs(item));
+        }
+    }
+
+    public enum TabStripScrollButtonsPosition
+    {
+        Left,
+        Middle,
+        Right
+    }
+
+    public partial class RadTabStrip
+    {
+        public string OnClientContextMenu { get; set; }
+        public string OnClientTabSelecting { get; set; }
+        public TabStripScrollButtonsPosition ScrollButtonsPosition { get; set; }
+        public bool PerTabScrolling { get; set; }
+        public bool ScrollChildren { get; set; }
+
+        public RadTab SelectedTab
+        {
+            get { return Tabs.FirstOrDefault(t => t.Selected); }
+        }
+    }
+
+    public partial class RadTabCollection
+    {
+        public RadTab FindTabByValue(string value)
+        {
+            return this.FirstOrDefault(t => t.Value == value);
+        }
+    }
+
+    /// <summary>An item of a panel bar: its text and the controls of its content template.</summary>
+    public partial class RadPanelItem : ControlItem
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single), Browsable(false)]
+        public ITemplate ContentTemplate { get; set; }
+
+        public bool Expanded { get; set; }
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            if (ContentTemplate != null && Controls.Count == 0)
+                ContentTemplate.InstantiateIn(this);
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (!Visible) return;
+            w.AddAttribute(HtmlTextWriterAttribute.Class, "rpItem");
+            w.RenderBeginTag(HtmlTextWriterTag.Div);
+            w.RenderBeginTag(HtmlTextWriterTag.H3);
+            w.WriteEncodedText(Text);
+            w.RenderEndTag();
+            RenderChildren(w);
+            w.RenderEndTag();
+        }
+    }
+
+    public partial class RadPanelItemCollection : ControlItemCollection<RadPanelItem>
+    {
+        internal RadPanelItemCollection(Control owner) : base(owner) { }
+    }
+
+    [ParseChildren(true), PersistChildren(false)]
+    public partial class RadPanelBar : RadWebControl, INamingContainer
+    {
+        private RadPanelItemCollection _items;
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public RadPanelItemCollection Items { get { return _items ?? (_items = new RadPanelItemCollection(this)); } }
+
+        public RadPanelItem FindItemByValue(string value)
+        {
+            return Items.FirstOrDefault(i => i.Value == value);
+        }
+
+        protected override void RenderContents(HtmlTextWriter w)
+        {
+            foreach (var item in Items) item.RenderControl(w);
+        }
+    }
+
+    public partial class RadListViewDataItem : Control, INamingContainer, IDataItemContainer
+    {
+        public RadListViewDataItem(object dataItem, int index)
+        {
+            DataItem = dataItem;
+            DataItemIndex = index;
+        }
+
+        public object DataItem { get; private set; }
+        public int DataItemIndex { get; private set; }
+        public int DisplayIndex { get { return DataItemIndex; } }
+    }
+
+    public partial class RadListViewNeedDataSourceEventArgs : EventArgs
+    {
+    }
+
+    public delegate void RadListViewNeedDataSourceEventHandler(object sender, RadListViewNeedDataSourceEventArgs e);
+
+    /// <summary>Repeats its item template for each item of the data source it gets on Rebind.</summary>
+    [ParseChildren(true), PersistChildren(false)]
+    public partial class RadListView : RadWebControl, INamingContainer
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(RadListViewDataItem)), Browsable(false)]
+        public ITemplate ItemTemplate { get; set; }
+
+        public object DataSource { get; set; }
+
+        public event RadListViewNeedDataSourceEventHandler NeedDataSource;
+
+        public void Rebind()
+        {
+            NeedDataSource?.Invoke(this, new RadListViewNeedDataSourceEventArgs());
+            Controls.Clear();
+            var index = 0;
+            foreach (var dataItem in (DataSource as IEnumerable) ?? new object[0])
+            {
+                var item = new RadListViewDataItem(dataItem, index++);
+                if (ItemTemplate != null) ItemTemplate.InstantiateIn(item);
+                Controls.Add(item);
+                item.DataBind();
+            }
+        }
+    }
+
+    /// <summary>Settings of the page's ajax manager for a content page; the stand-in's pages post back whole.</summary>
+    public partial class RadAjaxManagerProxy : Control
+    {
+    }
+
+    public partial class RadListBox
+    {
+        public bool EnableDragAndDrop { get; set; }
+
+        /// <summary>Moves the items from the source list box to the destination.</summary>
+        public void Transfer(IEnumerable<RadListBoxItem> items, RadListBox source, RadListBox destination)
+        {
+            foreach (var item in items.ToList())
+            {
+                source.Items.Remove(item);
+                destination.Items.Add(item);
+            }
+        }
+    }
+
+    public partial class RadListBox
+    {
+        /// <summary>Items to make on DataBind, one for each (text and value the item's text).</summary>
+        public object DataSource { get; set; }
+
+        public override void DataBind()
+        {
+            base.DataBind();
+            if (DataSource == null) return;
+            Items.Clear();
+            foreach (var o in (IEnumerable)DataSource) Items.Add(new RadListBoxItem(Convert.ToString(o), Convert.ToString(o)));
+        }
+    }
+
+    public partial class RadTreeNode
+    {
+        public bool AllowDrag { get; set; } = true;
+    }
+
+    public partial class GridColumn
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
+    }
+
+    public partial class NumberFormat
+    {
+        public int DecimalDigits { get; set; } = 2;
+    }
+
+    public partial class RadUpload
+    {
+        public int InputSize { get; set; }
+    }
+
+    public enum GridPagerMode { NextPrev, NumericPages, NextPrevAndNumeric }
+
+    public partial class GridPagerStyle
+    {
+        public GridPagerMode Mode { get; set; }
+    }
+
+    public partial class RadGrid
+    {
+        public GridPagerStyle PagerStyle { get { return MasterTableView.PagerStyle; } }
+
+        /// <summary>The item count a custom pager would show (the grid pages its own data source).</summary>
+        public int VirtualItemCount { get; set; }
+
+        /// <summary>The selected items' indexes on the current page.</summary>
+        public List<string> SelectedIndexes
+        {
+            get { return Items.Cast<GridItem>().Where(i => i.Selected).Select(i => i.ItemIndex.ToString()).ToList(); }
+        }
+    }
+
+    public partial class GridTableView
+    {
+        /// <summary>The column of that UniqueName, or null.</summary>
+        public GridColumn GetColumnSafe(string uniqueName)
+        {
+            return RenderColumns.FirstOrDefault(c => c.UniqueName == uniqueName);
+        }
+    }
+
+    public partial class GridItem
+    {
+        /// <summary>Runs the grid's command as if this item raised it.</summary>
+        public void FireCommandEvent(string commandName, object commandArgument)
+        {
+            var grid = OwnerTableView.OwnerGrid;
+            grid.HandleCommand(new GridCommandEventArgs(this, grid, new CommandEventArgs(commandName, commandArgument)));
+        }
+    }
+}
