@@ -319,4 +319,13 @@ namespace Telerik.Web.UI
             grid.HandleCommand(new GridCommandEventArgs(this, grid, new CommandEventArgs(commandName, commandArgument)));
         }
     }
+
+    /// <summary>A column whose cells show the data item itself (a grid bound to a list of strings).</summary>
+    public partial class GridItemColumn : GridColumn
+    {
+        internal override void BindCell(TableCell cell, GridItem item, object dataItem)
+        {
+            cell.Text = System.Web.HttpUtility.HtmlEncode(Convert.ToString(dataItem));
+        }
+    }
 }

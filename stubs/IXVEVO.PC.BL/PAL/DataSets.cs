@@ -133,7 +133,7 @@ namespace IXVEVO.PC.BL.StandIn
             }
             using (var zip = new ZipFile())
             {
-                zip.AddEntry(PackageEntry, JsonConvert.SerializeObject(dataSet, Formatting.Indented));
+                zip.AddEntry(PackageEntry, JsonConvert.SerializeObject(dataSet, Formatting.Indented), new System.Text.UTF8Encoding(false));
                 zip.Save(output);
             }
         }

@@ -359,10 +359,10 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 if (Directory.Exists(templatesPath))
                     foreach (var file in Directory.GetFiles(templatesPath))
                         zip.AddFile(file, scriptName);
-                zip.AddEntry(scriptName + "/Action.c", action.ToString());
+                zip.AddEntry(scriptName + "/Action.c", action.ToString(), new System.Text.UTF8Encoding(false));
                 var settings = isSessionless ? null : RtsData.Data.PalFlows.FirstOrDefault(f => f.DataSetId == dataSetId && f.FlowId == id);
                 if (withRunTimeSettings && settings != null && settings.RTS != null)
-                    zip.AddEntry(scriptName + "/default.cfg", settings.RTS);
+                    zip.AddEntry(scriptName + "/default.cfg", settings.RTS, new System.Text.UTF8Encoding(false));
                 zip.Save(path);
             }
             return path;
