@@ -142,6 +142,11 @@ namespace Dundas.Charting.WebControl
     {
         private readonly ElementPosition _position = new ElementPosition();
 
+        public Title()
+        {
+            Font = new Font(FontFamily.GenericSansSerif, 8);
+        }
+
         public string Text { get; set; }
         public Font Font { get; set; }
         public ContentAlignment Alignment { get; set; }
