@@ -328,4 +328,54 @@ namespace Telerik.Web.UI
             cell.Text = System.Web.HttpUtility.HtmlEncode(Convert.ToString(dataItem));
         }
     }
+
+    /// <summary>
+    /// Grouping, as far as the views use it: each group-by expression gives the rows a group splitter cell
+    /// after the structural ones (the rows are not split into groups).
+    /// </summary>
+    public partial class GridTableView
+    {
+        private GridGroupByExpressionCollection _groupByExpressions;
+
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public GridGroupByExpressionCollection GroupByExpressions
+        {
+            get { return _groupByExpressions ?? (_groupByExpressions = new GridGroupByExpressionCollection(this)); }
+        }
+
+        internal void GroupingChanged()
+        {
+            _structure = new GridColumn[] { new GridExpandColumn(), new GridRowIndicatorColumn() }
+                .Concat(GroupByExpressions.Select(g => (GridColumn)new GridGroupSplitterColumn())).ToArray();
+        }
+    }
+
+    public partial class GridGroupSplitterColumn : GridColumn
+    {
+        public GridGroupSplitterColumn() { IsStructure = true; UniqueName = "column"; Visible = false; }
+    }
+
+    public partial class GridGroupByExpressionCollection : System.Collections.ObjectModel.Collection<GridGroupByExpression>
+    {
+        private readonly GridTableView _owner;
+        internal GridGroupByExpressionCollection(GridTableView owner) { _owner = owner; }
+
+        protected override void InsertItem(int index, GridGroupByExpression item) { base.InsertItem(index, item); _owner.GroupingChanged(); }
+        protected override void RemoveItem(int index) { base.RemoveItem(index); _owner.GroupingChanged(); }
+        protected override void ClearItems() { base.ClearItems(); _owner.GroupingChanged(); }
+    }
+
+    public partial class GridGroupByExpression
+    {
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public System.Collections.ObjectModel.Collection<GridGroupByField> SelectFields { get; } = new System.Collections.ObjectModel.Collection<GridGroupByField>();
+        [PersistenceMode(PersistenceMode.InnerProperty)]
+        public System.Collections.ObjectModel.Collection<GridGroupByField> GroupByFields { get; } = new System.Collections.ObjectModel.Collection<GridGroupByField>();
+    }
+
+    public partial class GridGroupByField
+    {
+        public string FieldName { get; set; }
+        public string HeaderText { get; set; }
+    }
 }

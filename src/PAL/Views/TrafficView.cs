@@ -120,7 +120,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
         protected override void GridViewControl_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
         {
             _logger.Entry("NeedDataSource");
-            this.GridViewControl.DataSource = this.View.GetTransactionsList();
+            this.GridViewControl.DataSource = this.View.GetTransactionsList().Select(t => new { Transaction = t, ScriptGroups = string.Empty }).ToList();
             _logger.Exit("NeedDataSource");
         }
 

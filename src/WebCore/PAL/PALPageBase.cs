@@ -41,7 +41,12 @@ namespace IXVEVO.PC.PAL.PresentationModel
 					return (int)ViewState[REPORT_ID_KEY];
 				int id;
 				if (int.TryParse(Request.QueryString["ReportId"], out id))
+				{
+					// A report opened by id becomes the session's selected report, which the
+					// dialogs it opens fall back to.
+					TypedSession.iPCPresenter.GetPALReportPresenter().SelectedReportId = id;
 					return id;
+				}
 				return TypedSession.iPCPresenter.GetPALReportPresenter().SelectedReportId;
 			}
 		}

@@ -62,6 +62,22 @@ namespace IXVEVO.PC.Web.UI
 	public class WebPartZone : WebPartZoneBase
 	{
 	}
+
+	/// <summary>
+	/// A web part that was added, moved or deleted. System.Web's own WebPart.Zone is typed with a zone class
+	/// Mono lacks, so the site's handlers read the zone through this class's web part.
+	/// </summary>
+	public class WebPartEventArgs : EventArgs
+	{
+		public WebPartEventArgs(WebControls.BaseWebPart webPart)
+		{
+			WebPart = webPart;
+		}
+
+		public WebControls.BaseWebPart WebPart { get; private set; }
+	}
+
+	public delegate void WebPartEventHandler(object sender, WebPartEventArgs e);
 }
 
 namespace IXVEVO.PC.Web.UI.WebControls
@@ -136,7 +152,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 			zone.Controls.AddAt(Math.Min(zoneIndex, zone.Controls.Count), webPart);
 			_isDirty = true;
 			if (WebPartAdded != null)
-				WebPartAdded(this, new WebPartEventArgs(webPart));
+				WebPartAdded(this, new WebPartEventArgs(webPart as BaseWebPart));
 			return webPart;
 		}
 
@@ -146,7 +162,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 			zone.Controls.AddAt(Math.Min(zoneIndex, zone.Controls.Count), webPart);
 			_isDirty = true;
 			if (WebPartMoved != null)
-				WebPartMoved(this, new WebPartEventArgs(webPart));
+				WebPartMoved(this, new WebPartEventArgs(webPart as BaseWebPart));
 		}
 
 		public void DeleteWebPart(WebPart webPart)
@@ -159,7 +175,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 			webPart.Parent.Controls.Remove(webPart);
 			_isDirty = true;
 			if (WebPartDeleted != null)
-				WebPartDeleted(this, new WebPartEventArgs(webPart));
+				WebPartDeleted(this, new WebPartEventArgs(webPart as BaseWebPart));
 		}
 
 		/// <summary>Marks the web parts' properties changed, so that they are stored.</summary>
@@ -271,6 +287,18 @@ namespace IXVEVO.PC.Web.UI.WebControls
 		[Personalizable]
 		public bool LegendEnabled { get; set; }
 
+		/// <summary>The zone that holds the web part, or null.</summary>
+		public new WebPartZoneBase Zone
+		{
+			get { return Parent as WebPartZoneBase; }
+		}
+
+		/// <summary>The web part's place among its zone's web parts, or -1.</summary>
+		public new int ZoneIndex
+		{
+			get { return Zone == null ? -1 : Zone.WebParts.IndexOf(this); }
+		}
+
 		/// <summary>The control that the web part shows, or null until its children are created.</summary>
 		public Control HostedControl { get; protected set; }
 
@@ -292,6 +320,8 @@ namespace IXVEVO.PC.Web.UI.WebControls
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "WebPart");
+			// The view's id, which the client's view menu posts back in HidActiveWebPartID.
+			writer.AddAttribute("data-webpartid", WebPartID ?? "");
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "WebPartTitle");
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
