@@ -378,4 +378,31 @@ namespace Telerik.Web.UI
         public string FieldName { get; set; }
         public string HeaderText { get; set; }
     }
+
+    public partial class RadComboBoxItem
+    {
+        /// <summary>An item of a combo with an item template holds the template's controls as soon as it is in the combo.</summary>
+        public override ControlCollection Controls
+        {
+            get
+            {
+                var combo = ComboBoxParent;
+                if (combo == null) return base.Controls;
+                EnsureChildControls();
+                var controls = base.Controls;
+                if (combo.ItemTemplate != null && ChildControlsCreated && !_templateIdsSet)
+                {
+                    // The template's controls without an id get one from the item's place, so that
+                    // they post back under the same names on every request.
+                    _templateIdsSet = true;
+                    int index = combo.Items.IndexOf(this), n = 0;
+                    foreach (Control control in controls)
+                        if (string.IsNullOrEmpty(control.ID)) control.ID = "i" + index + "_" + n++;
+                }
+                return controls;
+            }
+        }
+
+        private bool _templateIdsSet;
+    }
 }

@@ -111,7 +111,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 
         protected void GridViewControl_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
         {
-            GridViewControl.DataSource = GetFormatedTransactions(DataType.Testing);
+            GridViewControl.DataSource = GetFormatedTransactions(DataType.Production);
         }
 
 

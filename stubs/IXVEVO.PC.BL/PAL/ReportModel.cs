@@ -564,6 +564,16 @@ namespace IXVEVO.PC.PAL.PresentationModel
 
         public static readonly string[] DefaultOverviewColumns = { "ReportDataType", "Name", "ID", "Scaling", "StartTime", "Duration", "GlobalFilter", "PublishProgress" };
 
+        /// <summary>The overview grid's columns (their unique names) and their captions.</summary>
+        private static readonly KeyValuePair<string, string>[] OverviewColumnNames =
+        {
+            new KeyValuePair<string, string>("ReportDataType", "Type"), new KeyValuePair<string, string>("ID", "ID"),
+            new KeyValuePair<string, string>("Name", "Name"), new KeyValuePair<string, string>("TestName", "Test"),
+            new KeyValuePair<string, string>("Scaling", "Scaling"), new KeyValuePair<string, string>("StartTime", "Start"),
+            new KeyValuePair<string, string>("Duration", "Duration"), new KeyValuePair<string, string>("GlobalFilter", "Filter"),
+            new KeyValuePair<string, string>("PublishProgress", "State")
+        };
+
         private static readonly WebPartElement[] Items =
         {
             new WebPartElement { ItemTypeID = (int)ItemTypeID.Transactions, Name = "Transactions", Description = "Traffic of each transaction, in a table", Control = "~/PAL/Views/TrafficView.ascx", ViewTypeID = (int)ViewType.Table, Groups = {  Hits, Tps, ResponseTime }, ExcludeGroupTypes = { "Monitors" } },
@@ -603,7 +613,7 @@ namespace IXVEVO.PC.PAL.PresentationModel
 
         public Dictionary<string, OverviewColumn> GeneralOverviewColumns
         {
-            get { return DefaultOverviewColumns.ToDictionary(c => c, c => new OverviewColumn { ID = c, Name = c }); }
+            get { return OverviewColumnNames.ToDictionary(c => c.Key, c => new OverviewColumn { ID = c.Key, Name = c.Value }); }
         }
 
         public string GetDefaultControl(int itemTypeId)

@@ -549,6 +549,9 @@ namespace IXVEVO.PC.PAL.PresentationModel.PresenterImpl
             lock (StandInData.Sync)
             {
                 Record.Items.RemoveAll(i => i.Id == SelectedReportItemID);
+                // The running test followed online is an item too: removing it stops following it.
+                if (SelectedRunningTestID == SelectedReportItemID.ToString())
+                    SelectedRunningTestID = null;
                 if (BaselineId == SelectedReportItemID)
                     Record.Properties.BaselineId = Record.Items.Select(i => i.Id).FirstOrDefault();
             }

@@ -204,6 +204,28 @@ namespace IXVEVO.PC.PAL.PresentationModel.Model
         public bool IsErrorState { get { return State == "Error"; } }
         public bool IsPendingState { get { return State == "Pending"; } }
         public bool IsQueuedState { get { return State == "Queued"; } }
+
+        /// <summary>The item's hits of all its transactions, null without traffic.</summary>
+        public double? Hits
+        {
+            get { return TrafficData == null ? (double?)null : TrafficData.GetNotFilteredMeasurementNames().Sum(n => (TrafficData.Hits(n) ?? new double[0]).Sum()); }
+        }
+
+        /// <summary>The item's transactions a second over its duration, null without traffic.</summary>
+        public double? TPS
+        {
+            get { return Hits == null || Duration.TotalSeconds <= 0 ? (double?)null : Hits / Duration.TotalSeconds; }
+        }
+
+        /// <summary>The average of the item's response times, null without traffic.</summary>
+        public double? ResponseTime
+        {
+            get
+            {
+                var times = TrafficData == null ? new List<double>() : TrafficData.GetNotFilteredMeasurementNames().SelectMany(n => TrafficData.ResponseTimes(n) ?? new double[0]).ToList();
+                return times.Count == 0 ? (double?)null : times.Average();
+            }
+        }
     }
 }
 
