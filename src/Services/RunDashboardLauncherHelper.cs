@@ -1,3 +1,4 @@
+extern alias GlobalResources;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using IXVEVO.PC.API.Utils;
@@ -36,7 +37,7 @@ namespace Services
         /// </summary>
         private int _myPcRunId = -1;
 
-        private readonly string _errorMessage = Resources.JSResource.RunDataNotFound;
+        private readonly string _errorMessage = GlobalResources::Resources.JSResource.RunDataNotFound;
         private readonly int _testId = -1;
         private readonly int _topologyId = -1;
 

@@ -26,6 +26,7 @@ using IXVEVO.PC.Web.UI.UserSite.Properties;
 using Newtonsoft.Json;
 using IXVEVO.LT.Logger;
 using IXVEVO.PC.Activation;
+using Personalization = IXVEVO.PC.Web.UI.Personalization;
 
 
 namespace Services
@@ -611,7 +612,7 @@ namespace Services
         /// </summary>
         /// <param name="reservationId">Reservation Id </param>
         /// <returns>true if the delete was successful, else false</returns>
-        [WebMethod(true)]
+        [WebMethod(true, MessageName = "DeleteTimeslotById")]
         public bool DeleteTimeslot(int reservationId)
         {
             bool res = false;

@@ -29,6 +29,7 @@ namespace IXVEVO.PC.DataLayerProvider { internal static class NamespaceAnchor { 
 namespace IXVEVO.PC.DataProcessor.Client { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Controllers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Models { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.DynamicHostProvision { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.FileUtils.FileStorageAPI { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Infra.Library.Utilities.API { internal static class NamespaceAnchor { } }
@@ -90,6 +91,8 @@ namespace IXVEVO.PC.Web.Presentation.Dashboard.Impl { internal static class Name
 namespace IXVEVO.PC.Web.Presentation.Exceptions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Grids { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Presentation.Permissions { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Presentation.Table { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.UserSite { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.View.AgileTestDesigner { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
@@ -103,4 +106,6 @@ namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } 
 namespace Ionic.Zip { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Util.Logics { internal static class NamespaceAnchor { } }
+namespace Mercury.PC.Web.UI.Wizards.SetupWizard { internal static class NamespaceAnchor { } }
+namespace PC_DynamicHostProvision.WebUI.Utils { internal static class NamespaceAnchor { } }
 namespace Properties { internal static class NamespaceAnchor { } }

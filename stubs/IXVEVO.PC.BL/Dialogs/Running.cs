@@ -39,9 +39,9 @@ namespace IXVEVO.PC.Web.Model.Api
     {
         int Id { get; }
         string Name { get; }
-        DateTime StartTime { get; }
-        DateTime EndTime { get; }
-        int DurationInMinutes { get; }
+        DateTime StartTime { get; set; }
+        DateTime EndTime { get; set; }
+        int? DurationInMinutes { get; }
         int NumberOfHostsAllocated { get; }
         int TotalVusers { get; }
     }
@@ -84,7 +84,7 @@ namespace IXVEVO.PC.Web.Model.Impl
         public string Name { get; set; }
         public DateTime StartTime { get; set; }
         public DateTime EndTime { get; set; }
-        public int DurationInMinutes { get; set; }
+        public int? DurationInMinutes { get; set; }
         public int NumberOfHostsAllocated { get; set; }
         public int TotalVusers { get; set; }
     }

@@ -12,7 +12,10 @@ namespace IXVEVO.PC.Web.Model.Api
         Generic,
         AnyLab,
         LabWithAttributes,
-        SpecificHost
+        SpecificHost,
+        Hosts = Generic,
+        SingleHost = SpecificHost,
+        SVUserGroup
     }
 
     public enum DemandPurpose
@@ -111,7 +114,9 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 {
     public enum FilterMode
     {
-        CHANGE_SEARCH_FILTER
+        CHANGE_SEARCH_FILTER,
+        LoadTests,
+        MyRunTests
     }
 
     /// <summary>How a view filters its list.</summary>
@@ -154,7 +159,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 if (reservation == null)
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Timeslot {0} was not found.", reservationId));
                 var instance = DialogsData.Data.Instances.FirstOrDefault(i => i.Id == reservation.TestInstanceId);
-                var demands = instance == null ? new List<string>() : DialogsData.LoadTest(instance.TestId).Hosts;
+                var demands = reservation.Demands ?? (instance == null ? new List<string>() : DialogsData.LoadTest(instance.TestId).Hosts);
                 var running = RunData.All.Any(r => r.ReservationId == reservationId && r.State != "Finished");
                 return demands.Select(d => d.Split(new[] { ": " }, 2, StringSplitOptions.None)).Select(d => (IReservationDemand)new Web.Model.Impl.ReservationDemand
                 {

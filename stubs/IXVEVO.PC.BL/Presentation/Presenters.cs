@@ -31,7 +31,14 @@ namespace IXVEVO.PC.Web.Presentation.Layout
         Hosts,
         MonitorProfile,
         LastRunsGrid,
-        TimeSlotCalendar
+        TimeSlotCalendar,
+        RecentRunsTest,
+        RunResults,
+        EventLog,
+        AutHosts,
+        ActiveRuns,
+        ActiveTasks,
+        TrendingGrid
     }
 
     public partial class GridSettingsCollection

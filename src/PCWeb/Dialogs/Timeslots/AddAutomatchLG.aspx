@@ -6,7 +6,7 @@
             <telerik:RadNumericTextBox ID="numericLgAmount" runat="server" MinValue="1" Value="1" />
             <asp:Label ID="lblReserve2" runat="server" Text="load generators" />
             <asp:Label ID="lblLocation" runat="server" Text="Location:" />
-            <telerik:RadComboBox ID="cmbLocation" runat="server" DataTextField="Name" DataValueField="Name" />
+            <telerik:RadComboBox ID="cmbLocation" runat="server" DataTextField="Name" DataValueField="Id" />
             <asp:Label ID="lblAttributes" runat="server" Text="Attributes:" />
             <telerik:RadComboBox ID="cmbAttributes" runat="server" CheckBoxes="true" />
         </ContentTemplate>

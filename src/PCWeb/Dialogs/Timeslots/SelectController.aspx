@@ -4,8 +4,8 @@
         <ContentTemplate>
             <asp:Label ID="lblHeader" runat="server" Text="Controller:" />
             <asp:RadioButtonList ID="radioList" runat="server">
-                <asp:ListItem Text="Automatch" Value="0" />
-                <asp:ListItem Text="Specific" Value="1" />
+                <asp:ListItem Text="Automatch" Value="Automatch" />
+                <asp:ListItem Text="Specific" Value="Specific" />
             </asp:RadioButtonList>
             <telerik:RadGrid ID="gridControllers" runat="server" AutoGenerateColumns="false" OnNeedDataSource="GridViewControl_NeedDataSource">
                 <MasterTableView DataKeyNames="Id">
