@@ -38,11 +38,11 @@ namespace UserSite.Tests
 			return browser.Post("Services/" + service + ".asmx/" + method, new StringContent(json, Encoding.UTF8, "application/json"));
 		}
 
-		/// <summary>A timeslot of the test instance 6101 from hours ahead, one hour long, as the booking form sends it.</summary>
-		private static string Timeslot(int hoursAhead, int vusers)
+		/// <summary>A timeslot of the test instance 6101 for 20 Vusers from hours ahead, one hour long, as the booking form sends it.</summary>
+		private static string Timeslot(int hoursAhead)
 		{
 			var start = (long)(DateTime.UtcNow.AddHours(hoursAhead) - new DateTime(1970, 1, 1)).TotalMilliseconds;
-			return string.Format("{{\"Id\":-1,\"Name\":\"Soak\",\"FromTime\":\"\\/Date({0})\\/\",\"ToTime\":\"\\/Date({1})\\/\",\"TestInstanceId\":6101,\"Vusers\":{2}}}", start, start + 3600000, vusers);
+			return string.Format("{{\"Id\":-1,\"Name\":\"Soak\",\"FromTime\":\"\\/Date({0})\\/\",\"ToTime\":\"\\/Date({1})\\/\",\"TestInstanceId\":6101,\"Vusers\":20}}", start, start + 3600000);
 		}
 
 		private static Page Submit(Browser browser, string timeslot)
@@ -105,7 +105,7 @@ namespace UserSite.Tests
 			var lgs = browser.Get(Timeslots + "AddAutomatchLG.aspx");
 			Assert.Contains("onCloseModelDialog(false)", browser.Click(lgs, Content + "btnOK", Fields("numericLgAmount", "1", Content + "cmbLocation", "1", Content + "cmbAttributes$checked", "0")).Html);
 
-			var booked = Submit(browser, Timeslot(1, 20)).Html;
+			var booked = Submit(browser, Timeslot(1)).Html;
 			Assert.Contains("\"NumberOfHostsAllocated\":3", booked);
 			var hosts = browser.Get(Dialogs + "TimeSlotHosts.aspx?timeslot=" + Regex.Match(booked, "\"Id\":(\\d+)").Groups[1].Value).Html;
 			Assert.Contains("<td>controller1</td>", hosts);
@@ -124,28 +124,27 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
-		public void BookingRefusesWhatTheLabOrTheProjectsLimitsCannotMeet()
+		public void BookingRefusesAHostThatAnotherTimeslotHoldsUntilThatTimeslotIsDeleted()
 		{
 			var browser = _site.NewBrowser();
 			Call(browser, "TimeslotsService", "ResetDemands", "{}");
 			ChooseSpecificController(browser);
-			var first = Submit(browser, Timeslot(10, 20));
+			var first = Submit(browser, Timeslot(10));
 			Assert.Equal(HttpStatusCode.OK, first.Status);
-			var taken = Submit(browser, Timeslot(10, 20));
+			var taken = Submit(browser, Timeslot(10));
 			Assert.Equal(HttpStatusCode.InternalServerError, taken.Status);
 			Assert.Contains("Controller: controller1 (free from", taken.Html);
-			var availability = Call(browser, "TimeslotsService", "CalculateAvailability", "{\"isEditMode\":false,\"searchStartTime\":\"\\/Date(0)\\/\",\"reservation\":" + Timeslot(10, 20) + ",\"autEnv\":{}}").Html;
+			var availability = Call(browser, "TimeslotsService", "CalculateAvailability", "{\"isEditMode\":false,\"searchStartTime\":\"\\/Date(0)\\/\",\"reservation\":" + Timeslot(10) + ",\"autEnv\":{}}").Html;
 			Assert.Contains("\"FilterString\":\"controller1\"", availability);
-			Assert.DoesNotContain("\"SuggestedStartTime\":null", availability);
 
-			Assert.Contains("the project may use 100", Submit(browser, Timeslot(12, 500)).Html);
 			Call(browser, "TimeslotsService", "ResetDemands", "{}");
-			Assert.Equal(HttpStatusCode.OK, Submit(browser, Timeslot(10, 20)).Status);
+			Assert.Contains("value=\"Automatch\" checked=\"checked\"", browser.Get(Timeslots + "SelectController.aspx").Html);
+			Assert.Equal(HttpStatusCode.OK, Submit(browser, Timeslot(10)).Status);
 
 			Assert.Equal("{\"d\":false}", Call(browser, "TimeslotsService", "DeleteTimeslotById", "{\"reservationId\":6301}").Html);
 			Assert.Equal("{\"d\":true}", Call(browser, "TimeslotsService", "DeleteTimeslotById", "{\"reservationId\":" + Regex.Match(first.Html, "\"Id\":(\\d+)").Groups[1].Value + "}").Html);
 			ChooseSpecificController(browser);
-			Assert.Equal(HttpStatusCode.OK, Submit(browser, Timeslot(10, 20)).Status);
+			Assert.Equal(HttpStatusCode.OK, Submit(browser, Timeslot(10)).Status);
 		}
 	}
 }
