@@ -27,7 +27,9 @@ namespace UserSite.Tests
 			var start = new ProcessStartInfo("/bin/sh", "start.sh") { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			start.EnvironmentVariables["HTTP_PORT"] = httpPort.ToString();
 			start.EnvironmentVariables["FCGI_PORT"] = FreePort().ToString();
-			start.EnvironmentVariables["RUN_DIR"] = Path.Combine(Root, "run", "test-" + httpPort);
+			RunDir = Path.Combine(Root, "run", "test-" + httpPort);
+			start.EnvironmentVariables["RUN_DIR"] = RunDir;
+			start.EnvironmentVariables["PC_ROOT_DIRECTORY"] = PCRoot;
 			_site = Process.Start(start);
 			_site.OutputDataReceived += (s, e) => { };
 			_site.ErrorDataReceived += (s, e) => { };
@@ -54,10 +56,12 @@ namespace UserSite.Tests
 		public string Root { get; private set; }
 		public Uri BaseUri { get; private set; }
 
-		/// <summary>The server stand-in's installation root (web.config PCRootDirectory).</summary>
+		/// <summary>This site's own folder: nginx files and the server stand-in's installation root.</summary>
+		public string RunDir { get; private set; }
+
 		public string PCRoot
 		{
-			get { return Path.GetFullPath(Path.Combine(Root, "run", "pc")); }
+			get { return Path.Combine(RunDir, "pc"); }
 		}
 
 		public Browser NewBrowser()
@@ -69,6 +73,13 @@ namespace UserSite.Tests
 		{
 			Process.Start("kill", "-TERM " + _site.Id).WaitForExit();
 			_site.WaitForExit(10000);
+			try
+			{
+				Directory.Delete(RunDir, true);
+			}
+			catch (Exception)
+			{
+			}
 		}
 
 		private static int FreePort()

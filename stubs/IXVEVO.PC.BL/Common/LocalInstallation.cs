@@ -8,10 +8,13 @@ namespace IXVEVO.PC.Common.Configuration
 {
     public static partial class LocalInstallation
     {
-        /// <summary>appSetting "PCRootDirectory"; "~/..." is taken relative to the site.</summary>
+        /// <summary>
+        /// The environment's PC_ROOT_DIRECTORY (a site started for a test run gets its own), else appSetting
+        /// "PCRootDirectory"; "~/..." is taken relative to the site.
+        /// </summary>
         public static string GetRootDirectoryPath()
         {
-            return Resolve(ConfigurationManager.AppSettings["PCRootDirectory"] ?? "~/App_Data/pc");
+            return Resolve(Environment.GetEnvironmentVariable("PC_ROOT_DIRECTORY") ?? ConfigurationManager.AppSettings["PCRootDirectory"] ?? "~/App_Data/pc");
         }
 
         /// <summary>
