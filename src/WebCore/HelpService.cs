@@ -3,19 +3,13 @@ using System.Configuration;
 namespace IXVEVO.PC.Web.UI
 {
 	/// <summary>Where the site's help lives.</summary>
-	public static class HelpService
+	public static partial class HelpService
 	{
 		/// <summary>True when appSetting "IsLocalHelp" says the help is installed with the site.</summary>
 		public static bool GetIsLocalHelp()
 		{
 			bool isLocal;
 			return bool.TryParse(ConfigurationManager.AppSettings["IsLocalHelp"], out isLocal) && isLocal;
-		}
-
-		/// <summary>The help's address: appSetting "HelpUrl", else the site's Help folder.</summary>
-		public static string GetHelpUrl()
-		{
-			return ConfigurationManager.AppSettings["HelpUrl"] ?? "/loadtest/Help/";
 		}
 	}
 }

@@ -36,7 +36,6 @@ namespace IXVEVO.PC.Common.Constants { internal static class NamespaceAnchor { }
 namespace IXVEVO.PC.Common.Error.APIResponses { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Interfaces { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Interfaces.Online { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Common.InteropServices { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.PCEntities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Common.Resources { internal static class NamespaceAnchor { } }
@@ -45,6 +44,7 @@ namespace IXVEVO.PC.DataLayerProvider { internal static class NamespaceAnchor { 
 namespace IXVEVO.PC.DataProcessor.Client { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Controllers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.DataProcessor.Models { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.DynamicHostProvision { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.FileUtils.FileStorageAPI { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Infra.Library.Utilities.API { internal static class NamespaceAnchor { } }
@@ -104,7 +104,6 @@ namespace IXVEVO.PC.Security.SSO.Common { internal static class NamespaceAnchor 
 namespace IXVEVO.PC.Security.SSO.MessageHandlers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.SecurityHandler { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Topology.Model { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Trending.Business.ReportManagement { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Business.Toolbox { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Controllers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Layout { internal static class NamespaceAnchor { } }
@@ -123,7 +122,6 @@ namespace IXVEVO.PC.Web.Model.Common { internal static class NamespaceAnchor { }
 namespace IXVEVO.PC.Web.Model.MVPBase { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Reporting { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Tests { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.Presentation.Adapters { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Api.LoadTest { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Common.Util { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Context { internal static class NamespaceAnchor { } }
@@ -134,6 +132,8 @@ namespace IXVEVO.PC.Web.Presentation.Grids { internal static class NamespaceAnch
 namespace IXVEVO.PC.Web.Presentation.Helpers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Infra { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Presentation.Permissions { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Presentation.Table { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.UserSite { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.View.AgileTestDesigner { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Presentation.model { internal static class NamespaceAnchor { } }
@@ -149,6 +149,7 @@ namespace Infragistics.Documents.Report.Style { internal static class NamespaceA
 namespace Ionic.Zip { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Util.Logics { internal static class NamespaceAnchor { } }
-namespace ORCHIDSECURITYLib { internal static class NamespaceAnchor { } }
+namespace Mercury.PC.Web.UI.Wizards.SetupWizard { internal static class NamespaceAnchor { } }
+namespace PC_DynamicHostProvision.WebUI.Utils { internal static class NamespaceAnchor { } }
 namespace Properties { internal static class NamespaceAnchor { } }
 namespace hp.PCN { internal static class NamespaceAnchor { } }

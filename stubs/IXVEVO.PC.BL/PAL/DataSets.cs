@@ -256,10 +256,7 @@ namespace IXVEVO.PC.Web.Model.Api
 {
     public partial interface IPALDataSet
     {
-        int Id { get; }
         int ParentID { get; }
-        string Name { get; }
-        bool IsNode { get; }
     }
 
     /// <summary>The data-set and report items of the trees are both.</summary>

@@ -106,7 +106,6 @@ namespace IXVEVO.PC.Web.Model.Api
     public partial interface IPALReport : BL.PAL.IPALReport
     {
         int ParentID { get; }
-        bool IsNode { get; }
         DateTime? LastModified { get; }
         /// <summary>The name of the report's application.</summary>
         string ALMApplication { get; }

@@ -16,12 +16,6 @@ namespace IXVEVO.PC.Web.Presentation.Api
         int GridRowHeight { get; }
     }
 
-    public partial interface ITestPlanPresenter
-    {
-        /// <summary>The test (or script), or null when there is none with that id.</summary>
-        ITest GetTestById(int id);
-    }
-
     public partial interface IReportsPresenter
     {
         /// <summary>Writes the project's operations report (its runs) as a workbook; the file's path.</summary>
@@ -97,22 +91,6 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         }
     }
 
-    public partial class TestPlanPresenter
-    {
-        public ITest GetTestById(int id)
-        {
-            return new TestBL().TryGet(id);
-        }
-    }
-}
-
-namespace IXVEVO.PC.LT.Model.Execution
-{
-    public partial class RunContext
-    {
-        /// <summary>The run's id in the server.</summary>
-        public int Id { get; set; }
-    }
 }
 
 namespace IXVEVO.PC.LTEM
@@ -125,13 +103,6 @@ namespace IXVEVO.PC.LTEM
 
     public partial class RunCacheManager
     {
-        /// <summary>The context of the run with that id in the test-management project, or null.</summary>
-        public LT.Model.Execution.RunContext GetRunContextByQCRunId(int qcRunId)
-        {
-            var run = RunData.Find(qcRunId);
-            return run == null ? null : new LT.Model.Execution.RunContext { Id = run.Id, QcRunId = run.Id };
-        }
-
         /// <summary>The running test's cache (no topology: 0), or null when the run is not running.</summary>
         public RunCache GetRunCache(LT.Model.Execution.RunContext context)
         {
