@@ -109,7 +109,10 @@ namespace IXVEVO.PC.BL.StandIn
                     using (var content = new MemoryStream())
                     {
                         entry.Extract(content);
-                        return JsonConvert.DeserializeObject<PalDataSetRecord>(System.Text.Encoding.UTF8.GetString(content.ToArray()));
+                        content.Position = 0;
+                        // A reader, so that a byte-order mark before the JSON is skipped.
+                        using (var reader = new StreamReader(content, System.Text.Encoding.UTF8, true))
+                            return JsonConvert.DeserializeObject<PalDataSetRecord>(reader.ReadToEnd());
                     }
                 }
             }

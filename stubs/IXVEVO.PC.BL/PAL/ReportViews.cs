@@ -450,6 +450,12 @@ namespace IXVEVO.PC.PAL.PresentationModel.View
             }
         }
 
+        /// <summary>The colour by its value, not a named colour: its name is its ARGB in hex, as the PDF export reads it.</summary>
+        private static System.Drawing.Color ByValue(string html)
+        {
+            return System.Drawing.Color.FromArgb(ColorTranslator.FromHtml(html).ToArgb());
+        }
+
         /// <summary>A change of at least the major (minor) percentage gets the major (minor) colour.</summary>
         private System.Drawing.Color Color(double value, double reference, ThresholdSettings threshold)
         {
@@ -457,9 +463,9 @@ namespace IXVEVO.PC.PAL.PresentationModel.View
                 return System.Drawing.Color.Empty;
             var change = Math.Abs(100 * (value - reference) / reference);
             if (change >= threshold.MajorRegressionPercentage)
-                return ColorTranslator.FromHtml(Properties.MajorRegressionColor);
+                return ByValue(Properties.MajorRegressionColor);
             if (change >= threshold.MinorRegressionPercentage)
-                return ColorTranslator.FromHtml(Properties.MinorRegressionColor);
+                return ByValue(Properties.MinorRegressionColor);
             return System.Drawing.Color.Empty;
         }
 
