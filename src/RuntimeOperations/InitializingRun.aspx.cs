@@ -16,7 +16,6 @@ using IXVEVO.PC.LTEM;
 using IXVEVO.PC.LTEM.Services;
 using IXVEVO.PC.Web.UI.UserSite.Utils;
 using ORCHIDSECURITYLib;
-using IXVEVO.PC.Web.UI.UserSite.Helper;
 using IXVEVO.PC.Online.PresentationModel;
 using IXVEVO.PC.Online.PresentationModel.Exceptions;
 using IXVEVO.PC.LT.Model.Execution;

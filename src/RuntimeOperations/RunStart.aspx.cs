@@ -59,7 +59,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RuntimeOperations
             {
                 cleanMaster.LoaderDisabled = true;
             }
-            this.PageHeaderManager.RegisterJavascriptInclude(this, "RunStart.aspx.js", ResolveUrl("~/RuntimeOperations/RunStart.aspx.js"));
+            PageHeaderManager.RegisterJavascriptInclude(this, "RunStart.aspx.js", ResolveUrl("~/RuntimeOperations/RunStart.aspx.js"));
 
             ExtractRequestQueryStringParams(out this._pcRunId, out this._qcRunId);
 

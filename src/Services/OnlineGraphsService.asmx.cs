@@ -1,3 +1,4 @@
+extern alias GlobalResources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,6 +24,7 @@ using IXVEVO.PC.Online.PresentationModel.Presenter;
 using System.Drawing;
 using IXVEVO.PC.Online.PresentationModel.Exceptions;
 using IXVEVO.PC.Licenses;
+using Resources = GlobalResources::Resources;
 
 namespace Services
 {

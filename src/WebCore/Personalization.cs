@@ -36,6 +36,7 @@ namespace IXVEVO.PC.Web.UI.Personalization
 		Trend,
 		TrendReports,
 		TrendsI,
+		TrendsI18N,
 		UserPreferences,
 		UserSite
 	}

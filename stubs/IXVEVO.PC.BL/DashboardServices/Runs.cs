@@ -30,8 +30,7 @@ namespace IXVEVO.PC.Web.Model.Api
         string CleanName { get; }
         int TestId { get; }
         string ControllerName { get; }
-        /// <summary>The run's state ("Initializing", "Running", "Finished"...).</summary>
-        string StateValue { get; }
+        RunState StateValue { get; }
         string StateValueAsString { get; }
         /// <summary>The run's timeslot (0: none).</summary>
         int ReservationId { get; }
@@ -44,7 +43,7 @@ namespace IXVEVO.PC.Web.Model.Api
         public string Name { get; set; }
         public int TestId { get; set; }
         public string ControllerName { get; set; }
-        public string StateValue { get; set; }
+        public RunState StateValue { get; set; }
         public int ReservationId { get; set; }
         public DateTime? ReservationEndTime { get; set; }
         public DateTime? StartTime { get; set; }
@@ -56,7 +55,7 @@ namespace IXVEVO.PC.Web.Model.Api
 
         public string StateValueAsString
         {
-            get { return StateValue; }
+            get { return State; }
         }
 
         public int TimeslotId
@@ -69,7 +68,7 @@ namespace IXVEVO.PC.Web.Model.Api
             return new RunItem
             {
                 Id = run.Id, Name = run.Name, TestId = run.TestId, TestInstanceId = run.TestInstanceId, ControllerName = run.Controller,
-                StateValue = run.State, ReservationId = run.ReservationId ?? 0, StartTime = run.StartTime
+                State = run.State, StateValue = RunStates.Parse(run.State), ReservationId = run.ReservationId ?? 0, StartTime = run.StartTime
             };
         }
     }

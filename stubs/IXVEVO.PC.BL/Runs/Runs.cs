@@ -110,11 +110,6 @@ namespace IXVEVO.PC.Online.Model
         public HostPlatform Platform { get; set; }
         public HostUtilization Utilization { get; set; }
     }
-
-    public partial class MOFWDetails
-    {
-        public string Name { get; set; }
-    }
 }
 
 namespace IXVEVO.PC.LTOP.Proxy
@@ -124,8 +119,7 @@ namespace IXVEVO.PC.LTOP.Proxy
     {
         string HostName { get; set; }
         void SetConnectionParams(string machine, int port);
-        IEnumerable<string> GetHostNames(int runId);
-        IEnumerable<Online.Model.MOFWDetails> GetMOFWDetails(int runId);
+        IList<string> GetHostNames(int runId);
     }
 
     public partial class LTOPOnlineProxy : ILTOPOnlineProxy
@@ -137,16 +131,11 @@ namespace IXVEVO.PC.LTOP.Proxy
             HostName = machine;
         }
 
-        public IEnumerable<string> GetHostNames(int runId)
+        public IList<string> GetHostNames(int runId)
         {
             var run = RunData.Find(runId);
             lock (StandInData.Sync)
                 return run == null ? new List<string>() : run.LoadGenerators.ToList();
-        }
-
-        public IEnumerable<Online.Model.MOFWDetails> GetMOFWDetails(int runId)
-        {
-            return GetHostNames(runId).Select(n => new Online.Model.MOFWDetails { Name = n }).ToList();
         }
 
         public void Dispose()

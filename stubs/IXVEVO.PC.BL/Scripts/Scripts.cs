@@ -451,7 +451,8 @@ namespace IXVEVO.PC.Security.SSO
 	{
 		public enum Integration
 		{
-			PCSUserSite
+			PCSUserSite,
+			SIS23
 		}
 
 		public static readonly SSOWrapper Instance = new SSOWrapper();

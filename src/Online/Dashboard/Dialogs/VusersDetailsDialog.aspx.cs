@@ -12,7 +12,6 @@ using IXVEVO.PC.Online.Model.Dialogs;
 using IXVEVO.PC.Online.PresentationModel.Model;
 using IXVEVO.PC.Security.Common.Utils;
 using IXVEVO.PC.Web.UI.UserSite.Properties;
-using IXVEVO.PC.Web.UI.UserSite.Telerik;
 using Telerik.Web.UI;
 using IXVEVO.LT.Logger;
 

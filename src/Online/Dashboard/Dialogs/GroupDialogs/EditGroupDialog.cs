@@ -14,6 +14,7 @@ using IXVEVO.PC.BL.Tree;
 using IXVEVO.PC.Common.Configuration;
 using IXVEVO.PC.LTOM.Model;
 using IXVEVO.PC.LTOM.Model.Enums;
+using IXVEVO.PC.Web.Model.ViewModel.Common;
 using IXVEVO.PC.Online.PresentationModel;
 using IXVEVO.PC.Online.PresentationModel.Interface;
 using IXVEVO.PC.Web.UI.UserSite.General;
