@@ -22,7 +22,7 @@ namespace IXVEVO.PC.Web.UI.RuntimeOperations
         // This is a static logger created for you.
         private static IXVEVO.LT.Logger.ILTLogger _logger = IXVEVO.LT.Logger.LTLogger.GetLogger(typeof(RunTimeOperations));
 
-        private const string XML_CONFIG_PATH = @"http://localhost/loadtest/RuntimeOperations/RuntimeOperationsConfig.xml";
+        private static readonly string XML_CONFIG_PATH = System.Web.Hosting.HostingEnvironment.MapPath(WebConfigurationManager.AppSettings["RuntimeOperationsConfig"]);
         private int _runId;
 
         protected void Page_Load(object sender, EventArgs e)
