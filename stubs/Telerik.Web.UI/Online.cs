@@ -2,7 +2,8 @@
 // A toolbar drop-down holds buttons that the page's script opens (it renders its text only, no postback of its own);
 // a list box builds its items from a data source (DataTextField, DataValueField) when data-bound; a grid's sort
 // expressions set its sort order; its group-by expressions, no-records template, virtual item count and the column
-// and filter-menu styles are kept for the page (the grid renders no group headers and pages the rows it is given).
+// and filter-menu styles are kept for the page (the grid renders no group headers and pages the rows it is given);
+// a column's filter set before its filter box was made shows in the box.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,6 +78,13 @@ namespace Telerik.Web.UI
         public TableItemStyle ItemStyle { get; } = new TableItemStyle();
         public bool Resizable { get; set; } = true;
         public GridKnownFunction CurrentFilterFunction { get; set; }
+
+        /// <summary>A filter set before the filter box existed shows in the box.</summary>
+        internal void ShowFilterValue()
+        {
+            if (FilterBox != null && string.IsNullOrEmpty(FilterBox.Text) && !string.IsNullOrEmpty(_filterValue))
+                FilterBox.Text = _filterValue;
+        }
     }
 
     public partial class GridFilterMenu
@@ -169,6 +177,17 @@ namespace Telerik.Web.UI
         public int VirtualItemCount { get; set; }
         public bool AllowCustomPaging { get; set; }
         public GridFilterMenu FilterMenu { get; } = new GridFilterMenu();
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            ItemCreated += (sender, args) =>
+            {
+                if (args.Item is GridFilteringItem)
+                    foreach (var column in _master.RenderColumns)
+                        column.ShowFilterValue();
+            };
+        }
 
         internal bool HasSort
         {

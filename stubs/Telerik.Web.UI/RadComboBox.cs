@@ -163,9 +163,9 @@ namespace Telerik.Web.UI
         public override void DataBind()
         {
             OnDataBinding(EventArgs.Empty);
-            Items.Clear();
             var data = DataSource is IListSource ? ((IListSource)DataSource).GetList() : DataSource as IEnumerable;
             if (data == null) return;
+            Items.Clear();
             foreach (object o in data)
             {
                 string text = string.IsNullOrEmpty(DataTextField) ? Convert.ToString(o) : Convert.ToString(DataBinder.Eval(o, DataTextField));

@@ -30,17 +30,17 @@ namespace IXVEVO.PC.Web.UI.UserSite
 	{
 		public static void SetCheckBoxLabelSize(this General.CheckBoxHPX checkBox, string size)
 		{
-			checkBox.LabelAttributes["style"] = (checkBox.LabelAttributes["style"] ?? "") + "font-size:" + size + ";";
+			checkBox.LabelAttributes.CssStyle["font-size"] = size;
 		}
 
 		public static void SetCheckBoxLabelFont(this General.CheckBoxHPX checkBox, string font)
 		{
-			checkBox.LabelAttributes["style"] = (checkBox.LabelAttributes["style"] ?? "") + "font-family:" + font + ";";
+			checkBox.LabelAttributes.CssStyle["font-family"] = font;
 		}
 
 		public static void SetCheckBoxLabelColor(this General.CheckBoxHPX checkBox, string color)
 		{
-			checkBox.LabelAttributes["style"] = (checkBox.LabelAttributes["style"] ?? "") + "color:" + color + ";";
+			checkBox.LabelAttributes.CssStyle["color"] = color;
 		}
 	}
 }

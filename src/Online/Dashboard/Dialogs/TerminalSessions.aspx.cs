@@ -72,7 +72,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
             int.TryParse(txtMaxVusers.Text, out output);
             onlineData.MaxVusersPerTerminal = (long)output;
             // Any selected value other than "0" counts as using existing sessions.
-            onlineData.UseExistingSessions = (radioTerminalServicesSession.SelectedValue == "0") ? false : true;
+            onlineData.UseExistingSessions = (radioTerminalServicesSession.SelectedValue == bool.FalseString) ? false : true;
             onlineData.TerminalMode = this.chkEnableTerminalSessions.Checked;
             onlineData.UserName = this.txtUserName.Text;
             onlineData.Password = this.txtPassword.Text;

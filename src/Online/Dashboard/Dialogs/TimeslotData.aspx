@@ -3,10 +3,10 @@
     <asp:UpdatePanel ID="UpdatePanelAllData" runat="server">
         <ContentTemplate>
             <asp:Label ID="tsRemainingTime" runat="server" Text="Time left:" /> <asp:Label ID="tsRemainingTimeValue" runat="server" />
-            <input type="radio" id="radioExtend" name="TimeslotChange" runat="server" checked="true" /><label for="radioExtend">Extend by</label>
+            <input type="radio" id="radioExtend" name="TimeslotChange" value="extend" runat="server" checked="true" /><label for="radioExtend">Extend by</label>
             <telerik:RadNumericTextBox ID="txtExtendMinutes" runat="server" MinValue="0" Value="0" />
             <asp:Label ID="Label2" runat="server" Text="minutes" />
-            <input type="radio" id="radioShorten" name="TimeslotChange" runat="server" /><label for="radioShorten">Shorten by</label>
+            <input type="radio" id="radioShorten" name="TimeslotChange" value="shorten" runat="server" /><label for="radioShorten">Shorten by</label>
             <telerik:RadNumericTextBox ID="txtShortenMinutes" runat="server" MinValue="0" Value="0" />
             <asp:Label ID="Label3" runat="server" Text="minutes" />
             <asp:Label ID="lblCreateMessagesTitle" runat="server" Text="Messages" />
