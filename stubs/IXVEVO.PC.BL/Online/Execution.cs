@@ -81,7 +81,8 @@ namespace IXVEVO.PC.BL.StandIn
             }
             if (!run.InitializationStarted.HasValue)
                 return 0;
-            var done = Math.Min(Steps.Length, (int)((DateTime.Now - run.InitializationStarted.Value).TotalSeconds / StepSeconds));
+            var until = run.State == "Canceled" && run.EndTime.HasValue ? run.EndTime.Value : DateTime.Now;
+            var done = Math.Min(Steps.Length, (int)((until - run.InitializationStarted.Value).TotalSeconds / StepSeconds));
             return failure != null ? Math.Min(done, failure.Item1) : done;
         }
 
@@ -323,9 +324,10 @@ namespace IXVEVO.PC.LTEM.Services
                     var status = i < done ? RunStartActionStatus.Completed
                         : i == failed ? RunStartActionStatus.Failed
                         : i == done && run.State == "Initializing" ? RunStartActionStatus.InProgress
+                        : i == done && run.State == "Canceled" ? RunStartActionStatus.Error
                         : RunStartActionStatus.NotStarted;
-                    steps.Add(new StepProperties { Action = OnlineRuns.Steps[i], SubAction = (RunStartSubAction)i, Status = status });
-                    if (status == RunStartActionStatus.InProgress || status == RunStartActionStatus.Failed)
+                    steps.Add(new StepProperties { Action = OnlineRuns.Steps[i], SubAction = (RunStartSubAction)i, Status = status, Description = status == RunStartActionStatus.Error ? "The run was canceled." : null });
+                    if (status != RunStartActionStatus.Completed)
                         break;
                 }
                 return steps.ToArray();
@@ -408,7 +410,10 @@ namespace IXVEVO.PC.LTEM.ExecutionProxy
             if (run != null)
                 lock (StandInData.Sync)
                     if (run.State == "Initializing")
+                    {
                         run.State = "Canceled";
+                        run.EndTime = DateTime.Now;
+                    }
         }
 
         public void StopLoadTestFromPC(int runId, StopMode stopMode)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Web;
 using IXVEVO.PC.BL.StandIn;
 using IXVEVO.PC.LTOM.Model;
@@ -147,8 +146,11 @@ namespace IXVEVO.PC.Online.PresentationModel.Presenter
             {
                 var group = Groups(_runId).FirstOrDefault(g => g.Name == name);
                 var script = TestPlanData.Entries.FirstOrDefault(e => e.Id == scriptId);
+                object type = null;
+                if (script != null && script.Properties != null)
+                    script.Properties.TryGetValue("ScriptType", out type);
                 if (group != null && script != null)
-                    group.Script = new Script { ID = scriptId, Name = script.Name };
+                    group.Script = new Script { ID = scriptId, Name = script.Name, ScriptType = type as string };
             }
         }
 
@@ -231,18 +233,42 @@ namespace IXVEVO.PC.Online.PresentationModel.Presenter
             group.GroupInvalidity = invalidity;
         }
 
-        /// <summary>Saves the group to the run: a draft joins it, and Vusers are added (Down) or removed (Down ones) to reach its number.</summary>
+        /// <summary>Saves the group to the run (at once: the result is complete when it returns): a draft joins it, and Vusers are added (Down) or removed (Down ones) to reach its number.</summary>
         public IAsyncResult BeginSaveGroup(Group group, AsyncCallback callback, object state)
         {
-            var task = Task.Factory.StartNew(s => Save(group), state);
+            var result = new SaveResult(state);
+            try
+            {
+                Save(group);
+            }
+            catch (Exception ex)
+            {
+                result.Error = ex;
+            }
             if (callback != null)
-                task.ContinueWith(t => callback(t));
-            return task;
+                callback(result);
+            return result;
         }
 
         public void EndSaveGroup(IAsyncResult result)
         {
-            ((Task)result).Wait();
+            var error = ((SaveResult)result).Error;
+            if (error != null)
+                throw error;
+        }
+
+        private class SaveResult : IAsyncResult
+        {
+            public SaveResult(object state)
+            {
+                AsyncState = state;
+            }
+
+            public Exception Error { get; set; }
+            public object AsyncState { get; private set; }
+            public System.Threading.WaitHandle AsyncWaitHandle { get { return new System.Threading.ManualResetEvent(true); } }
+            public bool CompletedSynchronously { get { return true; } }
+            public bool IsCompleted { get { return true; } }
         }
 
         private void Save(Group group)

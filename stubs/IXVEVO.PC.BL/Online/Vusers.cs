@@ -79,6 +79,8 @@ namespace IXVEVO.PC.BL.StandIn
                         data.Move(group.Name, null, group.VUsersNumber, new[] { VuserState.Down }, VuserState.Run);
                     }
                 }
+                data.RunningHistory.Clear();
+                data.RunningHistory.Add(new KeyValuePair<double, int>(data.Elapsed, data.Running));
                 return data;
             }
         }
@@ -436,11 +438,16 @@ namespace IXVEVO.PC.Online.Model.Dialogs
 namespace IXVEVO.PC.BL.Reservations.Exceptions
 {
     /// <summary>A run-time operation that the server refused, with its reasons.</summary>
+    [Serializable]
     public partial class RuntimeOperationFailedException : Exception
     {
         public RuntimeOperationFailedException(string message, List<string> reasons) : base(message)
         {
             FailParsedReasons = reasons;
+        }
+
+        protected RuntimeOperationFailedException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+        {
         }
 
         public List<string> FailParsedReasons { get; private set; }
@@ -449,9 +456,14 @@ namespace IXVEVO.PC.BL.Reservations.Exceptions
 
 namespace IXVEVO.PC.LT.Model.Exceptions
 {
+    [Serializable]
     public partial class RunIsNotActiveException : Exception
     {
         public RunIsNotActiveException(string message) : base(message)
+        {
+        }
+
+        protected RunIsNotActiveException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
         {
         }
     }
@@ -711,7 +723,7 @@ namespace IXVEVO.PC.LTEM.Services
             }
         }
 
-        /// <summary>Refused when another timeslot of the run's controller starts within the extension.</summary>
+        /// <summary>Refused when the run has no timeslot.</summary>
         public void ProlongReservation(int runId, int minutes)
         {
             var run = ActiveRun(runId);
