@@ -24,8 +24,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Module { internal static class NamespaceAnch
 namespace IXVEVO.PC.Web.UI.UserSite.MonitorTemplates { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Monitors { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.Online.Common { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs.HelperClasses { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Web.UI.UserSite.Online.Panels.OnlineResultsPanel.Runtime { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Activation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.General { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.TestCreationWizard { internal static class NamespaceAnchor { } }

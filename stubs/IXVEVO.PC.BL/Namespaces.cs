@@ -1,5 +1,4 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
-namespace Dundas.Charting.WebControl { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LRT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.ExceptionManager { internal static class NamespaceAnchor { } }
@@ -44,11 +43,9 @@ namespace IXVEVO.PC.LT.Common.Message.Impl.LocalizationMessages { internal stati
 namespace IXVEVO.PC.LT.DB.Validation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.LT.Model.DataBase { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Model.Security { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Model.Services { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTEM.ProxyClient { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.LTOM.LoadTestUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.BO { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.Enums { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.Model.Entities { internal static class NamespaceAnchor { } }
@@ -88,7 +85,6 @@ namespace IXVEVO.PC.Security.SSO.MessageHandlers { internal static class Namespa
 namespace IXVEVO.PC.Topology.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.TopologyUtility { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Controllers { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Trending.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Resources { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Util { internal static class NamespaceAnchor { } }
@@ -121,18 +117,10 @@ namespace IXVEVO.PC.Websites { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PCS.Common.Helper { internal static class NamespaceAnchor { } }
 namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } }
 namespace Ionic.Zip { internal static class NamespaceAnchor { } }
-namespace LT.Design.Model { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.BL.DB.Infra { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Util.Logics { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Web.UI.Wizards.SetupWizard { internal static class NamespaceAnchor { } }
-namespace PC.Web.UI.UserSite.ManageLoadTest { internal static class NamespaceAnchor { } }
 namespace PC_DynamicHostProvision.WebUI.Utils { internal static class NamespaceAnchor { } }
 namespace Properties { internal static class NamespaceAnchor { } }
-namespace SchedulerUI { internal static class NamespaceAnchor { } }
-namespace SchedulerUI.Adaptors.GraphAdaptor { internal static class NamespaceAnchor { } }
-namespace SchedulerUI.Events { internal static class NamespaceAnchor { } }
-namespace SchedulerUI.Graph { internal static class NamespaceAnchor { } }
-namespace SchedulerUI.SchedulerDataModel { internal static class NamespaceAnchor { } }
-namespace SchedulerUI.UIData { internal static class NamespaceAnchor { } }
 namespace yWorks.Drawing { internal static class NamespaceAnchor { } }

@@ -15,6 +15,7 @@ using SchedulerUI.Events;
 using SchedulerUI.Adaptors.GraphAdaptor;
 using System.Drawing;
 using System.Linq;
+using IXVEVO.PC.Web.BL;
 using IXVEVO.PC.LTOM.Model;
 using IXVEVO.PC.LTOM.LoadTestUtilities;
 
