@@ -1,10 +1,11 @@
 // Namespaces that the site's files import with "using" but from which they use nothing: C# needs each to exist.
 namespace DsoLib { internal static class NamespaceAnchor { } }
+namespace IXVEVO.LRT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.ExceptionManager { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Exceptions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Log { internal static class NamespaceAnchor { } }
-namespace IXVEVO.LT.Topology { internal static class NamespaceAnchor { } }
+namespace IXVEVO.LT.Topology.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Topology.Module { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Topology.Module.BLWrapper { internal static class NamespaceAnchor { } }
 namespace IXVEVO.LT.Utilities { internal static class NamespaceAnchor { } }
@@ -24,6 +25,7 @@ namespace IXVEVO.PC.BL.InternalConsts { internal static class NamespaceAnchor { 
 namespace IXVEVO.PC.BL.LabManagement { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Locking { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.BL.MonitorSets { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Pal { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Projections { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.Scripts { internal static class NamespaceAnchor { } }
@@ -48,12 +50,14 @@ namespace IXVEVO.PC.DynamicHostProvision { internal static class NamespaceAnchor
 namespace IXVEVO.PC.FileUtils.FileStorageAPI { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Framework { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Infra.Library.Utilities.API { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.LT.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Common.Message.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Common.Message.Impl.LocalizationMessages { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.DB.Validation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Model.Interfaces.PCS { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Design.Presentation.MSOfficeUtilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LT.Model.Security { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.LT.Model.Services { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTEM.ProxyClient { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.BO { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.LTOM.Model.Enums { internal static class NamespaceAnchor { } }
@@ -63,6 +67,7 @@ namespace IXVEVO.PC.LTOM.Model.Users { internal static class NamespaceAnchor { }
 namespace IXVEVO.PC.Licenses.ManageLicenses { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Licenses.PCLicense { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Licenses.Security { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Logd.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.MVP.Common { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.MVP.View { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.MVP.View.PAL { internal static class NamespaceAnchor { } }
@@ -73,7 +78,8 @@ namespace IXVEVO.PC.ModelBuilder.BL { internal static class NamespaceAnchor { } 
 namespace IXVEVO.PC.Models { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.MonitorProfileManager.operation_problem_inference_engine { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.OCTaskCreateSession { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.Online.PresentationModel.Exceptions { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Online.PresentationModel.Persistency { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Online.PresentationModel.Services { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PAL.Model.Constants.UIConstants { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PAL.PresentationModel.Api { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PAL.PresentationModel.Collections { internal static class NamespaceAnchor { } }
@@ -87,9 +93,11 @@ namespace IXVEVO.PC.PAL.Presenters { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.DB { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.DB.Utilities { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.Data { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.PCS.Common.FileLabs { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.Helper { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCS.Common.Model { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.PCSGateway { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.PfConstants { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common.Exceptions { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common.Messages { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Platform.Common.Web.Security { internal static class NamespaceAnchor { } }
@@ -104,8 +112,10 @@ namespace IXVEVO.PC.Security.SSO.Common { internal static class NamespaceAnchor 
 namespace IXVEVO.PC.Security.SSO.MessageHandlers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.SecurityHandler { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Topology.Model { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.TopologyUtility { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Business.Toolbox { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Controllers { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Trending.Presentation { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Layout { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Resources { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Trending.Presentation.Util { internal static class NamespaceAnchor { } }
@@ -119,6 +129,7 @@ namespace IXVEVO.PC.Web.LoadTest.PAL { internal static class NamespaceAnchor { }
 namespace IXVEVO.PC.Web.LoadTest.UserSite.PAL { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.LoadTest.UserSite.UserControls { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Common { internal static class NamespaceAnchor { } }
+namespace IXVEVO.PC.Web.Model.DashboardControlsData { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.MVPBase { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Reporting { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Tests { internal static class NamespaceAnchor { } }
@@ -148,8 +159,10 @@ namespace IXVEVO.StringInterpolator { internal static class NamespaceAnchor { } 
 namespace Infragistics.Documents.Report.Style { internal static class NamespaceAnchor { } }
 namespace Ionic.Zip { internal static class NamespaceAnchor { } }
 namespace Mercury.BL.Exceptions { internal static class NamespaceAnchor { } }
+namespace Mercury.PC.BL.DB.Infra { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Util.Logics { internal static class NamespaceAnchor { } }
 namespace Mercury.PC.Web.UI.Wizards.SetupWizard { internal static class NamespaceAnchor { } }
 namespace PC_DynamicHostProvision.WebUI.Utils { internal static class NamespaceAnchor { } }
 namespace Properties { internal static class NamespaceAnchor { } }
 namespace hp.PCN { internal static class NamespaceAnchor { } }
+namespace yWorks.Drawing { internal static class NamespaceAnchor { } }

@@ -13,32 +13,11 @@ using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-    public partial class RadToolBarButtonCollection : ControlItemCollection<RadToolBarButton>
-    {
-        internal RadToolBarButtonCollection(Control owner) : base(owner) { }
-    }
-
     public partial class RadToolBarDropDown : RadToolBarItem, IPostBackEventHandler
     {
-        private RadToolBarButtonCollection _buttons;
-
         public RadToolBarDropDown()
         {
             ItemTemplate = new NoTemplate();
-        }
-
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public RadToolBarButtonCollection Buttons { get { return _buttons ?? (_buttons = new RadToolBarButtonCollection(this)); } }
-
-        internal override object[] SaveItem()
-        {
-            return new object[] { base.SaveItem(), Buttons.Save() };
-        }
-
-        internal override void LoadItem(object[] s)
-        {
-            base.LoadItem((object[])s[0]);
-            Buttons.Load(s[1], () => new RadToolBarButton());
         }
 
         public void RaisePostBackEvent(string eventArgument)
@@ -245,29 +224,9 @@ namespace Telerik.Web.UI
         }
     }
 
-    public partial class RadListBox
-    {
-        /// <summary>Items to make on DataBind, one for each (text and value the item's text).</summary>
-        public object DataSource { get; set; }
-
-        public override void DataBind()
-        {
-            base.DataBind();
-            if (DataSource == null) return;
-            Items.Clear();
-            foreach (var o in (IEnumerable)DataSource) Items.Add(new RadListBoxItem(Convert.ToString(o), Convert.ToString(o)));
-        }
-    }
-
     public partial class RadTreeNode
     {
         public bool AllowDrag { get; set; } = true;
-    }
-
-    public partial class GridColumn
-    {
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public TableItemStyle ItemStyle { get; } = new TableItemStyle();
     }
 
     public partial class NumberFormat
@@ -290,9 +249,6 @@ namespace Telerik.Web.UI
     public partial class RadGrid
     {
         public GridPagerStyle PagerStyle { get { return MasterTableView.PagerStyle; } }
-
-        /// <summary>The item count a custom pager would show (the grid pages its own data source).</summary>
-        public int VirtualItemCount { get; set; }
 
         /// <summary>The selected items' indexes on the current page.</summary>
         public List<string> SelectedIndexes
@@ -330,53 +286,23 @@ namespace Telerik.Web.UI
     }
 
     /// <summary>
-    /// Grouping, as far as the views use it: each group-by expression gives the rows a group splitter cell
-    /// after the structural ones (the rows are not split into groups).
+    /// Grouping, as far as the views use it: each group-by expression of the markup gives the rows a group splitter
+    /// cell after the structural ones (the rows are not split into groups).
     /// </summary>
     public partial class GridTableView
     {
-        private GridGroupByExpressionCollection _groupByExpressions;
-
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public GridGroupByExpressionCollection GroupByExpressions
+        protected override void OnInit(EventArgs e)
         {
-            get { return _groupByExpressions ?? (_groupByExpressions = new GridGroupByExpressionCollection(this)); }
-        }
-
-        internal void GroupingChanged()
-        {
-            _structure = new GridColumn[] { new GridExpandColumn(), new GridRowIndicatorColumn() }
-                .Concat(GroupByExpressions.Select(g => (GridColumn)new GridGroupSplitterColumn())).ToArray();
+            base.OnInit(e);
+            if (GroupByExpressions.Count > 0)
+                _structure = new GridColumn[] { new GridExpandColumn(), new GridRowIndicatorColumn() }
+                    .Concat(GroupByExpressions.Select(g => (GridColumn)new GridGroupSplitterColumn())).ToArray();
         }
     }
 
     public partial class GridGroupSplitterColumn : GridColumn
     {
         public GridGroupSplitterColumn() { IsStructure = true; UniqueName = "column"; Visible = false; }
-    }
-
-    public partial class GridGroupByExpressionCollection : System.Collections.ObjectModel.Collection<GridGroupByExpression>
-    {
-        private readonly GridTableView _owner;
-        internal GridGroupByExpressionCollection(GridTableView owner) { _owner = owner; }
-
-        protected override void InsertItem(int index, GridGroupByExpression item) { base.InsertItem(index, item); _owner.GroupingChanged(); }
-        protected override void RemoveItem(int index) { base.RemoveItem(index); _owner.GroupingChanged(); }
-        protected override void ClearItems() { base.ClearItems(); _owner.GroupingChanged(); }
-    }
-
-    public partial class GridGroupByExpression
-    {
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public System.Collections.ObjectModel.Collection<GridGroupByField> SelectFields { get; } = new System.Collections.ObjectModel.Collection<GridGroupByField>();
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public System.Collections.ObjectModel.Collection<GridGroupByField> GroupByFields { get; } = new System.Collections.ObjectModel.Collection<GridGroupByField>();
-    }
-
-    public partial class GridGroupByField
-    {
-        public string FieldName { get; set; }
-        public string HeaderText { get; set; }
     }
 
     public partial class RadComboBoxItem

@@ -5,7 +5,7 @@
         <MasterTableView>
             <GroupByExpressions>
                 <telerik:GridGroupByExpression>
-                    <SelectFields><telerik:GridGroupByField FieldName="Host" HeaderText="Host" /></SelectFields>
+                    <SelectFields><telerik:GridGroupByField FieldName="Host" /></SelectFields>
                     <GroupByFields><telerik:GridGroupByField FieldName="Host" /></GroupByFields>
                 </telerik:GridGroupByExpression>
             </GroupByExpressions>

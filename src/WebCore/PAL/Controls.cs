@@ -21,15 +21,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.General
 	}
 }
 
-namespace IXVEVO.PC.Web.UI.UserSite
-{
-	/// <summary>A toolbar button that opens the help page of its topic.</summary>
-	public class HelpToolBarButton : RadToolBarButton
-	{
-		public string Topic { get; set; }
-	}
-}
-
 namespace IXVEVO.PC.Web.UI.WebControls
 {
 	/// <summary>A progress bar: the percentage as a filled bar and as text.</summary>

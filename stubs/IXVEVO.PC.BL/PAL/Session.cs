@@ -95,60 +95,17 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
 namespace IXVEVO.PC.LTEM
 {
-    /// <summary>What the server keeps of a running test.</summary>
-    public partial class RunCache
-    {
-        public int TopologyId { get; set; }
-    }
-
     public partial class RunCacheManager
     {
         /// <summary>The running test's cache (no topology: 0), or null when the run is not running.</summary>
-        public RunCache GetRunCache(LT.Model.Execution.RunContext context)
+        public LT.Model.Execution.RunCache GetRunCache(LT.Model.Execution.RunContext context)
         {
             var run = context == null ? null : RunData.Find(context.Id);
-            return run == null || run.State != "Running" ? null : new RunCache();
+            return run == null || run.State != "Running" ? null : new LT.Model.Execution.RunCache { ControllerName = run.Controller, LoadtestId = run.TestId };
         }
     }
 }
 
-namespace ORCHIDSECURITYLib
-{
-    /// <summary>The security library's cipher (a COM object in the server): reversible, with the key of appSetting "CryptographyKey".</summary>
-    public partial interface Crypto
-    {
-        string Encrypt(string text);
-    }
-
-    public partial class CryptoClass : Crypto
-    {
-        public string Encrypt(string text)
-        {
-            return new IXVEVO.PC.Common.Security.Cryptography().Encrypt(text);
-        }
-    }
-}
-
-namespace IXVEVO.PC.Common.InteropServices
-{
-    /// <summary>Releases a COM object at the end of a using block (a stand-in object is released if it is disposable).</summary>
-    public partial class ComObjectScope : IDisposable
-    {
-        private readonly object _comObject;
-
-        public ComObjectScope(object comObject)
-        {
-            _comObject = comObject;
-        }
-
-        public void Dispose()
-        {
-            var disposable = _comObject as IDisposable;
-            if (disposable != null)
-                disposable.Dispose();
-        }
-    }
-}
 
 namespace IXVEVO.PC.BL.StandIn
 {
