@@ -1,4 +1,4 @@
-// Stand-in for the Telerik Web UI control library, written for this project from how its pages call it: the load-test designer's tooltip manager, code block and AJAX manager proxy; list boxes and trees bound to data, grid selection by index, tab lookup.
+// Stand-in for the Telerik Web UI control library, written for this project from how its pages call it: the load-test designer's tooltip manager and code block; list box selection, trees bound to data, toolbar split buttons (drop-downs) and the buttons inside drop-downs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,12 +12,6 @@ namespace Telerik.Web.UI
     /// <summary>Holds markup whose code blocks run on the server; renders its content as it is.</summary>
     public partial class RadCodeBlock : Control
     {
-    }
-
-    /// <summary>A page's stand-in for the AJAX manager of its master: requests go through the page's own postbacks.</summary>
-    public partial class RadAjaxManagerProxy : Control
-    {
-        protected override void Render(HtmlTextWriter writer) { }
     }
 
     public partial class ToolTipUpdateEventArgs : EventArgs
@@ -74,14 +68,6 @@ namespace Telerik.Web.UI
         }
     }
 
-    public partial class RadTabCollection
-    {
-        public RadTab FindTabByValue(string value)
-        {
-            return FindItemByValue(value);
-        }
-    }
-
     public partial class RadTabStrip
     {
         public string OnClientTabSelected { get; set; }
@@ -97,13 +83,8 @@ namespace Telerik.Web.UI
         public bool Collapsed { get; set; }
     }
 
-    /// <summary>Binding: one item per data item, its text and value read from DataTextField and DataValueField (the item itself when not set).</summary>
     public partial class RadListBox
     {
-        public object DataSource { get; set; }
-        public string DataTextField { get; set; }
-        public string DataValueField { get; set; }
-
         public IList<RadListBoxItem> SelectedItems
         {
             get { return Items.Where(i => i.Selected).ToList(); }
@@ -112,18 +93,6 @@ namespace Telerik.Web.UI
         public RadListBoxItem FindItemByValue(string value)
         {
             return Items.FindItemByValue(value);
-        }
-
-        public override void DataBind()
-        {
-            OnDataBinding(EventArgs.Empty);
-            Items.Clear();
-            foreach (var o in DataSource as IEnumerable ?? new object[0])
-            {
-                var text = string.IsNullOrEmpty(DataTextField) ? Convert.ToString(o) : Convert.ToString(DataBinder.Eval(o, DataTextField));
-                var value = string.IsNullOrEmpty(DataValueField) ? text : Convert.ToString(DataBinder.Eval(o, DataValueField));
-                Items.Add(new RadListBoxItem(text, value));
-            }
         }
     }
 
@@ -168,14 +137,6 @@ namespace Telerik.Web.UI
     public partial class GridIndexCollection : List<string>
     {
         public GridIndexCollection(IEnumerable<string> indexes) : base(indexes) { }
-    }
-
-    public partial class RadGrid
-    {
-        public GridIndexCollection SelectedIndexes
-        {
-            get { return new GridIndexCollection(MasterTableView.GetSelectedItems().Select(i => i.ItemIndex.ToString())); }
-        }
     }
 
     public partial class GridTableView
@@ -257,60 +218,6 @@ namespace Telerik.Web.UI
 
 namespace Telerik.Web.UI
 {
-    /// <summary>A toolbar item that holds buttons (a drop-down, a split button): it renders its name and then its buttons, each posting back on its own.</summary>
-    [ParseChildren(true), PersistChildren(false)]
-    public abstract partial class RadToolBarButtonContainer : RadToolBarItem
-    {
-        private ControlItemCollection<RadToolBarButton> _buttons;
-
-        protected RadToolBarButtonContainer()
-        {
-            ItemTemplate = new NoTemplate();
-        }
-
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        public ControlItemCollection<RadToolBarButton> Buttons
-        {
-            get { return _buttons ?? (_buttons = new ControlItemCollection<RadToolBarButton>(this)); }
-        }
-
-        protected override void Render(HtmlTextWriter w)
-        {
-            if (!Visible)
-                return;
-            w.RenderBeginTag(HtmlTextWriterTag.Span);
-            w.WriteEncodedText(Text);
-            w.Write(": ");
-            foreach (var button in Buttons.Where(b => b.Visible))
-            {
-                button.RenderAttributes(w);
-                if (!string.IsNullOrEmpty(button.CommandName)) w.AddAttribute("data-command", button.CommandName);
-                if (button.Enabled && Enabled && Page != null)
-                {
-                    w.AddAttribute(HtmlTextWriterAttribute.Href, button.PostBack ? Page.ClientScript.GetPostBackClientHyperlink(button, "") : "#");
-                    w.RenderBeginTag(HtmlTextWriterTag.A);
-                }
-                else
-                {
-                    w.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
-                    w.RenderBeginTag(HtmlTextWriterTag.Span);
-                }
-                ControlItem.RenderImage(w, this, button.ImageUrl);
-                w.WriteEncodedText(button.Text);
-                w.RenderEndTag();
-                w.Write(" ");
-            }
-            w.RenderEndTag();
-        }
-
-        private sealed class NoTemplate : ITemplate
-        {
-            public void InstantiateIn(Control container)
-            {
-            }
-        }
-    }
-
     public partial class RadToolBarItem
     {
         /// <summary>A templated item's controls exist from the start, so they get their posted values and raise their events.</summary>
@@ -334,36 +241,13 @@ namespace Telerik.Web.UI
         }
     }
 
-    public partial class RadToolBarDropDown : RadToolBarButtonContainer
+    /// <summary>A split button holds buttons as a drop-down does (they post back to it with their index).</summary>
+    public partial class RadToolBarSplitButton : RadToolBarDropDown
     {
-    }
-
-    public partial class RadToolBarSplitButton : RadToolBarButtonContainer
-    {
-    }
-
-    /// <summary>A button inside a drop-down posts back to itself and is raised as the toolbar's click.</summary>
-    public partial class RadToolBarButton : IPostBackEventHandler
-    {
-        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
-        {
-            var toolBar = Parent;
-            while (toolBar != null && !(toolBar is RadToolBar))
-                toolBar = toolBar.Parent;
-            if (toolBar != null && Enabled)
-                ((RadToolBar)toolBar).RaiseButtonClick(this);
-        }
     }
 
     public partial class RadToolBar
     {
-        internal void RaiseButtonClick(RadToolBarItem item)
-        {
-            var handler = ButtonClick;
-            if (handler != null)
-                handler(this, new RadToolBarEventArgs(item));
-        }
-
         /// <summary>The toolbar's items and the buttons inside its drop-downs.</summary>
         public IList<RadToolBarItem> GetAllItems()
         {
@@ -371,7 +255,7 @@ namespace Telerik.Web.UI
             foreach (var item in Items)
             {
                 all.Add(item);
-                var container = item as RadToolBarButtonContainer;
+                var container = item as RadToolBarDropDown;
                 if (container != null)
                     all.AddRange(container.Buttons);
             }
@@ -394,12 +278,6 @@ namespace Telerik.Web.UI
         public string OnClientSelectedIndexChanged { get; set; }
         public bool EnableItemCaching { get; set; }
         public RadComboBoxDropDownAutoWidth DropDownAutoWidth { get; set; }
-    }
-
-    /// <summary>A panel bar: a plain container of its content.</summary>
-    [ParseChildren(false), PersistChildren(true)]
-    public partial class RadPanelBar : RadLayoutContainer
-    {
     }
 
     /// <summary>In an edited or inserted row a bound column's cell holds a text box (TB_ + the column's UniqueName) with its value.</summary>

@@ -536,7 +536,7 @@ namespace UserSite.Tests
 			Assert.Equal("20", page.Text("lblTotalVusers"));
 			Assert.Equal(new[] { "12", "8" }, new[] { Value(page, "ctl02$txtVusers"), Value(page, "ctl03$txtVusers") });
 
-			page = browser.PostBack(ChooseStep(browser, page, 2), Steps + "schedulerToolbar$toolDurationAction");
+			page = browser.PostBack(ChooseStep(browser, page, 2), Steps + "schedulerToolbar$toolAddAction", "1");
 			page = SaveStep(browser, page, 3, "DURATION", "DayNTimeIntervalSecs", "00.00:01:00");
 			page = browser.PostBack(ChooseStep(browser, page, 1), Steps + "schedulerToolbar", "2");
 			Assert.Equal(new[] { "Start Vusers Start 10 Vusers: 5 every 00:00:10 (HH:MM:SS)", "Duration Run for 00:05:00 (HH:MM:SS)", "Duration Run for 00:01:00 (HH:MM:SS)", "Stop Vusers Stop all Vusers simultaneously" },

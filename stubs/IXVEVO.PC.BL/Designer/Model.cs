@@ -12,8 +12,6 @@ namespace IXVEVO.PC.BL.StandIn
 {
     public partial class GroupRecord
     {
-        /// <summary>The group's Vusers (by-number mode).</summary>
-        public int Vusers;
         /// <summary>The group's load generators by name (automatch LGn or lab hosts).</summary>
         public List<string> Hosts = new List<string>();
         public string CommandLine;
@@ -51,31 +49,20 @@ namespace IXVEVO.PC.LTOM.Model
 
     public partial class Group
     {
-        private List<HostBase> _hosts = new List<HostBase>();
-
         public int ID { get; set; }
         /// <summary>The Vusers of the group (by-number mode).</summary>
         public int Vusers { get; set; }
         /// <summary>The group's share of the Vusers (by-percentage mode).</summary>
         public int VusersPercentage { get; set; }
-        public string CommandLine { get; set; }
         public string VirtualLocationName { get; set; }
         /// <summary>The run logic of the script's actions, as the settings editor sent it.</summary>
         public string ActionsRunLogic { get; set; }
-
-        public List<HostBase> Hosts
-        {
-            get { return _hosts; }
-        }
 
         /// <summary>A group with active Vusers is running.</summary>
         public bool IsRunning
         {
             get { return VuserAtActiveStateCount > 0; }
         }
-
-        /// <summary>What is wrong with the group: no script, no Vusers, no load generator when groups get their own.</summary>
-        public List<Invalidity> GroupInvalidity { get; internal set; }
     }
 
     public partial class GroupDataManagerBase

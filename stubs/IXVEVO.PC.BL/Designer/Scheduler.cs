@@ -426,21 +426,3 @@ namespace IXVEVO.PC.Platform.Common
         public T Name { get; private set; }
     }
 }
-
-namespace IXVEVO.PC.Trending.Business.ReportManagement
-{
-    public partial class Report
-    {
-        public int ID { get; set; }
-        public string Name { get; set; }
-    }
-
-    /// <summary>The project's trend reports: the designer's stand-in keeps none, so a test's automatic trending names no report.</summary>
-    public static partial class ReportsManager
-    {
-        public static List<Report> GetReports()
-        {
-            return new List<Report>();
-        }
-    }
-}

@@ -179,11 +179,6 @@ namespace IXVEVO.PC.Web.Presentation.Api
         IEnumerable<BL.MonitorProfiles.IMonitorProfile> GetRelatedMonitorProfiles(int testId);
     }
 
-    public partial interface ITestPlanPresenter
-    {
-        BL.Tests.ITest GetTestById(int testId);
-    }
-
     public partial interface IHostsPresenter
     {
         string GetHostStateIcon(string state);
@@ -200,10 +195,6 @@ namespace IXVEVO.PC.Web.Presentation.Api
         public bool IsAllowUpdate { get; set; }
     }
 
-    public partial interface IPresenter
-    {
-        IAnalysisTemplatesPresenter GetAnalysisTemplatesPresenter();
-    }
 }
 
 namespace IXVEVO.PC.Web.Presentation.Impl
@@ -234,25 +225,13 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             return GetHostStateIcon(runTimeState);
         }
 
-        public Api.IAnalysisTemplatesPresenter GetAnalysisTemplatesPresenter()
-        {
-            return this;
-        }
-
         /// <summary>Who may change a test's analysis template: whoever may update resources.</summary>
-        public Api.AnalysisTemplatesPermissions Permissions
+        Api.AnalysisTemplatesPermissions Api.IAnalysisTemplatesPresenter.Permissions
         {
             get { return new Api.AnalysisTemplatesPermissions { IsAllowUpdate = BL.BLRegistry.Resolve<BL.Authorization.IAuthorizationManager>().IsActionAllowed("Resource", "Update") }; }
         }
     }
 
-    public partial class TestPlanPresenter
-    {
-        public BL.Tests.ITest GetTestById(int testId)
-        {
-            return BL.BLRegistry.Resolve<BL.Tests.ITestBL>().Get(testId);
-        }
-    }
 }
 
 namespace IXVEVO.PC.Web.Model.Api

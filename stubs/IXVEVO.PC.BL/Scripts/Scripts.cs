@@ -451,7 +451,8 @@ namespace IXVEVO.PC.Security.SSO
 	{
 		public enum Integration
 		{
-			PCSUserSite
+			PCSUserSite,
+			SIS23
 		}
 
 		public static readonly SSOWrapper Instance = new SSOWrapper();
@@ -505,7 +506,13 @@ namespace IXVEVO.PC.ScriptUploader.Model
 			OverwrittenScriptSouccessfully,
 			RenamedSuccsessfully,
 			AlreadyExists,
-			Error
+			Error,
+			// the data-set upload's outcomes
+			Success,
+			Warning,
+			NameChanged,
+			SameNameFailure,
+			UploadError
 		}
 
 		public bool Succeeded { get; set; }
