@@ -9,9 +9,11 @@ HTTP_PORT=${HTTP_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 RUN=${RUN_DIR:-$ROOT/run}
 [ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.dll" ] || dotnet build "$ROOT/src/UserSite.csproj"
+[ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.Resources.dll" ] || dotnet build "$ROOT/src/Resources/ResourcePages.csproj"
 mkdir -p "$RUN/nginx/logs" "$RUN/nginx/tmp"
 cat > "$RUN/nginx/nginx.conf" <<CONF
 daemon off;
+user $(id -un) $(id -gn);
 pid $RUN/nginx/nginx.pid;
 error_log $RUN/nginx/logs/error.log;
 events { worker_connections 64; }
