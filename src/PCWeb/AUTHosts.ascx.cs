@@ -67,7 +67,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         protected override Object GetListDataSource()
         {
             IList<IAUTHost> hosts = this.Presenter.Get();
-            var gr = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.AutomationHost);
+            var gr = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.AutHosts);
             if (gr != null)
             {
                 int gridCurrentPageIndex = gr.CurrentPageIndex;

@@ -67,7 +67,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         {
             IList<ITask> tasks = this.Presenter.Get();
             DataTable table = IPC.DataHelper.GetDataTableFromCollection(tasks);
-            var gr = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.ActiveTask);
+            var gr = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.ActiveTasks);
             if (gr != null)
             {
                 int gridCurrentPageIndex = gr.CurrentPageIndex;

@@ -734,7 +734,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         public static string[] ViewPALReportFromOnline(int reportID, int clientWidth, int clientHeight, bool isNewReport, bool isFromDLT, string runId)
         {
 
-            Presenter presenter = PresenterManager.GetPresenter(reportID);
+            IXVEVO.PC.PAL.PresentationModel.PresenterImpl.Presenter presenter = PresenterManager.GetPresenter(reportID);
             if (presenter != null)
             {
                 // runId must be a number; int.Parse throws otherwise. The cached report data is
@@ -750,7 +750,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         [System.Web.Services.WebMethod]       
         public static string[] ViewPALReport(int reportID, int clientWidth, int clientHeight, bool isNewReport, bool isFromDLT)
         {
-            Presenter presenter = PresenterManager.GetPresenter(reportID);  
+            IXVEVO.PC.PAL.PresentationModel.PresenterImpl.Presenter presenter = PresenterManager.GetPresenter(reportID);  
             string[] result = new string[3];
             result[0] = "0";  
             if (presenter != null)

@@ -14,7 +14,7 @@ using IXVEVO.PC.Platform.Common;
 using Telerik.Web.UI;
 using System.Text;
 using IXVEVO.PC.Web.Presentation.Layout;
-using IXVEVO.PC.QC.Common.QCListNames;
+using static IXVEVO.PC.QC.Common.QCListNames;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using IXVEVO.PC.BL;
@@ -382,7 +382,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             //FilterMode
             result.Add("FilterMode", CurrentWebPart.FilterMode.ToString());
             result.Add("IsReadOnly", IsReadOnly);
-            result.Add("Context", ((PersistPageBase)IPC).WebPartManagerPath);
+            result.Add("Context", ((iPCPersistPage)IPC).WebPartManagerPath);
 
             return result;
         }

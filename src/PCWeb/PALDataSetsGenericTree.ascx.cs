@@ -1,6 +1,5 @@
 using IXVEVO.PC.Web.UI.GenericTree;
 using IXVEVO.PC.Web.UI.UserSite.Images;
-using IXVEVO.PC.Web.UI.UserSite.Presentation.Common;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

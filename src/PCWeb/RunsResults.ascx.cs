@@ -81,7 +81,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             IList<IResult>results = Presenter.Get();
             
             // set grid page index form stored grid personalization settings
-            GridSettingsCollection settingsColl = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.TestRun);
+            GridSettingsCollection settingsColl = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.RunResults);
             if (settingsColl != null)
             {
                 int currentPageIndex = settingsColl.CurrentPageIndex;

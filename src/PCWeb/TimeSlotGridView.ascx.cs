@@ -18,8 +18,6 @@ using IXVEVO.PC.Web.Presentation.Impl;
 using IXVEVO.PC.Web.Presentation.Layout;
 using IXVEVO.PC.Web.UI.Personalization;
 using IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation;
-using IXVEVO.PC.Web.UI.UserSite.Presentation;
-using IXVEVO.PC.Web.UI.UserSite.Presentation.ScriptHelpers;
 using IXVEVO.PC.Web.UI.UserSite.UserControls;
 using IXVEVO.PC.Web.UI.WebControls;
 using Telerik.Web.UI;

@@ -239,7 +239,7 @@ namespace Telerik.Web.UI
         public int InputSize { get; set; }
     }
 
-    public enum GridPagerMode { NextPrev, NumericPages, NextPrevAndNumeric }
+    public enum GridPagerMode { NextPrev, NumericPages, NextPrevAndNumeric, NextPrevNumericAndAdvanced }
 
     public partial class GridPagerStyle
     {

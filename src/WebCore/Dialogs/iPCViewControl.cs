@@ -10,12 +10,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
 	/// Base class of the dashboard's views: the hosting page, the view height, the permissions that
 	/// the client script reads and the toolbar helpers.
 	/// </summary>
-	public abstract class iPCViewControl : UserControlBase
+	public abstract partial class iPCViewControl : UserControlBase
 	{
 		/// <summary>The dashboard page that hosts the view, or null when another page hosts it.</summary>
-		protected iPCPersistPage IPC
+		protected Default IPC
 		{
-			get { return Page as iPCPersistPage; }
+			get { return Page as Default; }
 		}
 
 		/// <summary>The page that hosts the view, or null when it is not one of the dashboard's pages.</summary>

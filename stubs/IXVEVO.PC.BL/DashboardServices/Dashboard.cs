@@ -86,7 +86,7 @@ namespace IXVEVO.PC.Web.Model.Api
         public string Description { get; set; }
     }
 
-    public partial interface IAutHost
+    public partial interface IAUTHost
     {
         string Name { get; }
         string LogicalName { get; }
@@ -94,7 +94,7 @@ namespace IXVEVO.PC.Web.Model.Api
         string Protocol { get; }
     }
 
-    public partial class AutHost : IAutHost
+    public partial class AutHost : IAUTHost
     {
         public string Name { get; set; }
         public string LogicalName { get; set; }
@@ -391,14 +391,14 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Trend report {0} was not found.", id));
         }
 
-        IEnumerable<IAutHost> Api.IAUTHostPresenter.Get()
+        IList<IAUTHost> Api.IAUTHostPresenter.Get()
         {
             lock (StandInData.Sync)
-                return DialogsData.Data.AutHosts.Select(h => (IAutHost)new AutHost { Name = h.Name, LogicalName = h.LogicalName, Platform = h.Platform, Protocol = h.Protocol }).ToList();
+                return DialogsData.Data.AutHosts.Select(h => (IAUTHost)new AutHost { Name = h.Name, LogicalName = h.LogicalName, Platform = h.Platform, Protocol = h.Protocol }).ToList();
         }
 
         /// <summary>The lab's tasks that have not ended.</summary>
-        IEnumerable<ITask> Api.ITasksPresenter.Get()
+        IList<ITask> Api.ITasksPresenter.Get()
         {
             List<int> ids;
             lock (StandInData.Sync)
@@ -448,7 +448,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     public partial class TestSetPresenter
     {
         /// <summary>The instances of the selected test set.</summary>
-        public IEnumerable<ITestInstance> Get()
+        public IList<ITestInstance> Get()
         {
             lock (StandInData.Sync)
                 return DialogsData.Data.Instances.Where(i => i.TestSetId == SelectedTestSetId)
@@ -554,18 +554,18 @@ namespace IXVEVO.PC.Web.Presentation.Api
 
     public partial interface IAUTHostPresenter
     {
-        IEnumerable<IAutHost> Get();
+        IList<IAUTHost> Get();
     }
 
     public partial interface ITasksPresenter
     {
-        IEnumerable<ITask> Get();
+        IList<ITask> Get();
     }
 
     public partial interface ITestSetPresenter
     {
         int SelectedTestInstanceId { get; }
-        IEnumerable<ITestInstance> Get();
+        IList<ITestInstance> Get();
     }
 
     public partial interface ITestPlanPresenter

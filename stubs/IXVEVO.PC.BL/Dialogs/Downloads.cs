@@ -10,7 +10,7 @@ namespace IXVEVO.PC.BL.Results
     {
         int Id { get; }
         string Name { get; set; }
-        string Type { get; }
+        string Type { get; set; }
     }
 
     public partial class RunResult : IResult

@@ -58,7 +58,8 @@ namespace IXVEVO.PC.BL.Hosts
     {
         Idle,
         Unallocated,
-        Allocated
+        Allocated,
+        RunningSelf
     }
 
     /// <summary>A host of the lab.</summary>

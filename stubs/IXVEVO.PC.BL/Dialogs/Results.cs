@@ -71,7 +71,7 @@ namespace IXVEVO.PC.Web.Presentation.Api
         int SelectedRunId { get; }
         int SelectedResultId { get; }
         void SetSelectedResult(int resultId);
-        IEnumerable<IResult> Get();
+        IList<IResult> Get();
     }
 
     public partial interface IPresenter : IResultsPresenter
@@ -134,7 +134,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             SelectedResultId = resultId;
         }
 
-        public IEnumerable<IResult> Get()
+        public IList<IResult> Get()
         {
             lock (StandInData.Sync)
                 return DialogsData.Data.Results.Where(r => r.RunId == SelectedRunId).Select(Web.Model.Impl.Result.From).ToList();

@@ -116,7 +116,11 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     {
         CHANGE_SEARCH_FILTER,
         LoadTests,
-        MyRunTests
+        MyRunTests,
+        None,
+        Editable,
+        NonEditable,
+        Reservation
     }
 
     /// <summary>How a view filters its list.</summary>
@@ -127,7 +131,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             Mode = mode;
         }
 
-        public FilterMode Mode { get; private set; }
+        public FilterMode Mode { get; set; }
     }
 
     public partial class Presenter : Api.IReservationsPresenter

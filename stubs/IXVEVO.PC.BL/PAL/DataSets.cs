@@ -376,7 +376,7 @@ namespace IXVEVO.PC.Web.Presentation.Api
 {
     public partial interface IPALDataSetPresenter
     {
-        IEnumerable<IPALDataSet> Get();
+        IList<IPALDataSet> Get();
         /// <summary>The item's names from the root down, joined by '|'.</summary>
         string GetFullPath(int id);
         bool IsBSMContextType(int dataSetId);
@@ -409,7 +409,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             set { _selectedDataSetTransactionName = value ?? ""; }
         }
 
-        IEnumerable<IPALDataSet> Api.IPALDataSetPresenter.Get()
+        IList<IPALDataSet> Api.IPALDataSetPresenter.Get()
         {
             lock (StandInData.Sync)
                 return DialogsData.Data.PALDataSets.Select(i => (IPALDataSet)Web.Model.Impl.PALItem.From(i)).ToList();

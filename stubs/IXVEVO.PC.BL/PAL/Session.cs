@@ -26,7 +26,7 @@ namespace IXVEVO.PC.Web.Presentation.Api
     {
         int ClientHeight { get; set; }
         /// <summary>The presenter's own list is the selected run's results (its data-set list is GetPALDataSetPresenter's).</summary>
-        new IEnumerable<IResult> Get();
+        new IList<IResult> Get();
         IReportsPresenter GetReportsPresenter();
     }
 }

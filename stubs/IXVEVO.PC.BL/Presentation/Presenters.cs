@@ -38,12 +38,10 @@ namespace IXVEVO.PC.Web.Presentation.Layout
         AutHosts,
         ActiveRuns,
         ActiveTasks,
-        TrendingGrid
-    }
-
-    public partial class GridSettingsCollection
-    {
-        public int CurrentPageIndex { get; set; }
+        TrendingGrid,
+        Host, Reservation, FilterDefaultTemplate, IncidentList, ScriptList, StackViewConfigFiltering, Vuelta_System_Monitoring, SLA_Status, Executed_Testets, Detail_of_Selected_Assets,
+        TestPlan, TestResources, AnalysisTemplates, Topologies, RelatedTopology, PALReports, PALDataSets, PALFlow, PALHomeScreen,
+        ProjectWall, ProjectDocuments, Collaboration, Notes, RSS, WebPage, About, Downloads, WhatsNew, Perspectives
     }
 }
 
