@@ -101,7 +101,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         /// </summary>
         private void SetViewEnableMode()
         {
-            var isEnabled = ((IPC.Presenter as IXVEVO.PC.Web.Presentation.Api.ITestSetPresenter).SelectedTestInstanceId > -1);
+            var isEnabled = (IPC.Presenter.GetTestSetPresenter().SelectedTestInstanceId > -1);
             this.disabledPanel.Visible = !isEnabled;
             this.view.Visible = isEnabled;
         }

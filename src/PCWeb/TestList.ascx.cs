@@ -44,7 +44,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 
             divimg.addval(base.Translate("NoTestSetwasselected"),
             base.Translate("SelectTestSet"),
-            base.Translate("imgNoTestSetSelected"), "img_noTestSet", "javascript:SetActiveWebPartID('<%=CurrentWebPart.WebPartID %>');OpenSelectTestSet();return false;");
+            base.Translate("imgNoTestSetSelected"), "img_noTestSet", "javascript:SetActiveWebPartID('" + CurrentWebPart.WebPartID + "');OpenSelectTestSet();return false;");
         }
 
         protected override void OnPreRender(EventArgs e)

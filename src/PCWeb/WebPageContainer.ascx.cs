@@ -12,7 +12,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 		protected void Page_Load(object sender, EventArgs e)
 		{
 			divimg.addval(Translate("NoWebPagewasselected"), Translate("SelectWebPage"),Translate("imgNoWebPageSelected"),
-							"img_noWebPage", "javascript:SetActiveWebPartID('<%=CurrentWebPart.WebPartID %>');ShowUpdateWebPageContainer();");
+							"img_noWebPage", "javascript:SetActiveWebPartID('" + CurrentWebPart.WebPartID + "');ShowUpdateWebPageContainer();");
 		}
 
 		protected override void OnPreRender(EventArgs e)

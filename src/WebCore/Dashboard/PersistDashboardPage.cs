@@ -20,6 +20,18 @@ namespace IXVEVO.PC.Web.Presentation.Common
 		private const string PERSONALIZED_TEMPLATES_KEY = "PersonalizedTemplates";
 		private const string SELECTED_TEMPLATE_KEY = "SelectedTemplate";
 
+		/// <summary>
+		/// The views and controls of the page read the perspective while they initialize, before the page
+		/// changes to the perspective the request names (hidPerspective): they see that one from the start.
+		/// </summary>
+		protected override void OnPreInit(EventArgs e)
+		{
+			base.OnPreInit(e);
+			int templateId;
+			if (int.TryParse(Request["hidPerspective"], out templateId))
+				Presenter.TemplateId = templateId;
+		}
+
 		protected abstract IBasePCItem AddWebPart(string itemTypeID);
 
 		protected abstract void DeleteWebPart(int itemTypeID);
@@ -194,7 +206,7 @@ namespace IXVEVO.PC.Web.Presentation.Common
 		/// <summary>The height of a view's frame: the browser's height less the header, halved unless the view takes the full height.</summary>
 		public int GetWebPartFrameHeight(bool isFullScreen, bool isFullHeight)
 		{
-			var height = Presenter.GetDashboardPresenter().ClientHeight - 120;
+			var height = Math.Max(0, Presenter.GetDashboardPresenter().ClientHeight - 120);
 			return isFullScreen || isFullHeight ? height : height / 2;
 		}
 
