@@ -32,6 +32,20 @@ namespace IXVEVO.PC.Web.Presentation.Common
 				Presenter.TemplateId = templateId;
 		}
 
+		private iPCTemplate _shownTemplate;
+
+		/// <summary>The perspective the page shows; one the user deletes during the request is still shown until the request ends.</summary>
+		public new iPCTemplate CurrentTemplate
+		{
+			get
+			{
+				var template = base.CurrentTemplate;
+				if (template != null)
+					_shownTemplate = template;
+				return template ?? (_shownTemplate != null && _shownTemplate.ID == Presenter.TemplateId ? _shownTemplate : null);
+			}
+		}
+
 		protected abstract IBasePCItem AddWebPart(string itemTypeID);
 
 		protected abstract void DeleteWebPart(int itemTypeID);

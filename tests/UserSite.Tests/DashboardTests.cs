@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace UserSite.Tests
+{
+	/// <summary>The dashboard: its start, perspectives and views, and the pages beside it.</summary>
+	[Collection("site")]
+	public class DashboardTests
+	{
+		private const string Content = "ctl00$PageContent$";
+		private readonly SiteFixture _site;
+
+		public DashboardTests(SiteFixture site)
+		{
+			_site = site;
+		}
+
+		private static Dictionary<string, string> Fields(params string[] pairs)
+		{
+			var fields = new Dictionary<string, string>();
+			for (var i = 0; i < pairs.Length; i += 2)
+				fields[pairs[i]] = pairs[i + 1];
+			return fields;
+		}
+
+		/// <summary>Opens the perspective as the start page does (its script posts hidPerspective and the window's size).</summary>
+		private static Page Open(Browser browser, int perspective)
+		{
+			var page = browser.Post("PCWeb/Default.aspx", new FormUrlEncodedContent(Fields("hidPerspective", perspective.ToString(), "h", "800", "w", "1280")));
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			return page;
+		}
+
+		/// <summary>The titles of the views on the page, in the page's order.</summary>
+		private static List<string> Views(Page page)
+		{
+			return Regex.Matches(page.Html, "class=\"WebPartTitle\">\\s*([^<]*?)\\s*<").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+		}
+
+		private static string ViewId(Page page, string title)
+		{
+			return Regex.Match(page.Html, "data-webpartid=\"([^\"]*)\">\\s*<div class=\"WebPartTitle\">\\s*" + Regex.Escape(title)).Groups[1].Value;
+		}
+
+		[Fact]
+		public void DashboardSendsToTheStartPageWhichPostsTheChosenPerspectiveAndItsViewsShow()
+		{
+			var browser = _site.NewBrowser();
+			var entry = browser.Get("PCWeb/Dashboard.aspx", false);
+			Assert.Equal("/loadtest/HTML/StartPage/index.html", entry.Location);
+			var start = browser.Get("HTML/StartPage/index.html");
+			Assert.Contains("action=\"/loadtest/PCWeb/Default.aspx\"", start.Html);
+			Assert.Contains("name=\"hidPerspective\" value=\"3\"", start.Html);
+
+			var timeslots = Open(browser, 3);
+			Assert.Equal(new[] { "AUT Hosts", "Event Log", "Active Tasks" }, Views(timeslots).ToArray());
+			Assert.Contains("var SelectedTemplate = 3;", timeslots.Html);
+			var lab = Open(browser, 2);
+			Assert.Equal(new[] { "Test Set", "Related Topology", "Run Results" }, Views(lab).ToArray());
+			Assert.Contains("isInTestLab = true;", lab.Html);
+			Assert.Contains("OpenSelectTestSet();", lab.Html);
+		}
+
+		[Fact]
+		public void ViewsAreRemovedAddedAndDeletedFromTheMenu()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 3);
+			// The add-views list posts the item type ids of the views to remove and to add (Event Log 10, What's New 42).
+			page = browser.PostBack(page, "", "", Fields(Content + "hidRemoveFromPage", "10", Content + "hidAddtoPage", "42"));
+			Assert.Equal(new[] { "Active Tasks", "AUT Hosts", "What's New" }, Views(page).OrderBy(v => v).ToArray());
+
+			// The view menu deletes the active view.
+			page = browser.PostBack(page, "", "", Fields(Content + "HidActiveWebPartID", ViewId(page, "Active Tasks"), Content + "ItemMenu$imgDeleteView.x", "1", Content + "ItemMenu$imgDeleteView.y", "1"));
+			Assert.Equal(new[] { "AUT Hosts", "What's New" }, Views(page).OrderBy(v => v).ToArray());
+		}
+
+		[Fact]
+		public void UsersPerspectiveKeepsItsViewsAndIsDeleted()
+		{
+			var browser = _site.NewBrowser();
+			var create = browser.Get("PCWeb/Dialogs/CreateNewPerspective.aspx");
+			var created = browser.Click(create, Content + "btnCreateNewOK", Fields("txtNewPerspectivName", "Views kept"));
+			var id = int.Parse(Regex.Match(created.Html, @"templateId:(\d+),templateName:'Views kept'").Groups[1].Value);
+
+			var page = Open(browser, id);
+			Assert.Empty(Views(page));
+			Assert.Contains("EmptyPerspective", page.Html);
+			page = browser.PostBack(page, "", "", Fields(Content + "hidAddtoPage", "42,41"));
+			Assert.Equal(new[] { "Downloads", "What's New" }, Views(page).OrderBy(v => v).ToArray());
+			var again = browser.Get("PCWeb/Default.aspx?h=800&w=1280");
+			Assert.Equal(new[] { "Downloads", "What's New" }, Views(again).OrderBy(v => v).ToArray());
+			Assert.Contains(">Views kept</span>", again.Html.Replace("> Views kept", ">Views kept"));
+
+			var delete = Regex.Match(again.Html, "name=\"([^\"]*btnDeletePerspective)\"").Groups[1].Value;
+			var deleted = browser.PostBack(again, "", "", Fields(delete + ".x", "1", delete + ".y", "1"));
+			Assert.Contains("UpdatePerspective(1);", deleted.Html);
+			Assert.DoesNotContain("Views kept", browser.Get("PCWeb/Default.aspx?hidPerspective=1&h=800&w=1280").Html);
+		}
+	}
+}
