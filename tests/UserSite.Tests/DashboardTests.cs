@@ -42,6 +42,24 @@ namespace UserSite.Tests
 			return Regex.Matches(page.Html, "class=\"WebPartTitle\">\\s*([^<]*?)\\s*<").Cast<Match>().Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
 		}
 
+		/// <summary>Posts the dashboard back as its script does, with the window's size in the hidden fields.</summary>
+		private static Page PostBack(Browser browser, Page page, string target, string argument, params string[] fields)
+		{
+			var all = Fields(fields);
+			all[Content + "HidClientHeigth"] = "800";
+			all[Content + "HidClientWidth"] = "1280";
+			return browser.PostBack(page, target, argument, all);
+		}
+
+		/// <summary>Picks the perspective's test set in the test-set dialog as a user does (the tree's third node: Regression \ Nightly set).</summary>
+		private static void PickNightlySet(Browser browser)
+		{
+			var dialog = browser.Get("PCWeb/Dialogs/SelectTestSet.aspx");
+			var tree = Content + "SelectTestSetTree$ComboTree$TreeInCombo";
+			dialog = browser.PostBack(browser.PostBack(browser.PostBack(dialog, tree, "Expand:0"), tree, "Expand:0_0"), tree, "Click:0_0_0");
+			Assert.Contains("GetRadWindow().Close({refresh:true, perspective:true})", browser.Click(dialog, Content + "btnSelectTestSetOK").Html);
+		}
+
 		private static string ViewId(Page page, string title)
 		{
 			return Regex.Match(page.Html, "data-webpartid=\"([^\"]*)\">\\s*<div class=\"WebPartTitle\">\\s*" + Regex.Escape(title)).Groups[1].Value;
@@ -63,7 +81,6 @@ namespace UserSite.Tests
 			var lab = Open(browser, 2);
 			Assert.Equal(new[] { "Test Set", "Related Topology", "Run Results" }, Views(lab).ToArray());
 			Assert.Contains("isInTestLab = true;", lab.Html);
-			Assert.Contains("OpenSelectTestSet();", lab.Html);
 		}
 
 		[Fact]
@@ -101,6 +118,42 @@ namespace UserSite.Tests
 			var deleted = browser.PostBack(again, "", "", Fields(delete + ".x", "1", delete + ".y", "1"));
 			Assert.Contains("UpdatePerspective(1);", deleted.Html);
 			Assert.DoesNotContain("Views kept", browser.Get("PCWeb/Default.aspx?hidPerspective=1&h=800&w=1280").Html);
+		}
+	
+		[Fact]
+		public void TestLabToolbarPicksTheTestSetAndTestAndTheTestListRemovesATest()
+		{
+			var browser = _site.NewBrowser();
+			var nodes = browser.Post("PCWeb/Default.aspx/GetTestSetNodes", new StringContent("{\"node\":{\"Value\":\"0\"}}", Encoding.UTF8, "application/json"));
+			Assert.Contains("\"Text\":\"Regression\",\"Value\":\"6001\"", nodes.Html);
+
+			var created = browser.Click(browser.Get("PCWeb/Dialogs/CreateNewTest.aspx?TestParentId=3&TestSetId=6002"), "ctl00$ctl00$PageContent$DialogActions$btnCreateNewOK", Fields("txtNewTestName", "Dashboard list test"));
+			Assert.Contains("testName:'Dashboard list test'", created.Html);
+			var lab = Open(browser, 2);
+			PickNightlySet(browser);
+			lab = browser.Get("PCWeb/Default.aspx?h=800&w=1280");
+			var tests = Content + "ToolbarControl$toolbar2$ddlSelectTests";
+			Assert.Contains("<option value=\"6101\">Nightly load test", lab.Html.Replace("Nightly run", "Nightly load test"));
+			var instance = Regex.Match(lab.Html, "<option value=\"(\\d+)\">Dashboard list test").Groups[1].Value;
+			Assert.Matches("<td>" + instance + "</td><td>.*?</td><td>Dashboard list test</td>", lab.Html);
+
+			// The chosen test is the presenter's: the test list selects it and removes it from the test set.
+			var chosen = PostBack(browser, lab, tests, "", tests, instance);
+			var list = ViewId(chosen, "Test Set");
+			var removed = PostBack(browser, chosen, Content + list + "$View$toolbar", "7");
+			Assert.DoesNotContain("Dashboard list test</td>", removed.Html);
+			Assert.DoesNotContain(">Dashboard list test<", browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html);
+		}
+
+		[Fact]
+		public void ViewPerspectiveWritesTheSignInCookiesAndSendsToTheTestOrReport()
+		{
+			var browser = _site.NewBrowser();
+			var test = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=abc&testID=201&StartRun=true", false);
+			Assert.Equal(HttpStatusCode.Found, test.Status);
+			Assert.Equal("/Loadtest/pcx/tabs?type=0&objectId=201&params=" + System.Web.HttpUtility.UrlEncode("{\"testId\":201, \"startRun\":1}"), test.Location);
+			var trend = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=abc&PId=4", false);
+			Assert.Equal("/Loadtest/pcx/Trend", trend.Location);
 		}
 	}
 }

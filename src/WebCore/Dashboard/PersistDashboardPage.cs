@@ -22,7 +22,8 @@ namespace IXVEVO.PC.Web.Presentation.Common
 
 		/// <summary>
 		/// The views and controls of the page read the perspective while they initialize, before the page
-		/// changes to the perspective the request names (hidPerspective): they see that one from the start.
+		/// changes to the perspective the request names (hidPerspective), or on a first request to the one
+		/// the user saw last: they see that one from the start.
 		/// </summary>
 		protected override void OnPreInit(EventArgs e)
 		{
@@ -30,6 +31,8 @@ namespace IXVEVO.PC.Web.Presentation.Common
 			int templateId;
 			if (int.TryParse(Request["hidPerspective"], out templateId))
 				Presenter.TemplateId = templateId;
+			else if (!IsPostBack)
+				Presenter.TemplateId = SelectedTemplate;
 		}
 
 		private iPCTemplate _shownTemplate;
