@@ -59,12 +59,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         }
 
         /// <summary>
-        /// A host whose runtime state is RunningSelf is not offered the NonOperational option. This
-        /// uses the presenter's selected host, not the id from the query string.
+        /// A host whose runtime state is RunningSelf is not offered the NonOperational option.
         /// </summary>
         private void UpdateHostRunTimeState()
         {
-            if (this.HostsPresenter.GetHostRunTimeState(this.HostsPresenter.SelectedHostId) == BL.Hosts.HostRunTimeState.RunningSelf)
+            if (this.HostsPresenter.GetHostRunTimeState(this.HostID) == BL.Hosts.HostRunTimeState.RunningSelf)
             {
                 ListItem item = this.ddlHostState.Items.FindByValue("NonOperational");
                 this.ddlHostState.Items.Remove(item);

@@ -5,6 +5,7 @@
 <%@ Register TagPrefix="uc" TagName="AddItems" Src="~/PCWeb/AddItems.ascx" %>
 <%@ Register TagPrefix="uc" TagName="ItemMenuControl" Src="~/PCWeb/ItemMenuControl.ascx" %>
 <%@ Register TagPrefix="uc" TagName="SelectColumns" Src="~/PCWeb/SelectColumns.ascx" %>
+<%@ Register TagPrefix="uc" TagName="UpdateWebPageContainer" Src="~/PCWeb/UpdateWebPageContainer.ascx" %>
 <asp:Content ContentPlaceHolderID="PageContent" runat="server">
     <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" />
     <telerik:RadWindowManager ID="RadWindowManager1" runat="server" />
@@ -17,6 +18,7 @@
             <uc:Perspectives ID="PerspectivesControl" runat="server" />
             <uc:AddItems ID="AddItemsControl" runat="server" />
             <uc:ItemMenuControl ID="ItemMenu" runat="server" />
+            <uc:UpdateWebPageContainer ID="UpdateWebPage" runat="server" />
         </telerik:RadPane>
     </telerik:RadSplitter>
     <asp:Panel ID="mainContent" runat="server">

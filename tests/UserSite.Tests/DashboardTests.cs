@@ -155,5 +155,67 @@ namespace UserSite.Tests
 			var trend = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=abc&PId=4", false);
 			Assert.Equal("/Loadtest/pcx/Trend", trend.Location);
 		}
+	
+		private static Page Call(Browser browser, string path, string json)
+		{
+			return browser.Post(path, new StringContent(json, Encoding.UTF8, "application/json"));
+		}
+
+		[Fact]
+		public void RunResultsListTheSelectedRunsFilesTakeUploadsAndGiveTheReport()
+		{
+			var browser = _site.NewBrowser();
+			var lab = Open(browser, 2);
+			Call(browser, "Services/DashboardService.asmx/SetSelectedRun", "{\"id\":1}");
+			var upload = new MultipartFormDataContent();
+			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("observations")), "file1", "notes.txt");
+			Assert.Equal(HttpStatusCode.OK, browser.Post("PCWeb/UploadResults.aspx", upload).Status);
+
+			var results = PostBack(browser, lab, "refresh", "");
+			Assert.Matches("<td>6902</td><td>.*?</td><td>Reports.zip</td><td>HTML Report</td>", results.Html);
+			Assert.Matches("<td>\\d+</td><td>.*?</td><td>notes.txt</td><td>User File</td>", results.Html);
+			var report = Call(browser, "PCWeb/Default.aspx/GetHTMLResults", "{\"resultID\":6902}");
+			Assert.Matches("\"d\":\"[^\"]*Reports.zip\"", report.Html);
+		}
+
+		[Fact]
+		public void LabViewsListHostsAndTasksAndAHostsStateIsChanged()
+		{
+			var browser = _site.NewBrowser();
+			var aut = browser.Get("PCWeb/Dialogs/AddAutHost.aspx");
+			browser.Click(aut, Content + "btnOK", Fields("txtHostName", "dashboard-aut", "txtLogicalName", "shop", Content + "radComboBoxPlatform", "WINDOWS", "txtUser", "u", "txtPassword", "p"));
+			var timeslots = Open(browser, 3);
+			Assert.Contains("<td>dashboard-aut</td><td>shop</td>", timeslots.Html);
+			Assert.Contains("<th>Description</th><th>Owner</th>", timeslots.Html);
+
+			var dialog = browser.Get("PCWeb/ChangeHostState.aspx?id=6601");
+			Assert.Contains("<option selected=\"selected\" value=\"Operational\">", dialog.Html);
+			var changed = browser.Click(dialog, Content + "btnSetHostState", Fields(Content + "ddlHostState", "Unavailable"));
+			Assert.Contains("GetRadWindow().Close({refresh:true})", changed.Html);
+			Assert.Contains("<option selected=\"selected\" value=\"Unavailable\">", browser.Get("PCWeb/ChangeHostState.aspx?id=6601").Html);
+			browser.Click(browser.Get("PCWeb/ChangeHostState.aspx?id=6601"), Content + "btnSetHostState", Fields(Content + "ddlHostState", "Operational"));
+		}
+
+		[Fact]
+		public void WebPageViewShowsItsPageAndItsEditFormChangesIt()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 5);
+			Assert.Contains("<iframe src=\"/loadtest/HTML/StartPage/index.html\"", page.Html);
+			var edited = PostBack(browser, page, "", "", Content + "HidActiveWebPartID", ViewId(page, "Web Page"), Content + "UpdateWebPage$txtName", "Docs", Content + "UpdateWebPage$txtUrl", "example.org/docs", Content + "UpdateWebPage$btnUpdateWebPageContainer", "OK");
+			Assert.Contains("<iframe src=\"http://example.org/docs\"", edited.Html);
+			Assert.Contains("Docs", Views(edited));
+		}
+
+		[Fact]
+		public void AboutAndThePlainPagesOpen()
+		{
+			var browser = _site.NewBrowser();
+			Assert.Matches(", Build [0-9.]+, ", browser.Get("PCWeb/About.aspx").Text("lblBuild"));
+			foreach (var page in new[] { "PCVideos.aspx", "Loading.aspx", "iPCMessagePage.aspx", "BlankTopology.aspx" })
+				Assert.Equal(HttpStatusCode.OK, browser.Get("PCWeb/" + page).Status);
+			var downloads = Open(browser, 6);
+			Assert.Equal(new[] { "Downloads", "What's New" }, Views(downloads).ToArray());
+		}
 	}
 }
