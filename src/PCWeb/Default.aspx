@@ -6,6 +6,7 @@
 <%@ Register TagPrefix="uc" TagName="ItemMenuControl" Src="~/PCWeb/ItemMenuControl.ascx" %>
 <%@ Register TagPrefix="uc" TagName="SelectColumns" Src="~/PCWeb/SelectColumns.ascx" %>
 <%@ Register TagPrefix="uc" TagName="UpdateWebPageContainer" Src="~/PCWeb/UpdateWebPageContainer.ascx" %>
+<%@ Register TagPrefix="uc" TagName="AddWallComment" Src="~/PCWeb/AddWallComment.ascx" %>
 <asp:Content ContentPlaceHolderID="PageContent" runat="server">
     <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" />
     <telerik:RadWindowManager ID="RadWindowManager1" runat="server" />
@@ -19,6 +20,7 @@
             <uc:AddItems ID="AddItemsControl" runat="server" />
             <uc:ItemMenuControl ID="ItemMenu" runat="server" />
             <uc:UpdateWebPageContainer ID="UpdateWebPage" runat="server" />
+            <uc:AddWallComment ID="WallComment" runat="server" />
         </telerik:RadPane>
     </telerik:RadSplitter>
     <asp:Panel ID="mainContent" runat="server">

@@ -217,5 +217,57 @@ namespace UserSite.Tests
 			var downloads = Open(browser, 6);
 			Assert.Equal(new[] { "Downloads", "What's New" }, Views(downloads).ToArray());
 		}
+	
+		[Fact]
+		public void ProjectWallTakesPostsCommentsLikesAndDeletes()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 5);
+			var wall = Regex.Match(page.Html, "name=\"([^\"]*Discussions\\$)txtNotification\"").Groups[1].Value;
+			page = PostBack(browser, page, "", "", wall + "txtNotification", "Release 5 ships on Friday", wall + "btnAdd", "Post");
+			var post = Regex.Match(page.Html, "<span class=\"post\">Release 5 ships on Friday</span>(?:(?!DiscussionId).)*DiscussionId=\"(\\d+)\"", RegexOptions.Singleline).Groups[1].Value;
+			Assert.False(string.IsNullOrEmpty(post));
+
+			page = PostBack(browser, page, "", "", Content + "WallComment$hidActiveId", post, Content + "WallComment$txtComment", "Ready on our side", Content + "WallComment$btnAddComment", "Comment");
+			page = PostBack(browser, page, "", "", Content + "WallComment$hidActiveId", post, Content + "WallComment$btnLike", "Like");
+			Assert.Contains("You_like", page.Html);
+			var weekly = Call(browser, "PCWeb/Default.aspx/GetLastWeekDiscussions", "{}").Html;
+			Assert.Contains("\"Name\":\"Ready on our side\",\"Topic\":\"Release 5 ships on Friday\",\"ParentID\":" + post, weekly);
+
+			var open = Regex.Match(page.Html, "name=\"([^\"]*btnOpenDiscussion)\"[^>]*DiscussionId=\"" + post + "\"").Groups[1].Value;
+			var discussion = PostBack(browser, page, "", "", open, "Open");
+			Assert.Contains("<span class=\"comment\">Ready on our side (Release 5 ships on Friday)</span>", discussion.Html);
+
+			var deleted = PostBack(browser, discussion, "", "", Content + "WallComment$hidActiveId", post, Content + "WallComment$btnDelete", "Delete");
+			Assert.DoesNotContain("Ready on our side", Call(browser, "PCWeb/Default.aspx/GetLastWeekDiscussions", "{}").Html);
+		}
+
+		[Fact]
+		public void RssViewReadsTheFeedFileOfItsTagAndDocumentsAreUploadedAndServed()
+		{
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(_site.PCRoot, "dat"));
+			System.IO.File.WriteAllText(System.IO.Path.Combine(_site.PCRoot, "dat", "rss.xml"), "<rss version=\"2.0\"><channel><item><title>Load testing tips</title><link>http://example.org/tips</link><category>Performance Center</category></item><item><title>Cooking</title><link>http://example.org/food</link><category>Food</category></item></channel></rss>");
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 5);
+			Assert.Contains("RefreshActiveView();", page.Html);
+			page = PostBack(browser, page, "refresh", "");
+			Assert.Contains("<a href=\"http://example.org/tips\">Load testing tips</a>", page.Html);
+			Assert.DoesNotContain("Cooking", page.Html);
+
+			// The project wall's documents: a file posted with the page is stored and served by the content handler.
+			var form = Browser.FormFields(page.Html);
+			var upload = Regex.Match(page.Html, "name=\"([^\"]*FileExplorer1\\$upload)\"").Groups[1].Value;
+			var content = new MultipartFormDataContent();
+			form["__EVENTTARGET"] = "";
+			form[Content + "HidClientHeigth"] = "800";
+			foreach (var field in form)
+				content.Add(new StringContent(field.Value ?? ""), field.Key);
+			content.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("plan of the release")), upload, "release-plan.txt");
+			var posted = browser.Post("PCWeb/Default.aspx", content);
+			Assert.Contains("FileBrowserContentHandler.ashx?path=%7e%2frelease-plan.txt\">release-plan.txt</a>", posted.Html);
+			var file = browser.Get("PCWeb/FileBrowserContentHandler.ashx?path=%7e%2frelease-plan.txt");
+			Assert.Equal("plan of the release", Encoding.UTF8.GetString(file.Body));
+			Assert.Equal("text/plain", file.ContentType);
+		}
 	}
 }

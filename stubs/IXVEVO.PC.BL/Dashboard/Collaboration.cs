@@ -20,6 +20,15 @@ namespace IXVEVO.PC.Web.Model.Api
         DateTime? LastModified { get; }
     }
 
+    /// <summary>An item of a news feed.</summary>
+    public partial class RSSFeed
+    {
+        public string Title { get; set; }
+        public string Link { get; set; }
+        public string Description { get; set; }
+        public string PubDate { get; set; }
+    }
+
     [Serializable]
     public partial class GroupTrace : IGroupTrace
     {
@@ -54,8 +63,15 @@ namespace IXVEVO.PC.Web.Presentation.Api
         void Refresh();
     }
 
+    /// <summary>The news of a tag, read from the installation's feed file (dat/rss.xml, RSS 2.0) in the background.</summary>
     public partial interface IRSSPresenter
     {
+        bool IsContainsFeeds(string tag);
+        bool IsBegunReadRSS { get; }
+        void BeginReadRSS(string tag);
+        /// <summary>Waits for the read that BeginReadRSS started and keeps its feeds for the tag.</summary>
+        IList<IXVEVO.PC.Web.Model.Api.RSSFeed> EndReadRss();
+        IList<IXVEVO.PC.Web.Model.Api.RSSFeed> GetRSSFeeds(string tag);
     }
 
     public partial interface IPresenter
@@ -67,12 +83,49 @@ namespace IXVEVO.PC.Web.Presentation.Api
 
 namespace IXVEVO.PC.BL.Collaborations
 {
+    /// <summary>A collaboration item of the project: a name, its kind and a description.</summary>
     public partial interface ICollaboration
     {
+        int Id { get; }
+        string Name { get; set; }
+        string Type { get; set; }
+        string Description { get; set; }
+    }
+
+    public partial class Collaboration : ICollaboration
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Type { get; set; }
+        public string Description { get; set; }
     }
 
     public partial interface ICollaborationBL
     {
+        /// <summary>Adds the item to the project's and returns it with its id.</summary>
+        ICollaboration Create(ICollaboration collaboration);
+        IList<ICollaboration> Get();
+    }
+
+    /// <summary>The project's collaboration items, kept for the life of the site.</summary>
+    public partial class CollaborationBL : ICollaborationBL
+    {
+        private static readonly List<Collaboration> _items = new List<Collaboration>();
+
+        public ICollaboration Create(ICollaboration collaboration)
+        {
+            var context = Security.SSO.AppContext.Current;
+            var item = new Collaboration { Id = StandInData.NewId(), Name = collaboration.Name, Type = collaboration.Type, Description = collaboration.Description };
+            lock (StandInData.Sync)
+                _items.Add(item);
+            return item;
+        }
+
+        public IList<ICollaboration> Get()
+        {
+            lock (StandInData.Sync)
+                return _items.Cast<ICollaboration>().ToList();
+        }
     }
 }
 
@@ -199,5 +252,53 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
     public partial class RSSPresenter : Api.IRSSPresenter
     {
+        private readonly Dictionary<string, IList<RSSFeed>> _feeds = new Dictionary<string, IList<RSSFeed>>();
+        private System.Threading.Tasks.Task<IList<RSSFeed>> _read;
+        private string _readTag;
+
+        public bool IsContainsFeeds(string tag)
+        {
+            lock (_feeds)
+                return _feeds.ContainsKey(tag);
+        }
+
+        public bool IsBegunReadRSS
+        {
+            get { return _read != null; }
+        }
+
+        public void BeginReadRSS(string tag)
+        {
+            var file = System.IO.Path.Combine(IXVEVO.PC.Common.Configuration.LocalInstallation.GetDatDirectoryPath(), "rss.xml");
+            _readTag = tag;
+            _read = System.Threading.Tasks.Task.Run(() => Read(file, tag.Replace("%2B", " ")));
+        }
+
+        public IList<RSSFeed> EndReadRss()
+        {
+            var feeds = _read.Result;
+            lock (_feeds)
+                _feeds[_readTag] = feeds;
+            _read = null;
+            return feeds;
+        }
+
+        public IList<RSSFeed> GetRSSFeeds(string tag)
+        {
+            lock (_feeds)
+                return _feeds[tag];
+        }
+
+        /// <summary>The items of the feed file whose category or title holds the tag (none when there is no file).</summary>
+        private static IList<RSSFeed> Read(string file, string tag)
+        {
+            if (!System.IO.File.Exists(file))
+                return new List<RSSFeed>();
+            return System.Xml.Linq.XDocument.Load(file).Descendants("item")
+                .Where(i => i.Elements("category").Any(c => string.Equals(c.Value, tag, StringComparison.OrdinalIgnoreCase))
+                    || ((string)i.Element("title") ?? "").IndexOf(tag, StringComparison.OrdinalIgnoreCase) >= 0)
+                .Select(i => new RSSFeed { Title = (string)i.Element("title"), Link = (string)i.Element("link"), Description = (string)i.Element("description"), PubDate = (string)i.Element("pubDate") })
+                .ToList();
+        }
     }
 }
