@@ -49,6 +49,7 @@ using IXVEVO.PC.PAL.PresentationModel.Model;
 using IXVEVO.PC.PAL.PresentationModel.PresenterApi;
 using IXVEVO.PC.PAL.PresentationModel.PresenterImpl;
 using IXVEVO.PC.Services.ReportingEx;
+using IReport = IXVEVO.PC.PAL.PresentationModel.IReport;
 using IXVEVO.PC.Topology.Model;
 using IXVEVO.PC.Web.Model;
 using IXVEVO.PC.Web.Presentation.Helpers;

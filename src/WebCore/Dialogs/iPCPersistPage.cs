@@ -11,7 +11,7 @@ namespace IXVEVO.PC.Web.Presentation.Common
 	/// (templates) with the test set each one shows, the user's perspectives, the last run
 	/// settings and the web-part layout.
 	/// </summary>
-	public class iPCPersistPage : iPCPage
+	public partial class iPCPersistPage : iPCPage
 	{
 		private const string USER_TEMPLATES_KEY = "UserTemplates";
 		private PCWebItemHelper _pcWebItemHelper;

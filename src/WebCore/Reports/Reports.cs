@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using IXVEVO.PC.BL;
+using IXVEVO.PC.BL.Cloud;
+
+namespace IXVEVO.PC.Web.UI.UserSite.Reports.Cloud
+{
+	/// <summary>The cloud usage reports that Reports/UsageReports.aspx shows (its "name" query value).</summary>
+	public enum CloudReport
+	{
+		CreditsByType,
+		AccountsUsage,
+		Utilization,
+		Operations
+	}
+}
+
+namespace IXVEVO.PC.Web.UI.UserSite.Reports.Cloud.CloudOperations
+{
+	/// <summary>The grids' data: the server's cloud audit, queried with the grid's filter.</summary>
+	public partial class Operations
+	{
+		private IList<ICloudAuditOperations> PopulateOperationData(Filter filter)
+		{
+			return BLRegistry.Resolve<ICloudAuditBL>().GetOperations(filter);
+		}
+
+		private IList<ICloudAuditHost> PopulateHostsData(Filter filter)
+		{
+			return BLRegistry.Resolve<ICloudAuditBL>().GetHosts(filter);
+		}
+
+		private IList<ICloudAuditHostUsage> PopulateHostsUsageData(Filter filter)
+		{
+			return BLRegistry.Resolve<ICloudAuditBL>().GetHostUsage(filter);
+		}
+	}
+}
+
+namespace IXVEVO.PC.Web.Presentation.Common
+{
+	public partial class iPCPersistPage
+	{
+		/// <summary>Drops the session's presenter; the next one asked for is a new one.</summary>
+		protected void ClearPresenter()
+		{
+			Session.Remove(IXVEVO.PC.Web.UI.UserSite.TypedSession.iPCPresenterKey);
+		}
+
+		/// <summary>Reads the user's perspectives again.</summary>
+		protected void LoadUserTemplates()
+		{
+			_pcWebItemHelper = null;
+			LoadUserSettings(IXVEVO.PC.Web.UI.Personalization.Aspects.General);
+		}
+	}
+}
