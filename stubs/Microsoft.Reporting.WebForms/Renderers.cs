@@ -98,6 +98,28 @@ namespace Microsoft.Reporting.WebForms
 		}
 	}
 
+	/// <summary>Loads PDFsharp and its dependencies from the site's bin/pdfsharp folder (see the project file).</summary>
+	internal static class PdfAssemblies
+	{
+		private static bool _registered;
+
+		public static void Register()
+		{
+			lock (typeof(PdfAssemblies))
+			{
+				if (_registered)
+					return;
+				_registered = true;
+				var folder = Path.Combine(System.Web.HttpRuntime.BinDirectory ?? AppDomain.CurrentDomain.BaseDirectory, "pdfsharp");
+				AppDomain.CurrentDomain.AssemblyResolve += (sender, args) =>
+				{
+					var path = Path.Combine(folder, new System.Reflection.AssemblyName(args.Name).Name + ".dll");
+					return File.Exists(path) ? System.Reflection.Assembly.LoadFrom(path) : null;
+				};
+			}
+		}
+	}
+
 	/// <summary>PDFsharp finds no fonts of its own off Windows: every face is the TrueType file that the ReportFontFile setting names, else the first DejaVu or other TrueType font of the machine.</summary>
 	internal class FileFontResolver : IFontResolver
 	{

@@ -87,7 +87,8 @@ namespace Microsoft.Reporting.WebForms
 				case "PDF":
 					mimeType = "application/pdf";
 					fileNameExtension = "pdf";
-					return PdfRenderer.Render(this, deviceInfo);
+					PdfAssemblies.Register();
+					return RenderPdf(deviceInfo);
 				case "EXCEL":
 					mimeType = "application/vnd.ms-excel";
 					fileNameExtension = "xls";
@@ -95,6 +96,13 @@ namespace Microsoft.Reporting.WebForms
 				default:
 					throw new NotSupportedException(string.Format("The rendering extension \"{0}\" is not supported.", format));
 			}
+		}
+
+		/// <summary>Apart from Render, so that PDFsharp's assemblies are asked for only once PdfAssemblies can find them.</summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private byte[] RenderPdf(string deviceInfo)
+		{
+			return PdfRenderer.Render(this, deviceInfo);
 		}
 
 		/// <summary>The lines shown above the tables: the title and the parameters other than it.</summary>

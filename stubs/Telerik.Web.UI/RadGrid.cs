@@ -403,7 +403,7 @@ namespace Telerik.Web.UI
             }
             _master.Table.Rows.Add(item);
             ItemCreated?.Invoke(this, new GridItemEventArgs(item));
-            if (dataItem == null) return;
+            if (dataItem == null) { if (item is GridFooterItem) ItemDataBound?.Invoke(this, new GridItemEventArgs(item)); return; }
             item.DataItem = dataItem;
             var editable = (GridEditableItem)item;
             foreach (var key in _master.DataKeyNames) editable.Keys[key] = SafeEval(dataItem, key);
@@ -675,7 +675,7 @@ namespace Telerik.Web.UI
                         cell.ApplyStyle(HeaderStyle);
                         cell.ApplyStyle(column.HeaderStyle);
                         if (!(column is GridTemplateColumn && ((GridTemplateColumn)column).HeaderTemplate != null))
-                            cell.Text = HeaderHtml(column);
+                            cell.Text = GroupHeaderHtml(column) + HeaderHtml(column);
                     }
                     else if (item is GridDataItem)
                     {

@@ -141,3 +141,19 @@ namespace Telerik.Web.UI
 		}
 	}
 }
+
+namespace Telerik.Web.UI
+{
+	public partial class RadGrid
+	{
+		/// <summary>The header of the column's group above the column's own header ("" for a column of no group).</summary>
+		private static string GroupHeaderHtml(GridColumn column)
+		{
+			var bound = column as GridBoundColumn;
+			if (bound == null || string.IsNullOrEmpty(bound.ColumnGroupName))
+				return "";
+			var group = bound.OwnerTableView.ColumnGroups.FirstOrDefault(g => g.Name == bound.ColumnGroupName);
+			return System.Web.HttpUtility.HtmlEncode(group == null ? bound.ColumnGroupName : group.HeaderText) + "<br />";
+		}
+	}
+}

@@ -59,9 +59,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Reports.Cloud
         protected NameValueCollection PopulateFilterFromString(string s)
         {
             NameValueCollection ret = new NameValueCollection();
-            // Pairs without "=" or with an empty key are skipped; a value keeps any later "="
+            // A filter never saved (null) gives no pairs. Pairs without "=" or with an empty key are skipped; a value keeps any later "="
             // characters, and a repeated key keeps the last value.
-            foreach (string pair in s.Split('|'))
+            foreach (string pair in (s ?? "").Split('|'))
             {
                 int ind = pair.IndexOf('=');
                 if (ind > 0)

@@ -256,7 +256,20 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 			get { return new Api.ReportsPermissions(); }
 		}
 
-		public ReportType CurrentReportType { get; set; }
+		private ReportType _currentReportType;
+
+		/// <summary>The report shown; another report's data is built anew.</summary>
+		public ReportType CurrentReportType
+		{
+			get { return _currentReportType; }
+			set
+			{
+				if (value != _currentReportType)
+					ClearData();
+				_currentReportType = value;
+			}
+		}
+
 		public bool IsGridView { get; set; }
 		public bool HasOperationsData { get; set; }
 		public DateTime StartTimeFrame { get; set; }
