@@ -8,3 +8,8 @@ function exportCloudReport(kind) {
         }
     return false;
 }
+
+// The toolbar's help button: the help page of the report's topic, as the site's help buttons open it.
+function ShowHelp(topic) {
+    window.open("/loadtest/Help/?topic=" + encodeURIComponent(topic), "Help");
+}
