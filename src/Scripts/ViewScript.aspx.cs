@@ -196,7 +196,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
 				if (!IsPostBack)
 					SetDescription();
 
-				PopulateRelatedTestsGrid();
+				if (Script != null)
+					PopulateRelatedTestsGrid();
 
 				SetDescriptionVisibility();
 			}

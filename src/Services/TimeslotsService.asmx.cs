@@ -495,9 +495,8 @@ namespace Services
         {
             // The rows come from the currently selected reservation.
             IList<HostAllocation> sortedList = GetHostsListDataSource(ReservationsPresenter.SelectedReservationId).Sort<HostAllocation>(sortExpressions).ToList<HostAllocation>();
-            // List.GetRange throws if startIndex plus maximumRows exceeds the sorted count, so the
-            // caller must request a page that lies inside the range.
-            return new { count = sortedList.Count, hosts = sortedList.GetRange(startIndex, maximumRows) };
+            // The page holds the rows from startIndex on, up to maximumRows of them.
+            return new { count = sortedList.Count, hosts = SortExpression.GetRange(sortedList, startIndex, maximumRows) };
         }
 
         /// <summary>

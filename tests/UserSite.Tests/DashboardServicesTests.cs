@@ -113,6 +113,27 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void TestListShowsTheSelectedInstancesTestSetAPageAtATime()
+		{
+			var browser = _site.NewBrowser();
+			var list = Call(browser, "DashboardService", "GetDataTestList", "{\"selectedTestInstanceId\":6101,\"selectedRunId\":null,\"startIndex\":1,\"maximumRows\":10,\"sortExpressions\":\"Name\"}").Html;
+			Assert.Contains("\"Rows\":[{\"Name\":\"Peak load test\",\"Id\":6102", list);
+			Assert.DoesNotContain("\"Id\":6101,", list);
+			Assert.EndsWith("\"selectedTestInstanceId\":6101}}", list);
+		}
+
+		[Fact]
+		public void OpenTimeslotsAllocatedHostsAreListedAPageAtATime()
+		{
+			var browser = _site.NewBrowser();
+			Assert.Contains("\"Actual\":\"controller1\"", Call(browser, "TimeslotsService", "GetHostsListDataSource", "{\"appointmentId\":6301}").Html);
+			Call(browser, "TimeslotsService", "SetSelectedTimeslotAndGetData", "{\"id\":6301}");
+			var page = Call(browser, "TimeslotsService", "GetDataHostAllocation", "{\"startIndex\":1,\"maximumRows\":10,\"sortExpressions\":\"Purpose\"}").Html;
+			Assert.Contains("\"count\":2,\"hosts\":[{\"Purpose\":\"Load Generator\"", page);
+			Assert.DoesNotContain("controller1", page);
+		}
+
+		[Fact]
 		public void SelectionsBelongToTheirSessionAndANegativeRunClearsIt()
 		{
 			var browser = _site.NewBrowser();

@@ -143,7 +143,9 @@ namespace UserSite.Tests
 			Assert.DoesNotContain("onStartRunClose({", browser.Click(calc, Content + "btnRun").Html);
 
 			Assert.Contains("The test Draft test is not valid.", browser.Get(Dialogs + "StartRun.aspx?loadTestId=6203&id=6101").Html);
-			Assert.NotEqual(browser.Get(Dialogs + "CanNotStartTest.aspx?reason=1").Text("lblCantStartTest"), browser.Get(Dialogs + "CanNotStartTest.aspx?reason=3").Text("lblCantStartTest"));
+			Assert.Equal("The test can't be started: the project's post-run action is \"Collate results\", and you don't have the Collate permission.", browser.Get(Dialogs + "CanNotStartTest.aspx?reason=1").Text("lblCantStartTest"));
+			Assert.Contains("\"Collate and analyze results\", and you don't have the Analyze permission.", browser.Get(Dialogs + "CanNotStartTest.aspx?reason=2").Text("lblCantStartTest"));
+			Assert.Contains("Check the test out to run it.", browser.Get(Dialogs + "CanNotStartTest.aspx?reason=3").Text("lblCantStartTest"));
 		}
 
 		[Fact]
@@ -197,6 +199,10 @@ namespace UserSite.Tests
 			var mof = browser.Get(Dialogs + "CreateMonitorOverFirewall.aspx?ParentId=6951");
 			Assert.Contains("GetRadWindow().Close({id:", browser.Click(mof, DialogActions + "btnOK", Fields("txtMOFName", "Lab MOF", "txtMachineKey", "k1", DialogContent + "cmbMiListener", "1000")).Html);
 			Assert.Contains("Monitor Over Firewall: DMZ", browser.Get(Dialogs + "CreateMonitorOverFirewall.aspx?action=U&resourceId=6953&Preview=Y").Html);
+			var dmz = browser.Get(Dialogs + "CreateMonitorOverFirewall.aspx?action=U&resourceId=6953");
+			Assert.Contains("<option value=\"4501\" selected=\"selected\">", dmz.Html);
+			Assert.Contains("Close({id:6953", browser.Click(dmz, DialogActions + "btnOK").Html);
+			Assert.Contains("<option value=\"4501\" selected=\"selected\">", browser.Get(Dialogs + "CreateMonitorOverFirewall.aspx?action=U&resourceId=6953").Html);
 			Assert.DoesNotContain("btnEdit", browser.Get(Dialogs + "CreateMonitorOverFirewall.aspx?action=U&resourceId=6954&Preview=Y").Html);
 
 			Assert.Contains("GetRadWindow().Close({refresh:true})", browser.Click(browser.Get(Dialogs + "CreateAnalysisTemplate.aspx?ParentId=6951"), Content + "btnOK", Fields("txtName", "Default template")).Html);

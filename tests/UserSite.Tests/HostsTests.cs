@@ -74,6 +74,14 @@ namespace UserSite.Tests
 			var page = browser.Get("Hosts/DPQueue.aspx");
 			Assert.Contains("<td>13</td>", page.Html);
 			Assert.DoesNotContain("<td>14</td>", page.Html);
+			// Remove starts disabled; the page's script enables it when a row is ticked and posts the toolbar's item 1.
+			Assert.Contains("<span data-command=\"Remove\" disabled=\"disabled\">", page.Html);
+			foreach (var script in new[] { "Hosts/DPQueue.aspx.js", "Hosts/HostGeneral.js", "PCWeb/Dialogs/DialogGeneral.js" })
+			{
+				Assert.Contains("src=\"/loadtest/" + script + "\"", page.Html);
+				Assert.Equal(HttpStatusCode.OK, browser.Get(script).Status);
+			}
+			Assert.Contains("[data-command=\"Remove\"]", browser.Get("Hosts/DPQueue.aspx.js").Html);
 			page = browser.PostBack(page, Content + "toolbar", "0");
 			Assert.Contains("<td>13</td>", page.Html);
 			page = browser.PostBack(page, Content + "toolbar", "1", new Dictionary<string, string> { { Content + "gridView$selected", "0" } });
@@ -191,6 +199,7 @@ namespace UserSite.Tests
 			Assert.Contains(">Nightly load test</td>", browser.PostBack(page, Content + "RadTabStrip", "1").Html);
 			browser.Click(page, Content + "btnSaveDescription", new Dictionary<string, string> { { "ediDescription", "Buys the cart." } });
 			Assert.Contains(">Buys the cart.</textarea>", browser.Get("Scripts/ViewScript.aspx?ScriptId=102").Html);
+			Assert.Equal("The script was not found.", browser.Get("Scripts/ViewScript.aspx?ScriptId=987654").Text("lblFailureStatus"));
 		}
 
 		[Fact]

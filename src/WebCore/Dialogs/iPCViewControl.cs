@@ -35,7 +35,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
 		{
 			var presenter = GetType().GetProperty("Presenter");
 			var value = presenter == null ? null : presenter.GetValue(this, null);
-			var permissions = value == null ? null : value.GetType().GetProperty("Permissions");
+			var permissions = value == null ? null : presenter.PropertyType.GetProperty("Permissions") ?? value.GetType().GetProperty("Permissions");
 			var script = string.Format("var permissions_{0} = {1};", ClientID,
 				new JavaScriptSerializer().Serialize(permissions == null ? null : permissions.GetValue(value, null)));
 			ScriptManager.RegisterStartupScript(Page, GetType(), "permissions_" + ClientID, script, true);

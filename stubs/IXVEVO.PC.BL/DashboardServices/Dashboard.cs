@@ -344,7 +344,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             {
                 case EventLogType.Run: entityId = SelectedRunId; break;
                 case EventLogType.Host: case EventLogType.Hosts: entityId = SelectedHostId; break;
-                case EventLogType.TestSet: entityId = _testSetPresenter.SelectedTestSetId; break;
+                case EventLogType.TestSet: entityId = SelectedTestSetId; break;
                 default: entityId = SelectedReservationId; type = EventLogType.Timeslot; break;
             }
             var events = DashboardLog.Of(type, entityId).Sort(sortExpressions);

@@ -28,9 +28,9 @@ namespace IXVEVO.PC.Web.Presentation.Api
 
 namespace IXVEVO.PC.Web.Presentation.Impl
 {
-    public partial class Presenter : IDashboardPresenter
+    /// <summary>The session presenter is also the session's test-set presenter: the services cast it to ITestSetPresenter.</summary>
+    public partial class Presenter : TestSetPresenter, IDashboardPresenter
     {
-        private readonly TestSetPresenter _testSetPresenter = new TestSetPresenter();
         private readonly TestPlanPresenter _testPlanPresenter = new TestPlanPresenter();
 
         public Presenter()
@@ -53,7 +53,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
         public ITest GetSelectedTest()
         {
-            var test = new TestBL().TryGet(_testSetPresenter.SelectedTest_Id) as TestEntity;
+            var test = new TestBL().TryGet(SelectedTest_Id) as TestEntity;
             if (test != null && test.VcUserName != null)
                 test.VcStatus = test.VcUserName == Security.SSO.AppContext.Current.UserName ? BL.Versions.VcStatus.CheckedOut.ToString() : BL.Versions.VcStatus.Checkedin.ToString();
             return test;
@@ -61,12 +61,12 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
         public bool Rename(string newName)
         {
-            return _testPlanPresenter.Rename(_testSetPresenter.SelectedTest_Id, newName);
+            return _testPlanPresenter.Rename(SelectedTest_Id, newName);
         }
 
         public ITestSetPresenter GetTestSetPresenter()
         {
-            return _testSetPresenter;
+            return this;
         }
 
         public IDashboardPresenter GetDashboardPresenter()

@@ -150,7 +150,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             return hosts;
         }
 
-        /// <summary>One demand per host the timeslot holds (its purposes), with the host that the lab gave it.</summary>
+        /// <summary>One demand per host the timeslot holds (its purposes), with the host that the lab gave it while the timeslot is open or its run runs.</summary>
         public IEnumerable<IReservationDemand> GetReservationDemands(int reservationId)
         {
             lock (StandInData.Sync)
@@ -160,13 +160,26 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Timeslot {0} was not found.", reservationId));
                 var instance = DialogsData.Data.Instances.FirstOrDefault(i => i.Id == reservation.TestInstanceId);
                 var demands = reservation.Demands ?? (instance == null ? new List<string>() : DialogsData.LoadTest(instance.TestId).Hosts);
-                var running = RunData.All.Any(r => r.ReservationId == reservationId && r.State != "Finished");
+                var allocated = RunData.All.Any(r => r.ReservationId == reservationId && r.State != "Finished")
+                    || (Reservations.Start(reservation) <= DateTime.Now && BL.Reservations.ReservationBL.End(reservation) > DateTime.Now);
+                var given = new List<string>();
                 return demands.Select(d => d.Split(new[] { ": " }, 2, StringSplitOptions.None)).Select(d => (IReservationDemand)new Web.Model.Impl.ReservationDemand
                 {
                     Purpose = d[0], FilterString = d.Length > 1 && d[1] != "Automatch" && d[1] != "Dedicated" ? d[1] : "",
-                    AllocatedHostsNames = running ? HostData.Data.Hosts.Where(h => h.Purposes.Contains(d[0])).Select(h => h.Name).Take(1).ToArray() : new string[0]
+                    AllocatedHostsNames = allocated ? Allocate(d[0], d.Length > 1 ? d[1] : "", given) : new string[0]
                 }).ToList();
             }
+        }
+
+        /// <summary>The host the lab gives a demand: the host it names, else the first host of its purpose that the timeslot doesn't hold yet (none when there is none).</summary>
+        private static string[] Allocate(string purpose, string filter, List<string> given)
+        {
+            var host = HostData.Data.Hosts.Where(h => h.Purposes.Contains(purpose) && !given.Contains(h.Name))
+                .OrderBy(h => string.Equals(h.Name, filter, StringComparison.OrdinalIgnoreCase) ? 0 : 1).FirstOrDefault();
+            if (host == null)
+                return new string[0];
+            given.Add(host.Name);
+            return new[] { host.Name };
         }
     }
 }

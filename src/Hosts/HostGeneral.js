@@ -1,0 +1,1 @@
+// General script of the host pages; the data-processing queue's own script is DPQueue.aspx.js.
