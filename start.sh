@@ -8,6 +8,7 @@ ROOT=$(cd "$(dirname "$0")" && pwd)
 HTTP_PORT=${HTTP_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 RUN=${RUN_DIR:-$ROOT/run}
+PC_ROOT=${PC_ROOT_DIRECTORY:-$ROOT/run/pc}
 [ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.dll" ] || dotnet build "$ROOT/src/UserSite.csproj"
 [ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.Resources.dll" ] || dotnet build "$ROOT/src/Resources/ResourcePages.csproj"
 mkdir -p "$RUN/nginx/logs" "$RUN/nginx/tmp"
@@ -28,6 +29,11 @@ http {
     server {
         listen 127.0.0.1:$HTTP_PORT;
         root $ROOT/src;
+        # the server's temporary files folder, where downloads are put for the browser
+        location /loadtest/Files/ {
+            alias $PC_ROOT/orchidtmp/TempFiles/;
+            include /etc/nginx/mime.types;
+        }
         location /loadtest/ {
             rewrite ^(/loadtest/(.*/)?)\$ \$1Default.aspx last;
             include /etc/nginx/fastcgi_params;

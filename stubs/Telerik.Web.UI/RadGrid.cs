@@ -557,7 +557,7 @@ namespace Telerik.Web.UI
                 string field = column == null ? argument : column.DataFieldForData ?? argument;
                 var old = field == SortField ? SortOrder : GridSortOrder.None;
                 var next = old == GridSortOrder.Ascending ? GridSortOrder.Descending : old == GridSortOrder.Descending ? GridSortOrder.None : GridSortOrder.Ascending;
-                HandleCommand(new GridSortCommandEventArgs(null, this, field, old, next));
+                HandleCommand(new GridSortCommandEventArgs(new GridHeaderItem(_master), this, field, old, next));
                 return;
             }
             object commandArgument = argument;

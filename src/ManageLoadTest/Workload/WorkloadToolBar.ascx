@@ -14,7 +14,7 @@
         <telerik:RadToolBarButton ID="ViewRendezvous" runat="server" ItemEnumID="ViewRendezvous" Text="Rendezvous" PostBack="false" />
         <telerik:RadToolBarButton ID="DuplicateSchedulerSettings" runat="server" ItemEnumID="DuplicateSchedulerSettings" Text="Duplicate scheduler settings" PostBack="false" />
         <telerik:RadToolBarButton runat="server" IsSeparator="true" />
-        <telerik:RadToolBarButton ID="HostDistribution" runat="server" ItemEnumID="HostDistribution" PostBack="false">
+        <telerik:RadToolBarButton ID="HostDistribution" runat="server" ItemEnumID="DistributeEqually" PostBack="false">
             <ItemTemplate>
                 Load generators distribution
                 <telerik:RadComboBox ID="cmbLGDistribution" runat="server" AutoPostBack="true" OnSelectedIndexChanged="cmbLGDistribution_SelectedIndexChanged" />

@@ -131,7 +131,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
             {
                 // the distribution combo is filled only on the first load; on postbacks the items
                 // come back from view state, so binding again would reset the selection.
-                RadComboBox cmbLGDistribution = (RadComboBox)groupsToolbar.GetToolbarItemControl("itemenumid", "HostDistribution", "cmbLGDistribution");
+                RadComboBox cmbLGDistribution = (RadComboBox)groupsToolbar.GetToolbarItemControl("itemenumid", "DistributeEqually", "cmbLGDistribution");
                 cmbLGDistribution.DataSource = EnumerationHelper.GetEnumDataSource<HostDistributionModes>();
                 cmbLGDistribution.DataTextField = "Name";
                 cmbLGDistribution.DataValueField = "Value";

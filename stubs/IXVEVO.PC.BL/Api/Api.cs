@@ -93,9 +93,10 @@ namespace IXVEVO.PC
             return Path.Combine(LocalInstallation.GetRootDirectoryPath(), "orchidtmp", "TempFiles", sessionId);
         }
 
+        /// <summary>The session's folder for images (created; ends with a separator, as callers append a file name).</summary>
         public static string GetImagesTempDirectory(string sessionId)
         {
-            return Path.Combine(GetSessionLocalPath(sessionId), "Images");
+            return Directory.CreateDirectory(Path.Combine(GetSessionLocalPath(sessionId), "Images")).FullName + Path.DirectorySeparatorChar;
         }
     }
 }

@@ -102,7 +102,14 @@ namespace IXVEVO.PC.LTOM.Model
         }
     }
 
+    [Serializable]
     public partial class Demand : HostDemand
+    {
+    }
+
+    /// <summary>Pages keep a test's hosts, and so their purposes, in view state.</summary>
+    [Serializable]
+    public partial class HostPurposes
     {
     }
 
@@ -120,6 +127,7 @@ namespace IXVEVO.PC.LTOM.Model
         public int CollorDepth { get; set; }
     }
 
+    [Serializable]
     public abstract partial class HostBase
     {
         public string VirtualLocationName { get; set; }
@@ -143,6 +151,7 @@ namespace IXVEVO.PC.LTOM.Model
     }
 
     /// <summary>A load generator (or controller) the lab picks when the test runs, matching its demands.</summary>
+    [Serializable]
     public partial class VirtualHost : HostBase
     {
         public VirtualHost()
@@ -157,6 +166,7 @@ namespace IXVEVO.PC.LTOM.Model
         }
     }
 
+    [Serializable]
     public partial class ActualHost
     {
         public ActualHost()
@@ -172,6 +182,7 @@ namespace IXVEVO.PC.LTOM.Model
         }
     }
 
+    [Serializable]
     public partial class DockerHost
     {
         public DockerHost()

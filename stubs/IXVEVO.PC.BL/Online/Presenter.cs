@@ -249,7 +249,7 @@ namespace IXVEVO.PC.Online.PresentationModel.Presenter
         public bool IsOnlinePopupPresenter { get { return false; } }
         public int AutoRefreshFrequency { get { return 5000; } }
         public long ElapsedTimeInSeconds { get; set; }
-        public DiagnosticsConfig Diagnostics { get { return null; } }
+        public DiagnosticsConfig Diagnostics { get { return Feed.Diagnostics; } }
 
         public string LoadTestName
         {

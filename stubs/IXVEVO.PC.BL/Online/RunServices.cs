@@ -312,15 +312,20 @@ namespace IXVEVO.PC
             return Path.Combine(GetSessionLocalPath(_sessionId), "Results") + Path.DirectorySeparatorChar;
         }
 
-        /// <summary>Fetches the run's HTML report into the session's folder; its path.</summary>
+        /// <summary>Fetches the run's HTML report into the session's folder; its URL (the site serves the temp files folder as /loadtest/Files/).</summary>
         public string DownloadHtmlReport(int resultId, string resultName, string sessionId)
         {
-            return DownloadResult(resultId, resultName, null);
+            return FileUrl(DownloadResult(resultId, resultName, null));
         }
 
         public string DownloadNVAnalyticsReport(int resultId, string resultName, string sessionId)
         {
-            return DownloadResult(resultId, resultName, null);
+            return FileUrl(DownloadResult(resultId, resultName, null));
+        }
+
+        private string FileUrl(string path)
+        {
+            return "/loadtest/Files/" + _sessionId + "/" + Uri.EscapeDataString(Path.GetFileName(path));
         }
     }
 }

@@ -186,6 +186,8 @@ namespace IXVEVO.PC.BL.StandIn
         public List<MessageSeed> Messages = new List<MessageSeed>();
         public List<MofwSeed> Mofw = new List<MofwSeed>();
         public List<SnapshotSeed> Snapshots = new List<SnapshotSeed>();
+        /// <summary>The diagnostics server the run reports to, if any.</summary>
+        public DiagnosticsConfig Diagnostics;
     }
 
     public partial class TransactionSeed

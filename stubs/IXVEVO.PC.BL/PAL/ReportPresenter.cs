@@ -392,10 +392,11 @@ namespace IXVEVO.PC.PAL.PresentationModel.PresenterImpl
                     lock (StandInData.Sync)
                     {
                         var record = Record;
-                        var items = record == null ? new List<PalReportItemRecord>() : record.Items.ToList();
                         int runId;
-                        if (!string.IsNullOrEmpty(SelectedRunningTestID) && int.TryParse(SelectedRunningTestID, out runId) && !items.Any(i => i.Type == DataType.Testing && i.ContextId == runId))
-                            items.Add(new PalReportItemRecord { Id = runId, Type = DataType.Testing, ContextId = runId, State = "Published" });
+                        // The followed running test joins the report's items, where it is moved and removed as they are.
+                        if (record != null && !string.IsNullOrEmpty(SelectedRunningTestID) && int.TryParse(SelectedRunningTestID, out runId) && !record.Items.Any(i => i.Type == DataType.Testing && i.ContextId == runId))
+                            record.Items.Add(new PalReportItemRecord { Id = runId, Type = DataType.Testing, ContextId = runId, State = "Published" });
+                        var items = record == null ? new List<PalReportItemRecord>() : record.Items.ToList();
                         _reportData = items.Select(Adapter).ToList();
                         foreach (var item in _reportData)
                             _properties.Item(item.ID);

@@ -427,7 +427,7 @@ namespace IXVEVO.PC.BL.Projects
 		public IProject GetCurrent()
 		{
 			var record = StandIn.ProjectInfo.Current();
-			return new Project { VugenWorkingMode = record == null ? null : record.VugenWorkingMode };
+			return record == null ? new Project() : new Project { ID = record.Id, VugenWorkingMode = record.VugenWorkingMode };
 		}
 	}
 }
