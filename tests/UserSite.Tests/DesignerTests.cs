@@ -172,11 +172,17 @@ namespace UserSite.Tests
 			Open(browser, 7001);
 			var dialog = browser.Get(Designer + "WorkloadController.aspx?testID=7001");
 			Assert.Contains(">controller1</td>", dialog.Html);
-			Assert.Contains("btnRefreshController", browser.Click(dialog, Content + "btnOk", Fields(Content + "controller", "rdBtnActual", Content + "grdActualHosts$selected", "0")).Html);
+			dialog = browser.PostBack(dialog, Content + "grdActualHosts", "Sort:Name", Fields(Content + "controller", "rdBtnActual", Content + "grdActualHosts$selected", "0"));
+			Assert.Contains("name=\"" + Content + "grdActualHosts$selected\" value=\"0\" checked=\"checked\"", dialog.Html);
+			Assert.Contains("btnRefreshController", browser.Click(dialog, Content + "btnOk").Html);
 			Assert.Matches("<td>Controller</td><td>.*?</td><td>controller1</td>", browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html);
 
 			browser.Click(browser.Get(Designer + "WorkloadController.aspx?testID=7001"), Content + "btnOk", Fields(Content + "controller", "rdBtnVirtual"));
 			Assert.Matches("<td>Controller</td><td>.*?</td><td>Controller</td>", browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html);
+
+			// a dynamic controller's limits come from the current project's (Project1's) container orchestration
+			var limits = browser.Post("Services/TestService.asmx/GetLimits", new StringContent("{\"testId\":7001}", Encoding.UTF8, "application/json"));
+			Assert.Contains("Project 1 has no container orchestration.", limits.Html);
 		}
 
 		[Fact]
@@ -190,6 +196,18 @@ namespace UserSite.Tests
 			var fields = boxes.ToDictionary(b => b, b => b.Contains("grdVirtualHosts") ? "on" : null);
 			Assert.Contains("RefreshGroups()", browser.Click(dialog, Content + "btnOk", fields).Html);
 			Assert.Equal("LG1, LG2", GroupHosts(browser, 7001)["bookers"]);
+		}
+
+		[Fact]
+		public void AGroupsAutomatchLoadGeneratorsAreCheckedAndCancelPutsBackThoseItHad()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			const string url = Designer + "VirtualHosts.aspx?testID=7001&groupIndex=0";
+			var dialog = browser.PostBack(browser.Get(url), Content + "chk_LG2", "", Fields(Content + "chk_LG2", "on"));
+			Assert.Equal("LG1, LG2", GroupHosts(browser, 7001)["browsers"]);
+			Assert.Contains("closeWindow()", browser.Click(dialog, Content + "btnCancel").Html);
+			Assert.Equal("LG1", GroupHosts(browser, 7001)["browsers"]);
 		}
 
 		[Fact]
@@ -484,6 +502,19 @@ namespace UserSite.Tests
 
 			var loadGenerators = Content + "WorkloadToolBar$groupsToolbar$txtLoadGenerators";
 			Assert.Equal("3", Value(browser.PostBack(page, loadGenerators, "", Fields(loadGenerators, "3")), "txtLoadGenerators"));
+		}
+
+		[Fact]
+		public void TheLoadGeneratorsDistributionShowsTheDesignsMode()
+		{
+			var browser = _site.NewBrowser();
+			const string distribution = Content + "WorkloadToolBar$groupsToolbar$cmbLGDistribution";
+			const string loadGenerators = Content + "WorkloadToolBar$groupsToolbar$txtLoadGenerators";
+			const string manually = "<option value=\"1\" selected=\"selected\">Assign manually</option>";
+			var page = Workload(browser, 7004);
+			Assert.Contains(manually, browser.PostBack(page, distribution, "", Fields(distribution, "1")).Html);
+			// a toolbar refreshed from a view that still posts the first mode shows the design's
+			Assert.Contains(manually, browser.PostBack(page, loadGenerators, "", Fields(loadGenerators, "3")).Html);
 		}
 
 		[Fact]

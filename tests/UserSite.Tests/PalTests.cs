@@ -314,7 +314,9 @@ namespace UserSite.Tests
 
 			const string grid = Content + "Overview$list";
 			const string toolbar = Content + "Overview$propertiesToolBar";
-			var page = browser.PostBack(OverviewPage(browser, id), grid, "RowClick:1");
+			browser.PostBack(browser.PostBack(OverviewPage(browser, id), grid, "RowClick:0"), toolbar, "6");
+			Assert.Matches("Testing \\(LT\\) 2 Run 2 .* Production \\(Prod\\) \\d+ \\[base\\] Production week 1", Overview(browser, id));
+			var page = browser.PostBack(OverviewPage(browser, id), grid, "RowClick:0");
 			Assert.Contains("Running load test", Text(page));
 			Assert.Contains("../Online/PreRunScreen.aspx?loadTestID=", page.Html);
 			browser.PostBack(page, toolbar, "3");
@@ -522,12 +524,20 @@ namespace UserSite.Tests
 			Assert.Contains("Printed", Text(dialog));
 			foreach (var part in new[] { "TitlePage", "TableOfContents" })
 				dialog = browser.PostBack(dialog, Content + part, "", Fields(Content + part, "on"));
+			var logo = new MultipartFormDataContent();
+			foreach (var field in Browser.FormFields(dialog.Html))
+				logo.Add(new StringContent(field.Value), field.Key);
+			logo.Add(new StringContent("Preview"), Content + "btnPreview");
+			logo.Add(new ByteArrayContent(System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC")), Content + "imgLogoUpload", "logo.png");
+			dialog = browser.Post("PAL/Dialogs/ExportPDF.aspx", logo);
+			Assert.Contains("src=\"../../Trend/Logo.ashx\"", dialog.Html);
 			Assert.Contains("closeWindowStartDownload()", browser.Click(dialog, Content + "btnOK", Fields("txtReportTitle", "Weekly PDF")).Html);
 			var pdf = browser.Get("PCControls/ExportPDFHandler.ashx");
 			Assert.Equal("application/pdf", pdf.ContentType);
 			var body = Encoding.ASCII.GetString(pdf.Body);
 			Assert.StartsWith("%PDF-", body);
 			Assert.Contains("(Weekly PDF)", body);
+			Assert.Contains("/Subtype /Image", body);
 			Assert.Equal(HttpStatusCode.NotFound, browser.Get("PCControls/ExportPDFHandler.ashx").Status);
 		}
 
