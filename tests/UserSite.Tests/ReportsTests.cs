@@ -69,6 +69,10 @@ namespace UserSite.Tests
 			var all = browser.Get("ReportBodyViewer.aspx?screen=Users&name=Users&filter=is_show_expired_users=1");
 			Assert.Contains("<td>viewer</td><td>viewer@localhost</td><td>2025-06-30 00:00</td>", all.Html);
 
+			var runs = browser.Get("ReportBodyViewer.aspx?screen=ProjectUsage&name=RunsByProject&filter=daterange=2026-12-01..2026-12-03");
+			Assert.Contains("<td>Project1</td><td>Run 5001</td><td>Finished</td><td>2026-12-03 10:00</td><td>2026-12-03 10:10</td><td>10</td>", runs.Html);
+			Assert.DoesNotContain("Run 5001", browser.Get("ReportBodyViewer.aspx?screen=ProjectUsage&name=RunsByProject&filter=daterange=2026-12-04..2026-12-31").Html);
+
 			var screen = browser.Get("ReportPageEx.aspx?name=Users");
 			Assert.Contains("var reportFilterData = {\"is_show_expired_users\": \"1\"};", screen.Html);
 			Assert.Contains("var reportSelected = \"Users\";", screen.Html);
