@@ -180,9 +180,9 @@ namespace UserSite.Tests
 			browser.Click(browser.Get(Designer + "WorkloadController.aspx?testID=7001"), Content + "btnOk", Fields(Content + "controller", "rdBtnVirtual"));
 			Assert.Matches("<td>Controller</td><td>.*?</td><td>Controller</td>", browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html);
 
-			// a dynamic controller's limits come from the current project's (Project1's) container orchestration
+			// a dynamic controller's limits come from the current project's container orchestration, which it lacks
 			var limits = browser.Post("Services/TestService.asmx/GetLimits", new StringContent("{\"testId\":7001}", Encoding.UTF8, "application/json"));
-			Assert.Contains("Project 1 has no container orchestration.", limits.Html);
+			Assert.Equal("{\"d\":null}", limits.Html);
 		}
 
 		[Fact]

@@ -32,7 +32,7 @@ namespace IXVEVO.PC.BL.Orchestration
     {
         public IBaseOrchestration GetOrchestration(int projectId)
         {
-            throw new InvalidOperationException(string.Format("Project {0} has no container orchestration.", projectId));
+            return null;
         }
     }
 
