@@ -34,6 +34,7 @@ using IXVEVO.LT.Logger;
 using IXVEVO.PC.Web.Data.Fetchers.Runs;
 using IXVEVO.PC.BL.Runs.Impl;
 using IXVEVO.PC.Web.Presentation.ViewModel;
+using Node = IXVEVO.PC.Web.UI.GenericTree.Node;
 
 
 namespace Services

@@ -49,7 +49,7 @@ namespace IXVEVO.PC.Web.UI
 	/// "node-unique" = "&lt;type&gt;:&lt;id&gt;"; the container remembers which nodes are expanded.
 	/// </summary>
 	[Serializable]
-	public class NodesContainer
+	public partial class NodesContainer
 	{
 		private Node[] _rootNodes;
 		private readonly NodeType[] _nodeTypes;
@@ -58,7 +58,7 @@ namespace IXVEVO.PC.Web.UI
 
 		public NodesContainer(Node[] rootNodes, NodeType[] nodeTypes, NodeTypeAction[] actions)
 		{
-			_rootNodes = rootNodes ?? new Node[0];
+			_rootNodes = Link(rootNodes ?? new Node[0]);
 			_nodeTypes = nodeTypes ?? new NodeType[0];
 			_actions = actions ?? new NodeTypeAction[0];
 		}
@@ -147,13 +147,13 @@ namespace IXVEVO.PC.Web.UI
 				: node.IsCheckedOut && type.CheckedOutImage != null ? type.CheckedOutImage : type.Image;
 			treeNode.ExpandedImageUrl = type.ExpandedImage ?? treeNode.ImageUrl;
 			var expanded = _expanded.Contains(uniqueId);
-			if (withChildren && node.Children.Count > 0)
+			if (withChildren && expanded && node.Children.Count > 0)
 			{
 				foreach (var child in node.Children)
 					treeNode.Nodes.Add(ToTreeNode(child, true));
 				treeNode.Expanded = expanded;
 			}
-			else if (node.HasChildren)
+			else if (node.HasChildren || node.Children.Count > 0)
 			{
 				treeNode.ExpandMode = TreeNodeExpandMode.WebService;
 			}

@@ -208,7 +208,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         public IEnumerable<Web.Model.Api.IRun> GetRunsByTest(int testId)
         {
             lock (StandInData.Sync)
-                return RunData.All.Where(r => r.TestId == testId).Select(r => (Web.Model.Api.IRun)new RunItem { Id = r.Id, TestInstanceId = r.TestInstanceId }).ToList();
+                return RunData.All.Where(r => r.TestId == testId).Select(r => (Web.Model.Api.IRun)new RunItem { Id = r.Id, TestInstanceId = r.TestInstanceId, TestId = r.TestId, State = r.State }).ToList();
         }
     }
 

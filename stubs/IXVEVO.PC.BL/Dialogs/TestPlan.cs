@@ -106,7 +106,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             {
                 _boundVersion = DialogsData.Version;
                 var entries = TestPlanData.Entries;
-                return entries.Where(e => e.ParentId == 0).Select(e => ToNode(e, entries)).ToArray();
+                return entries.OrderBy(e => !e.IsFolder).ThenBy(e => e.Name).Select(e => ToNode(e, entries)).ToArray();
             }
         }
 
@@ -118,10 +118,11 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 Id = entry.Id.ToString(),
                 Text = entry.Name,
                 Type = entry.Type,
+                ParentId = entry.ParentId.ToString(),
+                ParentType = "test-folder",
                 IsCheckedOut = vcUser != null,
                 IsLocked = vcUser != null && Security.SSO.AppContext.Current != null && vcUser != Security.SSO.AppContext.Current.UserName
             };
-            node.Children = entries.Where(e => e.ParentId == entry.Id).OrderBy(e => !e.IsFolder).ThenBy(e => e.Name).Select(e => ToNode(e, entries)).ToList();
             return node;
         }
 

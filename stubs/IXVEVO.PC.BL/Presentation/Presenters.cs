@@ -38,7 +38,8 @@ namespace IXVEVO.PC.Web.Presentation.Layout
         AutHosts,
         ActiveRuns,
         ActiveTasks,
-        TrendingGrid
+        TrendingGrid,
+        Trend, TestHistory, Main
     }
 
     public partial class GridSettingsCollection

@@ -72,7 +72,9 @@ namespace IXVEVO.PC.BL.Tree
         /// <summary>The node and its direct children, tests included.</summary>
         Tests,
         TwoLevels,
-        NextLevel
+        NextLevel,
+        /// <summary>The node (the stand-in's trees give its direct children too).</summary>
+        SingleNode
     }
 
     /// <summary>A tree of the server: the node with the given id and its children.</summary>
