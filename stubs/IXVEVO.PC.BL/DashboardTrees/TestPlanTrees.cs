@@ -86,9 +86,170 @@ namespace IXVEVO.PC.Web.Presentation.Api
 
 namespace IXVEVO.PC.Web.Presentation.Impl
 {
-    /// <summary>The session presenter is the test-lab presenter too (the site casts it to one).</summary>
-    public partial class Presenter : TestSetPresenter
+    /// <summary>The session presenter is the test-lab presenter too (the site casts it to one): it hands each call to its test-set presenter.</summary>
+    public partial class Presenter : Api.ITestSetPresenter
     {
+        int Api.ITestSetPresenter.SelectedTestInstanceId
+        {
+            get { return _testSetPresenter.SelectedTestInstanceId; }
+        }
+
+        bool Api.ITestSetPresenter.OverrideUserSelectionTestSet
+        {
+            get { return _testSetPresenter.OverrideUserSelectionTestSet; }
+            set { _testSetPresenter.OverrideUserSelectionTestSet = value; }
+        }
+
+        int Api.ITestSetPresenter.SelectedTest_Id
+        {
+            get { return _testSetPresenter.SelectedTest_Id; }
+            set { _testSetPresenter.SelectedTest_Id = value; }
+        }
+
+        global::IXVEVO.PC.Web.Presentation.Api.TestSetPermissions Api.ITestSetPresenter.Permissions
+        {
+            get { return _testSetPresenter.Permissions; }
+        }
+
+        global::System.Collections.Generic.IEnumerable<global::IXVEVO.PC.Web.Model.Api.ITestInstance> Api.ITestSetPresenter.Get()
+        {
+            return _testSetPresenter.Get();
+        }
+
+        bool Api.ITestSetPresenter.ContainsTestInstances(int testSetId)
+        {
+            return _testSetPresenter.ContainsTestInstances(testSetId);
+        }
+
+        bool Api.ITestSetPresenter.IsPCTestSetExists()
+        {
+            return _testSetPresenter.IsPCTestSetExists();
+        }
+
+        bool Api.ITestSetPresenter.DeleteTestSetFolder(int id)
+        {
+            return _testSetPresenter.DeleteTestSetFolder(id);
+        }
+
+        bool Api.ITestSetPresenter.DeleteTestSet(int id)
+        {
+            return _testSetPresenter.DeleteTestSet(id);
+        }
+
+        void Api.ITestSetPresenter.DeleteSpecificInstance(int testInstanceId)
+        {
+            _testSetPresenter.DeleteSpecificInstance(testInstanceId);
+        }
+
+        global::System.Collections.Generic.IList<global::IXVEVO.PC.Web.Model.Api.ITestInstance> Api.ITestSetPresenter.GetAllLoadTestInstances(int loadTestId)
+        {
+            return _testSetPresenter.GetAllLoadTestInstances(loadTestId);
+        }
+
+        global::IXVEVO.PC.Web.Model.Api.ITestInstance Api.ITestSetPresenter.GetTestInstance(int testInstanceId)
+        {
+            return _testSetPresenter.GetTestInstance(testInstanceId);
+        }
+
+        void Api.ITestSetPresenter.SetSelectedTestSet(int testSetId)
+        {
+            _testSetPresenter.SetSelectedTestSet(testSetId);
+        }
+
+        void Api.ITestSetPresenter.SetSelectedTestInstance(int testInstanceId)
+        {
+            _testSetPresenter.SetSelectedTestInstance(testInstanceId);
+        }
+
+        global::IXVEVO.PC.Web.Model.Api.ICandidateReservationsResponse Api.ITestSetPresenter.GetCandidateReservations(int testInstanceId, int loadTestId, bool isNewReservation, global::System.DateTime startTime, int durationInMinutes, string userName, bool useVuds, int vudsAmount)
+        {
+            return _testSetPresenter.GetCandidateReservations(testInstanceId, loadTestId, isNewReservation, startTime, durationInMinutes, userName, useVuds, vudsAmount);
+        }
+
+        global::IXVEVO.PC.Web.Model.Api.ICandidateReservationsResponse Api.ITestSetPresenter.GetCandidateReservations(bool isNewReservation, global::System.DateTime startTime, int durationInMinutes, string userName, bool useVuds, int vudsAmount, int loadTestId)
+        {
+            return _testSetPresenter.GetCandidateReservations(isNewReservation, startTime, durationInMinutes, userName, useVuds, vudsAmount, loadTestId);
+        }
+
+        global::IXVEVO.PC.Web.Model.Api.IStartRunResponse Api.ITestSetPresenter.StartRun(int reservationId, int durationInMinutes, global::IXVEVO.PC.BL.Reservations.PostRunActionEnum postRunAction, bool useVuds, int vudsAmount, string topologyName, string topologyId, global::System.Nullable<int> autEnvConfigurationId)
+        {
+            return _testSetPresenter.StartRun(reservationId, durationInMinutes, postRunAction, useVuds, vudsAmount, topologyName, topologyId, autEnvConfigurationId);
+        }
+
+        global::IXVEVO.PC.Web.Model.Api.IStartRunResponse Api.ITestSetPresenter.StartRun(int testInstanceId, int loadTestId, int reservationId, int durationInMinutes, global::IXVEVO.PC.BL.Reservations.PostRunActionEnum postRunAction, bool useVuds, int vudsAmount, string topologyName, string topologyId, global::System.Nullable<int> autEnvConfigurationId)
+        {
+            return _testSetPresenter.StartRun(testInstanceId, loadTestId, reservationId, durationInMinutes, postRunAction, useVuds, vudsAmount, topologyName, topologyId, autEnvConfigurationId);
+        }
+
+        bool Api.ITestSetPresenter.IsTestSupportsVersioning()
+        {
+            return _testSetPresenter.IsTestSupportsVersioning();
+        }
+
+        int Api.ITestSetPresenter.CreateNewTestSet(string name, string description, int parentId)
+        {
+            return _testSetPresenter.CreateNewTestSet(name, description, parentId);
+        }
+
+        int Api.ITestSetPresenter.CreateNewTestSetFolder(string name, string description, int parentId)
+        {
+            return _testSetPresenter.CreateNewTestSetFolder(name, description, parentId);
+        }
+
+        global::IXVEVO.PC.BL.TestSets.ITestSetFolder Api.ITestSetPresenter.GetTestSetFolder(int id)
+        {
+            return _testSetPresenter.GetTestSetFolder(id);
+        }
+
+        global::IXVEVO.PC.BL.TestSets.ITestSet Api.ITestSetPresenter.GetTestSet(int id)
+        {
+            return _testSetPresenter.GetTestSet(id);
+        }
+
+        int Api.ITestSetPresenter.CreateTestInstance(int testSetId, int testId, string userName)
+        {
+            return _testSetPresenter.CreateTestInstance(testSetId, testId, userName);
+        }
+
+        string Api.ITestSetPresenter.GetTestSetsTreeFullPath(int testSetId)
+        {
+            return _testSetPresenter.GetTestSetsTreeFullPath(testSetId);
+        }
+
+        void Api.ITestSetPresenter.SetSelectedTestSetNode(string uniqueId)
+        {
+            _testSetPresenter.SetSelectedTestSetNode(uniqueId);
+        }
+
+        global::IXVEVO.PC.Web.Presentation.Common.Node Api.ITestSetPresenter.GetSelectedTestSetNodes()
+        {
+            return _testSetPresenter.GetSelectedTestSetNodes();
+        }
+
+        void Api.ITestSetPresenter.Refresh()
+        {
+            _testSetPresenter.Refresh();
+        }
+
+        bool Api.ITestSetPresenter.IsBindNeeded()
+        {
+            return _testSetPresenter.IsBindNeeded();
+        }
+
+        global::IXVEVO.PC.Web.UI.GenericTree.Node[] Api.ITestSetPresenter.GetTestLabNodes()
+        {
+            return _testSetPresenter.GetTestLabNodes();
+        }
+
+        bool Api.ITestSetPresenter.Rename(int id, int parentId, string newName)
+        {
+            return _testSetPresenter.Rename(id, parentId, newName);
+        }
+
+        bool Api.ITestSetPresenter.RenameFolder(int id, int parentId, string newName)
+        {
+            return _testSetPresenter.RenameFolder(id, parentId, newName);
+        }
     }
 
     public partial class TestPlanPresenter

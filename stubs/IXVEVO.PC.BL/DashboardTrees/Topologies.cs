@@ -236,8 +236,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     {
         public bool IsUsedInTests(int topologyId)
         {
-            lock (StandInData.Sync)
-                return LoadTestData.Data.Tests.Any(t => t.TopologyId == topologyId);
+            return LoadTest.LoadTestStore.UsesTopology(topologyId);
         }
 
         public bool DeleteTopologyFolder(int id)
@@ -409,6 +408,20 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             var result = new DeployMonitorTemplatesResult();
             Deploy(topology, node, templates == null ? null : templates.Templates, clearPreviousMonitors, result);
             return NewTask(topology, result, out taskInfo);
+        }
+    }
+}
+
+namespace IXVEVO.PC.Web.LoadTest
+{
+    public static partial class LoadTestStore
+    {
+        /// <summary>True when the stored design of a test (else its seed) is associated with the topology.</summary>
+        public static bool UsesTopology(int topologyId)
+        {
+            lock (StandInData.Sync)
+                return _saved.Values.Any(d => d.Topology != null && d.Topology.ID == topologyId)
+                    || LoadTestData.Data.Tests.Any(t => !_saved.ContainsKey(t.Id) && t.TopologyId == topologyId);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 {
     public partial class Presenter : IDashboardPresenter
     {
-        private TestSetPresenter _testSetPresenter { get { return this; } }
+        private readonly TestSetPresenter _testSetPresenter = new TestSetPresenter();
         private readonly TestPlanPresenter _testPlanPresenter = new TestPlanPresenter();
 
         public Presenter()
