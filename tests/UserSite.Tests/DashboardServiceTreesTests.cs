@@ -92,6 +92,9 @@ namespace UserSite.Tests
 			page = browser.PostBack(browser.PostBack(page, tree, "Expand:0"), tree, "Expand:0_0");
 			Assert.Contains(">Nightly set<", page.Html);
 			Assert.Contains("\"Text\":\"Nightly set\"", Call(browser, "TestPlanService", "LoadTestLabNodes", TreeNode("test-set-folder", "6001")));
+			Assert.Contains(">Regression<", browser.Get(Dialogs + "CrudTestSet.aspx").Html);
+			Call(browser, "TestPlanService", "TestsetsSetNodeCollpsed", "{\"nodeId\":\"0\",\"nodeType\":\"test-set-folder\"}");
+			Assert.DoesNotContain(">Regression<", browser.Get(Dialogs + "CrudTestSet.aspx").Html);
 		}
 
 		[Fact]
