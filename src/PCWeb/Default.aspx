@@ -5,12 +5,14 @@
 <%@ Register TagPrefix="uc" TagName="AddItems" Src="~/PCWeb/AddItems.ascx" %>
 <%@ Register TagPrefix="uc" TagName="ItemMenuControl" Src="~/PCWeb/ItemMenuControl.ascx" %>
 <%@ Register TagPrefix="uc" TagName="SelectColumns" Src="~/PCWeb/SelectColumns.ascx" %>
+<%@ Register TagPrefix="uc" TagName="UpdateWebPageContainer" Src="~/PCWeb/UpdateWebPageContainer.ascx" %>
 <asp:Content ContentPlaceHolderID="PageContent" runat="server">
     <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" />
     <telerik:RadWindowManager ID="RadWindowManager1" runat="server" />
     <telerik:RadWindow ID="SelectColumnsPopup" runat="server">
         <ContentTemplate><uc:SelectColumns ID="SelectColumnsControl" runat="server" /></ContentTemplate>
     </telerik:RadWindow>
+    <telerik:RadWindow ID="UpdateWebPageContainerPopup" runat="server"><ContentTemplate><uc:UpdateWebPageContainer ID="UpdateWebPageContainerControl" runat="server" /></ContentTemplate></telerik:RadWindow>
     <telerik:RadSplitter ID="mainSplitter" runat="server">
         <telerik:RadPane ID="upperPane" runat="server">
             <uc:Toolbar ID="ToolbarControl" runat="server" />

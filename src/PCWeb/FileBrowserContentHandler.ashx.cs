@@ -7,7 +7,7 @@ using IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation;
 
 namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 {
-    public class FileBrowserContentHandler : IHttpHandler
+    public class FileBrowserContentHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
         private HttpContext Context { get; set; }
 

@@ -21,7 +21,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         }
         public System.Collections.Generic.ICollection<ICollaboration> GetProjectDocs()
         {
-            return null;
+            return BLRegistry.Resolve<ICollaborationBL>().GetAll();
         }
         private void CreateCollaboration()
         {

@@ -1,10 +1,10 @@
 namespace IXVEVO.PC.Web.UI.ContentProvider
 {
-	public class DocsManager
+	public partial class DocsManager
 	{
 	}
 
-	public class ProjectWallDocsProvider
+	public partial class ProjectWallDocsProvider
 	{
 	}
 }
