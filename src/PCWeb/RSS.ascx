@@ -7,6 +7,11 @@
     // Asks for the tag of the active RSS view, keeps it (page method UpdateRSSTag) and refreshes the view.
     function ShowUpdateSelectTag() {
         var tag = prompt('Tag', '');
-        if (tag) PageMethods.UpdateRSSTag(tag, function () { RefreshActiveView(); });
+        if (!tag) return;
+        var xhr = new XMLHttpRequest();
+        xhr.open('POST', '/loadtest/PCWeb/Default.aspx/UpdateRSSTag');
+        xhr.setRequestHeader('Content-Type', 'application/json; charset=utf-8');
+        xhr.onload = function () { RefreshActiveView(); };
+        xhr.send(JSON.stringify({ tag: tag }));
     }
 </script>
