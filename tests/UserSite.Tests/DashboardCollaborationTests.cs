@@ -154,16 +154,18 @@ namespace UserSite.Tests
 		public void RssShowsTheFeedFileItemsOfTheTagSetByThePageMethod()
 		{
 			var browser = _site.NewBrowser();
-			Assert.Equal(HttpStatusCode.OK, PageMethod(browser, "UpdateRSSTag", "{\"tag\":\"analysis\"}").Status);
+			// A tag of two words reaches the reader as "load%2Btest" and shows as typed.
+			Assert.Equal(HttpStatusCode.OK, PageMethod(browser, "UpdateRSSTag", "{\"tag\":\"load test\"}").Status);
 			var page = Open(browser);
-			Assert.Contains("Tag [analysis]", page.Html);
+			Assert.Contains("Tag [load test]", page.Html);
 			// The first load starts reading the feed and asks the browser to refresh the view.
 			Assert.Contains("RefreshActiveView();", page.Html);
-			Assert.DoesNotContain("Reading transaction response time percentiles", page.Html);
+			Assert.DoesNotContain("Think time and pacing", page.Html);
 
 			page = browser.PostBack(page, "");
-			Assert.Contains("Reading transaction response time percentiles</a>", page.Html);
-			Assert.DoesNotContain("Think time and pacing", page.Html);
+			Assert.Contains("Think time and pacing</a>", page.Html);
+			Assert.Contains("Ramp-up schedules that find the knee of the curve</a>", page.Html);
+			Assert.DoesNotContain("Reading transaction response time percentiles", page.Html);
 		}
 
 		[Fact]
