@@ -40,10 +40,14 @@ namespace IXVEVO.PC.Web.Presentation.Common
 {
 	public partial class iPCPersistPage
 	{
-		/// <summary>Drops the session's presenter; the next one asked for is a new one.</summary>
-		protected void ClearPresenter()
+		/// <summary>A new session presenter: the selections before are dropped, the client's size is kept.</summary>
+		public void ClearPresenter()
 		{
-			Session.Remove(IXVEVO.PC.Web.UI.UserSite.TypedSession.iPCPresenterKey);
+			var clientHeight = Presenter.GetDashboardPresenter().ClientHeight;
+			var clientWidth = Presenter.GetDashboardPresenter().ClientWidth;
+			Session[IXVEVO.PC.Web.UI.UserSite.TypedSession.iPCPresenterKey] = new Impl.Presenter();
+			Presenter.GetDashboardPresenter().ClientHeight = clientHeight;
+			Presenter.GetDashboardPresenter().ClientWidth = clientWidth;
 		}
 
 		/// <summary>Reads the user's perspectives again.</summary>

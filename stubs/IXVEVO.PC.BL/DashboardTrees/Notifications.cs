@@ -1,4 +1,4 @@
-// Stand-in for the server presentation layer's project notifications (the messages users post for the project, kept in memory), the hosts permissions and the grid settings that the dashboard's start-up data reads.
+// Stand-in for the server presentation layer's project notifications (the project wall's posts, as the notification strip shows them), the hosts permissions and the grid settings that the dashboard's start-up data reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,15 +6,6 @@ using IXVEVO.PC.BL.StandIn;
 using IXVEVO.PC.Web.Model.Api;
 using IXVEVO.PC.Web.Model.Impl;
 using IXVEVO.PC.Web.Presentation.Layout;
-
-namespace IXVEVO.PC.BL.StandIn
-{
-    public static partial class NotificationStore
-    {
-        /// <summary>The project's notifications, oldest first.</summary>
-        public static readonly List<Trace> All = new List<Trace>();
-    }
-}
 
 namespace IXVEVO.PC.Web.Model.Api
 {
@@ -72,7 +63,6 @@ namespace IXVEVO.PC.Web.Presentation.Api
 {
     public partial interface INotificationPresenter
     {
-        void AddNotification(string notification, string userName);
         /// <summary>
         /// The project's notifications that the user has not set aside (the ids in notificationIds), and the
         /// text of the one at the index among them ("" when the index is past the last).
@@ -92,24 +82,12 @@ namespace IXVEVO.PC.Web.Presentation.Api
         /// <summary>The grid's columns that the user chose (empty when none).</summary>
         string[] GetSelectedColumns(string context, ItemType itemType);
     }
-
-    public partial interface IPresenter
-    {
-        INotificationPresenter GetNotificationPresenter();
-    }
 }
 
 namespace IXVEVO.PC.Web.Presentation.Impl
 {
     public partial class Presenter
     {
-        private readonly NotificationPresenter _notificationPresenter = new NotificationPresenter();
-
-        public Api.INotificationPresenter GetNotificationPresenter()
-        {
-            return _notificationPresenter;
-        }
-
         Permissions.HostPermissions Api.IHostsPresenter.Permissions
         {
             get { return new Permissions.HostPermissions(); }
@@ -132,19 +110,12 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
     public partial class NotificationPresenter : Api.INotificationPresenter
     {
-        public void AddNotification(string notification, string userName)
-        {
-            if (string.IsNullOrWhiteSpace(notification))
-                return;
-            lock (StandInData.Sync)
-                NotificationStore.All.Add(new Trace { Id = StandInData.NewId(), Project = Security.SSO.AppContext.Current.Project, UserName = userName, Text = notification.Trim(), Date = DateTime.Now });
-        }
-
         public Web.Model.Impl.NotificationData GetMyNextNotification(IList<int> notificationIds, int index, string userName)
         {
             List<ITrace> mine;
             lock (StandInData.Sync)
-                mine = NotificationStore.All.Where(t => t.Project == Security.SSO.AppContext.Current.Project && !notificationIds.Contains(t.Id)).Cast<ITrace>().ToList();
+                mine = Posts.Where(p => p.ParentID == null && !notificationIds.Contains(p.Id)).OrderBy(p => p.Id)
+                    .Select(p => (ITrace)new Trace { Id = p.Id, Project = Security.SSO.AppContext.Current.Project, UserName = p.Owner, Text = p.Name, Date = p.LastModified ?? DateTime.Now }).ToList();
             return new Web.Model.Impl.NotificationData
             {
                 LatestNotification = index >= 0 && index < mine.Count ? mine[index].UserName + ": " + mine[index].Text : "",
