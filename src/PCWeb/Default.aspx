@@ -6,21 +6,19 @@
 <%@ Register TagPrefix="uc" TagName="ItemMenuControl" Src="~/PCWeb/ItemMenuControl.ascx" %>
 <%@ Register TagPrefix="uc" TagName="SelectColumns" Src="~/PCWeb/SelectColumns.ascx" %>
 <%@ Register TagPrefix="uc" TagName="UpdateWebPageContainer" Src="~/PCWeb/UpdateWebPageContainer.ascx" %>
-<%@ Register TagPrefix="uc" TagName="AddWallComment" Src="~/PCWeb/AddWallComment.ascx" %>
 <asp:Content ContentPlaceHolderID="PageContent" runat="server">
     <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" />
     <telerik:RadWindowManager ID="RadWindowManager1" runat="server" />
     <telerik:RadWindow ID="SelectColumnsPopup" runat="server">
         <ContentTemplate><uc:SelectColumns ID="SelectColumnsControl" runat="server" /></ContentTemplate>
     </telerik:RadWindow>
+    <telerik:RadWindow ID="UpdateWebPageContainerPopup" runat="server"><ContentTemplate><uc:UpdateWebPageContainer ID="UpdateWebPageContainerControl" runat="server" /></ContentTemplate></telerik:RadWindow>
     <telerik:RadSplitter ID="mainSplitter" runat="server">
         <telerik:RadPane ID="upperPane" runat="server">
             <uc:Toolbar ID="ToolbarControl" runat="server" />
             <uc:Perspectives ID="PerspectivesControl" runat="server" />
             <uc:AddItems ID="AddItemsControl" runat="server" />
             <uc:ItemMenuControl ID="ItemMenu" runat="server" />
-            <uc:UpdateWebPageContainer ID="UpdateWebPage" runat="server" />
-            <uc:AddWallComment ID="WallComment" runat="server" />
         </telerik:RadPane>
     </telerik:RadSplitter>
     <asp:Panel ID="mainContent" runat="server">

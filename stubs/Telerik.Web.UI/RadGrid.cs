@@ -403,7 +403,7 @@ namespace Telerik.Web.UI
             }
             _master.Table.Rows.Add(item);
             ItemCreated?.Invoke(this, new GridItemEventArgs(item));
-            if (dataItem == null) return;
+            if (dataItem == null) { if (item is GridFooterItem) ItemDataBound?.Invoke(this, new GridItemEventArgs(item)); return; }
             item.DataItem = dataItem;
             var editable = (GridEditableItem)item;
             foreach (var key in _master.DataKeyNames) editable.Keys[key] = SafeEval(dataItem, key);
@@ -557,7 +557,7 @@ namespace Telerik.Web.UI
                 string field = column == null ? argument : column.DataFieldForData ?? argument;
                 var old = field == SortField ? SortOrder : GridSortOrder.None;
                 var next = old == GridSortOrder.Ascending ? GridSortOrder.Descending : old == GridSortOrder.Descending ? GridSortOrder.None : GridSortOrder.Ascending;
-                HandleCommand(new GridSortCommandEventArgs(null, this, field, old, next));
+                HandleCommand(new GridSortCommandEventArgs(new GridHeaderItem(_master), this, field, old, next));
                 return;
             }
             object commandArgument = argument;
@@ -675,7 +675,7 @@ namespace Telerik.Web.UI
                         cell.ApplyStyle(HeaderStyle);
                         cell.ApplyStyle(column.HeaderStyle);
                         if (!(column is GridTemplateColumn && ((GridTemplateColumn)column).HeaderTemplate != null))
-                            cell.Text = HeaderHtml(column);
+                            cell.Text = GroupHeaderHtml(column) + HeaderHtml(column);
                     }
                     else if (item is GridDataItem)
                     {

@@ -92,16 +92,6 @@ namespace IXVEVO.PC.Web.Presentation.Common
 			get { return DashboardWebPartManager.WebParts.OfType<BasePCItem>().Count(p => !p.AlwaysHidden); }
 		}
 
-		/// <summary>A new session presenter: the selections of the perspective before are dropped.</summary>
-		public void ClearPresenter()
-		{
-			var clientHeight = Presenter.GetDashboardPresenter().ClientHeight;
-			var clientWidth = Presenter.GetDashboardPresenter().ClientWidth;
-			Session[UserSession.iPCPresenterKey] = new Impl.Presenter();
-			Presenter.GetDashboardPresenter().ClientHeight = clientHeight;
-			Presenter.GetDashboardPresenter().ClientWidth = clientWidth;
-		}
-
 		/// <summary>Selects the test set that the user picked for the perspective.</summary>
 		public void InitTemplateSettings()
 		{
