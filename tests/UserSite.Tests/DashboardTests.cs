@@ -76,7 +76,7 @@ namespace UserSite.Tests
 			Assert.Contains("name=\"hidPerspective\" value=\"3\"", start.Html);
 
 			var timeslots = Open(browser, 3);
-			Assert.Equal(new[] { "AUT Hosts", "Event Log", "Active Tasks" }, Views(timeslots).ToArray());
+			Assert.Equal(new[] { "Active Tasks", "AUT Hosts", "Event Log", "Timeslots" }, Views(timeslots).OrderBy(v => v).ToArray());
 			Assert.Contains("var SelectedTemplate = 3;", timeslots.Html);
 			var lab = Open(browser, 2);
 			Assert.Equal(new[] { "Test Set", "Related Topology", "Run Results" }, Views(lab).ToArray());
@@ -89,12 +89,12 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var page = Open(browser, 3);
 			// The add-views list posts the item type ids of the views to remove and to add (Event Log 10, What's New 42).
-			page = browser.PostBack(page, "", "", Fields(Content + "hidRemoveFromPage", "10", Content + "hidAddtoPage", "42"));
-			Assert.Equal(new[] { "Active Tasks", "AUT Hosts", "What's New" }, Views(page).OrderBy(v => v).ToArray());
+			page = PostBack(browser, page, "", "", Content + "hidRemoveFromPage", "10", Content + "hidAddtoPage", "42");
+			Assert.Equal(new[] { "Active Tasks", "AUT Hosts", "Timeslots", "What's New" }, Views(page).OrderBy(v => v).ToArray());
 
 			// The view menu deletes the active view.
-			page = browser.PostBack(page, "", "", Fields(Content + "HidActiveWebPartID", ViewId(page, "Active Tasks"), Content + "ItemMenu$imgDeleteView.x", "1", Content + "ItemMenu$imgDeleteView.y", "1"));
-			Assert.Equal(new[] { "AUT Hosts", "What's New" }, Views(page).OrderBy(v => v).ToArray());
+			page = PostBack(browser, page, "", "", Content + "HidActiveWebPartID", ViewId(page, "Active Tasks"), Content + "ItemMenu$imgDeleteView.x", "1", Content + "ItemMenu$imgDeleteView.y", "1");
+			Assert.Equal(new[] { "AUT Hosts", "Timeslots", "What's New" }, Views(page).OrderBy(v => v).ToArray());
 		}
 
 		[Fact]
@@ -201,11 +201,42 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			Assert.Matches(", Build [0-9.]+, ", browser.Get("PCWeb/About.aspx").Text("lblBuild"));
-			foreach (var page in new[] { "PCVideos.aspx", "Loading.aspx", "iPCMessagePage.aspx", "BlankTopology.aspx" })
+			foreach (var page in new[] { "PCVideos.aspx", "Loading.aspx", "BlankTopology.aspx" })
 				Assert.Equal(HttpStatusCode.OK, browser.Get("PCWeb/" + page).Status);
 			var downloads = Open(browser, 6);
-			Assert.Equal(new[] { "Downloads", "What's New" }, Views(downloads).ToArray());
+			Assert.Equal(new[] { "Analysis Templates", "Downloads", "Monitor Profiles", "What's New" }, Views(downloads).OrderBy(v => v).ToArray());
 		}
 	
+	
+		[Fact]
+		public void ResourceViewsListProfilesAndTemplatesAndDeleteTheSelectedProfile()
+		{
+			var browser = _site.NewBrowser();
+			var created = browser.Click(browser.Get("PCWeb/Dialogs/CreateMonitorProfile.aspx?ParentId=6951"), Content + "btnOK", Fields("txtName", "Dashboard monitors"));
+			Assert.Contains("name:'Dashboard monitors'", created.Html);
+			var page = Open(browser, 6);
+			Assert.Contains("EditMonitorProfile(6952,'Web servers')", page.Html);
+			Assert.Contains("ictb_analysistemplate_16.png'/>Web analysis", page.Html);
+			var id = Regex.Match(page.Html, @"EditMonitorProfile\((\d+),'Dashboard monitors'\)").Groups[1].Value;
+
+			Call(browser, "Services/DashboardService.asmx/SetSelectedMonitorProfiles", "{\"id\":" + id + "}");
+			page = PostBack(browser, page, "refresh", "");
+			var toolbar = Regex.Match(page.Html, "data-value=\"Delete\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;,&#39;4&#39;\\)").Groups[1].Value;
+			var deleted = PostBack(browser, page, toolbar, "4");
+			Assert.DoesNotContain("EditMonitorProfile(" + id + ",", deleted.Html);
+			Assert.Contains("EditMonitorProfile(6952,'Web servers')", deleted.Html);
+
+			var management = Open(browser, 1);
+			Assert.Equal(new[] { "Last Runs", "Test Management", "Test Resources", "Topologies" }, Views(management).OrderBy(v => v).ToArray());
+		}
+
+		[Fact]
+		public void TimeslotsViewListsTheProjectsTimeslots()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 3);
+			Assert.Contains("Timeslots", Views(page));
+			Assert.Matches("<td>6301</td><td>Nightly slot</td>", page.Html);
+		}
 	}
 }

@@ -15,16 +15,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
 	{
 	}
 
-	/// <summary>The session's page settings.</summary>
-	public static class TypedSession
-	{
-		public enum PageSettingsType
-		{
-			Grid,
-			Columns
-		}
-	}
-
 	public abstract partial class iPCViewControl
 	{
 		/// <summary>The view (web part) that shows the control, or null when the control is not on the dashboard.</summary>
@@ -35,7 +25,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
 				var control = Parent;
 				while (control != null && !(control is BasePCItem))
 					control = control.Parent;
-				return control as BasePCItem;
+				// Loaded through the dashboard, which hands the view its refresh.
+				var part = control as BasePCItem;
+				return part == null || IPC == null ? part : IPC.LoadWebPart(part.WebPartID) ?? part;
 			}
 		}
 

@@ -157,6 +157,9 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         /// <summary>One demand per host the timeslot holds (its purposes), with the host that the lab gave it while the timeslot is open or its run runs.</summary>
         public IEnumerable<IReservationDemand> GetReservationDemands(int reservationId)
         {
+            // No timeslot selected (0 or below): no demands.
+            if (reservationId <= 0)
+                return new List<IReservationDemand>();
             lock (StandInData.Sync)
             {
                 var reservation = DialogsData.Data.Reservations.FirstOrDefault(r => r.Id == reservationId);
