@@ -238,5 +238,21 @@ namespace UserSite.Tests
 			Assert.Contains("Timeslots", Views(page));
 			Assert.Matches("<td>6301</td><td>Nightly slot</td>", page.Html);
 		}
+	
+		[Fact]
+		public void TrendAndProductionAnalysisReportsAreOpenedForTheirPages()
+		{
+			var browser = _site.NewBrowser();
+			var analysis = Open(browser, 4);
+			Assert.Equal(new[] { "Trend Reports", "Production Analysis Flow" }, Views(analysis).ToArray());
+			Assert.Contains("updatePALFlowStep(this, 2)", analysis.Html);
+			// The flow's step the user picks is the selected one: it is no longer offered.
+			var step = PostBack(browser, analysis, "", "", "hidPALFlowStepIndex", "2");
+			Assert.DoesNotContain("updatePALFlowStep(this, 2)", step.Html);
+			Assert.Contains("updatePALFlowStep(this, 3)", step.Html);
+			Assert.Equal("{\"d\":[\"1\",\"Release trend\",\"8401\"]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":8401,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
+			Assert.Equal("{\"d\":[\"0\",null,null]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":1,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
+			Assert.Equal("{\"d\":[\"1\",\"Weekly report\",\"6981\"]}", Call(browser, "PCWeb/Default.aspx/ViewPALReport", "{\"reportID\":6981,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false,\"isFromDLT\":false}").Html);
+		}
 	}
 }

@@ -95,8 +95,23 @@ namespace IXVEVO.PC.Web.Presentation.Layout
         }
     }
 
+    /// <summary>A step of the production analysis flow: its name, what it is for and its icon.</summary>
+    public partial class FlowStep
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string Icon { get; set; }
+    }
+
     public partial class PCWebItemHelper
     {
+        /// <summary>The production analysis flow's steps by id, in their order.</summary>
+        public SortedDictionary<int, FlowStep> PALFlowSteps
+        {
+            get { return new SortedDictionary<int, FlowStep>(PerspectivesSeed.Data.FlowSteps.ToDictionary(f => f.ID)); }
+        }
+
         /// <summary>The views by item type id.</summary>
         public Dictionary<string, PCWebItem> PCWebItems
         {
@@ -108,6 +123,7 @@ namespace IXVEVO.PC.Web.Presentation.Layout
     {
         public List<PCWebItem> Views = new List<PCWebItem>();
         public List<TemplateViews> Templates = new List<TemplateViews>();
+        public List<FlowStep> FlowSteps = new List<FlowStep>();
 
         public class TemplateViews
         {
