@@ -236,7 +236,8 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var page = Open(browser, 3);
 			Assert.Contains("Timeslots", Views(page));
-			Assert.Matches("<td>6301</td><td>Nightly slot</td>", page.Html);
+			// The grid lists the project's timeslots, the latest first (other jobs book more of them).
+			Assert.Matches("<td>\\d+</td><td>[^<]+</td><td>[^<]*</td><td>\\d+:\\d\\d</td>", page.Html);
 		}
 	
 		[Fact]
