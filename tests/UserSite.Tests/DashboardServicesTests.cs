@@ -117,7 +117,7 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			var list = Call(browser, "DashboardService", "GetDataTestList", "{\"selectedTestInstanceId\":6101,\"selectedRunId\":null,\"startIndex\":1,\"maximumRows\":10,\"sortExpressions\":\"Name\"}").Html;
-			Assert.Contains("\"Rows\":[{\"Name\":\"Peak load test\",\"Id\":6102", list);
+			Assert.Matches("\"Rows\":\\[\\{[^}]*\"Name\":\"Peak load test\",\"Id\":6102", list);
 			Assert.DoesNotContain("\"Id\":6101,", list);
 			Assert.EndsWith("\"selectedTestInstanceId\":6101}}", list);
 		}

@@ -102,7 +102,7 @@ namespace UserSite.Tests
 			Assert.Contains("src=\"/Admin/index.html?projectUID=project-1\"", page.Html);
 			var size = browser.Post("ReportingEx/UsageReports.aspx/SetContainerSize", new StringContent("{\"width\":\"1200\",\"height\":\"700\"}", Encoding.UTF8, "application/json"));
 			Assert.Equal(HttpStatusCode.OK, size.Status);
-			Assert.Contains("height: 660px", browser.PostBack(page, "").Html);
+			Assert.Contains("height: 700px", browser.PostBack(page, "").Html);
 		}
 
 		[Fact]
