@@ -22,21 +22,29 @@
             <telerik:RadToolBar ID="toolbar" runat="server" OnButtonClick="OnToolbarButtonClick">
                 <Items>
                     <telerik:RadToolBarButton Text="Add" CommandName="Add" />
-                    <telerik:RadToolBarButton Text="Rename" CommandName="Rename" />
                     <telerik:RadToolBarButton Text="Edit" CommandName="Edit" />
-                    <telerik:RadToolBarButton Text="Duplicate" CommandName="Duplicate" />
-                    <telerik:RadToolBarButton Text="Delete" CommandName="Delete" />
                     <telerik:RadToolBarButton Text="Import" CommandName="Import" PostBack="false" />
+                    <telerik:RadToolBarButton Text="Duplicate" CommandName="Duplicate" />
+                    <telerik:RadToolBarButton Text="Rename" CommandName="Rename" />
+                    <telerik:RadToolBarButton Text="Delete" CommandName="Delete" />
                 </Items>
             </telerik:RadToolBar>
             <telerik:RadGrid ID="gridLocations" runat="server" AutoGenerateColumns="false" AllowMultiRowSelection="true" OnNeedDataSource="GridViewControl_NeedDataSource"
-                OnItemCreated="GridViewControl_ItemCreated" OnItemCommand="GridViewControl_ItemCommand" OnSelectedIndexChanged="GridViewControl_SelectedIndexChanged">
+                OnItemCreated="GridViewControl_ItemCreated" OnItemCommand="GridViewControl_ItemCommand" OnUpdateCommand="GridViewControl_Command" OnSelectedIndexChanged="GridViewControl_SelectedIndexChanged">
                 <ClientSettings><Selecting AllowRowSelect="true" /></ClientSettings>
                 <MasterTableView DataKeyNames="ID">
                     <Columns>
                         <telerik:GridTemplateColumn UniqueName="SelectionColumn"><HeaderTemplate><asp:CheckBox ID="chkAll" runat="server" /></HeaderTemplate></telerik:GridTemplateColumn>
-                        <telerik:GridBoundColumn UniqueName="Name" DataField="Name" HeaderText="Name" />
-                        <telerik:GridBoundColumn UniqueName="Description" DataField="Description" HeaderText="Description" />
+                        <telerik:GridTemplateColumn UniqueName="Icon" />
+                        <telerik:GridBoundColumn UniqueName="ID" DataField="ID" HeaderText="ID" />
+                        <telerik:GridTemplateColumn UniqueName="Name" DataField="Name" HeaderText="Name">
+                            <ItemTemplate><%# Eval("Name") %></ItemTemplate>
+                            <EditItemTemplate><asp:TextBox ID="txtNewName" runat="server" Text='<%# Eval("Name") %>' /></EditItemTemplate>
+                        </telerik:GridTemplateColumn>
+                        <telerik:GridTemplateColumn UniqueName="Description" DataField="Description" HeaderText="Description">
+                            <ItemTemplate><%# Eval("Description") %></ItemTemplate>
+                            <EditItemTemplate><asp:TextBox ID="txtNewDescription" runat="server" Text='<%# Eval("Description") %>' /></EditItemTemplate>
+                        </telerik:GridTemplateColumn>
                     </Columns>
                 </MasterTableView>
             </telerik:RadGrid>

@@ -201,6 +201,9 @@ namespace Telerik.Web.UI
             _old = shown == SelectedIndex ? new[] { Text, SelectedValue } : new[] { Items[shown].Text, Items[shown].Value };
             bool changed = false;
             string posted = values[postDataKey];
+            // A template's hidden field is where the client writes the value chosen in the template (a tree's node).
+            if (ItemTemplate != null)
+                return _selectionChanged = posted != null && posted != (SelectedItem == null ? "" : SelectedItem.PostValue);
             if (posted != null)
             {
                 int index = -1;
