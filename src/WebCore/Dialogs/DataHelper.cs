@@ -24,5 +24,12 @@ namespace IXVEVO.PC.Web.UI.UserSite
 					table.Rows.Add(properties.Select(p => p.GetValue(item, null) ?? DBNull.Value).ToArray());
 			return table;
 		}
+
+		/// <summary>As GetDataTableFromCollection, for the items of an array (its element type's properties).</summary>
+		public DataTable GetDataTableFromIList(Array items)
+		{
+			var method = typeof(DataHelper).GetMethod("GetDataTableFromCollection").MakeGenericMethod(items.GetType().GetElementType());
+			return (DataTable)method.Invoke(this, new object[] { items });
+		}
 	}
 }
