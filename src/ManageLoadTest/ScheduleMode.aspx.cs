@@ -7,6 +7,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            scheduleModeControl.SetSchedulerDataModel(LoadTestObject.Scheduler.LTSchedulerData);
+            infoControl.SetSchedulerDataModel(LoadTestObject.Scheduler.LTSchedulerData);
             // Events
             scheduleModeControl.RunModeChanged += scheduleModeControl_RunModeChanged;
             scheduleModeControl.GroupSchedulerSelected += scheduleModeControl_GroupSchedulerSelected;
