@@ -36,14 +36,13 @@
                     <Columns>
                         <telerik:GridTemplateColumn UniqueName="SelectionColumn"><HeaderTemplate><asp:CheckBox ID="chkAll" runat="server" /></HeaderTemplate></telerik:GridTemplateColumn>
                         <telerik:GridTemplateColumn UniqueName="Icon" />
-                        <telerik:GridBoundColumn UniqueName="ID" DataField="ID" HeaderText="ID" />
-                        <telerik:GridTemplateColumn UniqueName="Name" DataField="Name" HeaderText="Name">
-                            <ItemTemplate><%# Eval("Name") %></ItemTemplate>
-                            <EditItemTemplate><asp:TextBox ID="txtNewName" runat="server" Text='<%# Eval("Name") %>' /></EditItemTemplate>
-                        </telerik:GridTemplateColumn>
-                        <telerik:GridTemplateColumn UniqueName="Description" DataField="Description" HeaderText="Description">
-                            <ItemTemplate><%# Eval("Description") %></ItemTemplate>
-                            <EditItemTemplate><asp:TextBox ID="txtNewDescription" runat="server" Text='<%# Eval("Description") %>' /></EditItemTemplate>
+                        <telerik:GridBoundColumn UniqueName="Name" DataField="Name" HeaderText="Name" />
+                        <telerik:GridBoundColumn UniqueName="Description" DataField="Description" HeaderText="Description" />
+                        <telerik:GridTemplateColumn UniqueName="EditColumn">
+                            <EditItemTemplate>
+                                <asp:TextBox ID="txtNewName" runat="server" Text='<%# Eval("Name") %>' />
+                                <asp:TextBox ID="txtNewDescription" runat="server" Text='<%# Eval("Description") %>' />
+                            </EditItemTemplate>
                         </telerik:GridTemplateColumn>
                     </Columns>
                 </MasterTableView>

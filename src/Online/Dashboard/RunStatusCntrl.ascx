@@ -13,6 +13,7 @@
         <telerik:RadGrid ID="RunStatusRadGrid" runat="server" AutoGenerateColumns="false" AllowPaging="true"
             OnNeedDataSource="RunStatusRadGrid_NeedDataSource" OnItemCreated="RunStatusRadGrid_ItemCreated" OnItemDataBound="RunStatusRadGrid_ItemDataBound">
             <MasterTableView DataKeyNames="ItemName">
+                <PagerTemplate><asp:PlaceHolder ID="NumericPagerPlaceHolder" runat="server" /></PagerTemplate>
                 <Columns>
                 <telerik:GridBoundColumn UniqueName="ItemName" DataField="ItemName" HeaderText="Name" />
                 <telerik:GridBoundColumn UniqueName="Down" DataField="Down" HeaderText="Down" />
