@@ -201,9 +201,9 @@ namespace Telerik.Web.UI
             _old = shown == SelectedIndex ? new[] { Text, SelectedValue } : new[] { Items[shown].Text, Items[shown].Value };
             bool changed = false;
             string posted = values[postDataKey];
-            // A template's hidden field is where the client writes the value chosen in the template (a tree's node).
-            if (ItemTemplate != null)
-                return _selectionChanged = posted != null && posted != (SelectedItem == null ? "" : SelectedItem.PostValue);
+            // A template's hidden field is where the client writes the value chosen in the template (a tree's node): a value
+            // other than the one rendered is a change, whether or not an item has it.
+            bool templateChange = ItemTemplate != null && posted != null && posted != (SelectedItem == null ? "" : SelectedItem.PostValue);
             if (posted != null)
             {
                 int index = -1;
@@ -221,8 +221,8 @@ namespace Telerik.Web.UI
                     if (c != Items[i].Checked) { Items[i].Checked = c; _changedChecks.Add(Items[i]); }
                 }
             }
-            _selectionChanged = changed;
-            return changed || _changedChecks.Count > 0;
+            _selectionChanged = changed || templateChange;
+            return _selectionChanged || _changedChecks.Count > 0;
         }
 
         public void RaisePostDataChangedEvent()

@@ -344,13 +344,7 @@ namespace Telerik.Web.UI
             if (_restoreCount < 0) return;
             int count = _restoreCount;
             _restoreCount = -1;
-            CreateItems(count, i => new object[] { null, i, _restoreSelected.Contains(i), _restoreEdit.Contains(i) }, null);
-            for (int i = 0; i < count && i < _restoreKeys.Length; i++)
-            {
-                var keys = (object[])_restoreKeys[i];
-                var item = _master.Table.Rows.OfType<GridDataItem>().First(d => d.ItemIndex == i);
-                for (int k = 0; k < keys.Length && k < _master.DataKeyNames.Length; k++) item.Keys[_master.DataKeyNames[k]] = keys[k];
-            }
+            CreateItems(count, i => new object[] { null, i, _restoreSelected.Contains(i), _restoreEdit.Contains(i), i < _restoreKeys.Length ? _restoreKeys[i] : null }, null);
         }
 
         /// <summary>Creates the rows; row data is {dataItem, dataSetIndex, selected, edit}.</summary>
@@ -374,6 +368,9 @@ namespace Telerik.Web.UI
                 {
                     Selected = (bool)r[2], Edit = (bool)r[3]
                 };
+                // Rows rebuilt from view state have their data keys before ItemCreated.
+                var keys = r.Length > 4 ? r[4] as object[] : null;
+                for (int k = 0; keys != null && k < keys.Length && k < _master.DataKeyNames.Length; k++) item.Keys[_master.DataKeyNames[k]] = keys[k];
                 AddItem(item, columns, r[0]);
             }
             if (count == 0) AddItem(new GridNoRecordsItem(_master), columns, null);

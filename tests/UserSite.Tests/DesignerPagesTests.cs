@@ -90,7 +90,7 @@ namespace UserSite.Tests
 			var dialog = browser.Get(Designer + "NetworkVirtualizationImportLocations.aspx?testID=7001");
 			dialog = browser.PostBack(browser.PostBack(dialog, tree, "Expand:0"), tree, "Expand:0_0");
 			dialog = browser.PostBack(dialog, tree, "Click:0_0_0");
-			dialog = browser.PostBack(dialog, Content + "SelectTestSetTree$ComboTree", "", Fields(Content + "SelectTestSetTree$ComboTree", "Nightly set"));
+			dialog = browser.PostBack(dialog, Content + "SelectTestSetTree$ComboTree", "", Fields(Content + "SelectTestSetTree$ComboTree", "6002"));
 			Assert.Contains("<td>201</td><td>Nightly load test</td>", dialog.Html);
 			dialog = browser.PostBack(dialog, Content + "gridTests", "Select:0");
 			Assert.Contains("<td>Remote office</td><td>slow link</td>", dialog.Html);
