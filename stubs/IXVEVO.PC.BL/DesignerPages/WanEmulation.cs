@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Script.Serialization;
 
 namespace IXVEVO.PC.BL.OFW { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.LoadTest.Aggregator.PCModelDataManipulators { internal static class NamespaceAnchor { } }
@@ -25,6 +26,8 @@ namespace IXVEVO.PC.LTOM.Model
 	{
 		private WANEmulationSettings _wanEmulation;
 
+		/// <summary>Not part of the host as the test service sends it.</summary>
+		[ScriptIgnore]
 		public WANEmulationSettings WANEmulation
 		{
 			get { return _wanEmulation ?? (_wanEmulation = new WANEmulationSettings { HostName = Name, LocationName = "", ConfigurationXML = "", EmulationXML = "" }); }
