@@ -385,7 +385,7 @@ namespace Telerik.Web.UI
             item.ID = "r" + _master.Table.Rows.Count;
             foreach (var column in columns)
             {
-                var cell = item is GridHeaderItem ? new TableHeaderCell() : new TableCell();
+                var cell = item is GridHeaderItem ? (TableCell)new GridTableHeaderCell() : new GridTableCell();
                 item.Cells.Add(cell);
                 if (item is GridFilteringItem && column.AllowFiltering && !column.IsStructure && !(column is GridClientSelectColumn))
                 {
@@ -399,11 +399,12 @@ namespace Telerik.Web.UI
                 else column.InitializeCell(cell, item);
             }
             _master.Table.Rows.Add(item);
+            // A bound row has its data keys before ItemCreated, as a rebuilt one does.
+            if (dataItem != null)
+                foreach (var key in _master.DataKeyNames) ((GridEditableItem)item).Keys[key] = SafeEval(dataItem, key);
             ItemCreated?.Invoke(this, new GridItemEventArgs(item));
             if (dataItem == null) return;
             item.DataItem = dataItem;
-            var editable = (GridEditableItem)item;
-            foreach (var key in _master.DataKeyNames) editable.Keys[key] = SafeEval(dataItem, key);
             for (int i = 0; i < columns.Length; i++) columns[i].BindCell(item.Cells[i], item, dataItem);
             item.DataBind();
             ItemDataBound?.Invoke(this, new GridItemEventArgs(item));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -18,7 +19,7 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
-		public void RunDashboardShowsTheRunsToolbarAndVusersAndSwitchesTabs()
+		public void RunDashboardSwitchesToTheVusersByStateAndStopsVusersOfAGroupFromItsMenu()
 		{
 			var browser = _site.NewBrowser();
 			var start = browser.Get("PCWeb/Dialogs/StartRun.aspx?loadTestId=201&id=6101");
@@ -30,8 +31,29 @@ namespace UserSite.Tests
 			Assert.Contains("Stop run", page.Html);
 			Assert.Contains("RunStatusRadGrid", page.Html);
 			Assert.Contains("doFilterGraphs(", page.Html);
-			var groups = browser.PostBack(page, Content + "RunManagerControl$MainToolBarCntrl$MainToolBar", "12");
+			const string toolbar = Content + "RunManagerControl$MainToolBarCntrl$MainToolBar";
+			var groups = browser.PostBack(page, toolbar, "12");
 			Assert.Contains("tabClickActions();", groups.Html);
+			for (var i = 0; i < 30 && (Cell(groups, "RUN") == "0" || Cell(groups, "RUN") == ""); i++, Thread.Sleep(1000))
+				groups = browser.PostBack(groups, toolbar, "12");
+			var running = int.Parse(Cell(groups, "RUN"));
+			Assert.True(running > 3);
+			var menu = Content + "RunManagerControl$VusersContextMenu$";
+			var stopped = browser.Click(groups, menu + "btnStateActionsOK", new Dictionary<string, string>
+			{
+				{ menu + "hidSelectedAction", "Stop" }, { menu + "txtStop", "3" },
+				{ Content + "RunManagerControl$RunStatus$hidSelectedGroup", "login_users" }, { Content + "RunManagerControl$RunStatus$hidSelectedColumn", "RUN" }
+			});
+			var refreshed = browser.PostBack(stopped, toolbar, "12");
+			Assert.Equal((running - 3).ToString(), Cell(refreshed, "RUN"));
+			Assert.Equal("3", Cell(refreshed, "STOPPED"));
+		}
+
+		/// <summary>The group login_users' count in the Vusers grid's column.</summary>
+		private static string Cell(Page page, string column)
+		{
+			var row = Regex.Match(page.Html, ">login_users</td>(.*?)</tr>", RegexOptions.Singleline).Groups[1].Value;
+			return Regex.Match(row, "Column=\"" + column + "\"[^>]*>(\\d+)<").Groups[1].Value;
 		}
 	}
 }
