@@ -344,13 +344,7 @@ namespace Telerik.Web.UI
             if (_restoreCount < 0) return;
             int count = _restoreCount;
             _restoreCount = -1;
-            CreateItems(count, i => new object[] { null, i, _restoreSelected.Contains(i), _restoreEdit.Contains(i) }, null);
-            for (int i = 0; i < count && i < _restoreKeys.Length; i++)
-            {
-                var keys = (object[])_restoreKeys[i];
-                var item = _master.Table.Rows.OfType<GridDataItem>().First(d => d.ItemIndex == i);
-                for (int k = 0; k < keys.Length && k < _master.DataKeyNames.Length; k++) item.Keys[_master.DataKeyNames[k]] = keys[k];
-            }
+            CreateItems(count, i => new object[] { null, i, _restoreSelected.Contains(i), _restoreEdit.Contains(i), i < _restoreKeys.Length ? _restoreKeys[i] : null }, null);
         }
 
         /// <summary>Creates the rows; row data is {dataItem, dataSetIndex, selected, edit}.</summary>
@@ -374,6 +368,9 @@ namespace Telerik.Web.UI
                 {
                     Selected = (bool)r[2], Edit = (bool)r[3]
                 };
+                // Rows rebuilt from view state have their data keys before ItemCreated.
+                var keys = r.Length > 4 ? r[4] as object[] : null;
+                for (int k = 0; keys != null && k < keys.Length && k < _master.DataKeyNames.Length; k++) item.Keys[_master.DataKeyNames[k]] = keys[k];
                 AddItem(item, columns, r[0]);
             }
             if (count == 0) AddItem(new GridNoRecordsItem(_master), columns, null);
@@ -388,7 +385,7 @@ namespace Telerik.Web.UI
             item.ID = "r" + _master.Table.Rows.Count;
             foreach (var column in columns)
             {
-                var cell = item is GridHeaderItem ? new TableHeaderCell() : new TableCell();
+                var cell = item is GridHeaderItem ? (TableCell)new GridTableHeaderCell() : new GridTableCell();
                 item.Cells.Add(cell);
                 if (item is GridFilteringItem && column.AllowFiltering && !column.IsStructure && !(column is GridClientSelectColumn))
                 {
@@ -402,11 +399,12 @@ namespace Telerik.Web.UI
                 else column.InitializeCell(cell, item);
             }
             _master.Table.Rows.Add(item);
+            // A bound row has its data keys before ItemCreated, as a rebuilt one does.
+            if (dataItem != null)
+                foreach (var key in _master.DataKeyNames) ((GridEditableItem)item).Keys[key] = SafeEval(dataItem, key);
             ItemCreated?.Invoke(this, new GridItemEventArgs(item));
             if (dataItem == null) { if (item is GridFooterItem) ItemDataBound?.Invoke(this, new GridItemEventArgs(item)); return; }
             item.DataItem = dataItem;
-            var editable = (GridEditableItem)item;
-            foreach (var key in _master.DataKeyNames) editable.Keys[key] = SafeEval(dataItem, key);
             for (int i = 0; i < columns.Length; i++) columns[i].BindCell(item.Cells[i], item, dataItem);
             item.DataBind();
             ItemDataBound?.Invoke(this, new GridItemEventArgs(item));
