@@ -27,11 +27,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             // Exposes the splitter's client id to PALHomeScreen.js as a global variable.
             ScriptManager.RegisterClientScriptBlock(Page, typeof(object), Guid.NewGuid().ToString(), "var PALHomeScreenMainSplitterId = '" + RadSplitterTreeVsPreview.ClientID + "';", true);
             PageHeaderManager.RegisterJavascriptInclude(this.Page, "PALHomeScreen.js", this.ResolveUrl("~/PCWEB/PALHomeScreen.js"));
+            UpdateViewHeight();
         }
 
         /// <summary>
-        /// Keeps the splitter, the tree and the preview height in step with ViewHeight. It is not
-        /// called anywhere in this class.
+        /// Keeps the splitter, the tree and the preview height in step with ViewHeight.
         /// </summary>
         private void UpdateViewHeight()
         {

@@ -23,6 +23,7 @@ namespace IXVEVO.PC.Web.UI.Personalization
 		OnlineGraph,
 		PAL,
 		PALWorkloadView,
+		PAL_ReportSelection,
 		Polling,
 		PrintSettings,
 		Reports,

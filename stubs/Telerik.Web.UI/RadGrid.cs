@@ -464,6 +464,7 @@ namespace Telerik.Web.UI
                 string v = Convert.ToString(SafeEval(o, t.Item1), CultureInfo.CurrentCulture);
                 return t.Item3 ? string.Equals(v, t.Item2, StringComparison.OrdinalIgnoreCase) : v.IndexOf(t.Item2, StringComparison.OrdinalIgnoreCase) >= 0;
             })).ToList();
+            result = WithSelfHierarchy(result, data);
             if (!string.IsNullOrEmpty(SortField) && SortOrder != GridSortOrder.None)
             {
                 var sorted = result.OrderBy(o => SafeEval(o, SortField) as IComparable ?? Convert.ToString(SafeEval(o, SortField)), Comparer<IComparable>.Create((a, b) => a == null ? (b == null ? 0 : -1) : b == null ? 1 : a.CompareTo(b)));

@@ -8,12 +8,6 @@ namespace IXVEVO.PC.Web.UI.ContentProvider
 	{
 	}
 }
-namespace IXVEVO.PC.Web.UI.UserSite.PAL
-{
-	public class PALPlanTree : System.Web.UI.UserControl
-	{
-	}
-}
 namespace IXVEVO.PC.Web.UI.UserSite.Downloads
 {
 	public class DownloadsControl : System.Web.UI.UserControl

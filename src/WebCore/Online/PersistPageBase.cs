@@ -24,6 +24,12 @@ namespace IXVEVO.PC.Web.UI
 			get { return -1; }
 		}
 
+		/// <summary>True when the page's personalization is the same for every user.</summary>
+		public virtual bool IsGlobalPersonaliztion
+		{
+			get { return false; }
+		}
+
 		public UserPersonalization EntitySettings
 		{
 			get { return IsGlobalAspect ? TypedSession.UserSettings : TypedSession.GetEntitySettings(EntityID); }

@@ -55,7 +55,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     public partial class Presenter
     {
         /// <summary>The id of the root folder of the dashboard's trees.</summary>
-        public const int ROOT_FOLDER_ID = 0;
+        public const int ROOT_FOLDER_ID = 1000;
 
         public HostState GetHostState(int hostId)
         {

@@ -104,7 +104,7 @@ namespace IXVEVO.PC.Web.Presentation.Api
         IPALItem SelectedDataSet { get; }
         int SelectedDataSetId { get; set; }
         /// <summary>Adds a folder beside the selected data set (or in the selected folder).</summary>
-        void AddNewDataSetFolder(string name, string description);
+        int AddNewDataSetFolder(string name, string description);
         void EditSelectedPALDataSet(string name, string description);
         bool IsDataSetNameExist(string name, int parentId, bool isNode);
         /// <summary>Makes the data-set tree reload.</summary>
@@ -116,7 +116,7 @@ namespace IXVEVO.PC.Web.Presentation.Api
         IPALItem SelectedReport { get; }
         int SelectedReportId { get; set; }
         IPALItem GetReport(int id);
-        void AddNewReportFolder(string name, string description);
+        int AddNewReportFolder(string name, string description);
         void EditSelectedPALReport(string name, string description);
         bool IsReportNameExist(string name, int parentId);
         /// <summary>Copies the selected report beside it under the new name; the copy's id.</summary>
@@ -173,9 +173,9 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             get { return Find(DialogsData.Data.PALDataSets, _selectedDataSetId); }
         }
 
-        public void AddNewDataSetFolder(string name, string description)
+        public int AddNewDataSetFolder(string name, string description)
         {
-            AddFolder(DialogsData.Data.PALDataSets, _selectedDataSetId, name, description);
+            return AddFolder(DialogsData.Data.PALDataSets, _selectedDataSetId, name, description);
         }
 
         public void EditSelectedPALDataSet(string name, string description)
@@ -209,9 +209,9 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             return Find(DialogsData.Data.PALReports, id);
         }
 
-        public void AddNewReportFolder(string name, string description)
+        public int AddNewReportFolder(string name, string description)
         {
-            AddFolder(DialogsData.Data.PALReports, _selectedReportId, name, description);
+            return AddFolder(DialogsData.Data.PALReports, _selectedReportId, name, description);
         }
 
         public void EditSelectedPALReport(string name, string description)
@@ -269,14 +269,16 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         }
 
         /// <summary>A folder in the selected folder, or beside the selected item.</summary>
-        private static void AddFolder(List<PalItemRecord> items, int selectedId, string name, string description)
+        private static int AddFolder(List<PalItemRecord> items, int selectedId, string name, string description)
         {
             lock (StandInData.Sync)
             {
                 var selected = items.FirstOrDefault(i => i.Id == selectedId);
                 if (selected == null)
                     throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Item {0} was not found.", selectedId));
-                items.Add(new PalItemRecord { Id = StandInData.NewId(), ParentId = selected.IsNode ? selected.ParentId : selected.Id, Name = name, Description = description });
+                var folder = new PalItemRecord { Id = StandInData.NewId(), ParentId = selected.IsNode ? selected.ParentId : selected.Id, Name = name, Description = description };
+                items.Add(folder);
+                return folder.Id;
             }
         }
 
