@@ -98,7 +98,7 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			var page = OpenAnalysis(browser);
-			Assert.Contains("Production week 1</td><td>6971</td>", page.Html);
+			Assert.Contains("Production week 1</a></td><td>6971</td>", page.Html);
 			Assert.Contains("Production Analysis Home", page.Html);
 
 			var folder = NewFolder(browser, ref page, "PALDataSetsTree", "Staging");

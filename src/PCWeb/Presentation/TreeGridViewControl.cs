@@ -890,9 +890,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
             {
                 if (_presenter == null)
                 {
-                    // Read from the session on first use and then kept in the field; this stays
-                    // null when the session holds no presenter.
-                    _presenter = HttpContext.Current.Session[iPCPresenterKey] as IPresenter;
+                    // Read from the session on first use (created there when the session holds
+                    // none yet, as in the dialogs that host the trees) and then kept in the field.
+                    _presenter = IXVEVO.PC.Web.UI.UserSite.TypedSession.iPCPresenter;
                 }
                 return _presenter;
             }
