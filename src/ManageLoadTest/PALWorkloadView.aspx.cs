@@ -99,7 +99,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
 
                 // add control
                 Control control = Page.LoadControl("~/PAL/Views/TrafficView.ascx");
-                control.ID = "PALViewControl";
+                control.ID = PAL.Default.ConstTabs.DesignLoadTest.ToString();
                 ControlPlaceHolder.Controls.Add(control);
                 control.Visible = true;
                 IList<string> workloadTips = ((PAL.Views.TrafficView)control).View.GetWorkloadTips();

@@ -615,9 +615,11 @@ namespace Telerik.Web.UI
                     editable.Edit = false;
                     break;
                 case UpdateCommandName:
+                    // Left before the handler runs, so that a handler that rebinds gets the row out of edit mode.
+                    if (editable != null) editable.Edit = false;
                     UpdateCommand?.Invoke(this, e);
+                    if (e.Canceled && editable != null) editable.Edit = true;
                     if (e.Canceled || editable == null) return;
-                    editable.Edit = false;
                     break;
                 case DeleteCommandName:
                     DeleteCommand?.Invoke(this, e);

@@ -54,7 +54,7 @@ namespace UserSite.Tests
 		/// <summary>The grid's item index of the row with the id; -1 when no row has it.</summary>
 		private static int Row(Page page, string grid, string id)
 		{
-			var m = Regex.Match(page.Html, Regex.Escape(grid) + "\\$selected\" value=\"(\\d+)\" /></td><td>(?:(?!</tr>).)*?</td><td>" + id + "</td>", RegexOptions.Singleline);
+			var m = Regex.Match(page.Html, Regex.Escape(grid) + "\\$selected\" value=\"(\\d+)\"[^>]*></td><td>(?:(?!</tr>).)*?</td><td>" + id + "</td>", RegexOptions.Singleline);
 			return m.Success ? int.Parse(m.Groups[1].Value) : -1;
 		}
 
@@ -81,13 +81,17 @@ namespace UserSite.Tests
 			var first = NewFolder(browser, ref page, "PALReportsTree", "Quarterly");
 			var second = NewFolder(browser, ref page, "PALReportsTree", "Archive");
 			var grid = Uid(page, "PALReportsTree$treeGrid");
+			// The new folder goes into the selected one: Archive in Quarterly.
+			Assert.Equal(Row(page, grid, first) + 1, Row(page, grid, second));
 
-			page = browser.PostBack(page, grid, "RowDrop:" + Row(page, grid, second) + ":" + Row(page, grid, first));
-			Assert.Matches("&nbsp;Archive</td><td>" + second + "</td><td>" + first + "</td>", page.Html);
+			page = browser.PostBack(page, grid, "RowDrop:" + Row(page, grid, second) + ":" + Row(page, grid, "1000"));
+			Assert.True(Row(page, grid, second) < Row(page, grid, first));
+			page = browser.PostBack(page, grid, "RowDrop:" + Row(page, grid, first) + ":" + Row(page, grid, second));
+			Assert.Equal(Row(page, grid, second) + 1, Row(page, grid, first));
 
-			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, first));
+			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, second));
 			page = browser.PostBack(page, MenuUid(page, "View$toolbar"), "4");
-			Assert.Contains("removeTabByName(&#39;Quarterly", page.Html.Replace("'", "&#39;"));
+			Assert.Contains("removeTabByName(&#39;Archive", page.Html.Replace("'", "&#39;"));
 			Assert.Equal(-1, Row(page, grid, first));
 			Assert.Equal(-1, Row(page, grid, second));
 			Assert.NotEqual(-1, Row(page, grid, "6981"));
@@ -110,6 +114,7 @@ namespace UserSite.Tests
 			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, folder));
 			page = browser.PostBack(page, MenuUid(page, "View$toolbar"), "4");
 			Assert.Equal(-1, Row(page, grid, folder));
+			browser.PostBack(page, "");
 			Assert.DoesNotContain("\"Value\":\"" + folder + "\"", browser.Post("Services/PALDatasetsService.asmx/LoadPALDatasetsNodes", new StringContent("{\"node\":{\"Value\":\"1000\",\"Attributes\":{\"node-unique\":\"DatasetFolder:1000\"}},\"context\":{}}", Encoding.UTF8, "application/json")).Html);
 		}
 

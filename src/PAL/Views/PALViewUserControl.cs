@@ -75,7 +75,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
         {
             get
             {
-                return this.MyPAL.Presenter;
+                // In the test designer's workload view (DLT) the report's presenter is the page's.
+                return this.MyPAL != null ? this.MyPAL.Presenter : ((IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.PALWorkloadView)this.Page).Presenter;
             }
         }
 
@@ -96,7 +97,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 {
                     // Loaded by this control's ID; may stay null, in which case IsFromDLT reports
                     // true and the lazy load is retried on each access.
-                    this._currentWebPart = this.MyPAL.LoadWebPart(this.ID);
+                    this._currentWebPart = this.MyPAL == null ? null : this.MyPAL.LoadWebPart(this.ID);
                 }
 
                 return this._currentWebPart;
