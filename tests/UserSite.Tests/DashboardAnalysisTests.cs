@@ -140,14 +140,49 @@ namespace UserSite.Tests
 			Assert.Contains("[\"1\",\"Weekly report\",\"6981\"]", result.Html);
 		}
 
+		/// <summary>A new report of the application 6991 made while data set 6971 is selected, with or without it; its id.</summary>
+		private static string NewReport(Browser browser, string name, bool withDataSet)
+		{
+			browser.Post("Services/DashboardService.asmx/SetPALDataSetReport", new StringContent("{\"id\":6971}", Encoding.UTF8, "application/json"));
+			var page = browser.Get("PAL/CreateNewReport.aspx" + (withDataSet ? "?WithDS=1" : ""));
+			var created = browser.Click(page, Content + "btnCreate", Fields("txtReportName", name, Content + "RadComboBoxApplication", "6991"));
+			var id = Regex.Match(created.Html, @"Close\(\{ 'ReportId': (\d+) \}\)").Groups[1].Value;
+			Assert.NotEqual("", id);
+			return id;
+		}
+
 		[Fact]
-		public void SelectDataOffersOnlyDataSetsNotInTheReport()
+		public void SelectDataAddsTheChosenDataSetOnce()
 		{
 			var browser = _site.NewBrowser();
-			var page = browser.Get("PAL/SelectData.aspx?ReportId=6981");
+			var id = NewReport(browser, "Select data report", false);
+			var page = browser.Get("PAL/SelectData.aspx?ReportId=" + id);
+			var grid = Regex.Match(page.Html, "name=\"(PALDataSetsTree\\$treeGrid)\\$rows\"").Groups[1].Value;
+			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, "1000"));
+			Assert.Equal("NothingSelected", browser.Click(page, "btnOK").Text("lblMessage"));
+			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, "6971"));
+			Assert.Contains("closeSelectDataWindow(1);", browser.Click(page, "btnOK").Html);
+
+			page = browser.Get("PAL/SelectData.aspx?ReportId=" + id);
 			Assert.Contains("Data Sets</td><td>1000</td>", page.Html);
 			Assert.DoesNotContain("Production week 1", page.Html);
-			Assert.Equal("NothingSelected", browser.Click(page, "btnOK").Text("lblMessage"));
+		}
+
+		[Fact]
+		public void ImportMappingMatchesDataSetsOfTheChosenReport()
+		{
+			var browser = _site.NewBrowser();
+			var id = NewReport(browser, "Import mapping report", true);
+			var page = browser.Get("PAL/Dialogs/ImportMapping.aspx?currentReport=" + id);
+			Assert.Contains("Weekly report", page.Html);
+			Assert.Contains("ChooseReportErr", browser.Click(page, Content + "btnOK", Fields(Content + "HidSelectedReportID", "-1")).Html);
+			Assert.Contains("SameReports", browser.PostBack(page, "", "", Fields(Content + "HidSelectedReportID", id, Content + "HidTridClicked", "1")).Html);
+
+			page = browser.PostBack(page, "", "", Fields(Content + "HidSelectedReportID", "6981", Content + "HidTridClicked", "1"));
+			Assert.Contains("ChosenReport", page.Html);
+			Assert.DoesNotContain("SameReports", page.Html);
+			Assert.Matches("<option value=\"8201\"[^>]*>8201 - Production week 1", page.Html);
+			Assert.Contains("DataSetsMappingErr", browser.Click(page, Content + "btnOK", Fields("cboImported", "8201")).Html);
 		}
 
 		[Fact]
@@ -165,17 +200,6 @@ namespace UserSite.Tests
 			view = browser.PostBack(view, Content + "toolbar", "0", Fields(Content + "HidSelectedReportID", "6981"));
 			Assert.Contains("% of the hits", view.Html);
 			Assert.Contains("% of the hits", browser.Get("ManageLoadTest/PALWorkloadView.aspx?testID=7001").Html);
-		}
-
-		[Fact]
-		public void ImportMappingRefusesTheReportItself()
-		{
-			var browser = _site.NewBrowser();
-			var page = browser.Get("PAL/Dialogs/ImportMapping.aspx?currentReport=6981");
-			Assert.Contains("Weekly report", page.Html);
-			Assert.Contains("ChooseReportErr", browser.Click(page, Content + "btnOK", Fields(Content + "HidSelectedReportID", "-1")).Html);
-			page = browser.PostBack(page, "", "", Fields(Content + "HidSelectedReportID", "6981", Content + "HidTridClicked", "1"));
-			Assert.Contains("SameReports", page.Html);
 		}
 	}
 }
