@@ -123,10 +123,10 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			var page = OpenAnalysis(browser);
-			Assert.Contains("Step_0", page.Html);
+			Assert.Contains("follow the steps above", page.Html);
 			Assert.Contains("updatePALFlowStep(this, 2)", page.Html);
 			page = browser.PostBack(page, "", "", Fields("hidPALFlowStepIndex", "2"));
-			Assert.DoesNotContain("Step_0", page.Html);
+			Assert.DoesNotContain("follow the steps above", page.Html);
 			Assert.DoesNotContain("updatePALFlowStep(this, 2)", page.Html);
 			Assert.Contains("updatePALFlowStep(this, 0)", page.Html);
 		}
@@ -159,7 +159,7 @@ namespace UserSite.Tests
 			var page = browser.Get("PAL/SelectData.aspx?ReportId=" + id);
 			var grid = Regex.Match(page.Html, "name=\"(PALDataSetsTree\\$treeGrid)\\$rows\"").Groups[1].Value;
 			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, "1000"));
-			Assert.Equal("NothingSelected", browser.Click(page, "btnOK").Text("lblMessage"));
+			Assert.Equal("Choose a data set or a run to add to the report.", browser.Click(page, "btnOK").Text("lblMessage"));
 			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, "6971"));
 			Assert.Contains("closeSelectDataWindow(1);", browser.Click(page, "btnOK").Html);
 
@@ -175,14 +175,14 @@ namespace UserSite.Tests
 			var id = NewReport(browser, "Import mapping report", true);
 			var page = browser.Get("PAL/Dialogs/ImportMapping.aspx?currentReport=" + id);
 			Assert.Contains("Weekly report", page.Html);
-			Assert.Contains("ChooseReportErr", browser.Click(page, Content + "btnOK", Fields(Content + "HidSelectedReportID", "-1")).Html);
-			Assert.Contains("SameReports", browser.PostBack(page, "", "", Fields(Content + "HidSelectedReportID", id, Content + "HidTridClicked", "1")).Html);
+			Assert.Contains("Choose the report to import from.", browser.Click(page, Content + "btnOK", Fields(Content + "HidSelectedReportID", "-1")).Html);
+			Assert.Contains("A report cannot import from itself", browser.PostBack(page, "", "", Fields(Content + "HidSelectedReportID", id, Content + "HidTridClicked", "1")).Html);
 
 			page = browser.PostBack(page, "", "", Fields(Content + "HidSelectedReportID", "6981", Content + "HidTridClicked", "1"));
-			Assert.Contains("ChosenReport", page.Html);
-			Assert.DoesNotContain("SameReports", page.Html);
+			Assert.Matches(@"from report 6981 \(\d+ mappings\)", page.Html);
+			Assert.DoesNotContain("A report cannot import from itself", page.Html);
 			Assert.Matches("<option value=\"8201\"[^>]*>8201 - Production week 1", page.Html);
-			Assert.Contains("DataSetsMappingErr", browser.Click(page, Content + "btnOK", Fields("cboImported", "8201")).Html);
+			Assert.Contains("Match at least two data sets.", browser.Click(page, Content + "btnOK", Fields("cboImported", "8201")).Html);
 		}
 
 		[Fact]
