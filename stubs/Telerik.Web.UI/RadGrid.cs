@@ -462,6 +462,7 @@ namespace Telerik.Web.UI
                 string v = Convert.ToString(SafeEval(o, t.Item1), CultureInfo.CurrentCulture);
                 return t.Item3 ? string.Equals(v, t.Item2, StringComparison.OrdinalIgnoreCase) : v.IndexOf(t.Item2, StringComparison.OrdinalIgnoreCase) >= 0;
             })).ToList();
+            result = WithSelfHierarchy(result, data);
             if (!string.IsNullOrEmpty(SortField) && SortOrder != GridSortOrder.None)
             {
                 var sorted = result.OrderBy(o => SafeEval(o, SortField) as IComparable ?? Convert.ToString(SafeEval(o, SortField)), Comparer<IComparable>.Create((a, b) => a == null ? (b == null ? 0 : -1) : b == null ? 1 : a.CompareTo(b)));
@@ -612,9 +613,11 @@ namespace Telerik.Web.UI
                     editable.Edit = false;
                     break;
                 case UpdateCommandName:
+                    // Left before the handler runs, so that a handler that rebinds gets the row out of edit mode.
+                    if (editable != null) editable.Edit = false;
                     UpdateCommand?.Invoke(this, e);
+                    if (e.Canceled && editable != null) editable.Edit = true;
                     if (e.Canceled || editable == null) return;
-                    editable.Edit = false;
                     break;
                 case DeleteCommandName:
                     DeleteCommand?.Invoke(this, e);
