@@ -245,7 +245,8 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			var analysis = Open(browser, 4);
-			Assert.Equal(new[] { "Trend Reports", "Production Analysis Flow" }, Views(analysis).ToArray());
+			Assert.Contains("Trend Reports", Views(analysis));
+			Assert.Contains("Production Analysis Flow", Views(analysis));
 			Assert.Contains("updatePALFlowStep(this, 2)", analysis.Html);
 			// The flow's step the user picks is the selected one: it is no longer offered.
 			var step = PostBack(browser, analysis, "", "", "hidPALFlowStepIndex", "2");

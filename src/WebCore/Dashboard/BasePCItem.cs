@@ -85,8 +85,14 @@ namespace IXVEVO.PC.Web.Presentation.Layout
 			get { return Title; }
 		}
 
-		/// <summary>Refreshes the view; the dashboard sets it from the presenter before each use.</summary>
-		public Action OnRefreshHandler { get; set; }
+		private Action _onRefreshHandler;
+
+		/// <summary>Refreshes the view; the dashboard sets it from the presenter, which gives it until then.</summary>
+		public Action OnRefreshHandler
+		{
+			get { return _onRefreshHandler ?? IXVEVO.PC.Web.UI.UserSite.TypedSession.iPCPresenter.GetRefreshMethod(ItemType); }
+			set { _onRefreshHandler = value; }
+		}
 
 		/// <summary>Tells the view's selection that the view goes.</summary>
 		public void OnDeleteHandler()

@@ -25,9 +25,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
 				var control = Parent;
 				while (control != null && !(control is BasePCItem))
 					control = control.Parent;
-				// Loaded through the dashboard, which hands the view its refresh.
-				var part = control as BasePCItem;
-				return part == null || IPC == null ? part : IPC.LoadWebPart(part.WebPartID) ?? part;
+				return control as BasePCItem;
 			}
 		}
 
