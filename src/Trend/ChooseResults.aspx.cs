@@ -443,7 +443,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
                 PublishedRunsManager.SaveReportRuns(ReportObject.ID, SelectedAnalyzedRuns, runIdx);
 
-                ReportObject.RunsData = Trending.Business.ReportManagement.ReportsManager.LoadReportRunsData(ReportObject.ID);
+                ReportObject.RunsData = IXVEVO.PC.Trending.Business.ReportManagement.ReportsManager.LoadReportRunsData(ReportObject.ID);
                 ReportObject.PublishingRuns = AnalyzedRunsManager.LoadReportPublishingRuns(ReportObject.ID);
             }
             catch (Exception e)

@@ -93,7 +93,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                     }
                 }
 
-                foreach (Trending.Business.TabManagment.Tab tabElem in ReportObject.Tabs)
+                foreach (IXVEVO.PC.Trending.Business.TabManagment.Tab tabElem in ReportObject.Tabs)
                 {
                     if (!_tabsByOrder.Contains(tabElem))
                     {
@@ -154,7 +154,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         public static string VISIBLE_TABS_USER_SETTINGS_KEY_PREFIX = "vt_";
        
-        private static readonly LT.Logger.ILTLogger _logger = LT.Logger.LTLogger.GetLogger(typeof(ExportPDF));
+        private static readonly IXVEVO.LT.Logger.ILTLogger _logger = IXVEVO.LT.Logger.LTLogger.GetLogger(typeof(ExportPDF));
 
         #region PageEvents
         protected void Page_Load(object sender, EventArgs e)

@@ -7,7 +7,7 @@ using IXVEVO.PC.Trending.Business.WebPartManagement;
 
 namespace IXVEVO.PC.Web.UI.UserSite.Trend
 {
-    public partial class ScalePicker : Trending.Presentation.TrendingUserControlBase
+    public partial class ScalePicker : IXVEVO.PC.Trending.Presentation.TrendingUserControlBase
     {
 
         /// <summary>

@@ -34,6 +34,7 @@ namespace IXVEVO.PC.Web.UI.Personalization
 		Tab,
 		TemplateData,
 		Trend,
+		Trend_Page,
 		TrendReports,
 		TrendsI,
 		TrendsI18N,

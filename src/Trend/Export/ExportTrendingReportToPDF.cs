@@ -889,7 +889,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend.Export
             ICollection<IXVEVO.PC.Trending.Business.MsrValueType> msrValueTypes = GetMsrValueTypes(webPart);
 
             DataTable dataBase;
-            if (webPartObject.ComparisonMode == Trending.Presentation.Layout.ComparisonMode.CompareToBase)
+            if (webPartObject.ComparisonMode == IXVEVO.PC.Trending.Presentation.Layout.ComparisonMode.CompareToBase)
             {
                 dataBase = TableViewManagement.CreateCompareToBaseTable(ReportObject, webPart.Measurements, msrValueTypes, webPartObject.IsColorTrends, webPartObject.ComparisionDiffMode, true, true);
             }

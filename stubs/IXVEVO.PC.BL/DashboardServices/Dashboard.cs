@@ -8,6 +8,7 @@ using IXVEVO.PC.Web.Model.Api;
 using IXVEVO.PC.Web.Presentation.Impl;
 using IXVEVO.PC.Web.Presentation.Layout;
 using IXVEVO.PC.Web.Presentation.Utils;
+using IXVEVO.PC.Web.Presentation.model;
 using Newtonsoft.Json;
 
 namespace IXVEVO.PC.BL.StandIn
@@ -364,7 +365,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         }
 
         /// <summary>The project's trend reports ("Name" column filter matches exactly).</summary>
-        public IEnumerable<ITrendReport> GetTrendReports
+        public IList<TrendReportAdapter> GetTrendReports
         {
             get
             {
@@ -373,7 +374,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 var project = Security.SSO.AppContext.Current.Project;
                 lock (StandInData.Sync)
                     return StandInData.Get<DashboardSeed>("dashboard").TrendReports.Where(t => t.Project == project && (string.IsNullOrEmpty(name) || t.Name == name))
-                        .Select(t => (ITrendReport)new TrendReport { Id = t.Id, Name = t.Name, Description = t.Description }).ToList();
+                        .Select(t => new TrendReportAdapter { Id = t.Id, Name = t.Name, Description = t.Description }).ToList();
             }
         }
 
@@ -530,7 +531,7 @@ namespace IXVEVO.PC.Web.Presentation.Api
     public partial interface ITrendingPresenter
     {
         void SetFilter(Filter filter, Dictionary<string, string> columnFilters);
-        IEnumerable<ITrendReport> GetTrendReports { get; }
+        IList<TrendReportAdapter> GetTrendReports { get; }
         void SetTrendReport(int id);
         void RemoveTrendReport(int id);
         void Refresh();

@@ -452,7 +452,8 @@ namespace IXVEVO.PC.Security.SSO
 		public enum Integration
 		{
 			PCSUserSite,
-			SIS23
+			SIS23,
+			QCJSSO
 		}
 
 		public static readonly SSOWrapper Instance = new SSOWrapper();

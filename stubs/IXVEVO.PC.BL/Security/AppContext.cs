@@ -45,6 +45,13 @@ namespace IXVEVO.PC.Security.SSO
             return (AppContext)MemberwiseClone();
         }
 
+        /// <summary>Without the setting, the server is this machine at the address the site is reached at.</summary>
+        private static string ServerAddress()
+        {
+            var request = HttpContext.Current == null ? null : HttpContext.Current.Request;
+            return request == null ? string.Empty : request.Url.GetLeftPart(UriPartial.Authority) + request.ApplicationPath.TrimEnd('/');
+        }
+
         internal static AppContext SignIn()
         {
             var settings = ConfigurationManager.AppSettings;
@@ -56,7 +63,7 @@ namespace IXVEVO.PC.Security.SSO
                 UserName = settings["SSO.User"] ?? "sa",
                 SessionToken = Guid.NewGuid().ToString("N"),
                 AuthenticationToken = Guid.NewGuid().ToString("N"),
-                UriPrefix = settings["SSO.UriPrefix"] ?? string.Empty
+                UriPrefix = settings["SSO.UriPrefix"] ?? ServerAddress()
             };
         }
     }

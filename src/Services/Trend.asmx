@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="IXVEVO.PC.Web.UI.UserSite.Services.Trend" %>

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="IXVEVO.PC.Web.UI.UserSite.Trending.ThinAPIHandler" %>

@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace UserSite.Tests
+{
+	/// <summary>The trend reports get a site of their own: they create and rename reports that other parts list.</summary>
+	[CollectionDefinition("trend")]
+	public class TrendCollection : ICollectionFixture<SiteFixture>
+	{
+	}
+
+	/// <summary>Trend reports: the list, new reports, duplicates, renames, automatic trending, the service and the API proxy.</summary>
+	[Collection("trend")]
+	public class TrendTests
+	{
+		private readonly SiteFixture _site;
+
+		public TrendTests(SiteFixture site)
+		{
+			_site = site;
+		}
+
+		private static Dictionary<string, string> Fields(params string[] pairs)
+		{
+			var fields = new Dictionary<string, string>();
+			for (var i = 0; i < pairs.Length; i += 2)
+				fields[pairs[i]] = pairs[i + 1];
+			return fields;
+		}
+
+		private static string Text(Page page)
+		{
+			var html = Regex.Replace(page.Html, "<script.*?</script>", "", RegexOptions.Singleline);
+			return Regex.Replace(System.Web.HttpUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", " ")), "\\s+", " ");
+		}
+
+		private static string Json(Browser browser, string path, string json)
+		{
+			var page = browser.Post(path, new StringContent(json, Encoding.UTF8, "application/json"));
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			return page.Html;
+		}
+
+		/// <summary>The grid's row of the report (its select postback argument).</summary>
+		private static string Row(Page page, int reportId)
+		{
+			var rows = Regex.Matches(page.Html, "Select\\$(\\d+)&#39;\\)&quot;\\);\"[^>]*>.*?</tr>", RegexOptions.Singleline);
+			foreach (Match row in rows)
+				if (row.Value.Contains(">" + reportId + "</span>"))
+					return "Select$" + row.Groups[1].Value;
+			return null;
+		}
+
+		[Fact]
+		public void TrendingListsEditsAndDeletesTheProjectsReports()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/Trending.aspx");
+			Assert.Contains("Nightly runs compared", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
+			Assert.Contains("Nightly runs compared", page.Text("txtDescription"));
+
+			// A name that another report has is refused; the report keeps its own.
+			page = browser.Click(page, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Nightly trend"));
+			Assert.Contains("alert('The report name is already in use');", page.Html);
+			page = browser.Click(page, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Weekly trend", "txtDescription", "Weekly runs"));
+			Assert.Contains("Weekly trend Weekly runs", Text(page));
+			Assert.Contains("\"Name\":\"Weekly trend\"", Json(browser, "Services/DashboardService.asmx/GetFullDataTrendReport", "{\"startIndex\":0,\"maximumRows\":10,\"sortExpressions\":\"\"}"));
+
+			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$imgDelete.x", "1", "ctl00$PageContent$imgDelete.y", "1"));
+			Assert.DoesNotContain("Weekly trend", Text(page));
+			Assert.Null(Row(page, 7001));
+		}
+
+		[Fact]
+		public void CreateNewReportMakesAReportFromATemplateUnderAFreeName()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/CreateNewReport.aspx?W=&H=");
+			Assert.Contains("Transactions trend", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnCreate", Fields("txtName", "nightly trend"));
+			Assert.Contains("A trend report of this name exists", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnCreate", Fields("txtName", "Sprint trend", "txtDescription", "Sprint runs"));
+			var id = Regex.Match(page.Html, "'ReportId': (\\d+)").Groups[1].Value;
+			Assert.NotEqual("", id);
+			Assert.Contains("\"ReportName\":\"Sprint trend\"", Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + id + ",\"clientWidth\":1000,\"clientHeight\":700,\"isNewReport\":true}"));
+		}
+
+		[Fact]
+		public void SaveAsAndTheDashboardDialogsDuplicateAndRenameAReport()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/SaveAsWindow.aspx?reportId=8402");
+			Assert.Contains("value=\"Nightly trend_1\"", page.Html);
+			page = browser.Click(page, "ctl00$PageContent$btnOK");
+			Assert.Contains("The trend report was saved", Text(page));
+
+			Json(browser, "Services/DashboardService.asmx/SetSelectedTrendReport", "{\"id\":8401}");
+			page = browser.Get("Trend/Dialogs/RenameTrendingReport.aspx");
+			page = browser.Click(page, "ctl00$PageContent$btnSaveAsTrendInfo", Fields("txtSaveAsName", "Nightly trend"));
+			Assert.Contains("The trend report name is already in use", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnSaveAsTrendInfo", Fields("txtSaveAsName", "Release copy"));
+			Assert.Contains("'Refresh': true", page.Html);
+
+			page = browser.Get("Trend/Dialogs/RenameTrendReport.aspx");
+			Assert.Contains("Runs of each release", page.Text("txtDescription"));
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("txtName", "Release trend 2", "txtDescription", "Each release"));
+			Assert.Contains("'Refresh': true", page.Html);
+			var list = Text(browser.Get("Trend/Trending.aspx"));
+			Assert.Contains("Nightly trend_1 Nightly runs", list);
+			Assert.Contains("Release copy Runs of each release", list);
+			Assert.Contains("Release trend 2 Each release", list);
+		}
+
+		[Fact]
+		public void TrendSettingsTrendsATestIntoANewReport()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/TrendSettings.aspx?testID=7001");
+			Assert.Contains("Whole run", Text(page));
+			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend");
+			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
+			Assert.Contains("Report name exists error", Text(page));
+			fields["txtNewReportName"] = "Automatic trend";
+			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
+			Assert.Contains("btnRefreshTrendStatus", page.Html);
+			Assert.Contains("Automatic trend", Text(browser.Get("Trend/Trending.aspx")));
+		}
+
+		[Fact]
+		public void ThinApiHandlerForwardsToTheProjectsRestApiOnTheSameHostOnly()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trending/ThinApiHandler.ashx?endpoint=runs/5001");
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			Assert.Contains("\"Name\":\"Run 5001\"", page.Html);
+			page = browser.Get("Trending/ThinApiHandler.ashx?endpoint=runs/999");
+			Assert.Equal(HttpStatusCode.NotFound, page.Status);
+			Assert.Contains("runs 999 was not found", page.Html);
+			Assert.Equal(HttpStatusCode.BadRequest, browser.Get("Trending/ThinApiHandler.ashx?endpoint=http://example.org/runs").Status);
+		}
+
+		[Fact]
+		public void TrendServiceListsReportsAndTheToolbarsState()
+		{
+			var browser = _site.NewBrowser();
+			Assert.Contains("\"Name\":\"Nightly trend\"", Json(browser, "Services/Trend.asmx/GetTrendReports", "{}"));
+			Assert.Contains("\"isAllowCreateNew\":\"True\"", Json(browser, "Services/Trend.asmx/GetToolBarState", "{}"));
+			Assert.Equal("{\"d\":null}", Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":999,\"clientWidth\":1000,\"clientHeight\":700,\"isNewReport\":false}"));
+		}
+	}
+}
