@@ -233,7 +233,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             {
                 report.ClientWidth = clientWidth;
                 report.ClientHeight = clientHeight;
-                HttpContext.Current.Session["ReportObject"] = report;
+                HttpContext.Current.Session["ReportObject_" + trendReportID] = report;
                 return true;
             }
 

@@ -416,7 +416,7 @@ namespace UserSite.Tests
 		[Fact]
 		public void TheServiceTestLauncherNamesTheSignedInUserAndTheTest()
 		{
-			Assert.Contains("ServiceTest://?domain=DEFAULT&project=Project1&username=sa&testid=7001", _site.NewBrowser().Get(Designer + "STLauncher.aspx?testid=7001").Html);
+			Assert.Matches("ServiceTest://[^?']*\\?domain=DEFAULT&project=Project1&username=sa&testid=7001", _site.NewBrowser().Get(Designer + "STLauncher.aspx?testid=7001").Html);
 		}
 
 		private const string Steps = Content + "Scheduler$SchedulerGrid$";

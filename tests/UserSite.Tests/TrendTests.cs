@@ -61,6 +61,7 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var page = browser.Get("Trend/Trending.aspx");
 			Assert.Contains("Nightly runs compared", Text(page));
+			Assert.Equal("{\"d\":true}", Json(browser, "Trend/Trending.aspx/ViewReport", "{\"trendReportID\":7001,\"clientWidth\":1000,\"clientHeight\":700}"));
 			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
 			Assert.Contains("Nightly runs compared", page.Text("txtDescription"));
 
