@@ -42,7 +42,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 title = ReportsManager.FindUniqeTitleToView(title, ((Default)Page).ReportWebPartTitles);
                 activeWebpart.Title = title;
                 // get the current zone of the wb part
-                System.Web.UI.WebControls.WebParts.WebPartZoneBase zone = activeWebpart.Zone;
+                IXVEVO.PC.Web.UI.WebPartZoneBase zone = activeWebpart.Zone;
 
                 // update the web part on the report's tab in xml
                 int tabID = Convert.ToInt32(zone.ID.Substring(0, zone.ID.IndexOf("_")));

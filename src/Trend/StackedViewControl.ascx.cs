@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Linq;
 using IXVEVO.PC.Trending.Business.MeasurementManagement;
 using IXVEVO.PC.Trending.Presentation.View;
+using IXVEVO.PC.Trending.Presentation.View.LineViewManagement;
 using IXVEVO.LT.Logger;
 using Dundas.Charting.WebControl;
 using IXVEVO.PC.Web.UI.UserSite;

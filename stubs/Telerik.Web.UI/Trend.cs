@@ -14,3 +14,30 @@ namespace Telerik.Web.UI
         }
     }
 }
+
+namespace Telerik.Web.UI
+{
+    public partial class RadComboBox
+    {
+        /// <summary>The drop-down's greatest height (client behaviour only).</summary>
+        public System.Web.UI.WebControls.Unit MaxHeight { get; set; }
+        public string OnClientDropDownClosed { get; set; }
+    }
+
+    public partial class GridGroupHeaderItem
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _aggregates = new System.Collections.Generic.Dictionary<string, object>();
+
+        /// <summary>The group's row among the grid's rows.</summary>
+        public int RowIndex
+        {
+            get { return Parent == null ? -1 : Parent.Controls.IndexOf(this); }
+        }
+
+        /// <summary>The group's aggregate values by name (none are computed).</summary>
+        public System.Collections.Generic.Dictionary<string, object> AggregatesValues
+        {
+            get { return _aggregates; }
+        }
+    }
+}

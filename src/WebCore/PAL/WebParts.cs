@@ -263,7 +263,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 	}
 
 	/// <summary>A web part of the site: its size in the layout, its legend, and the control it hosts.</summary>
-	public class BaseWebPart : WebPart
+	public partial class BaseWebPart : WebPart
 	{
 		/// <summary>The id of the view the web part shows (its element's in the report's tab).</summary>
 		[Personalizable]
@@ -333,7 +333,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 	}
 
 	/// <summary>The zones of a report tab.</summary>
-	public static class LayoutManagemnt
+	public static partial class LayoutManagemnt
 	{
 		/// <summary>
 		/// A table of two zones side by side, "&lt;tab&gt;_0_A_Zone" and "&lt;tab&gt;_0_C_Zone", each

@@ -5,7 +5,7 @@ using IXVEVO.PC.Web.UI.UserSite;
 
 namespace IXVEVO.PC.Trending.Presentation
 {
-	public static class TrendingExtensions
+	public static partial class TrendingExtensions
 	{
 		/// <summary>One column per public property of the items, one row per item.</summary>
 		public static DataTable GetDataTableFromIList<T>(this DataHelper helper, IList<T> items)

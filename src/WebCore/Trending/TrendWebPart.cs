@@ -1,8 +1,49 @@
 using System;
+using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using IXVEVO.PC.Web.UI.WebControls;
+
+namespace IXVEVO.PC.Web.UI.WebControls
+{
+	public partial class BaseWebPart
+	{
+		/// <summary>True for a web part that stays hidden whatever its zone shows.</summary>
+		[Personalizable]
+		public bool AlwaysHidden { get; set; }
+
+		/// <summary>Shows the view at half the tab's width and height again.</summary>
+		public void RestoreToNormalSize()
+		{
+			SetNormalSize();
+		}
+	}
+
+	public static partial class LayoutManagemnt
+	{
+		/// <summary>
+		/// A report tab's layout: a table of two zones side by side, "&lt;tab id&gt;_&lt;tab index&gt;_A_Zone" and
+		/// "&lt;tab id&gt;_&lt;tab index&gt;_C_Zone", each alone in its cell; zones is set to them.
+		/// </summary>
+		public static Table GetZonesLayout(Trending.Business.TabManagment.LayoutType layout, int tabId, int tabIndex, int width, bool isAllowEdit, out IList<WebPartZone> zones)
+		{
+			var table = new Table { ID = string.Format("{0}_Layout", tabId), Width = Unit.Pixel(width) };
+			var row = new TableRow();
+			zones = new List<WebPartZone>();
+			foreach (var column in new[] { "A", "C" })
+			{
+				var zone = new WebPartZone { ID = string.Format("{0}_{1}_{2}_Zone", tabId, tabIndex, column) };
+				var cell = new TableCell { VerticalAlign = VerticalAlign.Top };
+				cell.Controls.Add(zone);
+				row.Cells.Add(cell);
+				zones.Add(zone);
+			}
+			table.Rows.Add(row);
+			return table;
+		}
+	}
+}
 
 namespace IXVEVO.PC.Trending.Presentation.Layout
 {
@@ -18,11 +59,15 @@ namespace IXVEVO.PC.Trending.Presentation.Layout
 		[Personalizable]
 		public ComparisonMode ComparisonMode { get; set; }
 
-		/// <summary>Shows the view at half the tab's width and height again.</summary>
-		public void RestoreToNormalSize()
+		/// <summary>The view's name (its title).</summary>
+		public string Name
 		{
-			SetNormalSize();
+			get { return Title; }
 		}
+
+		/// <summary>The rows of a table view's page (0: as many as fit).</summary>
+		[Personalizable]
+		public int RowsInGrid { get; set; }
 
 		/// <summary>Switches a table view between comparing with the baseline and with the previous run.</summary>
 		public void ChangeComparisonMode()

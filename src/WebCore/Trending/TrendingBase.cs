@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using IXVEVO.PC.Trending.Business.ReportManagement;
+using IXVEVO.PC.Trending.Presentation.Layout;
 using IXVEVO.PC.Web.UI;
 using IXVEVO.PC.Web.UI.Personalization;
 using IXVEVO.PC.Web.UI.UserSite;
@@ -101,6 +102,47 @@ namespace IXVEVO.PC.Trending.Presentation
 			set { TrendSession.WebPartsAtChart = value; }
 		}
 
+		/// <summary>The report the session opened with the id, or null.</summary>
+		protected static Report GetReportObject(int reportId)
+		{
+			return HttpContext.Current.Session[TrendSession.ReportKeyPrefix + reportId] as Report;
+		}
+
+		protected static Report GetReportObject(string reportId)
+		{
+			return HttpContext.Current.Session[TrendSession.ReportKeyPrefix + reportId] as Report;
+		}
+
+		protected Dictionary<TrendOverviewColumn, string> GeneralList
+		{
+			get { return TrendOverviewColumnsBuilder.CreateGeneralColumns(); }
+		}
+
+		protected Dictionary<TrendOverviewColumn, string> WorkloadList
+		{
+			get { return TrendOverviewColumnsBuilder.CreateWorkloadColumns(); }
+		}
+
+		protected Dictionary<TrendOverviewColumn, string> PerformanceList
+		{
+			get { return TrendOverviewColumnsBuilder.CreatePerformanceColumns(); }
+		}
+
+		protected string GetColumnFullCaption(string value)
+		{
+			return TrendOverviewColumnsBuilder.FullCaption(value);
+		}
+
+		protected string GetColumnShorterCaption(string value)
+		{
+			return TrendOverviewColumnsBuilder.ShorterCaption(value);
+		}
+
+		protected string GetColumnValue(TrendOverviewColumn column)
+		{
+			return TrendOverviewColumnsBuilder.Caption(column);
+		}
+
 		internal StateBag ReportState
 		{
 			get { return ViewState; }
@@ -179,6 +221,43 @@ namespace IXVEVO.PC.Trending.Presentation
 		{
 			get { return TrendSession.WebPartsAtChart; }
 			set { TrendSession.WebPartsAtChart = value; }
+		}
+
+		protected Dictionary<TrendOverviewColumn, string> GeneralList
+		{
+			get { return TrendOverviewColumnsBuilder.CreateGeneralColumns(); }
+		}
+
+		protected Dictionary<TrendOverviewColumn, string> WorkloadList
+		{
+			get { return TrendOverviewColumnsBuilder.CreateWorkloadColumns(); }
+		}
+
+		protected Dictionary<TrendOverviewColumn, string> PerformanceList
+		{
+			get { return TrendOverviewColumnsBuilder.CreatePerformanceColumns(); }
+		}
+
+		protected string GetColumnFullCaption(string value)
+		{
+			return TrendOverviewColumnsBuilder.FullCaption(value);
+		}
+
+		protected string GetColumnShorterCaption(string value)
+		{
+			return TrendOverviewColumnsBuilder.ShorterCaption(value);
+		}
+
+		protected string GetColumnValue(TrendOverviewColumn column)
+		{
+			return TrendOverviewColumnsBuilder.Caption(column);
+		}
+
+		/// <summary>The measurement's name as it fits the width (in pixels, about 7 a character), with "..." when cut.</summary>
+		protected string TrimNameValue(string value, int width, string measurementType)
+		{
+			var chars = Math.Max(4, width / 7);
+			return value == null || value.Length <= chars ? value : value.Substring(0, chars - 3) + "...";
 		}
 
 		private StateBag PageViewState

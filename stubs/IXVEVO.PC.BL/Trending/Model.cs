@@ -1,4 +1,4 @@
-// Stand-in for the server's trending engine: trend reports with their tabs, views, runs, thresholds and measurement mappings, kept in memory over the runs the server stand-in holds.
+// Stand-in for the server's trending engine: its enumerations (value types, comparison and layout modes, publishing states, view categories).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,9 +70,6 @@ namespace IXVEVO.PC.Trending.Business.AnalyzedRunManagement
         Failed
     }
 
-    public partial class AnalyzedRun { }
-    public partial class PublishingRun { }
-    public static partial class AnalyzedRunsManager { }
 }
 
 namespace IXVEVO.PC.Trending.Business.WebPartManagement
@@ -85,48 +82,14 @@ namespace IXVEVO.PC.Trending.Business.WebPartManagement
         Custom
     }
 
-    public partial class WebPartElement { }
-    public static partial class WebPartsManager { }
-}
-
-namespace IXVEVO.PC.Trending.Business.TabManagment
-{
-    public partial class Tab { }
-    public static partial class TabsManager { }
-}
-
-namespace IXVEVO.PC.Trending.Business.MeasurementManagement
-{
-    public partial class MeasurementDefinition { }
-    public partial class MeasurementValueDefinition { }
-    public partial class GroupSettings { }
-    public partial class GroupDefinition { }
-    public partial class MeasurementKey { }
-    public partial class MeasurementMapping { }
-    public static partial class MeasurementsManager { }
 }
 
 
-namespace IXVEVO.PC.Trending.Business.RunDataManagement
-{
-    public partial class PublishedRun { }
-}
 
-namespace IXVEVO.PC.Trending.Business.ViewManagement
-{
-    public partial class View { }
-}
 
-namespace IXVEVO.PC.Trending.Presentation.View
-{
-    public static partial class ViewManagement { }
-    public static partial class TableViewManagement { }
-}
 
-namespace IXVEVO.PC.Trending.Presentation.View.LineViewManagement
-{
-    public static partial class LineViewManagement { }
-}
+
+
 
 
 namespace IXVEVO.PC.Web.Presentation.Adaptor

@@ -6,7 +6,6 @@ namespace IXVEVO.PC.Trending.Presentation.Helper { internal static class Namespa
 namespace IXVEVO.PC.Trending.Presentation.Handlers { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.BusinessCommon { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.RuntimeSettings { internal static class NamespaceAnchor { } }
-namespace IXVEVO.PC.BL.TestInstances { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.PublishingRuns { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.BL.TimeSlots { internal static class NamespaceAnchor { } }
 namespace IXVEVO.PC.Web.Model.Snapshot { internal static class NamespaceAnchor { } }

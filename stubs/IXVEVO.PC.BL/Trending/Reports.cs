@@ -23,33 +23,16 @@ namespace IXVEVO.PC.Trending.Business.ReportManagement
         public List<Tab> Tabs { get; set; }
 
         /// <summary>The browser area the report page has (set by the page that opens the report).</summary>
-        [JsonIgnore]
         public int ClientWidth { get; set; }
-        [JsonIgnore]
         public int ClientHeight { get; set; }
         /// <summary>True until the report page has placed the report's views once.</summary>
-        [JsonIgnore]
         public bool IsNewReport { get; set; }
         public bool IsMigratedReport { get; set; }
-
-        public int NumberOfTrendedRuns
-        {
-            get { return 0; }
-        }
-
         public void UpdateLastModified(string userName)
         {
             LastModified = DateTime.Now;
             LastModifiedByUserName = userName;
             ReportsManager.Touch(ID, LastModified, userName);
-        }
-
-        internal Report Copy()
-        {
-            var copy = JsonConvert.DeserializeObject<Report>(JsonConvert.SerializeObject(this));
-            copy.ClientWidth = ClientWidth;
-            copy.ClientHeight = ClientHeight;
-            return copy;
         }
     }
 
@@ -231,9 +214,9 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 {
     public partial class Presenter
     {
-        Api.TrendingPermissions Api.ITrendingPresenter.Permissions
+        Permissions.TrendingPermissions Api.ITrendingPresenter.Permissions
         {
-            get { return new Api.TrendingPermissions(); }
+            get { return new Permissions.TrendingPermissions(); }
         }
 
         /// <summary>The project's trend report with the id; none with it is an error.</summary>
@@ -247,7 +230,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     }
 }
 
-namespace IXVEVO.PC.Web.Presentation.Api
+namespace IXVEVO.PC.Web.Presentation.Permissions
 {
     /// <summary>What the signed-in user may do with trend reports (the authorization of entity "TrendReport").</summary>
     public partial class TrendingPermissions
@@ -273,9 +256,13 @@ namespace IXVEVO.PC.Web.Presentation.Api
         }
     }
 
+}
+
+namespace IXVEVO.PC.Web.Presentation.Api
+{
     public partial interface ITrendingPresenter
     {
-        TrendingPermissions Permissions { get; }
+        Permissions.TrendingPermissions Permissions { get; }
         int SelectedTrendReportId { get; }
         model.TrendReportAdapter GetTrendReport(int id);
     }

@@ -1,0 +1,240 @@
+// Stand-in for the trending engine's measurements: the measurement types (groups) the engine knows, and what a view shows of each measurement.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Text.RegularExpressions;
+using IXVEVO.PC.Trending.Business;
+
+namespace IXVEVO.PC.Trending.Business.MeasurementManagement
+{
+    /// <summary>How a view shows a measurement type's aggregated measurement ("Aggregated_&lt;type&gt;") beside the others.</summary>
+    public enum AggregationDisplayMode
+    {
+        ShowAggregationAndRawData,
+        ShowOnlyAggregation,
+        ShowOnlyRawData,
+        Both = ShowAggregationAndRawData,
+        AggregatedOnly = ShowOnlyAggregation,
+        Show = ShowOnlyAggregation,
+        SeperateOnly = ShowOnlyRawData,
+        Hide = ShowOnlyRawData,
+        None = ShowOnlyRawData
+    }
+
+    /// <summary>The kind of measurement a mapping stands for.</summary>
+    public enum MeasurementType
+    {
+        Transaction,
+        Monitor,
+        Other
+    }
+
+    /// <summary>A measurement of a run: its type (group), machine and name.</summary>
+    [Serializable]
+    public partial class MeasurementKey
+    {
+        public MeasurementKey()
+        {
+        }
+
+        public MeasurementKey(string measurementType, string measurementName, string machineName)
+        {
+            MeasurementType = measurementType;
+            MeasurementName = measurementName;
+            MachineName = machineName ?? "";
+        }
+
+        public string MeasurementType { get; set; }
+        public string MeasurementName { get; set; }
+        public string MachineName { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as MeasurementKey;
+            return other != null && other.MeasurementType == MeasurementType && other.MeasurementName == MeasurementName && other.MachineName == MachineName;
+        }
+
+        public override int GetHashCode()
+        {
+            return ToString().GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return string.Format("{0}^{1}^{2}", MeasurementType, MeasurementName, MachineName);
+        }
+    }
+
+    /// <summary>How a view draws one value (average, maximum...) of a measurement.</summary>
+    [Serializable]
+    public partial class MeasurementValueDefinition
+    {
+        public MeasurementValueDefinition()
+        {
+            IsVisible = true;
+            Scale = 1;
+            AutoScale = true;
+            RGBColor = Color.Blue;
+        }
+
+        public MeasurementValueDefinition(MsrValueType msrValueType) : this()
+        {
+            MsrValueType = msrValueType;
+        }
+
+        public MsrValueType MsrValueType { get; set; }
+        public bool IsVisible { get; set; }
+        public bool IsBold { get; set; }
+        public Color RGBColor { get; set; }
+        public double Scale { get; set; }
+        public bool AutoScale { get; set; }
+    }
+
+    /// <summary>A measurement a view shows, with how it draws each of its values.</summary>
+    [Serializable]
+    public partial class MeasurementDefinition
+    {
+        public MeasurementDefinition()
+        {
+            Key = new MeasurementKey();
+            MsrValuesDefinitions = new Dictionary<MsrValueType, MeasurementValueDefinition>();
+        }
+
+        public MeasurementDefinition(MeasurementKey key) : this()
+        {
+            Key = key;
+        }
+
+        public MeasurementDefinition(string measurementType, string measurementName) : this(new MeasurementKey(measurementType, measurementName, ""))
+        {
+        }
+
+        public MeasurementKey Key { get; set; }
+
+        /// <summary>The key as text (how the pages list measurements).</summary>
+        public string MeasurementKey
+        {
+            get { return Key.ToString(); }
+        }
+
+        public string MeasurementType
+        {
+            get { return Key.MeasurementType; }
+        }
+
+        public string MeasurementName
+        {
+            get { return Key.MeasurementName; }
+        }
+
+        public string MachineName
+        {
+            get { return Key.MachineName; }
+        }
+
+        public Dictionary<MsrValueType, MeasurementValueDefinition> MsrValuesDefinitions { get; set; }
+    }
+
+    /// <summary>
+    /// A measurement type that a view shows: the values it shows, its measurements (all of the runs' or the chosen ones,
+    /// or those whose names match its wildcard rules) and how its aggregated measurement shows.
+    /// </summary>
+    [Serializable]
+    [Newtonsoft.Json.JsonObject]
+    public partial class GroupDefinition : IEnumerable<MeasurementDefinition>
+    {
+        public GroupDefinition()
+        {
+            MsrValueTypes = new List<MsrValueType>();
+            Measurements = new Dictionary<MeasurementKey, MeasurementDefinition>();
+            SelectAll = true;
+            GroupRules = new List<Regex>();
+        }
+
+        public string GroupType { get; set; }
+        public List<MsrValueType> MsrValueTypes { get; set; }
+        public AggregationDisplayMode AggregationMode { get; set; }
+        public Dictionary<MeasurementKey, MeasurementDefinition> Measurements { get; set; }
+        public bool SelectAll { get; set; }
+
+        /// <summary>True when the view picks the type's measurements by its rules.</summary>
+        public bool UsesRules { get; set; }
+
+        /// <summary>The rules that pick the measurements by name.</summary>
+        public List<Regex> GroupRules { get; set; }
+
+        /// <summary>True when a rule matches the name (without rules, every name).</summary>
+        public bool IsMsrNameSupportedByRules(string name)
+        {
+            return !UsesRules || GroupRules.Any(r => r.IsMatch(name ?? ""));
+        }
+
+        public IEnumerator<MeasurementDefinition> GetEnumerator()
+        {
+            return Measurements.Values.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        public bool Contains(MeasurementKey key)
+        {
+            return Measurements.ContainsKey(key);
+        }
+
+        public MeasurementDefinition this[MeasurementKey key]
+        {
+            get { return Measurements[key]; }
+            set { Measurements[key] = value; }
+        }
+
+        /// <summary>True when the view shows the measurement: all of the type's (by the rules when it has them), or those chosen.</summary>
+        public bool Shows(MeasurementKey key)
+        {
+            if (key.MeasurementType != GroupType)
+                return false;
+            if (UsesRules)
+                return IsMsrNameSupportedByRules(key.MeasurementName);
+            return SelectAll || Measurements.ContainsKey(key);
+        }
+    }
+
+    /// <summary>A measurement type the engine knows.</summary>
+    [Serializable]
+    public partial class GroupSettings
+    {
+        public int ID { get; set; }
+        public string InternalName { get; set; }
+        public string ShortName { get; set; }
+        public string FullName { get; set; }
+        public string CategoryName { get; set; }
+        public bool AllowAggregation { get; set; }
+        public bool AutoScale { get; set; }
+        public List<MsrValueType> SupportedMsrValueTypes { get; set; }
+    }
+
+    public static partial class MeasurementsManager
+    {
+        private static readonly MsrValueType[] Statistics = { MsrValueType.Min, MsrValueType.Average, MsrValueType.Max, MsrValueType.Med, MsrValueType.Std, MsrValueType.P90, MsrValueType.P95 };
+
+        /// <summary>The measurement types of a run's results, in category order.</summary>
+        internal static readonly GroupSettings[] Groups =
+        {
+            new GroupSettings { ID = 1, InternalName = "TRT", ShortName = "TRT", FullName = "Transaction Response Time", CategoryName = "Transactions", AllowAggregation = true, SupportedMsrValueTypes = Statistics.Concat(new[] { MsrValueType.Pass, MsrValueType.Fail }).ToList() },
+            new GroupSettings { ID = 2, InternalName = "VU", ShortName = "Vusers", FullName = "Running Vusers", CategoryName = "Other", AutoScale = true, SupportedMsrValueTypes = new List<MsrValueType> { MsrValueType.Average, MsrValueType.Max } },
+            new GroupSettings { ID = 3, InternalName = "ERR", ShortName = "Errors", FullName = "Errors", CategoryName = "Other", AutoScale = true, SupportedMsrValueTypes = new List<MsrValueType> { MsrValueType.Total, MsrValueType.Average, MsrValueType.Max } },
+            new GroupSettings { ID = 4, InternalName = "HITS", ShortName = "Hits", FullName = "Hits per Second", CategoryName = "Other", AutoScale = true, SupportedMsrValueTypes = new List<MsrValueType> { MsrValueType.Average, MsrValueType.Max, MsrValueType.Total } },
+            new GroupSettings { ID = 5, InternalName = "THR", ShortName = "Throughput", FullName = "Throughput (bytes per second)", CategoryName = "Other", AutoScale = true, SupportedMsrValueTypes = new List<MsrValueType> { MsrValueType.Average, MsrValueType.Max, MsrValueType.Total } },
+            new GroupSettings { ID = 6, InternalName = "USR", ShortName = "Custom", FullName = "Custom measurements (mappings)", CategoryName = "Custom", SupportedMsrValueTypes = Statistics.ToList() }
+        };
+
+        /// <summary>The measurement types by internal name.</summary>
+        public static IDictionary<string, GroupSettings> GetAllGroupsForAllCategoriesDictionary()
+        {
+            return Groups.ToDictionary(g => g.InternalName);
+        }
+    }
+}
