@@ -75,10 +75,24 @@ namespace IXVEVO.PC.Trending.Presentation.Layout
 			ComparisonMode = ComparisonMode == ComparisonMode.Base ? ComparisonMode.Previous : ComparisonMode.Base;
 		}
 
+		private bool _isLoaded;
+
+		/// <summary>
+		/// The view control joins the page when the web part loads: the report page moves its web parts between
+		/// zones while it loads, and a control that is moved before it loads would be unloaded before it loaded.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			_isLoaded = true;
+			ChildControlsCreated = false;
+			EnsureChildControls();
+			base.OnLoad(e);
+		}
+
 		protected override void CreateChildControls()
 		{
 			base.CreateChildControls();
-			if (Page == null)
+			if (Page == null || !_isLoaded)
 				return;
 			var control = (TrendingUserControlBase)Page.LoadControl("~/Trend/" + ControlName);
 			control.ID = WebPartID;

@@ -146,7 +146,11 @@ namespace IXVEVO.PC.Trending.Business.ReportManagement
                 report.Owner = Security.SSO.AppContext.Current.UserName;
                 report.DateCreated = report.LastModified = DateTime.Now;
                 foreach (var tab in report.Tabs)
+                {
                     tab.ID = StandInData.NewId();
+                    foreach (var view in tab.WebParts)
+                        view.ID = Guid.NewGuid().ToString().Replace('-', '_');
+                }
                 Store.Add(report.Copy());
                 StandInData.Get<DashboardSeed>("dashboard").TrendReports.Add(new TrendReportRecord { Id = report.ID, Name = report.Name, Description = report.Description, Project = report.Project });
             }
