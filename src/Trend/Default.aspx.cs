@@ -564,10 +564,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                             Label emptyTableLabel = new Label();                            
                             emptyTableLabel.Text = string.Format("<table width='90%' height='90%'><tr><td align='center'><div onclick='AddViewsToTab();' style='border-color: #002B66;border-width: 1px;border-style: solid;width: 240px;height: 240px; cursor:pointer;'><span style='clear:both; float:left; padding-left:70px; padding-top:65px; font-size:15px; color:#332B66'>{2}</span><img src='{1}'  title='{0}' style=' clear:both; float:left; padding-left:70px; padding-top: 20px;'></div></td></tr></table>",
                                 GetLocalResourceObject("AddViewsToTab").ToString(), GetLocalResourceObject("ClickToAddTrendViewImage").ToString(), GetLocalResourceObject("ClickToAddView").ToString());
-                            // Index 1 places the label right after the opening scroll-div literal
-                            // and before the layout table. This keeps the label inside the
-                            // scrolling area.
-                            tableCell.Controls.AddAt(1, emptyTableLabel);
+                            // The label goes before the closing scroll-div literal, so it stays inside
+                            // the scrolling area while the layout table keeps its place (and its view
+                            // state on the next postback).
+                            tableCell.Controls.AddAt(tableCell.Controls.Count - 1, emptyTableLabel);
                         }
                     }
                 }

@@ -171,7 +171,7 @@ namespace IXVEVO.PC.Trending.Business.RunDataManagement
             foreach (var publishing in report.PublishingRuns.Where(p => p.State == PublishState.Pending).ToList())
             {
                 var record = RunData.Find(publishing.RunID);
-                if (record == null || record.Samples == null)
+                if (record == null || TrendRunData.Samples(record) == null)
                 {
                     publishing.State = PublishState.Failed;
                     publishing.ErrorDescription = string.Format("Run {0} has no results to publish.", publishing.RunID);
@@ -193,9 +193,16 @@ namespace IXVEVO.PC.Trending.Business.RunDataManagement
     /// <summary>What a run's samples (one every minute) give a trend report.</summary>
     internal static class TrendRunData
     {
+        /// <summary>The run's samples, or the trending engine's results of the run, or null.</summary>
+        internal static RunSamples Samples(RunRecord record)
+        {
+            RunSamples samples;
+            return record.Samples ?? (TrendTemplates.Data.RunResults.TryGetValue(record.Id, out samples) ? samples : null);
+        }
+
         internal static void Measure(PublishedRun run, RunRecord record)
         {
-            var samples = record.Samples;
+            var samples = Samples(record);
             var from = run.IsWholeTimeRange ? 0 : run.FromTime / 60;
             var to = run.IsWholeTimeRange ? int.MaxValue : Math.Max(from + 1, run.ToTime / 60);
             Func<List<double>, List<double>> range = values => values.Skip(from).Take(to - from).ToList();
@@ -327,13 +334,14 @@ namespace IXVEVO.PC.Trending.Business.AnalyzedRunManagement
         internal static AnalyzedRun ToAnalyzedRun(string project, RunRecord record)
         {
             var test = DialogsData.FindTest(record.TestId);
+            var samples = RunDataManagement.TrendRunData.Samples(record);
             var start = record.StartTime ?? DateTime.Today;
-            var end = record.EndTime ?? start;
+            var end = record.EndTime ?? start.AddMinutes(samples == null ? 0 : samples.Vusers.Count);
             return new AnalyzedRun
             {
                 RunID = record.Id, ProjectName = project, ProjectUid = project, LoadTestID = record.TestId, LoadTestName = test == null ? record.Name : test.Name,
                 RunDate = start, Duration = (int)(end - start).TotalMinutes, IsWholeTimeRange = true, FromTime = 0, ToTime = (int)(end - start).TotalSeconds,
-                Vusers = record.Samples == null || record.Samples.Vusers.Count == 0 ? 0 : (int)record.Samples.Vusers.Max(),
+                Vusers = samples == null || samples.Vusers.Count == 0 ? 0 : (int)samples.Vusers.Max(),
                 RunByUserShortName = "sa", RunByUserFullName = "sa"
             };
         }

@@ -114,6 +114,8 @@ namespace IXVEVO.PC.Trending.Business.ReportManagement
         public List<Report> Templates = new List<Report>();
         /// <summary>The project's views, which the add-views dialog offers.</summary>
         public List<WebPartElement> Views = new List<WebPartElement>();
+        /// <summary>The analysed results of finished runs whose samples the server's run records lack, by run id.</summary>
+        public Dictionary<int, RunSamples> RunResults = new Dictionary<int, RunSamples>();
     }
 
     internal static class TrendTemplates
