@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -43,6 +44,49 @@ namespace UserSite.Tests
 			var page = browser.Post(path, new StringContent(json, Encoding.UTF8, "application/json"));
 			Assert.Equal(HttpStatusCode.OK, page.Status);
 			return page.Html;
+		}
+
+		private const string Report = "Trend/Default.aspx?tab=";
+		private const string Overview = "ctl00$PageContent$PropertiesTab$";
+
+		/// <summary>A new report from the first template, opened as the dashboard opens it (its id).</summary>
+		private static string NewReport(Browser browser, string name)
+		{
+			var page = browser.Click(browser.Get("Trend/CreateNewReport.aspx"), "ctl00$PageContent$btnCreate", Fields("txtName", name));
+			var id = Regex.Match(page.Html, "'ReportId': (\\d+)").Groups[1].Value;
+			Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + id + ",\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":true}");
+			return id;
+		}
+
+		/// <summary>Adds the finished runs of Project1 (1 and 5001) to the open report.</summary>
+		private static Page AddRuns(Browser browser)
+		{
+			var page = browser.Get("Trend/ChooseResults.aspx");
+			Json(browser, "Trend/ChooseResults.aspx/UpdateSelectedProject", "{\"project\":\"Project1\"}");
+			page = browser.PostBack(page, "ctl00$PageContent$ddlProjects", "", Fields("ddlProjects", "Project2"));
+			page = browser.PostBack(page, "ctl00$PageContent$ddlProjects", "", Fields("ddlProjects", "Project1"));
+			Assert.Contains("Nightly load test 5001", Text(page));
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$list$selected", "0,1"));
+			return browser.Click(page, "ctl00$PageContent$btnAdd");
+		}
+
+		/// <summary>The overview's rows: each run's id, and "Base" after the baseline's.</summary>
+		private static string Runs(Page page)
+		{
+			return string.Join(" ", Regex.Matches(Text(page), "Nightly load\\.\\.\\. (\\d+( Base)?)").Cast<Match>().Select(m => m.Groups[1].Value));
+		}
+
+		private static Page ClickImage(Browser browser, Page page, string button, params string[] pairs)
+		{
+			var fields = Fields(pairs);
+			fields[button + ".x"] = "1";
+			fields[button + ".y"] = "1";
+			return browser.PostBack(page, "", "", fields);
+		}
+
+		private static string[] Views(Page page)
+		{
+			return Regex.Matches(page.Html, "data-webpartid=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
 		}
 
 		/// <summary>The grid's row of the report (its select postback argument).</summary>
@@ -131,6 +175,99 @@ namespace UserSite.Tests
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
 			Assert.Contains("btnRefreshTrendStatus", page.Html);
 			Assert.Contains("Automatic trend", Text(browser.Get("Trend/Trending.aspx")));
+		}
+
+		[Fact]
+		public void AReportOpensWithItsOverviewAndTabsAndTrendsTheRunsAdded()
+		{
+			var browser = _site.NewBrowser();
+			var id = NewReport(browser, "Trended runs");
+			var page = browser.Get(Report + "0");
+			Assert.Contains("Trend report: Trended runs", Text(page));
+			Assert.Contains("openChooseResultsWindowFirstLoad(" + id + ")", page.Html);
+
+			page = AddRuns(browser);
+			Assert.Contains("SetNumberOfPublishingRuns(0)", page.Html);
+			Assert.Equal("{\"d\":[2,0]}", Json(browser, "Trend/Default.aspx/CheckNumberOfPublishingRunsChanged", "{\"trendReportID\":" + id + "}"));
+			page = browser.Get(Report + "0");
+			Assert.Equal("1 Base 5001", Runs(page));
+			Assert.DoesNotContain("openChooseResultsWindowFirstLoad", page.Html);
+
+			// The template's tab shows the transactions' average response times of both runs.
+			page = browser.Get(Report + "1");
+			Assert.Contains("Average transaction response time", Text(page));
+			Assert.Contains("login_Avg_TRT 12/3/2026 (5001) 1.65", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$toolbar", "1");
+			Assert.Contains("TRT Avg", Text(page));
+		}
+
+		[Fact]
+		public void TheOverviewRemovesMovesAndRebasesRunsAndKeepsItsColumns()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Overview runs");
+			AddRuns(browser);
+			var page = browser.Get(Report + "0");
+			page = browser.PostBack(page, Overview + "propertiesToolBar", "2", Fields(Overview + "HidSelectedTrendRunID", "5001", Overview + "HidSelectedRunProject", "Project1"));
+			Assert.Equal("1 5001 Base", Runs(page));
+			page = browser.PostBack(page, Overview + "propertiesToolBar", "3", Fields(Overview + "HidSelectedTrendRunID", "5001"));
+			Assert.Equal("5001 Base 1", Runs(page));
+			page = browser.PostBack(page, Overview + "propertiesToolBar", "1", Fields(Overview + "HidSelectedTrendRunID", "5001"));
+			Assert.Equal("1 Base", Runs(page));
+
+			page = browser.Get("Trend/SelectColumns.aspx");
+			Assert.Contains("Average response time (sec)", page.Text("lbWorkLoadVisible"));
+			page = browser.PostBack(page, "ctl00$PageContent$lbWorkLoadVisible", "", Fields("ctl00$PageContent$lbWorkLoadVisible", "10"));
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$imgWorkLoadLeft.x", "1", "ctl00$PageContent$imgWorkLoadLeft.y", "1"));
+			page = browser.Click(page, "ctl00$PageContent$btnOK");
+			Assert.DoesNotContain("Avg RT", Text(browser.Get(Report + "0")));
+		}
+
+		[Fact]
+		public void TabsAreAddedRenamedMovedAndDeleted()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Tabbed report");
+			var page = browser.Get(Report + "1");
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$AddTabControl$txtTabName", "Errors", "ctl00$PageContent$AddTabControl$btnOK", "OK"));
+			Assert.Contains("value=\"2\"", Regex.Match(page.Html, "<input[^>]*HidSelectedTabIndex[^>]*>").Value);
+			page = browser.Get("Trend/RenameTab.aspx?index=2");
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("txtTabName", "Failures"));
+			Assert.Contains("BrowserWindow.Refresh()", page.Html);
+			page = browser.Get(Report + "2");
+			Assert.Matches("Trend overview \\| <span >Failures</span>.* \\| Transactions \\|", Text(page));
+
+			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnMoveRight");
+			page = browser.Get(Report + "2");
+			Assert.Matches("Trend overview \\| Transactions \\| <span >Failures</span>", Text(page));
+			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnDeleteTab");
+			Assert.DoesNotContain("Failures", Text(browser.Get(Report + "0")));
+		}
+
+		[Fact]
+		public void ViewsAreAddedToATabChangedAndExportedToCsv()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Viewed report");
+			AddRuns(browser);
+			var page = browser.Get("Trend/AddViewsToTab.aspx?tab=1");
+			Assert.Contains("Transaction response time table - Average and maximum response times compared with the baseline", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$cbtrt_table", "", Fields("ctl00$PageContent$cbtrt_table", "on"));
+			page = browser.Get(Report + "1");
+			Assert.Contains("Transaction response time table Name Type Average Maximum browse TRT 1.688 1.59", Text(page));
+
+			var table = Views(page).Last();
+			page = ClickImage(browser, page, "ctl00$PageContent$WebPartMenuControl$imgShowDiffercentageMode", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
+			Assert.Contains("browse TRT 1.688 1.59 (-5.78%)", Text(browser.Get(Report + "1")));
+
+			page = ClickImage(browser, page, "ctl00$PageContent$WebPartMenuControl$imgExportCSV", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
+			Assert.Contains("ExportCSV()", page.Html);
+			var csv = browser.Get("Trend/ExportCSV.aspx?wId=" + table + "&download=true");
+			Assert.Equal("text/csv", csv.ContentType);
+			Assert.Contains("browse,TRT,1.688,1.6875,1.59 (-5.78%),1.59", csv.Html);
+
+			page = ClickImage(browser, browser.Get(Report + "1"), "ctl00$PageContent$WebPartMenuControl$imgDeleteView", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
+			Assert.DoesNotContain("Transaction response time table", Text(browser.Get(Report + "1")));
 		}
 
 		[Fact]

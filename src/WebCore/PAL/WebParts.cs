@@ -172,6 +172,8 @@ namespace IXVEVO.PC.Web.UI.WebControls
 				WebPartDeleting(this, args);
 			if (args.Cancel || webPart.Parent == null)
 				return;
+			if (webPart is BaseWebPart)
+				((BaseWebPart)webPart).DeletedFrom = (WebPartZoneBase)webPart.Parent;
 			webPart.Parent.Controls.Remove(webPart);
 			_isDirty = true;
 			if (WebPartDeleted != null)
@@ -290,7 +292,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 		/// <summary>The zone that holds the web part, or null.</summary>
 		public new WebPartZoneBase Zone
 		{
-			get { return Parent as WebPartZoneBase; }
+			get { return Parent as WebPartZoneBase ?? DeletedFrom; }
 		}
 
 		/// <summary>The web part's place among its zone's web parts, or -1.</summary>

@@ -9,6 +9,9 @@ namespace IXVEVO.PC.Web.UI.WebControls
 {
 	public partial class BaseWebPart
 	{
+		/// <summary>The zone the web part was deleted from (its handlers read the zone after the deletion).</summary>
+		internal WebPartZoneBase DeletedFrom { get; set; }
+
 		/// <summary>True for a web part that stays hidden whatever its zone shows.</summary>
 		[Personalizable]
 		public bool AlwaysHidden { get; set; }
