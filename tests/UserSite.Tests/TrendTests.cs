@@ -271,6 +271,63 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void ThresholdsAreSavedOrRestored()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Thresholds report");
+			var page = browser.Get("Trend/SetThreshold.aspx");
+			Assert.Contains("Transaction Response Time (TRT)", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$Major1", "", Fields("Major1", "50"));
+			page = browser.Click(page, "ctl00$PageContent$btnRefreshLayout");
+			Assert.Contains("closeWin();", page.Html);
+			page = browser.Get("Trend/SetThreshold.aspx");
+			Assert.Contains("value=\"20\"", Regex.Match(page.Html, "<input[^>]*name=\"ctl00\\$PageContent\\$Major1\"[^>]*>").Value);
+
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Minor1", "15"));
+			Assert.Contains("GetRadWindow().Close()", page.Html);
+			Assert.Contains("value=\"15\"", Regex.Match(browser.Get("Trend/SetThreshold.aspx").Html, "<input[^>]*name=\"ctl00\\$PageContent\\$Minor1\"[^>]*>").Value);
+		}
+
+		[Fact]
+		public void AViewsMeasurementsAndValuesAreConfigured()
+		{
+			var browser = _site.NewBrowser();
+			var id = NewReport(browser, "Configured report");
+			AddRuns(browser);
+			var view = Views(browser.Get(Report + "1")).First();
+			var url = "Trend/MeasurementsConfiguration.aspx?id=" + id + "&wId=" + view + "&tabIndex=1";
+			var page = browser.Get(url);
+			Assert.Contains("Transaction Response Time", Text(page));
+			Assert.Contains("login", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Current_SelectedStatisticalFunctions", "Avg#Max"));
+			Assert.Contains("RefreshActiveWebPart()", page.Html);
+			Assert.Contains("TRT Max 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "\u00a0", " ").Replace("  ", " "));
+		}
+
+		[Fact]
+		public void MappingsAreAddedEditedAndDeleted()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Mapped report");
+			AddRuns(browser);
+			var page = browser.Get("Trend/Mapping.aspx");
+			page = browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", "Sign in", "txtMappingDescription", "Sign-in time", "ctl00$PageContent$listMappingDataType", "Transaction"));
+			Assert.Contains("Sign in Sign-in time", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", "sign in"));
+			Assert.Contains("Mapping name in use", Text(page));
+
+			var runs = Regex.Matches(page.Html, "GROUPS\\[([1-9]\\d*)\\]").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+			page = browser.PostBack(page, "ctl00$PageContent$list", "Select:0");
+			page = browser.Click(page, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Sign in mapped", "HidMappingData", string.Join("\n", runs.Select(r => r + "#TRT^login^"))));
+			Assert.Contains("Sign in mapped Sign-in time", Text(page));
+			Assert.Contains("MAPPED_MEASUREMENTS[" + runs[0] + "]", page.Html);
+
+			page = browser.PostBack(page, "ctl00$PageContent$list", "Select:0");
+			page = browser.PostBack(page, "ctl00$PageContent$toolbar", "2");
+			Assert.DoesNotContain("Sign in mapped", Text(page));
+		}
+
+		[Fact]
 		public void ThinApiHandlerForwardsToTheProjectsRestApiOnTheSameHostOnly()
 		{
 			var browser = _site.NewBrowser();
