@@ -215,9 +215,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 string physicalPath = string.Format("{0}ReportTemplate/", DownloadManager.GetSessionLocalPath(TypedSession.ExternalSessionID));
                 string imageToUpload = string.Format("{0}{1}", DownloadManager.GetImagesTempDirectory(TypedSession.ExternalSessionID), PDFSettings.LogoName);
                 PDFSettings.LogoName = imageToUpload;
-                if (!Directory.Exists(physicalPath))
+                if (!Directory.Exists(Path.GetDirectoryName(imageToUpload)))
                 {
-                    Directory.CreateDirectory(physicalPath);
+                    Directory.CreateDirectory(Path.GetDirectoryName(imageToUpload));
                 }
                 Session["TrendLogo"] = imgLogoUpload.FileBytes;
                 imgLogoUpload.SaveAs(imageToUpload);
@@ -241,7 +241,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         protected void btnOK_Click(object sender, EventArgs e)
         {
             // Get the list of web parts the user wants to export:      
-            System.Web.UI.WebControls.WebParts.WebPartCollection webPartsToExport = Session["WebPartsToExport"] as System.Web.UI.WebControls.WebParts.WebPartCollection;
+            IXVEVO.PC.Web.UI.WebPartCollection webPartsToExport = Session["WebPartsToExport"] as IXVEVO.PC.Web.UI.WebPartCollection;
 
             if (!cbIncludeLogo.Checked)
             {

@@ -358,7 +358,7 @@ namespace Infragistics.Documents.Report.Table
 {
     using Infragistics.Documents.Report.Text;
 
-    public interface ITableCell
+    public partial interface ITableCell
     {
         Background Background { get; set; }
         Borders Borders { get; set; }
@@ -380,7 +380,7 @@ namespace Infragistics.Documents.Report.Table
         ITableCell AddCell();
     }
 
-    public interface ITable
+    public partial interface ITable
     {
         Borders Borders { get; set; }
         Margins Margins { get; }
@@ -388,7 +388,7 @@ namespace Infragistics.Documents.Report.Table
         ITableRow AddRow();
     }
 
-    internal class TableCell : ITableCell
+    internal partial class TableCell : ITableCell
     {
         private readonly ContentAlignment _alignment = new ContentAlignment();
 
@@ -425,7 +425,7 @@ namespace Infragistics.Documents.Report.Table
         }
     }
 
-    internal class TableElement : Element, ITable
+    internal partial class TableElement : Element, ITable
     {
         private readonly TableRow _header = new TableRow();
 

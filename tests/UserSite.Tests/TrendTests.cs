@@ -328,6 +328,36 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void AReportIsExportedToPdfWithItsUploadedLogo()
+		{
+			var browser = _site.NewBrowser();
+			Assert.EndsWith("/loadtest/Images/PC_logo.png", browser.Get("Trend/Logo.ashx", false).Location);
+			NewReport(browser, "Exported report");
+			AddRuns(browser);
+			var page = browser.PostBack(browser.Get(Report + "1"), "ctl00$PageContent$toolbar", "6");
+			Assert.Contains("OpenExportPDFWindow()", page.Html);
+
+			page = browser.Get("Trend/ExportPDF.aspx");
+			Assert.Contains("Transactions Average transaction response time", Text(page).Replace("\u00a0", " ").Replace("  ", " "));
+			var form = new MultipartFormDataContent();
+			var fields = Browser.FormFields(page.Html);
+			fields["ctl00$PageContent$btnPreview"] = "Preview";
+			foreach (var field in fields)
+				form.Add(new StringContent(field.Value), field.Key);
+			var logo = new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
+			form.Add(new ByteArrayContent(logo), "ctl00$PageContent$imgLogoUpload", "logo.png");
+			page = browser.Post("Trend/ExportPDF.aspx", form);
+			Assert.Contains("Logo.ashx", page.Html);
+			Assert.Equal(logo, browser.Get("Trend/Logo.ashx").Body);
+
+			page = browser.Click(page, "ctl00$PageContent$btnOk", Fields("txtReportTitle", "Nightly PDF"));
+			Assert.Contains("closeWindowStartDownload();", page.Html);
+			var pdf = browser.Get("PCControls/ExportPDFHandler.ashx");
+			Assert.Equal("application/pdf", pdf.ContentType);
+			Assert.Contains("(Nightly PDF)", Encoding.ASCII.GetString(pdf.Body));
+		}
+
+		[Fact]
 		public void ThinApiHandlerForwardsToTheProjectsRestApiOnTheSameHostOnly()
 		{
 			var browser = _site.NewBrowser();

@@ -16,6 +16,7 @@ using IXVEVO.PC.Trending.Business.RunDataManagement;
 using IXVEVO.PC.Trending.Business.TabManagment;
 using IXVEVO.PC.Trending.Business.WebPartManagement;
 using IXVEVO.PC.Trending.Presentation.View;
+using IXVEVO.PC.Trending.Presentation.View.LineViewManagement;
 using IXVEVO.PC.Web.UI.Export;
 using IXVEVO.PC.Web.UI.UserSite.Trend.WebParts;
 using IXVEVO.PC.Web.UI.WebControls;

@@ -51,7 +51,7 @@ namespace IXVEVO.PC.Web.UI.Export
 	/// Base of the report exports: a document with an optional title page and table of contents, then the
 	/// content group that the export fills, in the site's styles.
 	/// </summary>
-	public class ExportToPDFBase : IDisposable
+	public partial class ExportToPDFBase : IDisposable
 	{
 		protected static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(ExportToPDFBase));
 		protected static readonly Color RowColor = Color.White;

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using IXVEVO.PC.Trending.Business;
 
-namespace IXVEVO.PC.Trending.Business.MeasurementManagement
+namespace IXVEVO.PC.Trending.Business
 {
     /// <summary>How a view shows a measurement type's aggregated measurement ("Aggregated_&lt;type&gt;") beside the others.</summary>
     public enum AggregationDisplayMode
@@ -21,7 +21,10 @@ namespace IXVEVO.PC.Trending.Business.MeasurementManagement
         Hide = ShowOnlyRawData,
         None = ShowOnlyRawData
     }
+}
 
+namespace IXVEVO.PC.Trending.Business.MeasurementManagement
+{
     /// <summary>The kind of measurement a mapping stands for.</summary>
     public enum MeasurementType
     {
