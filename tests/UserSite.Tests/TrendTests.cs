@@ -266,8 +266,10 @@ namespace UserSite.Tests
 			Assert.Equal("text/csv", csv.ContentType);
 			Assert.Contains("browse,TRT,1.688,1.6875,1.59 (-5.78%),1.59", csv.Html);
 
+			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
+			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
 			page = ClickImage(browser, browser.Get(Report + "1"), "ctl00$PageContent$WebPartMenuControl$imgDeleteView", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
-			Assert.DoesNotContain("Transaction response time table", Text(browser.Get(Report + "1")));
+			Assert.DoesNotContain("Response table", Text(browser.Get(Report + "1")));
 		}
 
 		[Fact]
