@@ -37,6 +37,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             TrendWebPart activeWebPart = ((Default)Page).LoadWebPart(wpId);
             // get the current zone of the wb part
             WebPartZoneBase zone = activeWebPart.Zone;
+            // The view's stored entry is taken before the web part goes: deleting it removes the entry from its tab.
+            WebPartElement reportWebPart = ReportObject.GetReportWebPart(activeWebPart.WebPartID);
             // remove the current web part from the page
             ((Default)Page).PageWebPartManager.DeleteWebPart(activeWebPart);
             // The old part is already deleted at this point. If ActiveWebPartType is not Line,
@@ -78,7 +80,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 // update the web part on the report's tab in xml
                 int tabID = Convert.ToInt32(zone.ID.Substring(0, zone.ID.IndexOf("_")));
                 Tab wpTab = ReportObject.GetTabByID(tabID);
-                WebPartElement reportWebPart = ReportObject.GetReportWebPart(activeWebPart.WebPartID);
                 // The stored element is appended to the tab again before saving, so the saved tab
                 // reflects the changed view.
                 wpTab.WebParts.Add(reportWebPart);

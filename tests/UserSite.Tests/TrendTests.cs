@@ -266,6 +266,10 @@ namespace UserSite.Tests
 			Assert.Equal("text/csv", csv.ContentType);
 			Assert.Contains("browse,TRT,1.688,1.6875,1.59 (-5.78%),1.59", csv.Html);
 
+			// The template's line view becomes a table.
+			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "2"));
+			Assert.Contains("Average transaction response time Name Type Average browse TRT 1.688 1.59", Text(browser.Get(Report + "1")));
+
 			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
 			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
 			page = ClickImage(browser, browser.Get(Report + "1"), "ctl00$PageContent$WebPartMenuControl$imgDeleteView", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");

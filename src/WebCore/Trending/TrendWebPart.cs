@@ -78,18 +78,41 @@ namespace IXVEVO.PC.Trending.Presentation.Layout
 			ComparisonMode = ComparisonMode == ComparisonMode.Base ? ComparisonMode.Previous : ComparisonMode.Base;
 		}
 
+		private const string LoadCompleteKey = "TrendWebPart.LoadComplete";
 		private bool _isLoaded;
+
+		protected override void OnInit(EventArgs e)
+		{
+			base.OnInit(e);
+			var page = Page;
+			page.LoadComplete += (s, a) => page.Items[LoadCompleteKey] = true;
+		}
 
 		/// <summary>
 		/// The view control joins the page when the web part loads: the report page moves its web parts between
 		/// zones while it loads, and a control that is moved before it loads would be unloaded before it loaded.
+		/// A web part that a postback event adds (after the page loaded) shows its view when the page renders,
+		/// once the event has stored the view.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
+		{
+			if (Page.Items[LoadCompleteKey] == null)
+				CreateViewControl();
+			base.OnLoad(e);
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			if (!_isLoaded)
+				CreateViewControl();
+			base.OnPreRender(e);
+		}
+
+		private void CreateViewControl()
 		{
 			_isLoaded = true;
 			ChildControlsCreated = false;
 			EnsureChildControls();
-			base.OnLoad(e);
 		}
 
 		protected override void CreateChildControls()
