@@ -93,7 +93,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                     }
                 }
 
-                foreach (Trending.Business.TabManagment.Tab tabElem in ReportObject.Tabs)
+                foreach (IXVEVO.PC.Trending.Business.TabManagment.Tab tabElem in ReportObject.Tabs)
                 {
                     if (!_tabsByOrder.Contains(tabElem))
                     {
@@ -154,7 +154,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         public static string VISIBLE_TABS_USER_SETTINGS_KEY_PREFIX = "vt_";
        
-        private static readonly LT.Logger.ILTLogger _logger = LT.Logger.LTLogger.GetLogger(typeof(ExportPDF));
+        private static readonly IXVEVO.LT.Logger.ILTLogger _logger = IXVEVO.LT.Logger.LTLogger.GetLogger(typeof(ExportPDF));
 
         #region PageEvents
         protected void Page_Load(object sender, EventArgs e)
@@ -215,9 +215,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 string physicalPath = string.Format("{0}ReportTemplate/", DownloadManager.GetSessionLocalPath(TypedSession.ExternalSessionID));
                 string imageToUpload = string.Format("{0}{1}", DownloadManager.GetImagesTempDirectory(TypedSession.ExternalSessionID), PDFSettings.LogoName);
                 PDFSettings.LogoName = imageToUpload;
-                if (!Directory.Exists(physicalPath))
+                if (!Directory.Exists(Path.GetDirectoryName(imageToUpload)))
                 {
-                    Directory.CreateDirectory(physicalPath);
+                    Directory.CreateDirectory(Path.GetDirectoryName(imageToUpload));
                 }
                 Session["TrendLogo"] = imgLogoUpload.FileBytes;
                 imgLogoUpload.SaveAs(imageToUpload);
@@ -241,7 +241,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         protected void btnOK_Click(object sender, EventArgs e)
         {
             // Get the list of web parts the user wants to export:      
-            System.Web.UI.WebControls.WebParts.WebPartCollection webPartsToExport = Session["WebPartsToExport"] as System.Web.UI.WebControls.WebParts.WebPartCollection;
+            IXVEVO.PC.Web.UI.WebPartCollection webPartsToExport = Session["WebPartsToExport"] as IXVEVO.PC.Web.UI.WebPartCollection;
 
             if (!cbIncludeLogo.Checked)
             {

@@ -35,6 +35,7 @@ namespace IXVEVO.PC.Web.UI.Personalization
 		Tab,
 		TemplateData,
 		Trend,
+		Trend_Page,
 		TrendReports,
 		TrendsI,
 		TrendsI18N,

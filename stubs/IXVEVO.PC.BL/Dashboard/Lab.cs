@@ -177,26 +177,6 @@ namespace IXVEVO.PC.BL.Results
     }
 }
 
-namespace IXVEVO.PC.Trending.Business.ReportManagement
-{
-    public partial class Report
-    {
-        public int ClientWidth { get; set; }
-        public int ClientHeight { get; set; }
-        public bool IsNewReport { get; set; }
-    }
-
-    public static partial class ReportsManager
-    {
-        /// <summary>The trend report, or null when the project has none of that id.</summary>
-        public static Report LoadReport(int reportId)
-        {
-            lock (StandInData.Sync)
-                return PalData.Data.TrendReports.FirstOrDefault(r => r.ID == reportId);
-        }
-    }
-}
-
 namespace IXVEVO.PC.Security.SSO
 {
     public partial class SSOWrapper
