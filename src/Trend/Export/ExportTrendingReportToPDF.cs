@@ -16,6 +16,7 @@ using IXVEVO.PC.Trending.Business.RunDataManagement;
 using IXVEVO.PC.Trending.Business.TabManagment;
 using IXVEVO.PC.Trending.Business.WebPartManagement;
 using IXVEVO.PC.Trending.Presentation.View;
+using IXVEVO.PC.Trending.Presentation.View.LineViewManagement;
 using IXVEVO.PC.Web.UI.Export;
 using IXVEVO.PC.Web.UI.UserSite.Trend.WebParts;
 using IXVEVO.PC.Web.UI.WebControls;
@@ -889,7 +890,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend.Export
             ICollection<IXVEVO.PC.Trending.Business.MsrValueType> msrValueTypes = GetMsrValueTypes(webPart);
 
             DataTable dataBase;
-            if (webPartObject.ComparisonMode == Trending.Presentation.Layout.ComparisonMode.CompareToBase)
+            if (webPartObject.ComparisonMode == IXVEVO.PC.Trending.Presentation.Layout.ComparisonMode.CompareToBase)
             {
                 dataBase = TableViewManagement.CreateCompareToBaseTable(ReportObject, webPart.Measurements, msrValueTypes, webPartObject.IsColorTrends, webPartObject.ComparisionDiffMode, true, true);
             }

@@ -66,9 +66,6 @@ namespace IXVEVO.PC.Web.Presentation.Layout
 		public string GridSettings { get; set; }
 
 		[Personalizable]
-		public bool AlwaysHidden { get; set; }
-
-		[Personalizable]
 		public new bool Hidden { get; set; }
 
 		[Personalizable]

@@ -1,0 +1,388 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace UserSite.Tests
+{
+	/// <summary>The trend reports get a site of their own: they create and rename reports that other parts list.</summary>
+	[CollectionDefinition("trend")]
+	public class TrendCollection : ICollectionFixture<SiteFixture>
+	{
+	}
+
+	/// <summary>Trend reports: the list, new reports, duplicates, renames, automatic trending, the service and the API proxy.</summary>
+	[Collection("trend")]
+	public class TrendTests
+	{
+		private readonly SiteFixture _site;
+
+		public TrendTests(SiteFixture site)
+		{
+			_site = site;
+		}
+
+		private static Dictionary<string, string> Fields(params string[] pairs)
+		{
+			var fields = new Dictionary<string, string>();
+			for (var i = 0; i < pairs.Length; i += 2)
+				fields[pairs[i]] = pairs[i + 1];
+			return fields;
+		}
+
+		private static string Text(Page page)
+		{
+			var html = Regex.Replace(page.Html, "<script.*?</script>", "", RegexOptions.Singleline);
+			return Regex.Replace(System.Web.HttpUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", " ")), "\\s+", " ");
+		}
+
+		private static string Json(Browser browser, string path, string json)
+		{
+			var page = browser.Post(path, new StringContent(json, Encoding.UTF8, "application/json"));
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			return page.Html;
+		}
+
+		private const string Report = "Trend/Default.aspx?tab=";
+		private const string Overview = "ctl00$PageContent$PropertiesTab$";
+
+		/// <summary>A new report from the first template, opened as the dashboard opens it (its id).</summary>
+		private static string NewReport(Browser browser, string name)
+		{
+			var page = browser.Click(browser.Get("Trend/CreateNewReport.aspx"), "ctl00$PageContent$btnCreate", Fields("txtName", name));
+			var id = Regex.Match(page.Html, "'ReportId': (\\d+)").Groups[1].Value;
+			Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + id + ",\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":true}");
+			return id;
+		}
+
+		/// <summary>Adds the finished runs of Project1 (1 and 5001) to the open report.</summary>
+		private static Page AddRuns(Browser browser)
+		{
+			var page = browser.Get("Trend/ChooseResults.aspx");
+			Json(browser, "Trend/ChooseResults.aspx/UpdateSelectedProject", "{\"project\":\"Project1\"}");
+			page = browser.PostBack(page, "ctl00$PageContent$ddlProjects", "", Fields("ddlProjects", "Project2"));
+			page = browser.PostBack(page, "ctl00$PageContent$ddlProjects", "", Fields("ddlProjects", "Project1"));
+			Assert.Contains("Nightly load test 5001", Text(page));
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$list$selected", "0,1"));
+			return browser.Click(page, "ctl00$PageContent$btnAdd");
+		}
+
+		/// <summary>The overview's rows: each run's id, and "Base" after the baseline's.</summary>
+		private static string Runs(Page page)
+		{
+			return string.Join(" ", Regex.Matches(Text(page), "Nightly load\\.\\.\\. (\\d+( Base)?)").Cast<Match>().Select(m => m.Groups[1].Value));
+		}
+
+		private static Page ClickImage(Browser browser, Page page, string button, params string[] pairs)
+		{
+			var fields = Fields(pairs);
+			fields[button + ".x"] = "1";
+			fields[button + ".y"] = "1";
+			return browser.PostBack(page, "", "", fields);
+		}
+
+		private static string[] Views(Page page)
+		{
+			return Regex.Matches(page.Html, "data-webpartid=\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+		}
+
+		/// <summary>The grid's row of the report (its select postback argument).</summary>
+		private static string Row(Page page, int reportId)
+		{
+			var rows = Regex.Matches(page.Html, "Select\\$(\\d+)&#39;\\)&quot;\\);\"[^>]*>.*?</tr>", RegexOptions.Singleline);
+			foreach (Match row in rows)
+				if (row.Value.Contains(">" + reportId + "</span>"))
+					return "Select$" + row.Groups[1].Value;
+			return null;
+		}
+
+		[Fact]
+		public void TrendingListsEditsAndDeletesTheProjectsReports()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/Trending.aspx");
+			Assert.Contains("Nightly runs compared", Text(page));
+			Assert.Equal("{\"d\":true}", Json(browser, "Trend/Trending.aspx/ViewReport", "{\"trendReportID\":7001,\"clientWidth\":1000,\"clientHeight\":700}"));
+			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
+			Assert.Contains("Nightly runs compared", page.Text("txtDescription"));
+
+			// A name that another report has is refused; the report keeps its own.
+			page = browser.Click(page, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Nightly trend"));
+			Assert.Contains("alert('The report name is already in use');", page.Html);
+			page = browser.Click(page, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Weekly trend", "txtDescription", "Weekly runs"));
+			Assert.Contains("Weekly trend Weekly runs", Text(page));
+			Assert.Contains("\"Name\":\"Weekly trend\"", Json(browser, "Services/DashboardService.asmx/GetFullDataTrendReport", "{\"startIndex\":0,\"maximumRows\":10,\"sortExpressions\":\"\"}"));
+
+			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$imgDelete.x", "1", "ctl00$PageContent$imgDelete.y", "1"));
+			Assert.DoesNotContain("Weekly trend", Text(page));
+			Assert.Null(Row(page, 7001));
+		}
+
+		[Fact]
+		public void CreateNewReportMakesAReportFromATemplateUnderAFreeName()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/CreateNewReport.aspx?W=&H=");
+			Assert.Contains("Transactions trend", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnCreate", Fields("txtName", "nightly trend"));
+			Assert.Contains("A trend report of this name exists", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnCreate", Fields("txtName", "Sprint trend", "txtDescription", "Sprint runs"));
+			var id = Regex.Match(page.Html, "'ReportId': (\\d+)").Groups[1].Value;
+			Assert.NotEqual("", id);
+			Assert.Contains("\"ReportName\":\"Sprint trend\"", Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + id + ",\"clientWidth\":1000,\"clientHeight\":700,\"isNewReport\":true}"));
+		}
+
+		[Fact]
+		public void SaveAsAndTheDashboardDialogsDuplicateAndRenameAReport()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/SaveAsWindow.aspx?reportId=8402");
+			Assert.Contains("value=\"Nightly trend_1\"", page.Html);
+			page = browser.Click(page, "ctl00$PageContent$btnOK");
+			Assert.Contains("The trend report was saved", Text(page));
+
+			Json(browser, "Services/DashboardService.asmx/SetSelectedTrendReport", "{\"id\":8401}");
+			page = browser.Get("Trend/Dialogs/RenameTrendingReport.aspx");
+			page = browser.Click(page, "ctl00$PageContent$btnSaveAsTrendInfo", Fields("txtSaveAsName", "Nightly trend"));
+			Assert.Contains("The trend report name is already in use", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnSaveAsTrendInfo", Fields("txtSaveAsName", "Release copy"));
+			Assert.Contains("'Refresh': true", page.Html);
+
+			page = browser.Get("Trend/Dialogs/RenameTrendReport.aspx");
+			Assert.Contains("Runs of each release", page.Text("txtDescription"));
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("txtName", "Release trend 2", "txtDescription", "Each release"));
+			Assert.Contains("'Refresh': true", page.Html);
+			var list = Text(browser.Get("Trend/Trending.aspx"));
+			Assert.Contains("Nightly trend_1 Nightly runs", list);
+			Assert.Contains("Release copy Runs of each release", list);
+			Assert.Contains("Release trend 2 Each release", list);
+		}
+
+		[Fact]
+		public void TrendSettingsTrendsATestIntoANewReport()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trend/TrendSettings.aspx?testID=7001");
+			Assert.Contains("Whole run", Text(page));
+			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend");
+			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
+			Assert.Contains("Report name exists error", Text(page));
+			fields["txtNewReportName"] = "Automatic trend";
+			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
+			Assert.Contains("btnRefreshTrendStatus", page.Html);
+			Assert.Contains("Automatic trend", Text(browser.Get("Trend/Trending.aspx")));
+		}
+
+		[Fact]
+		public void AReportOpensWithItsOverviewAndTabsAndTrendsTheRunsAdded()
+		{
+			var browser = _site.NewBrowser();
+			var id = NewReport(browser, "Trended runs");
+			var page = browser.Get(Report + "0");
+			Assert.Contains("Trend report: Trended runs", Text(page));
+			Assert.Contains("openChooseResultsWindowFirstLoad(" + id + ")", page.Html);
+
+			page = AddRuns(browser);
+			Assert.Contains("SetNumberOfPublishingRuns(0)", page.Html);
+			Assert.Equal("{\"d\":[2,0]}", Json(browser, "Trend/Default.aspx/CheckNumberOfPublishingRunsChanged", "{\"trendReportID\":" + id + "}"));
+			page = browser.Get(Report + "0");
+			Assert.Equal("1 Base 5001", Runs(page));
+			Assert.DoesNotContain("openChooseResultsWindowFirstLoad", page.Html);
+
+			// The template's tab shows the transactions' average response times of both runs.
+			page = browser.Get(Report + "1");
+			Assert.Contains("Average transaction response time", Text(page));
+			Assert.Contains("login_Avg_TRT 12/3/2026 (5001) 1.65", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$toolbar", "1");
+			Assert.Contains("TRT Avg", Text(page));
+		}
+
+		[Fact]
+		public void TheOverviewRemovesMovesAndRebasesRunsAndKeepsItsColumns()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Overview runs");
+			AddRuns(browser);
+			var page = browser.Get(Report + "0");
+			page = browser.PostBack(page, Overview + "propertiesToolBar", "2", Fields(Overview + "HidSelectedTrendRunID", "5001", Overview + "HidSelectedRunProject", "Project1"));
+			Assert.Equal("1 5001 Base", Runs(page));
+			page = browser.PostBack(page, Overview + "propertiesToolBar", "3", Fields(Overview + "HidSelectedTrendRunID", "5001"));
+			Assert.Equal("5001 Base 1", Runs(page));
+			page = browser.PostBack(page, Overview + "propertiesToolBar", "1", Fields(Overview + "HidSelectedTrendRunID", "5001"));
+			Assert.Equal("1 Base", Runs(page));
+
+			page = browser.Get("Trend/SelectColumns.aspx");
+			Assert.Contains("Average response time (sec)", page.Text("lbWorkLoadVisible"));
+			page = browser.PostBack(page, "ctl00$PageContent$lbWorkLoadVisible", "", Fields("ctl00$PageContent$lbWorkLoadVisible", "10"));
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$imgWorkLoadLeft.x", "1", "ctl00$PageContent$imgWorkLoadLeft.y", "1"));
+			page = browser.Click(page, "ctl00$PageContent$btnOK");
+			Assert.DoesNotContain("Avg RT", Text(browser.Get(Report + "0")));
+		}
+
+		[Fact]
+		public void TabsAreAddedRenamedMovedAndDeleted()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Tabbed report");
+			var page = browser.Get(Report + "1");
+			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$AddTabControl$txtTabName", "Errors", "ctl00$PageContent$AddTabControl$btnOK", "OK"));
+			Assert.Contains("value=\"2\"", Regex.Match(page.Html, "<input[^>]*HidSelectedTabIndex[^>]*>").Value);
+			page = browser.Get("Trend/RenameTab.aspx?index=2");
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("txtTabName", "Failures"));
+			Assert.Contains("BrowserWindow.Refresh()", page.Html);
+			page = browser.Get(Report + "2");
+			Assert.Matches("Trend overview \\| <span >Failures</span>.* \\| Transactions \\|", Text(page));
+
+			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnMoveRight");
+			page = browser.Get(Report + "2");
+			Assert.Matches("Trend overview \\| Transactions \\| <span >Failures</span>", Text(page));
+			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnDeleteTab");
+			Assert.DoesNotContain("Failures", Text(browser.Get(Report + "0")));
+		}
+
+		[Fact]
+		public void ViewsAreAddedToATabChangedAndExportedToCsv()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Viewed report");
+			AddRuns(browser);
+			var page = browser.Get("Trend/AddViewsToTab.aspx?tab=1");
+			Assert.Contains("Transaction response time table - Average and maximum response times compared with the baseline", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$cbtrt_table", "", Fields("ctl00$PageContent$cbtrt_table", "on"));
+			page = browser.Get(Report + "1");
+			Assert.Contains("Transaction response time table Name Type Average Maximum browse TRT 1.688 1.59", Text(page));
+
+			var table = Views(page).Last();
+			page = ClickImage(browser, page, "ctl00$PageContent$WebPartMenuControl$imgShowDiffercentageMode", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
+			Assert.Contains("browse TRT 1.688 1.59 (-5.78%)", Text(browser.Get(Report + "1")));
+
+			page = ClickImage(browser, page, "ctl00$PageContent$WebPartMenuControl$imgExportCSV", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
+			Assert.Contains("ExportCSV()", page.Html);
+			var csv = browser.Get("Trend/ExportCSV.aspx?wId=" + table + "&download=true");
+			Assert.Equal("text/csv", csv.ContentType);
+			Assert.Contains("browse,TRT,1.688,1.6875,1.59 (-5.78%),1.59", csv.Html);
+
+			// The template's line view becomes a table.
+			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "2"));
+			Assert.Contains("Average transaction response time Name Type Average browse TRT 1.688 1.59", Text(browser.Get(Report + "1")));
+
+			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
+			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
+			page = ClickImage(browser, browser.Get(Report + "1"), "ctl00$PageContent$WebPartMenuControl$imgDeleteView", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
+			Assert.DoesNotContain("Response table", Text(browser.Get(Report + "1")));
+		}
+
+		[Fact]
+		public void ThresholdsAreSavedOrRestored()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Thresholds report");
+			var page = browser.Get("Trend/SetThreshold.aspx");
+			Assert.Contains("Transaction Response Time (TRT)", Text(page));
+			page = browser.PostBack(page, "ctl00$PageContent$Major1", "", Fields("Major1", "50"));
+			page = browser.Click(page, "ctl00$PageContent$btnRefreshLayout");
+			Assert.Contains("closeWin();", page.Html);
+			page = browser.Get("Trend/SetThreshold.aspx");
+			Assert.Contains("value=\"20\"", Regex.Match(page.Html, "<input[^>]*name=\"ctl00\\$PageContent\\$Major1\"[^>]*>").Value);
+
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Minor1", "15"));
+			Assert.Contains("GetRadWindow().Close()", page.Html);
+			Assert.Contains("value=\"15\"", Regex.Match(browser.Get("Trend/SetThreshold.aspx").Html, "<input[^>]*name=\"ctl00\\$PageContent\\$Minor1\"[^>]*>").Value);
+		}
+
+		[Fact]
+		public void AViewsMeasurementsAndValuesAreConfigured()
+		{
+			var browser = _site.NewBrowser();
+			var id = NewReport(browser, "Configured report");
+			AddRuns(browser);
+			var view = Views(browser.Get(Report + "1")).First();
+			var url = "Trend/MeasurementsConfiguration.aspx?id=" + id + "&wId=" + view + "&tabIndex=1";
+			var page = browser.Get(url);
+			Assert.Contains("Transaction Response Time", Text(page));
+			Assert.Contains("login", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Current_SelectedStatisticalFunctions", "Avg#Max"));
+			Assert.Contains("RefreshActiveWebPart()", page.Html);
+			Assert.Contains("TRT Max 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "\u00a0", " ").Replace("  ", " "));
+		}
+
+		[Fact]
+		public void MappingsAreAddedEditedAndDeleted()
+		{
+			var browser = _site.NewBrowser();
+			NewReport(browser, "Mapped report");
+			AddRuns(browser);
+			var page = browser.Get("Trend/Mapping.aspx");
+			page = browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", "Sign in", "txtMappingDescription", "Sign-in time", "ctl00$PageContent$listMappingDataType", "Transaction"));
+			Assert.Contains("Sign in Sign-in time", Text(page));
+			page = browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", "sign in"));
+			Assert.Contains("Mapping name in use", Text(page));
+
+			var runs = Regex.Matches(page.Html, "GROUPS\\[([1-9]\\d*)\\]").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+			page = browser.PostBack(page, "ctl00$PageContent$list", "Select:0");
+			page = browser.Click(page, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Sign in mapped", "HidMappingData", string.Join("\n", runs.Select(r => r + "#TRT^login^"))));
+			Assert.Contains("Sign in mapped Sign-in time", Text(page));
+			Assert.Contains("MAPPED_MEASUREMENTS[" + runs[0] + "]", page.Html);
+
+			page = browser.PostBack(page, "ctl00$PageContent$list", "Select:0");
+			page = browser.PostBack(page, "ctl00$PageContent$toolbar", "2");
+			Assert.DoesNotContain("Sign in mapped", Text(page));
+		}
+
+		[Fact]
+		public void AReportIsExportedToPdfWithItsUploadedLogo()
+		{
+			var browser = _site.NewBrowser();
+			Assert.EndsWith("/loadtest/Images/PC_logo.png", browser.Get("Trend/Logo.ashx", false).Location);
+			NewReport(browser, "Exported report");
+			AddRuns(browser);
+			var page = browser.PostBack(browser.Get(Report + "1"), "ctl00$PageContent$toolbar", "6");
+			Assert.Contains("OpenExportPDFWindow()", page.Html);
+
+			page = browser.Get("Trend/ExportPDF.aspx");
+			Assert.Contains("Transactions Average transaction response time", Text(page).Replace("\u00a0", " ").Replace("  ", " "));
+			var form = new MultipartFormDataContent();
+			var fields = Browser.FormFields(page.Html);
+			fields["ctl00$PageContent$btnPreview"] = "Preview";
+			foreach (var field in fields)
+				form.Add(new StringContent(field.Value), field.Key);
+			var logo = new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
+			form.Add(new ByteArrayContent(logo), "ctl00$PageContent$imgLogoUpload", "logo.png");
+			page = browser.Post("Trend/ExportPDF.aspx", form);
+			Assert.Contains("Logo.ashx", page.Html);
+			Assert.Equal(logo, browser.Get("Trend/Logo.ashx").Body);
+
+			page = browser.Click(page, "ctl00$PageContent$btnOk", Fields("txtReportTitle", "Nightly PDF"));
+			Assert.Contains("closeWindowStartDownload();", page.Html);
+			var pdf = browser.Get("PCControls/ExportPDFHandler.ashx");
+			Assert.Equal("application/pdf", pdf.ContentType);
+			Assert.Contains("(Nightly PDF)", Encoding.ASCII.GetString(pdf.Body));
+		}
+
+		[Fact]
+		public void ThinApiHandlerForwardsToTheProjectsRestApiOnTheSameHostOnly()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get("Trending/ThinApiHandler.ashx?endpoint=runs/5001");
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			Assert.Contains("\"Name\":\"Run 5001\"", page.Html);
+			page = browser.Get("Trending/ThinApiHandler.ashx?endpoint=runs/999");
+			Assert.Equal(HttpStatusCode.NotFound, page.Status);
+			Assert.Contains("runs 999 was not found", page.Html);
+			Assert.Equal(HttpStatusCode.BadRequest, browser.Get("Trending/ThinApiHandler.ashx?endpoint=http://example.org/runs").Status);
+		}
+
+		[Fact]
+		public void TrendServiceListsReportsAndTheToolbarsState()
+		{
+			var browser = _site.NewBrowser();
+			Assert.Contains("\"Name\":\"Nightly trend\"", Json(browser, "Services/Trend.asmx/GetTrendReports", "{}"));
+			Assert.Contains("\"isAllowCreateNew\":\"True\"", Json(browser, "Services/Trend.asmx/GetToolBarState", "{}"));
+			Assert.Equal("{\"d\":null}", Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":999,\"clientWidth\":1000,\"clientHeight\":700,\"isNewReport\":false}"));
+		}
+	}
+}
