@@ -11,6 +11,7 @@ RUN=${RUN_DIR:-$ROOT/run}
 PC_ROOT=${PC_ROOT_DIRECTORY:-$ROOT/run/pc}
 [ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.dll" ] || dotnet build "$ROOT/src/UserSite.csproj"
 [ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.Resources.dll" ] || dotnet build "$ROOT/src/Resources/ResourcePages.csproj"
+[ -f "$ROOT/src/bin/IXVEVO.PC.Web.UI.UserSite.OnlineScheduler.dll" ] || dotnet build "$ROOT/src/Online/Dashboard/Dialogs/SchedulerDialog.csproj"
 mkdir -p "$RUN/nginx/logs" "$RUN/nginx/tmp"
 cat > "$RUN/nginx/nginx.conf" <<CONF
 daemon off;

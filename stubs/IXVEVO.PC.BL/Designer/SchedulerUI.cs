@@ -21,7 +21,10 @@ namespace SchedulerUI.SchedulerDataModel
         ScenarioSchedulerByGroup = Group,
         PerGroup = Group,
         Edit = Group,
-        Duration = Group
+        Duration = Group,
+        GroupsScheduler = Group,
+        /// <summary>A schedule kept as it was run (the run-time dialog never sets it).</summary>
+        SAVePERMANENTLY
     }
 
     /// <summary>Simple: all the group's Vusers start, run and stop together; real-world: any number of start, run and stop steps.</summary>
@@ -37,7 +40,11 @@ namespace SchedulerUI.SchedulerDataModel
         DurationSeconds,
         RunUntilComplete,
         RunIndefinitely,
-        ByIterationCount
+        ByIterationCount,
+        UnlimitedRun = RunIndefinitely,
+        Indefinitely = RunUntilComplete,
+        FixedDuration = DurationSeconds,
+        DurationAction = DurationSeconds
     }
 
     public enum StartModeType
@@ -50,6 +57,7 @@ namespace SchedulerUI.SchedulerDataModel
     public enum ActionOperationStatus
     {
         Valid,
+        Success = Valid,
         NoChange,
         ActionNotFound,
         FixedAction,
@@ -163,6 +171,7 @@ namespace SchedulerUI.SchedulerDataModel
     {
         internal SchedulersData(LTSchedulerData owner)
         {
+            _owner = owner;
             SchedulersStartMode = new StartMode();
             ActiveManualScheduler = new ManualScheduler(owner);
         }
@@ -290,6 +299,12 @@ namespace SchedulerUI.SchedulerDataModel
         }
     }
 
+}
+
+namespace SchedulerUI
+{
+    using SchedulerUI.SchedulerDataModel;
+
     /// <summary>What the page has chosen in the schedule.</summary>
     public partial class SelectionState
     {
@@ -322,6 +337,10 @@ namespace SchedulerUI.SchedulerDataModel
         }
     }
 
+}
+
+namespace SchedulerUI.SchedulerDataModel
+{
     /// <summary>The schedules of a test.</summary>
     public partial class LTSchedulerData
     {
@@ -985,6 +1004,7 @@ namespace SchedulerUI.SchedulerDataModel
                 RUN_ALL = RunAll,
                 RAMP_UP_ALL = RampUpAll,
                 UNTIL_COMPLETE = RunUntilComplete,
+                DurationEx = Duration,
                 INDEFINITELY = RunIndefinitely,
                 RAMP_DOWN = RampDown,
                 STOP_ALL = StopAll,

@@ -119,7 +119,10 @@ namespace SchedulerUI.Adaptors.GraphAdaptor
     {
         Default,
         Editable,
-        Selected
+        Selected,
+        running,
+        finished,
+        total
     }
 
     public enum MessageSeverity
@@ -413,8 +416,9 @@ namespace SchedulerUI
                 graph.RecalculteLayOut(model, _data.Selection);
                 for (var i = 0; i < series.Count; i++)
                 {
-                    graph.AddSeries(series[i]);
+                    // the legend settles whether the line shows before the line is drawn
                     graph.AddSeriesToLegend(series[i], schedulers[i] == _data.ActiveBaseScheduler ? LegendItemState.Selected : LegendItemState.Editable);
+                    graph.AddSeries(series[i]);
                 }
             }
         }

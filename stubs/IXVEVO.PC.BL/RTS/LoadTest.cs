@@ -225,7 +225,7 @@ namespace IXVEVO.PC.Web.LoadTest
 
         public LT.Model.LTRunTimeData.SchedulerState SchedulerState
         {
-            get { return Run.State == "Running" ? LT.Model.LTRunTimeData.SchedulerState.Running : LT.Model.LTRunTimeData.SchedulerState.Stopped; }
+            get { return OnlineSchedulers.State(Run); }
         }
 
         public override GroupDataManagerBase GroupDataBase
