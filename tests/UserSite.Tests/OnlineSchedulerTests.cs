@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -25,11 +26,6 @@ namespace UserSite.Tests
 			return Regex.Replace(Regex.Replace(html, "<[^>]*>", " "), @"\s+", " ");
 		}
 
-		private static int Durations(Page page)
-		{
-			return Regex.Matches(Text(page), "Run for 00:05:00").Count;
-		}
-
 		[Fact]
 		public void SchedulerOfARunningTestIsStoppedEditedStartedPausedAndResumed()
 		{
@@ -44,15 +40,21 @@ namespace UserSite.Tests
 			Assert.Contains("Scheduler: Running", Text(page));
 			Assert.Contains("data-command=\"StopScheduler\"", page.Html);
 			Assert.DoesNotContain("data-command=\"StartScheduler\"", page.Html);
-			var durations = Durations(page);
-			Assert.True(durations > 0);
+			Assert.Contains("Run for 00:05:00", Text(page));
+			Assert.DoesNotContain("Run for 00:10:00", Text(page));
 
 			var stopped = browser.PostBack(page, Toolbar, "3");
 			Assert.Contains("Scheduler: Stopped", Text(stopped));
 			Assert.Contains("data-command=\"StartScheduler\"", stopped.Html);
 
-			// a duration step is added after the chosen one (the first); Start sends the schedule to the run before it starts
-			var edited = browser.PostBack(stopped, Content + "SchedulerGrid$schedulerToolbar$toolAddAction", "1");
+			// a duration step is added after the chosen one (the first), then saved as 10 minutes; Start sends the schedule to the run before it starts
+			const string grid = Content + "SchedulerGrid$";
+			var added = browser.PostBack(stopped, grid + "schedulerToolbar$toolAddAction", "1");
+			var edited = browser.Click(added, grid + "btnID1", new Dictionary<string, string>
+			{
+				{ grid + "txtSelectedRowId", "1" }, { grid + "hidSelectedRowType", "DURATION" }, { grid + "txtActionInfo", "Save" },
+				{ grid + "DayNTimeIntervalSecs", "00.00:10:00" }
+			});
 			var running = browser.PostBack(edited, Toolbar, "2");
 			Assert.Contains("Scheduler: Running", Text(running));
 
@@ -64,7 +66,8 @@ namespace UserSite.Tests
 
 			var reopened = _site.NewBrowser().Get(url);
 			Assert.Contains("Scheduler: Running", Text(reopened));
-			Assert.Equal(durations + 1, Durations(reopened));
+			Assert.Contains("Run for 00:10:00", Text(reopened));
+			Assert.Contains("Run for 00:05:00", Text(reopened));
 		}
 	}
 }
