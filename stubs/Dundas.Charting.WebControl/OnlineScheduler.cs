@@ -40,6 +40,5 @@ namespace Dundas.Charting.WebControl
 
         /// <summary>The second value axis, on the right.</summary>
         public Axis AxisY2 { get { return _axisY2; } }
-        public int ShadowOffset { get; set; }
     }
 }
