@@ -1,8 +1,8 @@
 // Stand-in for the Telerik Web UI control library, written for this project from how its pages call it.
 // Layout containers. Tab strip postback: __EVENTTARGET = tab strip UniqueID, __EVENTARGUMENT = tab index;
 // selects the tab (and the page view of the MultiPageID multipage with the same index or the tab's
-// PageViewID) and raises TabClick. A multipage renders only its selected page view. Splitters, panes, bars
-// and sliding zones render as plain <div> containers. Docks: each dock renders
+// PageViewID) and raises TabClick; a tab's Text is markup. A multipage renders only its selected page view.
+// Splitters, panes, bars and sliding zones render as plain <div> containers. Docks: each dock renders
 // <select name="<dock UniqueID>$zone"> (the zones' ClientIDs) and <input name="<dock UniqueID>$index">, so
 // the posted zone and position are what RadDockLayout.GetRegisteredDocksState reports.
 using System;
@@ -98,7 +98,7 @@ namespace Telerik.Web.UI
                 w.RenderBeginTag(HtmlTextWriterTag.A);
                 ControlItem.RenderImage(w, this, tab.ImageUrl);
                 if (tab.Selected) w.RenderBeginTag(HtmlTextWriterTag.Strong);
-                w.WriteEncodedText(tab.Text);
+                w.Write(tab.Text);
                 if (tab.Selected) w.RenderEndTag();
                 w.RenderEndTag();
                 w.Write(" | ");

@@ -325,6 +325,7 @@ namespace Telerik.Web.UI
                     {
                         node.Nodes.AddRange(CallWebService(node).Select(RadTreeNode.FromData));
                         node.Expanded = true;
+                        node.ExpandMode = TreeNodeExpandMode.ClientSide; // loaded: as the client tree does, it is not asked again
                     }
                     else
                     {

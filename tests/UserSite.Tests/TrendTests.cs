@@ -58,13 +58,19 @@ namespace UserSite.Tests
 			return id;
 		}
 
-		/// <summary>Adds the finished runs of Project1 (1 and 5001) to the open report.</summary>
+		/// <summary>Adds the finished runs of Project1 (1 and 5001) to the open report, chosen by test set and test as a user does.</summary>
 		private static Page AddRuns(Browser browser)
 		{
+			const string combo = "ctl00$PageContent$SelectTestSetTree$ComboTree", tree = combo + "$TreeInCombo";
 			var page = browser.Get("Trend/ChooseResults.aspx");
 			Json(browser, "Trend/ChooseResults.aspx/UpdateSelectedProject", "{\"project\":\"Project1\"}");
-			page = browser.PostBack(page, "ctl00$PageContent$ddlProjects", "", Fields("ddlProjects", "Project2"));
-			page = browser.PostBack(page, "ctl00$PageContent$ddlProjects", "", Fields("ddlProjects", "Project1"));
+			page = browser.PostBack(browser.PostBack(browser.PostBack(page, tree, "Expand:0"), tree, "Expand:0_0"), tree, "Click:0_0_0");
+			// The tree's chosen node (Regression \ Nightly set) posts through the combo's field: the set's tests are offered, once.
+			page = browser.PostBack(page, combo, "", Fields(combo, "6002"));
+			Assert.Contains("Test set: Nightly set [-] Root [-] Regression Nightly set Test: All Nightly load test Peak load test", Text(page));
+			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnGo", "ddlLoadTests", "6202");
+			Assert.Contains("No records to display", Text(page));
+			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnGo", "ddlLoadTests", "201");
 			Assert.Contains("Nightly load test 5001", Text(page));
 			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$list$selected", "0,1"));
 			return browser.Click(page, "ctl00$PageContent$btnAdd");
@@ -235,11 +241,13 @@ namespace UserSite.Tests
 			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("txtTabName", "Failures"));
 			Assert.Contains("BrowserWindow.Refresh()", page.Html);
 			page = browser.Get(Report + "2");
-			Assert.Matches("Trend overview \\| <span >Failures</span>.* \\| Transactions \\|", Text(page));
+			// The tab's caption (its name and its actions' menu) is markup, shown as such.
+			Assert.Contains("<strong><span >Failures</span><span ><img ", page.Html);
+			Assert.Matches("Trend overview \\| Failures \\| Transactions \\|", Text(page));
 
 			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnMoveRight");
 			page = browser.Get(Report + "2");
-			Assert.Matches("Trend overview \\| Transactions \\| <span >Failures</span>", Text(page));
+			Assert.Matches("Trend overview \\| Transactions \\| Failures \\|", Text(page));
 			page = ClickImage(browser, page, "ctl00$PageContent$imgBtnDeleteTab");
 			Assert.DoesNotContain("Failures", Text(browser.Get(Report + "0")));
 		}
