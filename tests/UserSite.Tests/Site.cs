@@ -16,13 +16,21 @@ namespace UserSite.Tests
 	/// <summary>Starts the site as README does (start.sh: nginx and the FastCGI server on loopback) on free ports.</summary>
 	public sealed class SiteFixture : IDisposable
 	{
-		private readonly Process _site;
+		private Process _site;
 
 		public SiteFixture()
 		{
 			Root = AppDomain.CurrentDomain.BaseDirectory;
 			while (!File.Exists(Path.Combine(Root, "start.sh")))
 				Root = Path.GetDirectoryName(Root.TrimEnd('/'));
+			// Mono's FastCGI server now and then dies while it compiles the first page: the site is started
+			// once more on other ports before the tests are given up.
+			if (!Start() && !Start())
+				throw new InvalidOperationException("The site did not start.");
+		}
+
+		private bool Start()
+		{
 			var httpPort = FreePort();
 			var start = new ProcessStartInfo("/bin/sh", "start.sh") { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			start.EnvironmentVariables["HTTP_PORT"] = httpPort.ToString();
@@ -42,13 +50,16 @@ namespace UserSite.Tests
 				{
 					using (var client = new HttpClient())
 						if (client.GetAsync(new Uri(BaseUri, "General/WebServices.aspx")).Result.StatusCode == HttpStatusCode.OK)
-							break;
+							return true;
 				}
 				catch (AggregateException)
 				{
 				}
 				if (tries > 120 || _site.HasExited)
-					throw new InvalidOperationException("The site did not start.");
+				{
+					Dispose();
+					return false;
+				}
 				Thread.Sleep(500);
 			}
 		}
