@@ -83,7 +83,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         protected override void OnInit(EventArgs e)
         {
             IsRebindInClient = true;
-            EventLogControl.EventLogType = Web.Presentation.Layout.EventLogType.Host;
+            EventLogControl.EventLogType = Web.Model.Api.EventLogType.Host;
             base.OnInit(e);
             this.SetTabStrip();
         }

@@ -256,5 +256,47 @@ namespace UserSite.Tests
 			Assert.Equal("{\"d\":[\"0\",null,null]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":1,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
 			Assert.Equal("{\"d\":[\"1\",\"Weekly report\",\"6981\"]}", Call(browser, "PCWeb/Default.aspx/ViewPALReport", "{\"reportID\":6981,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false,\"isFromDLT\":false}").Html);
 		}
+	
+		[Fact]
+		public void ScriptsViewListsTheProjectsScriptsLatestFirst()
+		{
+			var browser = _site.NewBrowser();
+			// The views list adds the scripts view (item type 19) to the resources perspective.
+			var page = PostBack(browser, Open(browser, 6), "", "", Content + "hidAddtoPage", "19");
+			Assert.Contains("Scripts", Views(page));
+			Assert.Matches("<td>7101</td><td>&nbsp;</td><td><a [^>]*ScriptId=7101[^>]*>Booking script</a></td><td>Web - HTTP/HTML</td>[\\s\\S]*<td>101</td><td>&nbsp;</td><td><a [^>]*>Login script</a>", page.Html);
+		}
+
+		[Fact]
+		public void LabHostsViewChecksRebootsAndRemovesTheSelectedHost()
+		{
+			var browser = _site.NewBrowser();
+			var add = browser.Get("PCWeb/Dialogs/AddHost.aspx");
+			browser.Click(add, Content + "btnOK", Fields("txtHostName", "lg-lab-view", Content + "radComboBoxHostPurpose$checked", "1", Content + "radComboBoxHostStatus", "Operational"));
+			// The views list swaps the event log (10) for the lab hosts view (4).
+			var page = PostBack(browser, Open(browser, 3), "", "", Content + "hidRemoveFromPage", "10", Content + "hidAddtoPage", "4");
+			try
+			{
+				var id = Regex.Match(page.Html, @"HostId=(\d+)'[^>]*>lg-lab-view<").Groups[1].Value;
+				Assert.NotEqual("", id);
+				Call(browser, "Services/DashboardService.asmx/SetSelectedHost", "{\"id\":" + id + "}");
+				page = PostBack(browser, page, "", "");
+				var toolbar = Regex.Match(page.Html, "data-value=\"Check\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
+
+				var checkedPage = PostBack(browser, page, toolbar, "3");
+				Assert.Contains("openCheckHostWindow(\\u0027lg-lab-view\\u0027, \\u0027/loadtest/Hosts/HostCheckResults.aspx?hostName=lg-lab-view\u0026entity=LabHost", checkedPage.Html);
+				Assert.Contains("<td>CheckHostTask Finished</td>", checkedPage.Html);
+				var rebooted = PostBack(browser, checkedPage, toolbar, "4");
+				Assert.Contains("<td>RebootHostTask Finished</td>", rebooted.Html);
+				var removed = PostBack(browser, rebooted, toolbar, "2");
+				Assert.DoesNotContain(">lg-lab-view<", removed.Html);
+				Assert.Contains(">lg1<", removed.Html);
+			}
+			finally
+			{
+				// The perspective gets its own views back for the other jobs.
+				PostBack(browser, Open(browser, 3), "", "", Content + "hidRemoveFromPage", "4", Content + "hidAddtoPage", "10");
+			}
+		}
 	}
 }

@@ -176,7 +176,10 @@ namespace IXVEVO.PC.PCS
 	{
 		WindowsTopaz,
 		WindowLoadGenerator,
-		UnixLoadGenerator
+		UnixLoadGenerator,
+		UNIX,
+		StandaloneWindows,
+		Windows
 	}
 
 	public partial class Host
