@@ -4,6 +4,8 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using IXVEVO.PC.Web.UI.UserSite.PCWeb;
+using Telerik.Web.UI;
 using Xunit;
 
 namespace UserSite.Tests
@@ -255,6 +257,32 @@ namespace UserSite.Tests
 			Assert.Equal("{\"d\":[\"1\",\"Release trend\",\"8401\"]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":8401,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
 			Assert.Equal("{\"d\":[\"0\",null,null]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":1,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
 			Assert.Equal("{\"d\":[\"1\",\"Weekly report\",\"6981\"]}", Call(browser, "PCWeb/Default.aspx/ViewPALReport", "{\"reportID\":6981,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false,\"isFromDLT\":false}").Html);
+		}
+
+		[Fact]
+		public void TestSetTreeSelectionGivesTheChildrenWithTheirImagesAndSelectsTheLeavesOfAnExpandedFolder()
+		{
+			var children = TestSetTreeSelection.GetNodes(new RadTreeNodeData { Value = "2" }, "IXVEVO.PC.BL.Tree.ITestPlanTreeBL, IXVEVO.PC.BL").ToList();
+			var login = children.Single(n => n.Text == "Login script");
+			Assert.Equal("/loadtest/Images/OneVoice/ictb_vugen_script_16.png", login.ImageUrl);
+			Assert.Equal("Entity", login.Attributes[TestSetTreeSelection.CATEGORY_ATTRIBUTE]);
+			Assert.Equal("/loadtest/Images/OneVoice/JMeter_script.png", children.Single(n => n.Text == "Load plan").ImageUrl);
+
+			var folder = new RadTreeNode("Scripts", "2") { Expanded = true };
+			folder.Attributes.Add(TestSetTreeSelection.CATEGORY_ATTRIBUTE, "Folder");
+			var leaf = new RadTreeNode("Login script", "101");
+			leaf.Attributes.Add(TestSetTreeSelection.CATEGORY_ATTRIBUTE, "Entity");
+			folder.Nodes.Add(leaf);
+			Assert.Equal(new[] { leaf }, folder.LeafNodes(true));
+			Assert.Empty(folder.LeafNodes(false));
+		}
+
+		[Fact]
+		public void MessagePageOpens()
+		{
+			var page = _site.NewBrowser().Get("PCWeb/iPCMessagePage.aspx");
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			Assert.Contains("id=\"lblMessage\"", page.Html);
 		}
 	}
 }

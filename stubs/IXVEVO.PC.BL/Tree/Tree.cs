@@ -48,7 +48,7 @@ namespace IXVEVO.PC.BL.Tree.Model
 
         public int ID { get; set; }
         public string Name { get; set; }
-        public string Type { get; set; }
+        public EntityType Type { get; set; }
         public IList<Node> Children { get; set; }
         /// <summary>Extra values that the trees copy to their nodes' attributes.</summary>
         public Dictionary<string, object> Properties { get; set; }
@@ -74,7 +74,9 @@ namespace IXVEVO.PC.BL.Tree
         TwoLevels,
         NextLevel,
         /// <summary>The node (the stand-in's trees give its direct children too).</summary>
-        SingleNode
+        SingleNode,
+        /// <summary>The node and its whole subtree.</summary>
+        Deep
     }
 
     /// <summary>A tree of the server: the node with the given id and its children.</summary>
@@ -102,7 +104,7 @@ namespace IXVEVO.PC.BL.Tree
                 var root = entries.FirstOrDefault(e => e.Id == id);
                 if (root == null)
                     throw new RemoteExceptions.EntityNotFoundException(string.Format("Tree node {0} was not found.", id));
-                return Build(root, entries, depth == TreeDepth.ALL ? int.MaxValue : 1, foldersOnly);
+                return Build(root, entries, depth == TreeDepth.ALL || depth == TreeDepth.Deep ? int.MaxValue : 1, foldersOnly);
             }
         }
 
