@@ -284,5 +284,20 @@ namespace UserSite.Tests
 			Assert.Equal(HttpStatusCode.OK, page.Status);
 			Assert.Contains("id=\"lblMessage\"", page.Html);
 		}
+
+		[Fact]
+		public void TimeslotsCalendarShowsTheTimeslotsOfTheVisibleRangeAndSwitchesToTheWeek()
+		{
+			var browser = _site.NewBrowser();
+			var created = browser.Click(browser.Get("PCWeb/Dialogs/CreateNewPerspective.aspx"), Content + "btnCreateNewOK", Fields("txtNewPerspectivName", "Calendar"));
+			var id = int.Parse(Regex.Match(created.Html, @"templateId:(\d+),templateName:'Calendar'").Groups[1].Value);
+			var page = PostBack(browser, Open(browser, id), "", "", Content + "hidAddtoPage", "7");
+			Assert.Equal(new[] { "Timeslots Calendar" }, Views(page));
+			// The day view shows today: the seeded nightly timeslot began minutes before the site started and lasts hours.
+			Assert.Contains("data-id=\"6301\" title=\"Nightly slot", page.Html);
+			var scheduler = Regex.Match(page.Html, "__doPostBack\\(&#39;([^&]*radTimeslotsScheduler)&#39;").Groups[1].Value;
+			var week = PostBack(browser, page, scheduler, "SwitchToWeekView");
+			Assert.Equal(7, Regex.Matches(week.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+		}
 	}
 }

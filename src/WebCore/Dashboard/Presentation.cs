@@ -17,6 +17,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
 
 	public abstract partial class iPCViewControl
 	{
+		/// <summary>Sets a context menu item's image, as SetImage does a toolbar item's.</summary>
+		protected void SetImage(Telerik.Web.UI.RadMenuItem item, string imageUrl)
+		{
+			item.ImageUrl = imageUrl;
+		}
+
 		/// <summary>The view (web part) that shows the control, or null when the control is not on the dashboard.</summary>
 		protected virtual BasePCItem CurrentWebPart
 		{
