@@ -170,12 +170,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 			int viewMode;
 			// A missing or unparsable setting leaves viewMode at 0 because TryParse writes zero on
 			// failure; only an explicit -1 maps to the default of 1.
-			int.TryParse(TypedSession.UserSettings.GetAspectValue(Aspects.Scheduler, "SchedulerViewMode"), out viewMode);
+			int.TryParse(TypedSession.UserSettings.GetAspectValue(Aspects.UserSite, "SchedulerViewMode"), out viewMode);
 			if (viewMode == -1) viewMode = 1; //default
 
 			long selectedSchedulerDayVal;
 			DateTime? selectedSchedulerDay = null;
-			if (long.TryParse(TypedSession.UserSettings.GetAspectValue(Aspects.Scheduler, "SelectedSchedulerDay"), out selectedSchedulerDayVal))
+			if (long.TryParse(TypedSession.UserSettings.GetAspectValue(Aspects.UserSite, "SelectedSchedulerDay"), out selectedSchedulerDayVal))
 			    selectedSchedulerDay = new DateTime(selectedSchedulerDayVal);
 
 			// A stored value of 0 counts as absent, since ticks of 0 is DateTime.MinValue.

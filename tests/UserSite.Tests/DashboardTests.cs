@@ -298,6 +298,9 @@ namespace UserSite.Tests
 			var scheduler = Regex.Match(page.Html, "__doPostBack\\(&#39;([^&]*radTimeslotsScheduler)&#39;").Groups[1].Value;
 			var week = PostBack(browser, page, scheduler, "SwitchToWeekView");
 			Assert.Equal(7, Regex.Matches(week.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			// The view mode that the timeslot service keeps for the user (2: the work week) is the one the view opens in.
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":2}");
+			Assert.Equal(5, Regex.Matches(browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
 		}
 	}
 }
