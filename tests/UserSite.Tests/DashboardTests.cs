@@ -4,6 +4,8 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using IXVEVO.PC.Web.UI.UserSite.PCWeb;
+using Telerik.Web.UI;
 using Xunit;
 
 namespace UserSite.Tests
@@ -297,6 +299,50 @@ namespace UserSite.Tests
 				// The perspective gets its own views back for the other jobs.
 				PostBack(browser, Open(browser, 3), "", "", Content + "hidRemoveFromPage", "4", Content + "hidAddtoPage", "10");
 			}
+		}
+
+		[Fact]
+		public void TestSetTreeSelectionGivesTheChildrenWithTheirImagesAndSelectsTheLeavesOfAnExpandedFolder()
+		{
+			var children = TestSetTreeSelection.GetNodes(new RadTreeNodeData { Value = "2" }, "IXVEVO.PC.BL.Tree.ITestPlanTreeBL, IXVEVO.PC.BL").ToList();
+			var login = children.Single(n => n.Text == "Login script");
+			Assert.Equal("/loadtest/Images/OneVoice/ictb_vugen_script_16.png", login.ImageUrl);
+			Assert.Equal("Entity", login.Attributes[TestSetTreeSelection.CATEGORY_ATTRIBUTE]);
+			Assert.Equal("/loadtest/Images/OneVoice/JMeter_script.png", children.Single(n => n.Text == "Load plan").ImageUrl);
+
+			var folder = new RadTreeNode("Scripts", "2") { Expanded = true };
+			folder.Attributes.Add(TestSetTreeSelection.CATEGORY_ATTRIBUTE, "Folder");
+			var leaf = new RadTreeNode("Login script", "101");
+			leaf.Attributes.Add(TestSetTreeSelection.CATEGORY_ATTRIBUTE, "Entity");
+			folder.Nodes.Add(leaf);
+			Assert.Equal(new[] { leaf }, folder.LeafNodes(true));
+			Assert.Empty(folder.LeafNodes(false));
+		}
+
+		[Fact]
+		public void MessagePageOpens()
+		{
+			var page = _site.NewBrowser().Get("PCWeb/iPCMessagePage.aspx");
+			Assert.Equal(HttpStatusCode.OK, page.Status);
+			Assert.Contains("id=\"lblMessage\"", page.Html);
+		}
+
+		[Fact]
+		public void TimeslotsCalendarShowsTheTimeslotsOfTheVisibleRangeAndSwitchesToTheWeek()
+		{
+			var browser = _site.NewBrowser();
+			var created = browser.Click(browser.Get("PCWeb/Dialogs/CreateNewPerspective.aspx"), Content + "btnCreateNewOK", Fields("txtNewPerspectivName", "Calendar"));
+			var id = int.Parse(Regex.Match(created.Html, @"templateId:(\d+),templateName:'Calendar'").Groups[1].Value);
+			var page = PostBack(browser, Open(browser, id), "", "", Content + "hidAddtoPage", "7");
+			Assert.Equal(new[] { "Timeslots Calendar" }, Views(page));
+			// The day view shows today: the seeded nightly timeslot began minutes before the site started and lasts hours.
+			Assert.Contains("data-id=\"6301\" title=\"Nightly slot", page.Html);
+			var scheduler = Regex.Match(page.Html, "__doPostBack\\(&#39;([^&]*radTimeslotsScheduler)&#39;").Groups[1].Value;
+			var week = PostBack(browser, page, scheduler, "SwitchToWeekView");
+			Assert.Equal(7, Regex.Matches(week.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			// The view mode that the timeslot service keeps for the user (2: the work week) is the one the view opens in.
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":2}");
+			Assert.Equal(5, Regex.Matches(browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
 		}
 	}
 }
