@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -266,7 +267,12 @@ namespace UserSite.Tests
 			// The views list adds the scripts view (item type 19) to the resources perspective.
 			var page = PostBack(browser, Open(browser, 6), "", "", Content + "hidAddtoPage", "19");
 			Assert.Contains("Scripts", Views(page));
-			Assert.Matches("<td>7101</td><td>&nbsp;</td><td><a [^>]*ScriptId=7101[^>]*>Booking script</a></td><td>Web - HTTP/HTML</td>[\\s\\S]*<td>101</td><td>&nbsp;</td><td><a [^>]*>Login script</a>", page.Html);
+			// Other jobs check scripts out and change them: the rows are read whatever their lock and order.
+			var rows = Regex.Matches(page.Html, "<td>(\\d+)</td><td>(?:(?!</td>).)*</td><td><a [^>]*ScriptId=\\1[^>]*>([^<]*)</a></td><td>[^<]*</td><td>([^<]*)</td>").Cast<Match>().ToList();
+			Assert.Contains(rows, r => r.Groups[1].Value == "7101" && r.Groups[2].Value == "Booking script");
+			Assert.Contains(rows, r => r.Groups[1].Value == "101" && r.Groups[2].Value == "Login script");
+			var dates = rows.Select(r => DateTime.Parse(r.Groups[3].Value)).ToList();
+			Assert.Equal(dates.OrderByDescending(d => d), dates);
 		}
 
 		[Fact]
