@@ -104,7 +104,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 
             GridViewControl.MasterTableView.VirtualItemCount = testInstanceList.Count;
 
-            GridSettingsCollection gridSettings = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.IncidentList); 
+            GridSettingsCollection gridSettings = TypedSession.UserSiteGridPersonalization.GetGridState(ItemType.RecentRunsTest); 
             if(gridSettings != null)
             {
                 int cacheCurrentPageIndex = gridSettings.CurrentPageIndex;

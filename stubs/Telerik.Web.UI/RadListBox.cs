@@ -3,12 +3,15 @@
 // whose option values are the item indexes; a changed selection raises SelectedIndexChanged (AutoPostBack
 // posts with __EVENTTARGET = UniqueID). With AllowTransfer, the links post __EVENTTARGET = UniqueID and
 // __EVENTARGUMENT = Transfer | TransferAll | TransferBack | TransferAllBack, which move the selected (or all)
-// items to or from the list named by TransferToID and raise Transferred. Items are kept in view state.
+// items to or from the list named by TransferToID and raise Transferred. Items are kept in view state. Items that the
+// page's script puts in the list post as UniqueID$items, a JSON array of {text, value}; they replace the list's items
+// before the posted selection is read.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Web.Script.Serialization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -95,6 +98,13 @@ namespace Telerik.Web.UI
         public bool LoadPostData(string postDataKey, NameValueCollection values)
         {
             if (!Enabled || values[UniqueID + "$present"] == null) return false;
+            var clientItems = values[UniqueID + "$items"];
+            if (clientItems != null)
+            {
+                Items.Clear();
+                foreach (var item in new JavaScriptSerializer().Deserialize<List<Dictionary<string, string>>>(clientItems))
+                    Items.Add(new RadListBoxItem(item["text"], item["value"]));
+            }
             var selected = (values[UniqueID] ?? "").Split(',');
             for (int i = 0; i < Items.Count; i++)
             {

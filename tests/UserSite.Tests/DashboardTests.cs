@@ -100,6 +100,72 @@ namespace UserSite.Tests
 			Assert.Equal(new[] { "AUT Hosts", "Timeslots", "What's New" }, Views(page).OrderBy(v => v).ToArray());
 		}
 
+		/// <summary>The headers of the view's grid.</summary>
+		private static List<string> Columns(Page page, string viewId)
+		{
+			var list = page.Html.Substring(page.Html.IndexOf(viewId + "_View_list", StringComparison.Ordinal));
+			return Regex.Matches(list.Substring(0, list.IndexOf("</tr>", StringComparison.Ordinal)), "<th>([^<]*)</th>").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+		}
+
+		/// <summary>OK in the column chooser with the active view's columns in the list (as its script puts them: wp_&lt;id&gt;.ACol), the given ones checked.</summary>
+		private static Page ChooseColumns(Browser browser, Page page, string viewId, params string[] chosen)
+		{
+			var available = Regex.Match(page.Html, "var wp_" + viewId.Replace("-", "") + " = .*?ACol:\\[(.*?)\\]").Groups[1].Value;
+			var keys = Regex.Matches(available, "key:\"([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+			var list = Content + "SelectColumnsControl$listAllSelectedColumns";
+			return PostBack(browser, page, "", "", Content + "HidActiveWebPartID", viewId, Content + "SelectColumnsControl$btnSelectedColumns", "OK",
+				list + "$items", "[" + string.Join(",", keys.Select(k => "{\"text\":\"" + k + "\",\"value\":\"" + k + "\"}")) + "]",
+				list, string.Join(",", keys.Select((k, i) => chosen.Contains(k) ? i.ToString() : null).Where(i => i != null)));
+		}
+
+		[Fact]
+		public void ColumnChooserKeepsTheCheckedColumnsOfTheActiveView()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 6);
+			var profiles = ViewId(page, "Monitor Profiles");
+			try
+			{
+				var chosen = ChooseColumns(browser, page, profiles, "Name", "Description");
+				Assert.Equal(new[] { "", "Name", "Description" }, Columns(chosen, profiles).ToArray());
+				Assert.Contains("HidePopup('ctl00_PageContent_SelectColumnsPopup');", chosen.Html);
+				Assert.Equal(new[] { "", "Name", "Description" }, Columns(Open(browser, 6), profiles).ToArray());
+			}
+			finally
+			{
+				ChooseColumns(browser, page, profiles, "Id", "CheckedOutState", "Name", "TypeName", "Description", "Responsible");
+			}
+		}
+
+		[Fact]
+		public void ViewsListIsFilteredByTheColumnFilterAddedInItsPanelUntilItIsRemoved()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 6);
+			var filters = Content + ViewId(page, "Monitor Profiles") + "$View$filters$";
+			var removeName = Fields(filters + "deleteBtn_Name.x", "1", filters + "deleteBtn_Name.y", "1");
+			try
+			{
+				page = PostBack(browser, page, filters + "availableFilters", "", filters + "availableFilters", "Name");
+				Assert.Contains("name=\"" + filters + "InputFilter_Name\"", page.Html);
+				page = PostBack(browser, page, filters + "InputFilter_Name", "", filters + "InputFilter_Name", "dmz");
+				Assert.Contains("_16.png'/>DMZ</td>", page.Html);
+				Assert.DoesNotContain("EditMonitorProfile(6952,", page.Html);
+				// The filter is the view's: the analysis templates beside it are all listed.
+				Assert.Contains("ictb_analysistemplate_16.png'/>Web analysis", page.Html);
+
+				page = browser.PostBack(page, "", "", removeName);
+				Assert.DoesNotContain(filters + "InputFilter_Name", page.Html);
+				Assert.Contains("EditMonitorProfile(6952,'Web servers')", page.Html);
+			}
+			finally
+			{
+				page = Open(browser, 6);
+				if (page.Html.Contains(filters + "deleteBtn_Name"))
+					browser.PostBack(page, "", "", removeName);
+			}
+		}
+
 		[Fact]
 		public void UsersPerspectiveKeepsItsViewsAndIsDeleted()
 		{
@@ -155,8 +221,16 @@ namespace UserSite.Tests
 			var test = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=abc&testID=201&StartRun=true", false);
 			Assert.Equal(HttpStatusCode.Found, test.Status);
 			Assert.Equal("/Loadtest/pcx/tabs?type=0&objectId=201&params=" + System.Web.HttpUtility.UrlEncode("{\"testId\":201, \"startRun\":1}"), test.Location);
-			var trend = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=abc&PId=4", false);
+			Assert.Equal("abc", browser.Cookie("QCSession"));
+			Assert.Equal("iPC", browser.Cookie("LoginClient"));
+			Assert.NotEmpty(browser.Cookie("Login"));
+			Assert.NotEmpty(browser.Cookie("PcWeb-Login"));
+			// The sign-in cookies are written again only when one is missing or its token is no longer valid, or the test-management client opens the page.
+			var trend = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=other&PId=4", false);
 			Assert.Equal("/Loadtest/pcx/Trend", trend.Location);
+			Assert.Equal("abc", browser.Cookie("QCSession"));
+			browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=other&PId=5&fromQC=Y", false);
+			Assert.Equal("other", browser.Cookie("QCSession"));
 		}
 	
 		private static Page Call(Browser browser, string path, string json)

@@ -137,6 +137,13 @@ namespace UserSite.Tests
 			_base = baseUri;
 		}
 
+		/// <summary>The value of the cookie that the site set for its pages, or null.</summary>
+		public string Cookie(string name)
+		{
+			var cookie = _cookies.GetCookies(_base)[name];
+			return cookie == null ? null : cookie.Value;
+		}
+
 		public Page Get(string path, bool follow = true)
 		{
 			return Send(new HttpRequestMessage(HttpMethod.Get, new Uri(_base, path)), follow);

@@ -109,8 +109,8 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         IList<IEventLog> Api.IEventLogPresenter.Get(object grid, EventLogType type)
         {
             int total;
-            return ((Api.IEventLogPresenter)this).EventLog_GetByRelated(1, int.MaxValue, out total, type)
-                .Select(e => (IEventLog)new EventLogView { Id = e.Id, Description = e.Description, User = e.User, Time = e.Time }).ToList();
+            return MatchingColumnFilters(((Api.IEventLogPresenter)this).EventLog_GetByRelated(1, int.MaxValue, out total, type)
+                .Select(e => (IEventLog)new EventLogView { Id = e.Id, Description = e.Description, User = e.User, Time = e.Time }));
         }
 
         public string GetTaskMessage(string progress, string description)

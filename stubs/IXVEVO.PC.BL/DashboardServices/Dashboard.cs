@@ -269,8 +269,10 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     public partial class Presenter : Api.IEventLogPresenter, Api.ILastModifiedPresenter, Api.ITrendingPresenter
     {
         private readonly Dictionary<string, Dictionary<string, string>> _sessionFilters = new Dictionary<string, Dictionary<string, string>>();
-        private Filter _trendingFilter = new Filter(FilterMode.LoadTests);
-        private Dictionary<string, string> _trendingColumnFilters = new Dictionary<string, string>();
+        // The filter that a view handed last: one presenter stands for each view's, so it applies to the next list asked for
+        // (a view hands its own just before it lists; a list asked for without one, e.g. by a dialog, is whole).
+        private Filter _viewFilter = new Filter(FilterMode.LoadTests);
+        private Dictionary<string, string> _viewColumnFilters = new Dictionary<string, string>();
 
         /// <summary>Keeps the grid's filters for the session and hands them to the list.</summary>
         public void UpdateFilters(ItemType itemType, ColumnFilter[] columnFilters, string context, Action<Filter, Dictionary<string, string>> setFilter)
@@ -360,21 +362,31 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
         public void SetFilter(Filter filter, Dictionary<string, string> columnFilters)
         {
-            _trendingFilter = filter;
-            _trendingColumnFilters = columnFilters ?? new Dictionary<string, string>();
+            _viewFilter = filter;
+            _viewColumnFilters = columnFilters ?? new Dictionary<string, string>();
         }
 
-        /// <summary>The project's trend reports ("Name" column filter matches exactly).</summary>
+        /// <summary>The items where each column filter with a value equals (any case) the item's property of that name; a column the items lack filters nothing.</summary>
+        private List<T> MatchingColumnFilters<T>(IEnumerable<T> items)
+        {
+            var filters = _viewColumnFilters.Where(f => !string.IsNullOrEmpty(f.Value)).ToList();
+            _viewColumnFilters = new Dictionary<string, string>();
+            return items.Where(item => filters.All(f =>
+            {
+                var property = item.GetType().GetProperty(f.Key);
+                return property == null || string.Equals(Convert.ToString(property.GetValue(item, null)), f.Value, StringComparison.OrdinalIgnoreCase);
+            })).ToList();
+        }
+
+        /// <summary>The project's trend reports that match the column filters.</summary>
         public IList<TrendReportAdapter> GetTrendReports
         {
             get
             {
-                string name;
-                _trendingColumnFilters.TryGetValue("Name", out name);
                 var project = Security.SSO.AppContext.Current.Project;
                 lock (StandInData.Sync)
-                    return StandInData.Get<DashboardSeed>("dashboard").TrendReports.Where(t => t.Project == project && (string.IsNullOrEmpty(name) || t.Name == name))
-                        .Select(t => new TrendReportAdapter { Id = t.Id, Name = t.Name, Description = t.Description }).ToList();
+                    return MatchingColumnFilters(StandInData.Get<DashboardSeed>("dashboard").TrendReports.Where(t => t.Project == project)
+                        .Select(t => new TrendReportAdapter { Id = t.Id, Name = t.Name, Description = t.Description }));
             }
         }
 

@@ -137,7 +137,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         public IList<IResult> Get()
         {
             lock (StandInData.Sync)
-                return DialogsData.Data.Results.Where(r => r.RunId == SelectedRunId).Select(Web.Model.Impl.Result.From).ToList();
+                return MatchingColumnFilters(DialogsData.Data.Results.Where(r => r.RunId == SelectedRunId).Select(Web.Model.Impl.Result.From));
         }
     }
 }

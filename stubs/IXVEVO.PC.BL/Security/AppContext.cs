@@ -55,14 +55,16 @@ namespace IXVEVO.PC.Security.SSO
         internal static AppContext SignIn()
         {
             var settings = ConfigurationManager.AppSettings;
+            var userName = settings["SSO.User"] ?? "sa";
             return new AppContext
             {
                 ContextId = Guid.NewGuid(),
                 Domain = settings["SSO.Domain"] ?? "DEFAULT",
                 Project = settings["SSO.Project"] ?? "Project1",
-                UserName = settings["SSO.User"] ?? "sa",
+                UserName = userName,
                 SessionToken = Guid.NewGuid().ToString("N"),
-                AuthenticationToken = Guid.NewGuid().ToString("N"),
+                // The sign-on token (the LWSSO cookie's value), which SSOWrapper validates.
+                AuthenticationToken = SSOWrapper.Instance.CreateToken(SSOWrapper.Integration.PCSUserSite, userName),
                 UriPrefix = settings["SSO.UriPrefix"] ?? ServerAddress()
             };
         }

@@ -95,7 +95,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 return LoginResult.Failed;
             var context = AppContext.Current ?? new AppContext { ContextId = Guid.NewGuid() };
             context.UserName = user.Name;
-            context.AuthenticationToken = Guid.NewGuid().ToString("N");
+            context.AuthenticationToken = Security.SSO.SSOWrapper.Instance.CreateToken(Security.SSO.SSOWrapper.Integration.PCSUserSite, user.Name);
             context.UriPrefix = _serverUrl;
             AppContext.Current = context;
             return LoginResult.Success;

@@ -171,7 +171,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         IList<IMonitorProfile> Api.IMonitorProfilesPresenter.Get()
         {
             lock (StandInData.Sync)
-                return ResourceRecords.Where(r => r.Type == "Monitor Profile" || r.Type == "Monitor Over Firewall").Select(ToView).ToList();
+                return MatchingColumnFilters(ResourceRecords.Where(r => r.Type == "Monitor Profile" || r.Type == "Monitor Over Firewall").Select(ToView));
         }
 
         void Api.IMonitorProfilesPresenter.Delete()
@@ -242,7 +242,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         IList<IAnalysisTemplate> Api.IAnalysisTemplatesPresenter.Get()
         {
             lock (StandInData.Sync)
-                return ResourceRecords.Where(r => r.Type == "Analysis Template").Select(r => (IAnalysisTemplate)ToView(r)).ToList();
+                return MatchingColumnFilters(ResourceRecords.Where(r => r.Type == "Analysis Template").Select(r => (IAnalysisTemplate)ToView(r)));
         }
 
         void Api.IAnalysisTemplatesPresenter.Delete()
