@@ -135,6 +135,19 @@ namespace UserSite.Tests
 			{
 				ChooseColumns(browser, page, profiles, "Id", "CheckedOutState", "Name", "TypeName", "Description", "Responsible");
 			}
+
+			// The lab hosts' columns change only in the hosts grid's custom filter mode, which the user has not chosen.
+			var hosts = PostBack(browser, Open(browser, 6), "", "", Content + "hidRemoveFromPage", "41", Content + "hidAddtoPage", "4");
+			try
+			{
+				var refused = ChooseColumns(browser, hosts, ViewId(hosts, "Lab Hosts"), "Name");
+				Assert.Contains("alert('The columns of the hosts grid can be chosen only in its custom filter mode.');", refused.Html);
+				Assert.DoesNotContain("HidePopup(", refused.Html);
+			}
+			finally
+			{
+				PostBack(browser, Open(browser, 6), "", "", Content + "hidRemoveFromPage", "4", Content + "hidAddtoPage", "41");
+			}
 		}
 
 		[Fact]
