@@ -98,10 +98,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 switch (this.EventLogType)
                 {
                     case EventLogType.Hosts:
+                    case EventLogType.Host:
                         return (this.IPC.Presenter.GetHostsPresenter().SelectedHostId > 0);
                     case EventLogType.TestSet:
                         return !String.IsNullOrEmpty(IPC.SelectedTestRun);
                     case EventLogType.Reservation:
+                    case EventLogType.ReservationOnly:
                         return (this.IPC.Presenter.GetReservationsPresenter().SelectedReservationId > 0);
                     default:
                         return false;

@@ -328,6 +328,11 @@ namespace UserSite.Tests
 			Assert.Contains("Timeslots", Views(page));
 			// The grid lists the project's timeslots, the latest first (other jobs book more of them).
 			Assert.Matches("<td>\\d+</td><td>[^<]+</td><td>[^<]*</td><td>\\d+:\\d\\d</td>", page.Html);
+			// The timeslot's event log shows its "nothing selected" panel until a timeslot is selected.
+			var timeslotLogPanel = ViewId(page, "Timeslots") + "_View_EventLogControl_disabledPanel";
+			Assert.Contains(timeslotLogPanel, page.Html);
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", "{\"id\":6301}");
+			Assert.DoesNotContain(timeslotLogPanel, PostBack(browser, page, "", "").Html);
 		}
 	
 		[Fact]
@@ -374,8 +379,12 @@ namespace UserSite.Tests
 			{
 				var id = Regex.Match(page.Html, @"HostId=(\d+)'[^>]*>lg-lab-view<").Groups[1].Value;
 				Assert.NotEqual("", id);
+				// The host's event log shows its "nothing selected" panel until a host is selected.
+				var hostLogPanel = ViewId(page, "Lab Hosts") + "_View_EventLogControl_disabledPanel";
+				Assert.Contains(hostLogPanel, page.Html);
 				Call(browser, "Services/DashboardService.asmx/SetSelectedHost", "{\"id\":" + id + "}");
 				page = PostBack(browser, page, "", "");
+				Assert.DoesNotContain(hostLogPanel, page.Html);
 				var toolbar = Regex.Match(page.Html, "data-value=\"Check\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
 
 				var checkedPage = PostBack(browser, page, toolbar, "3");
