@@ -218,7 +218,7 @@ namespace Services
                            Templates = userTemplates,
                            Personalized = personalizedUserData,
                            IsFromCAC = HttpContext.Current.Session["SpecialLogin"] != null && (bool)HttpContext.Current.Session["SpecialLogin"],
-                           RunsFilter = TypedSession.iPCPresenter.GetDashboardPresenter().GetFilters("IPC_6", ItemType.Run),
+                           RunsFilter = TypedSession.iPCPresenter.GetDashboardPresenter().GetFilters("IPC_6", ItemType.LastRunsGrid),
                            TrendFilter = TypedSession.iPCPresenter.GetDashboardPresenter().GetFilters("IPC_4", ItemType.Trend),
                            RunsSelectedColumns = TypedSession.iPCPresenter.GetDashboardPresenter().GetSelectedColumns("IPC_6", ItemType.Run),
                            TrendSelectedColumns = TypedSession.iPCPresenter.GetDashboardPresenter().GetSelectedColumns("IPC_4", ItemType.Trend),
@@ -239,7 +239,7 @@ namespace Services
             {
                 Project = AppContext.Current.Project,
                 Domain = AppContext.Current.Domain,
-                RunsFilter = TypedSession.iPCPresenter.GetDashboardPresenter().GetFilters(context, ItemType.Run),
+                RunsFilter = TypedSession.iPCPresenter.GetDashboardPresenter().GetFilters(context, ItemType.LastRunsGrid),
                 RunsSelectedColumns = TypedSession.iPCPresenter.GetDashboardPresenter().GetSelectedColumns(context, ItemType.Run),
                 SelectedRun = TypedSession.iPCPresenter.GetRunsPresenter().SelectedRunId
             };

@@ -58,6 +58,41 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void TestHistoryListsTheVersionsATestWasCheckedInAt()
+		{
+			var browser = _site.NewBrowser();
+			var created = browser.Click(browser.Get(Dialogs + "CreateNewTest.aspx?TestParentId=3"), "ctl00$ctl00$PageContent$DialogActions$btnCreateNewOK", Fields("txtNewTestName", "History test"));
+			var id = Regex.Match(created.Html, @"testId:(\d+)").Groups[1].Value;
+			var history = "{\"selectedTestId\":\"" + id + "\",\"startIndex\":0,\"maximumRows\":10,\"sortExpressions\":\"Version DESC\"}";
+			Assert.Contains("\"TotalRowsCount\":0", Call(browser, "DashboardService", "GetDataTestHistory", history).Html);
+
+			// A new test is checked out by its author: opened in the designer, checked in, out and in again, its first two versions are its history.
+			var designer = browser.Get("ManageLoadTest/PreManageLoadTest.aspx?testID=" + id);
+			Assert.Contains("/ManageLoadTest/Management.aspx?testID=" + id, browser.Click(designer, Content + "btnLoadData").Url.PathAndQuery);
+			foreach (var action in new[] { "CheckIn", "CheckOut", "CheckIn" })
+				browser.Click(browser.Get("ManageLoadTest/VersioningComments.aspx?testID=" + id + "&action=" + action), Content + "btnOk");
+			var listed = Call(browser, "DashboardService", "GetDataTestHistory", history).Html;
+			Assert.Contains("\"TotalRowsCount\":2", listed);
+			Assert.Contains("{\"Version\":2,\"CheckedInBy\":\"sa\"},{\"Version\":1,\"CheckedInBy\":\"sa\"}", listed);
+		}
+
+		[Fact]
+		public void LastRunsAreListedByTheGridsColumnAndDateFiltersWhichTheViewKeeps()
+		{
+			var browser = _site.NewBrowser();
+			Func<string, string> lastRuns = filters => Call(browser, "DashboardService", "GetDataLastRuns", "{\"selectedTestInstanceId\":null,\"selectedRunId\":null,\"startIndex\":0,\"maximumRows\":10,\"sortExpressions\":\"Id ASC\",\"columnFilters\":[" + filters + "],\"context\":\"IPC_1\"}").Html;
+			var named = lastRuns("{\"ColumnKey\":\"Name\",\"SelectedValues\":\"Run 9501\",\"Operator\":\"\"}");
+			Assert.Contains("\"TotalRowsCount\":1,\"Rows\":[{\"Name\":\"Run 9501\"", named);
+			Assert.Contains("\"RunsFilter\":{\"Name\":\"Run 9501\"}", Call(browser, "NotificationsService", "GetRunsUserData", "{\"context\":\"IPC_1\"}").Html);
+
+			// The last day leaves out the run that started on 3 December 2026 and keeps those that have not started.
+			var lastDay = lastRuns("{\"ColumnKey\":\"LastModified\",\"SelectedValues\":\"LastDay\",\"Operator\":\"\"}");
+			Assert.DoesNotContain("\"Name\":\"Run 5001\"", lastDay);
+			Assert.Contains("\"Name\":\"Run 9501\"", lastDay);
+			Assert.Contains("\"Name\":\"Run 5001\"", lastRuns(""));
+		}
+
+		[Fact]
 		public void SelectedRunIsRenamedListsItsResultsAndIsExportedForProductionAnalysis()
 		{
 			var browser = _site.NewBrowser();

@@ -479,7 +479,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 throw new BL.RemoteExceptions.EntityNotFoundException(string.Format("Test {0} was not found.", testId));
             int current;
             int.TryParse(DialogsData.Property(entry, "Version"), out current);
-            var user = DialogsData.Property(entry, "VcUserName");
+            var user = DialogsData.Property(entry, "VcCheckedInBy") ?? DialogsData.Property(entry, "VcUserName");
             return Enumerable.Range(1, Math.Max(0, current - 1)).Select(v => (ITestVersion)new TestVersion { Version = v, CheckedInBy = user }).ToList();
         }
 

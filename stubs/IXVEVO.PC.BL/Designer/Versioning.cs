@@ -116,6 +116,11 @@ namespace IXVEVO.PC.BL.Tests
                 {
                     SetHolder(entry, null);
                     Web.LoadTest.LoadTestStore.CheckIn(id);
+                    // The checked-in version joins the test's history; the next check-out works on the one after it.
+                    int version;
+                    int.TryParse(DialogsData.Property(entry, "Version"), out version);
+                    DialogsData.SetProperty(entry, "Version", Math.Max(version, 1) + 1);
+                    DialogsData.SetProperty(entry, "VcCheckedInBy", Versioning.Me);
                 }
                 return new CheckInResult { Status = status };
             }

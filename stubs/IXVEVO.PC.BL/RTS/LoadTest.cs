@@ -197,7 +197,13 @@ namespace IXVEVO.PC.Web.LoadTest
                 {
                     var record = LoadTestData.Data.Tests.FirstOrDefault(t => t.Id == loadTestId);
                     if (record == null)
-                        return null;
+                    {
+                        // A test created in the test plan starts with an empty design.
+                        var entry = TestPlanData.Entries.FirstOrDefault(e => e.Id == loadTestId && e.Type == "PERFORMANCE-TEST");
+                        if (entry == null)
+                            return null;
+                        LoadTestData.Data.Tests.Add(record = new LoadTestRecord { Id = entry.Id, Name = entry.Name });
+                    }
                     LoadTestData.Designs[loadTestId] = design = new DesignLoadTest(record);
                 }
                 return design;
