@@ -227,6 +227,41 @@ namespace UserSite.Tests
 			Assert.DoesNotContain(">Dashboard list test<", browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html);
 		}
 
+		/// <summary>Associates the test's design with the topology ("id&amp;name", or clears it when null) in the designer, and saves the design.</summary>
+		private static void SaveTopologyOfTest201(Browser browser, string topology)
+		{
+			browser.Click(browser.Get("ManageLoadTest/PreManageLoadTest.aspx?testID=201"), Content + "btnLoadData");
+			if (topology == null)
+				Call(browser, "ManageLoadTest/TopologyPage.aspx/Clear", "{\"testId\":201}");
+			else
+				browser.PostBack(browser.Get("ManageLoadTest/TopologyPage.aspx?testID=201"), Content + "_uiCommandButton", topology);
+			browser.Click(browser.Get("ManageLoadTest/Actions.aspx?testID=201"), Content + "btnSave");
+		}
+
+		[Fact]
+		public void RelatedTopologyIsTheOneTheSelectedTestIsSavedWith()
+		{
+			var browser = _site.NewBrowser();
+			SaveTopologyOfTest201(browser, "6961&Shop");
+			try
+			{
+				Open(browser, 2);
+				PickNightlySet(browser);
+				var tests = Content + "ToolbarControl$toolbar2$ddlSelectTests";
+				var lab = PostBack(browser, browser.Get("PCWeb/Default.aspx?h=800&w=1280"), tests, "", tests, "6101");
+				var view = Content + ViewId(lab, "Related Topology") + "$View$";
+				Assert.Contains("name=\"" + view + "_uiTopologyId\" value=\"6961\"", lab.Html);
+				Assert.Contains("name=\"" + view + "_uiTopologyName\" value=\"Shop\"", lab.Html);
+
+				SaveTopologyOfTest201(browser, null);
+				Assert.Contains("name=\"" + view + "_uiTopologyId\" value=\"0\"", PostBack(browser, lab, "", "").Html);
+			}
+			finally
+			{
+				SaveTopologyOfTest201(browser, null);
+			}
+		}
+
 		[Fact]
 		public void ViewPerspectiveWritesTheSignInCookiesAndSendsToTheTestOrReport()
 		{

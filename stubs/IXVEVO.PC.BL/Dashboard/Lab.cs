@@ -96,27 +96,24 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     {
         public int GetId()
         {
-            var test = SelectedTestDesign();
-            return test == null ? 0 : test.TopologyId;
+            var topology = SelectedTestTopology();
+            return topology == null ? 0 : topology.ID;
         }
 
         public string GetName()
         {
-            var test = SelectedTestDesign();
-            return test == null ? null : test.TopologyName;
+            var topology = SelectedTestTopology();
+            return topology == null ? null : topology.Name;
         }
 
-        private static LoadTestRecord SelectedTestDesign()
+        /// <summary>The topology of the test selected in the session, as its stored design has it.</summary>
+        private static Web.LoadTest.TestTopology SelectedTestTopology()
         {
             // The session's presenter, under the key the site keeps it (IPresenter_<domain>_<project>).
             var context = Security.SSO.AppContext.Current;
             var session = System.Web.HttpContext.Current == null ? null : System.Web.HttpContext.Current.Session;
             var presenter = session == null ? null : session[string.Format("IPresenter_{0}_{1}", context.Domain, context.Project)] as Api.IPresenter;
-            if (presenter == null)
-                return null;
-            var testId = presenter.GetTestSetPresenter().SelectedTest_Id;
-            lock (StandInData.Sync)
-                return LoadTestData.Data.Tests.FirstOrDefault(t => t.Id == testId);
+            return presenter == null ? null : Web.LoadTest.LoadTestStore.StoredTopology(presenter.GetTestSetPresenter().SelectedTest_Id);
         }
     }
 

@@ -423,5 +423,18 @@ namespace IXVEVO.PC.Web.LoadTest
                 return _saved.Values.Any(d => d.Topology != null && d.Topology.ID == topologyId)
                     || LoadTestData.Data.Tests.Any(t => !_saved.ContainsKey(t.Id) && t.TopologyId == topologyId);
         }
+
+        /// <summary>The topology that the stored design of the test (else its seed) is associated with, or null.</summary>
+        public static TestTopology StoredTopology(int loadTestId)
+        {
+            lock (StandInData.Sync)
+            {
+                DesignLoadTest saved;
+                if (_saved.TryGetValue(loadTestId, out saved))
+                    return saved.Topology != null && saved.Topology.ID > 0 ? saved.Topology : null;
+                var record = LoadTestData.Data.Tests.FirstOrDefault(t => t.Id == loadTestId && t.TopologyId > 0);
+                return record == null ? null : new TestTopology { ID = record.TopologyId, Name = record.TopologyName, Exists = true };
+            }
+        }
     }
 }
