@@ -189,7 +189,7 @@ namespace UserSite.Tests
 
 			var page = Open(browser, id);
 			Assert.Empty(Views(page));
-			Assert.Contains("EmptyPerspective", page.Html);
+			Assert.Contains("This perspective has no views.", page.Html);
 			page = browser.PostBack(page, "", "", Fields(Content + "hidAddtoPage", "42,41"));
 			Assert.Equal(new[] { "Downloads", "What's New" }, Views(page).OrderBy(v => v).ToArray());
 			var again = browser.Get("PCWeb/Default.aspx?h=800&w=1280");
@@ -225,6 +225,19 @@ namespace UserSite.Tests
 			var removed = PostBack(browser, chosen, Content + list + "$View$toolbar", "7");
 			Assert.DoesNotContain("Dashboard list test</td>", removed.Html);
 			Assert.DoesNotContain(">Dashboard list test<", browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html);
+		}
+
+		[Fact]
+		public void TestPlanViewSelectsTheTestChosenInItsTreeAndOffersItsHistory()
+		{
+			var browser = _site.NewBrowser();
+			var page = Open(browser, 1);
+			// The project is versioned: the preview's tabs end with the test's history.
+			Assert.Matches(">Preview</strong></a> \\| <a [^>]*>Attachments</a> \\| <a [^>]*>Test Runs</a> \\| <a [^>]*>Runs Trend</a> \\| <a [^>]*>History</a>", page.Html);
+			var tree = Content + ViewId(page, "Test Management") + "$View$TestPlanTreeControl$GenericTreeView1$HiddenSelectedNodeUniqueId";
+			page = PostBack(browser, page, "", "", tree, "PERFORMANCE-TEST:201");
+			Assert.Contains("node-unique=\"PERFORMANCE-TEST:201\" node-type=\"PERFORMANCE-TEST\" data-value=\"201\" aria-selected=\"true\"", page.Html);
+			Assert.Contains("TestPlanClickNode(\\\"PERFORMANCE-TEST:201\\\"", page.Html);
 		}
 
 		/// <summary>Associates the test's design with the topology ("id&amp;name", or clears it when null) in the designer, and saves the design.</summary>
