@@ -240,6 +240,16 @@ namespace UserSite.Tests
 			Assert.Contains("TestPlanClickNode(\\\"PERFORMANCE-TEST:201\\\"", page.Html);
 		}
 
+		[Fact]
+		public void TestResourcesViewSelectsTheMonitorTheAddressNames()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 1);
+			var page = browser.Get("PCWeb/Default.aspx?monitor=6953&h=800&w=1280");
+			Assert.Contains("node-unique=\"Monitor Over Firewall:6953\" node-type=\"Monitor Over Firewall\" data-value=\"6953\" aria-selected=\"true\"", page.Html);
+			Assert.Contains("TestResourcesClickNode(\\\"Monitor Over Firewall:6953\\\"", page.Html);
+		}
+
 		/// <summary>Associates the test's design with the topology ("id&amp;name", or clears it when null) in the designer, and saves the design.</summary>
 		private static void SaveTopologyOfTest201(Browser browser, string topology)
 		{
