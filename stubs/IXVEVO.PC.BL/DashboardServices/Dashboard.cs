@@ -269,9 +269,8 @@ namespace IXVEVO.PC.Web.Presentation.Impl
     public partial class Presenter : Api.IEventLogPresenter, Api.ILastModifiedPresenter, Api.ITrendingPresenter
     {
         private readonly Dictionary<string, Dictionary<string, string>> _sessionFilters = new Dictionary<string, Dictionary<string, string>>();
-        // The filter that a view handed last: one presenter stands for each view's, so it applies to the next list asked for
-        // (a view hands its own just before it lists; a list asked for without one, e.g. by a dialog, is whole).
-        private Filter _viewFilter = new Filter(FilterMode.LoadTests);
+        // The column filters that a view handed last: one presenter stands for each view's, so they apply to the next list
+        // asked for (a view hands its own just before it lists; a list asked for without one, e.g. by a dialog, is whole).
         private Dictionary<string, string> _viewColumnFilters = new Dictionary<string, string>();
 
         /// <summary>Keeps the grid's filters for the session and hands them to the list.</summary>
@@ -362,7 +361,6 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 
         public void SetFilter(Filter filter, Dictionary<string, string> columnFilters)
         {
-            _viewFilter = filter;
             _viewColumnFilters = columnFilters ?? new Dictionary<string, string>();
         }
 
