@@ -129,10 +129,11 @@ namespace UserSite.Tests
 			Assert.Contains("applyHosts();", browser.Click(page, Content + "btnAdd", Fields(Content + "hidSelectedHosts", "LG7;LG8", Content + "hidSelectedGroups", "browsers;bookers")).Html);
 			page = browser.Get(Designer + "VirtualHostsMultiple.aspx?testID=7001");
 			Assert.Contains("chkHost_LG8", page.Html);
-			browser.Click(page, Content + "btnRemove", Fields(Content + "hidSelectedHosts", "LG7", Content + "hidSelectedGroups", "bookers"));
+			// the second of the added hosts is removed, not the first added (both have no id yet)
+			browser.Click(page, Content + "btnRemove", Fields(Content + "hidSelectedHosts", "LG8", Content + "hidSelectedGroups", "bookers"));
 			var summary = browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html;
 			Assert.Matches(">browsers</td>.*LG7, LG8</td>", Regex.Replace(summary, "\\s+", " "));
-			Assert.Matches(">bookers</td>[^/]*</td>[^/]*</td>[^/]*LG8</td>", Regex.Replace(summary, "\\s+", " "));
+			Assert.Matches(">bookers</td>[^/]*</td>[^/]*</td>[^/]*LG7</td>", Regex.Replace(summary, "\\s+", " "));
 		}
 	}
 }

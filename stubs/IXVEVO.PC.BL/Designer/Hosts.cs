@@ -137,11 +137,11 @@ namespace IXVEVO.PC.LTOM.Model
 
         public abstract HostType GetHostType();
 
-        /// <summary>Hosts are the same when they are of one kind and have one id.</summary>
+        /// <summary>Hosts are the same when they are of one kind and have one id and name (hosts a page adds to a group have id 0).</summary>
         public override bool Equals(object obj)
         {
             var other = obj as HostBase;
-            return other != null && other.GetHostType() == GetHostType() && other.ID == ID;
+            return other != null && other.GetHostType() == GetHostType() && other.ID == ID && other.Name == Name;
         }
 
         public override int GetHashCode()
