@@ -117,6 +117,12 @@ namespace UserSite.Tests
 			Assert.Single(Regex.Matches(filtered.Html, "Select\\$\\d").Cast<Match>());
 			var reopened = browser.PostBack(browser.Get(Designer + "WANEmulationSettings.aspx?testID=7001"), Content + "gridview", "Select$" + hosts.Last().Groups[1].Value);
 			Assert.Equal(xml, Browser.FormFields(reopened.Html)[Content + "HiddenFieldEmulationXML"]);
+
+			// a test whose groups have no hosts shows an empty grid
+			Open(browser, 7002);
+			var empty = browser.Get(Designer + "WANEmulationSettings.aspx?testID=7002");
+			Assert.Contains("GridFilter", empty.Html);
+			Assert.DoesNotMatch("Select\\$\\d", empty.Html);
 		}
 
 		[Fact]

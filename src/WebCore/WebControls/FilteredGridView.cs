@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
@@ -61,6 +62,13 @@ namespace IXVEVO.PC.Web.UI.WebControls
 				source.FilterExpression = string.Join(" AND ", Filters.Where(f => !string.IsNullOrEmpty(f.Value))
 					.Select(f => string.Format("Convert([{0}], 'System.String') LIKE '%{1}%'", f.Key.Replace("]", "\\]"), Escape(f.Value))));
 			base.PerformSelect();
+		}
+
+		/// <summary>A select method that returns null (no rows) comes from the data source as one null item: the grid shows as empty.</summary>
+		protected override void PerformDataBinding(IEnumerable data)
+		{
+			var items = data as ICollection;
+			base.PerformDataBinding(items != null && items.Count == 1 && items.Cast<object>().Single() == null ? null : data);
 		}
 
 		/// <summary>The text as a LIKE pattern's literal, with the braces the data source formats doubled.</summary>
