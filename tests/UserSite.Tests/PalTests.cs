@@ -522,6 +522,7 @@ namespace UserSite.Tests
 			Assert.Contains("openExportToPDFWindow(" + id + ")", browser.PostBack(page, Content + "toolbar", "10").Html);
 			var dialog = browser.Get("PAL/Dialogs/ExportPDF.aspx");
 			Assert.Contains("Printed", Text(dialog));
+			Assert.Equal("image/png", browser.Get("Images/PC_logo.png").ContentType);
 			foreach (var part in new[] { "TitlePage", "TableOfContents" })
 				dialog = browser.PostBack(dialog, Content + part, "", Fields(Content + part, "on"));
 			var logo = new MultipartFormDataContent();
