@@ -175,6 +175,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
             {
                 case "Remove":
                     Presenter.RemoveItemFromReport();
+                    // The removed row leaves the grid (and its selection) before the toolbar reads the selected item.
+                    RefreshGrid();
                     break;
                 case "SetAsBasline":
                     if (GridViewControl.SelectedItems.Count > 0)

@@ -319,7 +319,9 @@ namespace UserSite.Tests
 			var page = browser.PostBack(OverviewPage(browser, id), grid, "RowClick:0");
 			Assert.Contains("Running load test", Text(page));
 			Assert.Contains("../Online/PreRunScreen.aspx?loadTestID=", page.Html);
-			browser.PostBack(page, toolbar, "3");
+			var removed = Regex.Match(Text(browser.PostBack(page, toolbar, "3")), "Columns (.*?) Item ").Groups[1].Value;
+			Assert.DoesNotContain("Run 2", removed);
+			Assert.Contains("[base] Production week 1", removed);
 			var overview = Overview(browser, id);
 			Assert.DoesNotContain("Run 2", overview);
 			Assert.Contains("[base] Production week 1", overview);
