@@ -327,6 +327,38 @@ namespace UserSite.Tests
 			Assert.Contains("[base] Production week 1", overview);
 		}
 
+		/// <summary>Adds run 5001, chosen among the finished runs of test set 6002, to the report.</summary>
+		private static void AddRun5001(Browser browser, string reportId)
+		{
+			var page = browser.Click(browser.Get("PAL/SelectData.aspx?ReportId=" + reportId), "btnShowRuns", Fields("txtTestSetId", "6002"));
+			page = browser.PostBack(page, "", "", Fields("SelectRunResultsControl$RunResultGrid$selected", Row(page, "RunResultGrid", "Run 5001")));
+			Assert.Contains("closeSelectDataWindow(1);", browser.Click(page, "btnOK").Html);
+		}
+
+		[Fact]
+		public void MappingOfAReportWithTheSameDataIsImported()
+		{
+			var browser = _site.NewBrowser();
+			var source = NewReport(browser, "Mapping source");
+			AddRun5001(browser, source);
+			var production = Regex.Match(Overview(browser, source), @"\(Prod\) (\d+)").Groups[1].Value;
+			var page = browser.Get("PAL/Dialogs/QuickMeasurementsMapping.aspx");
+			const string grid = Content + "Mapping$mappingList$ctl00$";
+			var row = "r" + (int.Parse(Row(page, "mappingList", "login (" + production + ")")) + 1);
+			Assert.Contains("1 mappings were created.", Text(browser.Click(page, Content + "btnSave", Fields(grid + row + "$testingNames$i1_1", "on", grid + row + "$txtMappingName", "Sign in"))));
+
+			var target = NewReport(browser, "Mapping target");
+			AddRun5001(browser, target);
+			var dialog = browser.Get("PAL/Dialogs/ImportMapping.aspx?currentReport=" + target);
+			dialog = browser.PostBack(dialog, "", "", Fields(Content + "HidSelectedReportID", source, Content + "HidTridClicked", "1"));
+			var choices = Regex.Matches(dialog.Html, "<select name=\"([^\"]*cboImported)\">\\s*<option value=\"(\\d+)\"").Cast<Match>().ToList();
+			Assert.Equal(2, choices.Count);
+			var imported = browser.Click(dialog, Content + "btnOK", choices.ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value));
+			Assert.Contains("closeDialog('1', '0')", imported.Html);
+			browser.Get(Report + target);
+			Assert.Contains("value=\"Sign in\"", browser.Get("PAL/Dialogs/QuickMeasurementsMapping.aspx").Html);
+		}
+
 		[Fact]
 		public void ItemsAreReorderedAndTheBaselineIsChosen()
 		{

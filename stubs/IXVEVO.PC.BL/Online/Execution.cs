@@ -134,9 +134,14 @@ namespace IXVEVO.PC.BL.StandIn
             return StandInData.Get<LGConfigSeed>("lgconfig").Settings.Keys.OrderBy(n => n).ToList();
         }
 
-        /// <summary>Gradual stop: the Vusers leave and the run ends a few seconds later.</summary>
+        /// <summary>Gradual stop: the Vusers leave and the run ends a few seconds later. A run still initializing is canceled.</summary>
         public static void Stop(RunRecord run, bool now)
         {
+            if (run.State == "Initializing")
+            {
+                run.State = "Canceled";
+                run.EndTime = DateTime.Now;
+            }
             if (!IsActive(run.State))
                 return;
             if (now)

@@ -72,7 +72,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         {
             lock (StandInData.Sync)
             {
-                var runs = RunData.All.Where(r => r.State == "Running" && r.Project == Security.SSO.AppContext.Current.Project).ToList();
+                var runs = Current().Where(r => r.State == "Running" && r.Project == Security.SSO.AppContext.Current.Project).ToList();
                 Remember(runs);
                 return runs.Select(Run.From).ToList();
             }
@@ -82,7 +82,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         {
             lock (StandInData.Sync)
             {
-                var runs = RunData.All.Where(r => r.Project == project && r.State == "Finished" && r.TestSetId == testSetId && (loadTestId <= 0 || r.TestId == loadTestId)
+                var runs = Current().Where(r => r.Project == project && r.State == "Finished" && r.TestSetId == testSetId && (loadTestId <= 0 || r.TestId == loadTestId)
                     && (excludeRuns == null || !excludeRuns.Contains(r.Id))).ToList();
                 Remember(runs);
                 return runs.Select(r => Adapter(r, project)).ToList();
@@ -96,6 +96,13 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 var run = RunData.Find(runId);
                 return run == null ? null : Adapter(run, run.Project);
             }
+        }
+
+        /// <summary>The runs brought up to date with the time (a run stopped gradually ends a few seconds after its stop).</summary>
+        private static List<RunRecord> Current()
+        {
+            RunData.All.ForEach(OnlineRuns.Advance);
+            return RunData.All;
         }
 
         private static RunResultsAdapter Adapter(RunRecord run, string project)
