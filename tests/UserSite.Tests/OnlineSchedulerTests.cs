@@ -55,6 +55,8 @@ namespace UserSite.Tests
 				{ grid + "txtSelectedRowId", "1" }, { grid + "hidSelectedRowType", "DURATION" }, { grid + "txtActionInfo", "Save" },
 				{ grid + "DayNTimeIntervalSecs", "00.00:10:00" }
 			});
+			// the basic schedule already ends by stopping all Vusers: saving a duration adds no other stop step
+			Assert.DoesNotContain("Stop all Vusers simultaneously", Text(edited));
 			var running = browser.PostBack(edited, Toolbar, "2");
 			Assert.Contains("Scheduler: Running", Text(running));
 

@@ -2291,12 +2291,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
 
                     _schedulerDataModel.ActiveBaseScheduler.SchedulerRunMode.DurationMode = DurationMode.DurationAction;
                     // In classic mode a fixed duration needs a closing step. If the last action is
-                    // neither Stop nor RampDown, a StopAll is inserted at the position the null
+                    // neither StopAll nor RampDownAll, a StopAll is inserted at the position the null
                     // argument selects.
                     SchedulerAction lastAction = ((BaseScheduler)(_schedulerDataModel.ActiveBaseScheduler)).GetLastAction();
 
-                    if (_schedulerDataModel.ActiveBaseScheduler.IsClassicMode && (lastAction.ActionData.Type != ActionTypes.ActionType.TypeEnum.Stop &&
-                        lastAction.ActionData.Type != ActionTypes.ActionType.TypeEnum.RampDown))
+                    if (_schedulerDataModel.ActiveBaseScheduler.IsClassicMode && (lastAction.ActionData.Type != ActionTypes.ActionType.TypeEnum.StopAll &&
+                        lastAction.ActionData.Type != ActionTypes.ActionType.TypeEnum.RampDownAll))
                     {
                         SchedulerAction newAction = new SchedulerAction();
                         newAction.ActionData = new ActionTypes.StopAll();
