@@ -83,6 +83,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online
         {
             this.Presenter = presenter;            
             RunStatus.Presenter = presenter.GetRunStatusPresenter();
+            Graphs.SetPresenters(presenter);
+            Transactions.Presenter = presenter.GetTransactionsPresenter();
+            OutputMessages.Presenter = presenter.GetOutputSummaryPresenter();
         }
 
         protected void btnFilter_Click(object sender, EventArgs e)

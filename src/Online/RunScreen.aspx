@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" MasterPageFile="~/Templates/CleanAjaxTemplate.Master" Inherits="IXVEVO.PC.Web.UI.Online.RunScreen" Title="Online" %>
 <%@ Register TagPrefix="uc" TagName="RunEndingNotificationCntrl" Src="~/Online/Dashboard/RunEndingNotificationCntrl.ascx" %>
+<%@ Register TagPrefix="uc" TagName="RunManagerCntrl" Src="~/Online/RunManagerCntrl.ascx" %>
 <asp:Content ContentPlaceHolderID="PageContent" runat="server">
     <asp:HiddenField ID="hidRunId" runat="server" />
     <asp:HiddenField ID="hidLoadTestID" runat="server" />
@@ -18,6 +19,7 @@
     <asp:HiddenField ID="diagServerUserName" runat="server" />
     <asp:HiddenField ID="J2EEEnabled" runat="server" />
     <div id="onlineApp"></div>
+    <uc:RunManagerCntrl ID="RunManagerControl" runat="server" />
     <asp:UpdatePanel ID="GeneralUpdatePanel" runat="server" UpdateMode="Conditional">
         <ContentTemplate>
             <asp:Timer ID="tmrAutoRefresh" runat="server" OnTick="tmrAutoRefresh_Tick" />

@@ -1,12 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
 namespace UserSite.Tests
 {
-	/// <summary>The legacy server-side run dashboard (Online/RunManager.aspx?runId=) of a running test.</summary>
+	/// <summary>The legacy server-side run dashboard (the run manager control of Online/RunScreen.aspx?runID=) of a running test.</summary>
 	[Collection("site")]
 	public class RunDashboardTests
 	{
@@ -26,13 +29,19 @@ namespace UserSite.Tests
 			var runId = Regex.Match(browser.Click(start, Content + "btnRun").Html, @"qcRunID=(\d+)").Groups[1].Value;
 			Page page = null;
 			for (var i = 0; i < 30 && (page == null || page.Status != HttpStatusCode.OK); i++, Thread.Sleep(1000))
-				page = browser.Get("Online/RunManager.aspx?runId=" + runId);
+				page = browser.Get("Online/RunScreen.aspx?runID=" + runId);
 			Assert.Equal(HttpStatusCode.OK, page.Status);
 			Assert.Contains("Stop run", page.Html);
 			Assert.Contains("RunStatusRadGrid", page.Html);
 			Assert.Contains("doFilterGraphs(", page.Html);
 			const string toolbar = Content + "RunManagerControl$MainToolBarCntrl$MainToolBar";
+			// each tab shows its own page view: graphs, transactions, messages
+			Assert.Equal("Graphs", ShownView(page));
+			Assert.Contains("onlineClientGraphs", page.Html);
+			Assert.Equal("Transactions", ShownView(browser.PostBack(page, toolbar, "13")));
+			Assert.Equal("Messages", ShownView(browser.PostBack(page, toolbar, "14")));
 			var groups = browser.PostBack(page, toolbar, "12");
+			Assert.Equal("Status", ShownView(groups));
 			Assert.Contains("tabClickActions();", groups.Html);
 			for (var i = 0; i < 30 && (Cell(groups, "RUN") == "0" || Cell(groups, "RUN") == ""); i++, Thread.Sleep(1000))
 				groups = browser.PostBack(groups, toolbar, "12");
@@ -47,6 +56,18 @@ namespace UserSite.Tests
 			var refreshed = browser.PostBack(stopped, toolbar, "12");
 			Assert.Equal((running - 3).ToString(), Cell(refreshed, "RUN"));
 			Assert.Equal("3", Cell(refreshed, "STOPPED"));
+
+			// once the stop dialog has begun a gradual stop, the toolbar's Stop run stops the run at once
+			browser.Click(browser.Get("Online/Dashboard/Dialogs/StopLoadTest.aspx?runId=" + runId), Content + "_btnOk");
+			Assert.Contains("RunStatusRadGrid", browser.PostBack(refreshed, toolbar, "3").Html);
+			var status = browser.Post("Online/RunScreen.aspx/GetOnlineRunStatus", new StringContent("{\"runID\":\"" + runId + "\"}", Encoding.UTF8, "application/json"));
+			Assert.Equal("{\"d\":\"FINISHED\"}", status.Html);
+		}
+
+		/// <summary>The run manager's page view that is not hidden.</summary>
+		private static string ShownView(Page page)
+		{
+			return string.Join(",", Regex.Matches(page.Html, "id=\"ctl00_PageContent_RunManagerControl_(\\w+)RadPageView\">").Cast<Match>().Select(m => m.Groups[1].Value));
 		}
 
 		/// <summary>The group login_users' count in the Vusers grid's column.</summary>

@@ -524,6 +524,7 @@ namespace IXVEVO.PC.Web.UI.Online
         {
             _logger.Entry("SetPresenters");
             J2EEEnabled.Value = (Presenter.Diagnostics != null && Presenter.Diagnostics.Enabled).ToString();
+            RunManagerControl.SetPresenters(Presenter);
             _logger.Exit("SetPresenters");
         }
 

@@ -71,5 +71,7 @@ namespace IXVEVO.PC.Web.UI.Online
         protected global::System.Web.UI.WebControls.HiddenField diagServerUserName;
 
         protected global::System.Web.UI.WebControls.HiddenField J2EEEnabled;
+
+        protected global::IXVEVO.PC.Web.UI.UserSite.Online.RunManagerCntrl RunManagerControl;
     }
 }
