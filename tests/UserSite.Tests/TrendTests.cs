@@ -316,6 +316,21 @@ namespace UserSite.Tests
 			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Current_SelectedStatisticalFunctions", "Avg#Max"));
 			Assert.Contains("RefreshActiveWebPart()", page.Html);
 			Assert.Contains("TRT Max 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "\u00a0", " ").Replace("  ", " "));
+
+			// Logout unticked: the view keeps the others, which the dialog shows chosen when it opens again.
+			page = browser.Get(url);
+			var keys = Regex.Matches(page.Html, "msrKey=\"([^\"]*)\"").Cast<Match>().Select(m => System.Web.HttpUtility.HtmlDecode(m.Groups[1].Value)).Where(k => !k.Contains("logout")).ToList();
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Current_SelectAll", "0", "Current_SelectedMeasurementIDs", string.Join("&", keys)));
+			var chart = Text(browser.Get(Report + "1"));
+			Assert.Contains("login_Avg_TRT", chart);
+			Assert.DoesNotContain("logout_Avg_TRT", chart);
+			Assert.Equal(string.Join("&", keys), Browser.FormFields(browser.Get(url).Html)["ctl00$PageContent$Last_SelectedMeasurementIDs"]);
+
+			// A rule picks the measurements by name, and is kept.
+			page = browser.Click(browser.Get(url), "ctl00$PageContent$btnApply", Fields("Current_GroupHasRules", "1", "Current_GroupRules", "log.*"));
+			Assert.Contains("RefreshActiveWebPart()", page.Html);
+			Assert.Equal("log.*", Browser.FormFields(browser.Get(url).Html)["ctl00$PageContent$Last_GroupRules"]);
+			Assert.Contains("logout_Avg_TRT", Text(browser.Get(Report + "1")));
 		}
 
 		[Fact]

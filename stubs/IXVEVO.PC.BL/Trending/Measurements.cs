@@ -35,6 +35,7 @@ namespace IXVEVO.PC.Trending.Business.MeasurementManagement
 
     /// <summary>A measurement of a run: its type (group), machine and name.</summary>
     [Serializable]
+    [System.ComponentModel.TypeConverter(typeof(MeasurementKeyConverter))]
     public partial class MeasurementKey
     {
         public MeasurementKey()
@@ -63,9 +64,32 @@ namespace IXVEVO.PC.Trending.Business.MeasurementManagement
             return ToString().GetHashCode();
         }
 
+        /// <summary>The key as the measurements dialog lists and reads it: "[type=..;name=..;machine=..]".</summary>
         public override string ToString()
         {
-            return string.Format("{0}^{1}^{2}", MeasurementType, MeasurementName, MachineName);
+            return string.Format("[type={0};name={1};machine={2}]", MeasurementType, MeasurementName, MachineName);
+        }
+
+        /// <summary>The key of its text (what ToString gives).</summary>
+        public static MeasurementKey Parse(string text)
+        {
+            var parts = text.Trim('[', ']').Split(';').Select(p => p.Substring(p.IndexOf('=') + 1)).ToArray();
+            return new MeasurementKey(parts[0], parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : "");
+        }
+    }
+
+    /// <summary>A key as its text and back (the seed's keys of a view's measurements).</summary>
+    public class MeasurementKeyConverter : System.ComponentModel.TypeConverter
+    {
+        public override bool CanConvertFrom(System.ComponentModel.ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(System.ComponentModel.ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
+        {
+            var text = value as string;
+            return text != null ? MeasurementKey.Parse(text) : base.ConvertFrom(context, culture, value);
         }
     }
 
@@ -164,8 +188,29 @@ namespace IXVEVO.PC.Trending.Business.MeasurementManagement
         /// <summary>True when the view picks the type's measurements by its rules.</summary>
         public bool UsesRules { get; set; }
 
-        /// <summary>The rules that pick the measurements by name.</summary>
-        public List<Regex> GroupRules { get; set; }
+        /// <summary>The rules that pick the measurements by name (kept as their patterns when the tab is copied: Mono can't serialize a Regex).</summary>
+        public List<Regex> GroupRules
+        {
+            get { return _groupRules; }
+            set { _groupRules = value; }
+        }
+
+        [NonSerialized]
+        private List<Regex> _groupRules;
+        private List<string> _groupRulePatterns;
+
+        [System.Runtime.Serialization.OnSerializing]
+        private void KeepRulePatterns(System.Runtime.Serialization.StreamingContext context)
+        {
+            _groupRulePatterns = (_groupRules ?? new List<Regex>()).Select(r => r.ToString()).ToList();
+        }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void ReadRulePatterns(System.Runtime.Serialization.StreamingContext context)
+        {
+            if (_groupRulePatterns != null)
+                _groupRules = _groupRulePatterns.Select(p => new Regex(p, RegexOptions.None, TimeSpan.FromSeconds(1))).ToList();
+        }
 
         /// <summary>True when a rule matches the name (without rules, every name).</summary>
         public bool IsMsrNameSupportedByRules(string name)
