@@ -74,15 +74,16 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 wpPart.WebPartIndex = activeWebPart.WebPartIndex;
                 wpPart.WebPartZoneID = activeWebPart.WebPartZoneID;
 
-                ((Default)Page).PageWebPartManager.AddWebPart(wpPart, zone, activeWebPart.WebPartIndex);
-                ((Default)Page).PageWebPartManager.SetDirty();
-
                 // update the web part on the report's tab in xml
                 int tabID = Convert.ToInt32(zone.ID.Substring(0, zone.ID.IndexOf("_")));
                 Tab wpTab = ReportObject.GetTabByID(tabID);
-                // The stored element is appended to the tab again before saving, so the saved tab
-                // reflects the changed view.
+                // The stored element is appended to the tab again before the new part is added: its view
+                // control loads with it and reads its definition from the report's tab.
                 wpTab.WebParts.Add(reportWebPart);
+
+                ((Default)Page).PageWebPartManager.AddWebPart(wpPart, zone, activeWebPart.WebPartIndex);
+                ((Default)Page).PageWebPartManager.SetDirty();
+
                 TabsManager.SaveTab(ReportObject.ID, wpTab);
                 ReportObject.UpdateLastModified(((PageBase)Page).CurrentUserName);
             }

@@ -277,6 +277,9 @@ namespace UserSite.Tests
 			// The template's line view becomes a table.
 			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "2"));
 			Assert.Contains("Average transaction response time Name Type Average browse TRT 1.688 1.59", Text(browser.Get(Report + "1")));
+			// and then a stacked chart.
+			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "3"));
+			Assert.Contains("Hide legend V C Type Function Scale Name TRT Avg 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "[\\s\u00a0]+", " "));
 
 			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
 			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
