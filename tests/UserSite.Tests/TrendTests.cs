@@ -205,6 +205,14 @@ namespace UserSite.Tests
 			Assert.Contains("login_Avg_TRT 12/3/2026 (5001) 1.65", Text(page));
 			page = browser.PostBack(page, "ctl00$PageContent$toolbar", "1");
 			Assert.Contains("TRT Avg", Text(page));
+
+			// After a refresh the tab keeps its one view, and a series' colour changes.
+			var color = Regex.Match(page.Html, "name=\"([^\"]*_color_1)\"").Groups[1].Value;
+			page = browser.PostBack(page, color, "", Fields(color, "#123456"));
+			Assert.Single(Views(page));
+			page = browser.Get(Report + "1");
+			Assert.Single(Views(page));
+			Assert.Contains("_color_1','#123456')", page.Html);
 		}
 
 		[Fact]

@@ -151,7 +151,11 @@ namespace IXVEVO.PC.Trending.Business.ReportManagement
                     foreach (var view in tab.WebParts)
                         view.ID = Guid.NewGuid().ToString().Replace('-', '_');
                 }
-                Store.Add(report.Copy());
+                // The store keeps no "new" flag: whoever opens the report says whether it is new (LoadTrendReport), and a
+                // report reloaded from the store must not place its stored views again over those already on the page.
+                var stored = report.Copy();
+                stored.IsNewReport = false;
+                Store.Add(stored);
                 StandInData.Get<DashboardSeed>("dashboard").TrendReports.Add(new TrendReportRecord { Id = report.ID, Name = report.Name, Description = report.Description, Project = report.Project });
             }
             return report;
