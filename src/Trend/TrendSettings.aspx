@@ -11,8 +11,8 @@
         <asp:CheckBox ID="chkCreateNewReport" runat="server" Text="Create a new report" AutoPostBack="true" OnCheckedChanged="chkCreateNewReport_CheckedChanged" />
         <asp:Label ID="lblRangeToTrend" runat="server" Text="Range to trend:" />
         <asp:RadioButtonList ID="rblTrendOption" runat="server" AutoPostBack="true">
-            <asp:ListItem Text="Whole run" />
-            <asp:ListItem Text="Part of the run" />
+            <asp:ListItem Text="Whole run" Value="0" />
+            <asp:ListItem Text="Part of the run" Value="1" />
         </asp:RadioButtonList>
         <asp:Label ID="lblStartTimePrefix" runat="server" Text="From" />
         <asp:TextBox ID="txtTrendedRangeStartTime" runat="server" />
@@ -25,8 +25,8 @@
         <asp:TextBox ID="txtMaxRunsInReport" runat="server" />
         <asp:Label ID="lblActionOnMaxRuns" runat="server" Text="When the maximum is reached:" />
         <asp:RadioButtonList ID="rblMaxRunsAction" runat="server">
-            <asp:ListItem Text="Delete the first run" />
-            <asp:ListItem Text="Do not publish" />
+            <asp:ListItem Text="Delete the first run" Value="0" />
+            <asp:ListItem Text="Do not publish" Value="1" />
         </asp:RadioButtonList>
         <asp:Label ID="noteBold" runat="server" Text="Note:" />
         <asp:Label ID="lblNote" runat="server" Text="Runs are trended when they are collated." />

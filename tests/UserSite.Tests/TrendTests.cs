@@ -174,13 +174,26 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var page = browser.Get("Trend/TrendSettings.aspx?testID=7001");
 			Assert.Contains("Whole run", Text(page));
-			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend");
+			// Part of each run, and no publishing past the maximum: the choices post the values of their items.
+			page = browser.PostBack(page, "ctl00$PageContent$rblTrendOption", "", Fields("ctl00$PageContent$rblTrendOption", Radio(page, "rblTrendOption_1")));
+			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend",
+				"ctl00$PageContent$rblMaxRunsAction", Radio(page, "rblMaxRunsAction_1"), "txtTrendedRangeStartTime", "000:01", "txtTrendedRangeEndTime", "000:05");
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
 			Assert.Contains("Report name exists error", Text(page));
 			fields["txtNewReportName"] = "Automatic trend";
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
 			Assert.Contains("btnRefreshTrendStatus", page.Html);
 			Assert.Contains("Automatic trend", Text(browser.Get("Trend/Trending.aspx")));
+			page = browser.Get("Trend/TrendSettings.aspx?testID=7001");
+			Assert.Matches("id=\"[^\"]*rblTrendOption_1\"[^>]*checked", page.Html);
+			Assert.Matches("id=\"[^\"]*rblMaxRunsAction_1\"[^>]*checked", page.Html);
+			Assert.Contains("value=\"000:05\"", Regex.Match(page.Html, "<input[^>]*txtTrendedRangeEndTime[^>]*>").Value);
+		}
+
+		/// <summary>The value a radio button of the page posts.</summary>
+		private static string Radio(Page page, string id)
+		{
+			return System.Web.HttpUtility.HtmlDecode(Regex.Match(page.Html, "<input id=\"[^\"]*" + id + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
 		}
 
 		[Fact]
