@@ -277,7 +277,7 @@ namespace UserSite.Tests
 		public void ViewsAreAddedToATabChangedAndExportedToCsv()
 		{
 			var browser = _site.NewBrowser();
-			NewReport(browser, "Viewed report");
+			var id = NewReport(browser, "Viewed report");
 			AddRuns(browser);
 			var page = browser.Get("Trend/AddViewsToTab.aspx?tab=1");
 			Assert.Contains("Transaction response time table - Average and maximum response times compared with the baseline", Text(page));
@@ -286,6 +286,14 @@ namespace UserSite.Tests
 			Assert.Contains("Transaction response time table Name Type Average Maximum browse TRT 1.688 1.59", Text(page));
 
 			var table = Views(page).Last();
+			// A ninth view is refused (another session, whose chosen views the tab never takes).
+			var other = _site.NewBrowser();
+			Json(other, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + id + ",\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":false}");
+			var dialog = other.Get("Trend/AddViewsToTab.aspx?tab=1");
+			foreach (var view in new[] { "trt_line", "trt_table", "trt_stacked", "vusers", "errors", "hits", "custom" })
+				dialog = other.PostBack(dialog, "ctl00$PageContent$cb" + view, "", Fields("ctl00$PageContent$cb" + view, "on"));
+			Assert.Contains("A tab holds at most 8 views.", dialog.Html);
+
 			page = ClickImage(browser, page, "ctl00$PageContent$WebPartMenuControl$imgShowDiffercentageMode", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
 			Assert.Contains("browse TRT 1.688 1.59 (-5.78%)", Text(browser.Get(Report + "1")));
 
