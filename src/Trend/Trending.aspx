@@ -4,11 +4,11 @@
     <asp:ObjectDataSource ID="os" runat="server" TypeName="IXVEVO.PC.Web.UI.UserSite.Trend.Trending" SelectMethod="GetTrendReportData" />
     <asp:Label ID="lblTrendingTitle" runat="server" Text="Trend reports" />
     <asp:UpdatePanel ID="UpdatePaneToolBar" runat="server" UpdateMode="Conditional"><ContentTemplate>
-        <wc:AuthorizationlmageButton ID="imgNew" runat="server" AlternateText="New" Entity="TrendReport" Permissions="Create" OnClick="CreateNew_Click" />
+        <wc:AuthorizationlmageButton ID="imgNew" runat="server" ImageUrl="~/Images/blank.gif" AlternateText="New" Entity="TrendReport" Permissions="Create" OnClick="CreateNew_Click" />
         <wc:AuthorizationlmageButton ID="imgSaveAs" runat="server" AlternateText="Save as" Entity="TrendReport" Permissions="Create" />
         <wc:AuthorizationlmageButton ID="imgDelete" runat="server" AlternateText="Delete" Entity="TrendReport" Permissions="Delete" OnClick="btnDeleteReport_Click" />
-        <asp:ImageButton ID="imgRefresh" runat="server" AlternateText="Refresh" OnClick="btnRefresh_Click" />
-        <asp:ImageButton ID="btnRefresh" runat="server" AlternateText="Refresh list" OnClick="btnRefresh_Click" />
+        <asp:ImageButton ID="imgRefresh" runat="server" ImageUrl="~/Images/blank.gif" AlternateText="Refresh" OnClick="btnRefresh_Click" />
+        <asp:ImageButton ID="btnRefresh" runat="server" ImageUrl="~/Images/blank.gif" AlternateText="Refresh list" OnClick="btnRefresh_Click" />
     </ContentTemplate></asp:UpdatePanel>
     <asp:UpdatePanel ID="UpdatePanelGrid" runat="server" UpdateMode="Conditional"><ContentTemplate>
         <wc:FilteredGridView ID="gridview" runat="server" DataSourceID="os" AutoGenerateColumns="false" AllowSorting="true" AllowPaging="true" PageSize="20" DataKeyNames="ID">

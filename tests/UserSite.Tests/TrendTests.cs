@@ -110,7 +110,10 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			var page = browser.Get("Trend/Trending.aspx");
-			Assert.Contains("Nightly runs compared", Text(page));
+			// The seeded reports have names of their own, the toolbar's images their pictures, a report the date it was made.
+			Assert.Contains("Nightly comparison Nightly runs compared", Text(page));
+			Assert.DoesNotMatch("<input type=\"image\"[^>]*src=\"\"", page.Html);
+			Assert.Contains("Created: 11/20/2026", Text(browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 8401))));
 			Assert.Equal("{\"d\":true}", Json(browser, "Trend/Trending.aspx/ViewReport", "{\"trendReportID\":7001,\"clientWidth\":1000,\"clientHeight\":700}"));
 			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
 			Assert.Contains("Nightly runs compared", page.Text("txtDescription"));
