@@ -248,7 +248,7 @@ namespace Infragistics.Documents.Report
         void AddPageBreak();
     }
 
-    internal class Section : Group, ISection
+    internal class SectionElement : Group, ISection
     {
     }
 }
@@ -260,14 +260,14 @@ namespace Infragistics.Documents.Report.Report
     /// <summary>A document of sections, each starting on a new page.</summary>
     public class Report
     {
-        private readonly List<Section> _sections = new List<Section>();
+        private readonly List<SectionElement> _sections = new List<SectionElement>();
         private readonly DocumentInfo _info = new DocumentInfo();
 
         public DocumentInfo Info { get { return _info; } }
 
         public ISection AddSection()
         {
-            var section = new Section();
+            var section = new SectionElement();
             _sections.Add(section);
             return section;
         }
@@ -465,7 +465,7 @@ namespace Infragistics.Documents.Report
 
         private List<string> _headings;
 
-        public void Write(IEnumerable<Section> sections, DocumentInfo info, Stream stream)
+        public void Write(IEnumerable<SectionElement> sections, DocumentInfo info, Stream stream)
         {
             _headings = sections.SelectMany(Headings).ToList();
             foreach (var section in sections)

@@ -47,3 +47,8 @@ namespace Infragistics.Documents.Report.Table
         public FixedHeight Height { get; set; }
     }
 }
+
+// Namespaces that the trend report's export without a page imports and from which it uses nothing.
+namespace Infragistics.Documents.Report.ChartExtended { internal static class NamespaceAnchor { } }
+namespace Infragistics.Documents.Report.PageBuiltinField { internal static class NamespaceAnchor { } }
+namespace Infragistics.Documents.Report.Section { internal static class NamespaceAnchor { } }

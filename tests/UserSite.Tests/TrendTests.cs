@@ -4,6 +4,10 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using IXVEVO.PC.Trending.Business;
+using IXVEVO.PC.Trending.Business.ReportManagement;
+using IXVEVO.PC.Web.UI.Export;
+using IXVEVO.PC.Web.UI.UserSite.Trend.Export;
 using Xunit;
 
 namespace UserSite.Tests
@@ -419,6 +423,22 @@ namespace UserSite.Tests
 			var pdf = browser.Get("PCControls/ExportPDFHandler.ashx");
 			Assert.Equal("application/pdf", pdf.ContentType);
 			Assert.Contains("(Nightly PDF)", Encoding.ASCII.GetString(pdf.Body));
+		}
+
+		/// <summary>The trending engine's call of the site: a report (the seeded release trend, two tabs) to PDF, every view as a table.</summary>
+		[Fact]
+		public void TheEngineExportsAReportToPdfWithEveryViewAsATable()
+		{
+			var report = ReportsManager.LoadReport(8401);
+			ReportsManager.LoadReportData(report);
+			IExportTrendingReportToPDF export = new ExportTrendingReportToPdfNoUi(report, new ExportToPDFSettings { ProjectName = "Project1" });
+			export.Title = "Releases";
+			var pdf = Encoding.ASCII.GetString(export.PublishReport().ToArray());
+			// The document's texts in order, as the page content shows them ("(text) Tj").
+			var texts = string.Join(" | ", Regex.Matches(pdf, "\\((.*?)\\) Tj").Cast<Match>().Select(m => m.Groups[1].Value.Replace("\\", "")));
+			Assert.Contains("Response times | Login response time", texts);
+			Assert.Contains("Load | Running Vusers", texts);
+			Assert.Contains("login | TRT | 2.025 | 2.025 | 1.65 (-18.52%)", texts);
 		}
 
 		[Fact]

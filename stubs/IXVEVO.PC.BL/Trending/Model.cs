@@ -1,4 +1,4 @@
-// Stand-in for the server's trending engine: its enumerations (value types, comparison and layout modes, publishing states, view categories).
+// Stand-in for the server's trending engine: its enumerations (value types, comparison and layout modes, publishing states, view categories) and the site's PDF export it calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +21,23 @@ namespace IXVEVO.PC.Trending.Business
         Pass,
         Fail
     }
+
+    /// <summary>How a table view shows each value's change: none, as a number, or in percent (of the run over the one it is compared to).</summary>
+    public enum ComparisionDiffMode
+    {
+        None,
+        Number,
+        Percentage,
+        PercentRunOverBase = Percentage
+    }
+
+    /// <summary>What the engine asks of the site's export of a trend report to PDF without a page: the document's title and author, and the document.</summary>
+    public interface IExportTrendingReportToPDF
+    {
+        string Title { get; set; }
+        string Author { get; set; }
+        System.IO.MemoryStream PublishReport();
+    }
 }
 
 namespace IXVEVO.PC.Trending.Presentation.Layout
@@ -31,13 +48,6 @@ namespace IXVEVO.PC.Trending.Presentation.Layout
         Previous,
         CompareToBase = Base,
         LastRun = Base
-    }
-
-    public enum ComparisionDiffMode
-    {
-        None,
-        Number,
-        Percentage
     }
 
     /// <summary>A view's kind; its value is the view's TypeID.</summary>
