@@ -4,6 +4,10 @@ using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
+using IXVEVO.PC.Trending.Business;
+using IXVEVO.PC.Trending.Business.ReportManagement;
+using IXVEVO.PC.Web.UI.Export;
+using IXVEVO.PC.Web.UI.UserSite.Trend.Export;
 using Xunit;
 
 namespace UserSite.Tests
@@ -110,7 +114,10 @@ namespace UserSite.Tests
 		{
 			var browser = _site.NewBrowser();
 			var page = browser.Get("Trend/Trending.aspx");
-			Assert.Contains("Nightly runs compared", Text(page));
+			// The seeded reports have names of their own, the toolbar's images their pictures, a report the date it was made.
+			Assert.Contains("Nightly comparison Nightly runs compared", Text(page));
+			Assert.DoesNotMatch("<input type=\"image\"[^>]*src=\"\"", page.Html);
+			Assert.Contains("Created: 11/20/2026", Text(browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 8401))));
 			Assert.Equal("{\"d\":true}", Json(browser, "Trend/Trending.aspx/ViewReport", "{\"trendReportID\":7001,\"clientWidth\":1000,\"clientHeight\":700}"));
 			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
 			Assert.Contains("Nightly runs compared", page.Text("txtDescription"));
@@ -174,13 +181,26 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var page = browser.Get("Trend/TrendSettings.aspx?testID=7001");
 			Assert.Contains("Whole run", Text(page));
-			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend");
+			// Part of each run, and no publishing past the maximum: the choices post the values of their items.
+			page = browser.PostBack(page, "ctl00$PageContent$rblTrendOption", "", Fields("ctl00$PageContent$rblTrendOption", Radio(page, "rblTrendOption_1")));
+			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend",
+				"ctl00$PageContent$rblMaxRunsAction", Radio(page, "rblMaxRunsAction_1"), "txtTrendedRangeStartTime", "000:01", "txtTrendedRangeEndTime", "000:05");
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
 			Assert.Contains("Report name exists error", Text(page));
 			fields["txtNewReportName"] = "Automatic trend";
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
 			Assert.Contains("btnRefreshTrendStatus", page.Html);
 			Assert.Contains("Automatic trend", Text(browser.Get("Trend/Trending.aspx")));
+			page = browser.Get("Trend/TrendSettings.aspx?testID=7001");
+			Assert.Matches("id=\"[^\"]*rblTrendOption_1\"[^>]*checked", page.Html);
+			Assert.Matches("id=\"[^\"]*rblMaxRunsAction_1\"[^>]*checked", page.Html);
+			Assert.Contains("value=\"000:05\"", Regex.Match(page.Html, "<input[^>]*txtTrendedRangeEndTime[^>]*>").Value);
+		}
+
+		/// <summary>The value a radio button of the page posts.</summary>
+		private static string Radio(Page page, string id)
+		{
+			return System.Web.HttpUtility.HtmlDecode(Regex.Match(page.Html, "<input id=\"[^\"]*" + id + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
 		}
 
 		[Fact]
@@ -205,6 +225,14 @@ namespace UserSite.Tests
 			Assert.Contains("login_Avg_TRT 12/3/2026 (5001) 1.65", Text(page));
 			page = browser.PostBack(page, "ctl00$PageContent$toolbar", "1");
 			Assert.Contains("TRT Avg", Text(page));
+
+			// After a refresh the tab keeps its one view, and a series' colour changes.
+			var color = Regex.Match(page.Html, "name=\"([^\"]*_color_1)\"").Groups[1].Value;
+			page = browser.PostBack(page, color, "", Fields(color, "#123456"));
+			Assert.Single(Views(page));
+			page = browser.Get(Report + "1");
+			Assert.Single(Views(page));
+			Assert.Contains("_color_1','#123456')", page.Html);
 		}
 
 		[Fact]
@@ -256,7 +284,7 @@ namespace UserSite.Tests
 		public void ViewsAreAddedToATabChangedAndExportedToCsv()
 		{
 			var browser = _site.NewBrowser();
-			NewReport(browser, "Viewed report");
+			var id = NewReport(browser, "Viewed report");
 			AddRuns(browser);
 			var page = browser.Get("Trend/AddViewsToTab.aspx?tab=1");
 			Assert.Contains("Transaction response time table - Average and maximum response times compared with the baseline", Text(page));
@@ -265,6 +293,14 @@ namespace UserSite.Tests
 			Assert.Contains("Transaction response time table Name Type Average Maximum browse TRT 1.688 1.59", Text(page));
 
 			var table = Views(page).Last();
+			// A ninth view is refused (another session, whose chosen views the tab never takes).
+			var other = _site.NewBrowser();
+			Json(other, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + id + ",\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":false}");
+			var dialog = other.Get("Trend/AddViewsToTab.aspx?tab=1");
+			foreach (var view in new[] { "trt_line", "trt_table", "trt_stacked", "vusers", "errors", "hits", "custom" })
+				dialog = other.PostBack(dialog, "ctl00$PageContent$cb" + view, "", Fields("ctl00$PageContent$cb" + view, "on"));
+			Assert.Contains("A tab holds at most 8 views.", dialog.Html);
+
 			page = ClickImage(browser, page, "ctl00$PageContent$WebPartMenuControl$imgShowDiffercentageMode", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
 			Assert.Contains("browse TRT 1.688 1.59 (-5.78%)", Text(browser.Get(Report + "1")));
 
@@ -277,6 +313,9 @@ namespace UserSite.Tests
 			// The template's line view becomes a table.
 			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "2"));
 			Assert.Contains("Average transaction response time Name Type Average browse TRT 1.688 1.59", Text(browser.Get(Report + "1")));
+			// and then a stacked chart.
+			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "3"));
+			Assert.Contains("Hide legend V C Type Function Scale Name TRT Avg 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "[\\s\u00a0]+", " "));
 
 			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
 			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
@@ -316,6 +355,21 @@ namespace UserSite.Tests
 			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Current_SelectedStatisticalFunctions", "Avg#Max"));
 			Assert.Contains("RefreshActiveWebPart()", page.Html);
 			Assert.Contains("TRT Max 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "\u00a0", " ").Replace("  ", " "));
+
+			// Logout unticked: the view keeps the others, which the dialog shows chosen when it opens again.
+			page = browser.Get(url);
+			var keys = Regex.Matches(page.Html, "msrKey=\"([^\"]*)\"").Cast<Match>().Select(m => System.Web.HttpUtility.HtmlDecode(m.Groups[1].Value)).Where(k => !k.Contains("logout")).ToList();
+			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Current_SelectAll", "0", "Current_SelectedMeasurementIDs", string.Join("&", keys)));
+			var chart = Text(browser.Get(Report + "1"));
+			Assert.Contains("login_Avg_TRT", chart);
+			Assert.DoesNotContain("logout_Avg_TRT", chart);
+			Assert.Equal(string.Join("&", keys), Browser.FormFields(browser.Get(url).Html)["ctl00$PageContent$Last_SelectedMeasurementIDs"]);
+
+			// A rule picks the measurements by name, and is kept.
+			page = browser.Click(browser.Get(url), "ctl00$PageContent$btnApply", Fields("Current_GroupHasRules", "1", "Current_GroupRules", "log.*"));
+			Assert.Contains("RefreshActiveWebPart()", page.Html);
+			Assert.Equal("log.*", Browser.FormFields(browser.Get(url).Html)["ctl00$PageContent$Last_GroupRules"]);
+			Assert.Contains("logout_Avg_TRT", Text(browser.Get(Report + "1")));
 		}
 
 		[Fact]
@@ -369,6 +423,22 @@ namespace UserSite.Tests
 			var pdf = browser.Get("PCControls/ExportPDFHandler.ashx");
 			Assert.Equal("application/pdf", pdf.ContentType);
 			Assert.Contains("(Nightly PDF)", Encoding.ASCII.GetString(pdf.Body));
+		}
+
+		/// <summary>The trending engine's call of the site: a report (the seeded release trend, two tabs) to PDF, every view as a table.</summary>
+		[Fact]
+		public void TheEngineExportsAReportToPdfWithEveryViewAsATable()
+		{
+			var report = ReportsManager.LoadReport(8401);
+			ReportsManager.LoadReportData(report);
+			IExportTrendingReportToPDF export = new ExportTrendingReportToPdfNoUi(report, new ExportToPDFSettings { ProjectName = "Project1" });
+			export.Title = "Releases";
+			var pdf = Encoding.ASCII.GetString(export.PublishReport().ToArray());
+			// The document's texts in order, as the page content shows them ("(text) Tj").
+			var texts = string.Join(" | ", Regex.Matches(pdf, "\\((.*?)\\) Tj").Cast<Match>().Select(m => m.Groups[1].Value.Replace("\\", "")));
+			Assert.Contains("Response times | Login response time", texts);
+			Assert.Contains("Load | Running Vusers", texts);
+			Assert.Contains("login | TRT | 2.025 | 2.025 | 1.65 (-18.52%)", texts);
 		}
 
 		[Fact]
