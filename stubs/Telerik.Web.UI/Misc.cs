@@ -292,10 +292,14 @@ namespace Telerik.Web.UI
                     w.RenderBeginTag(HtmlTextWriterTag.Th); w.WriteEncodedText(h); w.RenderEndTag();
                 }
                 w.RenderEndTag();
-                foreach (var p in series.Items)
+                for (int i = 0; i < series.Items.Count; i++)
                 {
+                    var p = series.Items[i];
                     w.RenderBeginTag(HtmlTextWriterTag.Tr);
-                    w.RenderBeginTag(HtmlTextWriterTag.Td); w.Write(p.X); w.RenderEndTag();
+                    // A point without an X value is labelled by the x-axis item of its index.
+                    w.RenderBeginTag(HtmlTextWriterTag.Td);
+                    if (p.X.HasValue || i >= PlotArea.XAxis.Items.Count) w.Write(p.X); else w.WriteEncodedText(PlotArea.XAxis.Items[i].LabelText ?? "");
+                    w.RenderEndTag();
                     w.RenderBeginTag(HtmlTextWriterTag.Td); w.Write(p.Y); w.RenderEndTag();
                     w.RenderEndTag();
                 }

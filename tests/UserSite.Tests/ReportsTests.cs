@@ -41,6 +41,13 @@ namespace UserSite.Tests
 			return browser.Click(page, Cloud + "btnGenerate", all);
 		}
 
+		/// <summary>The page's graph mode combo with its "Hosts" item chosen (the value the markup gives that item).</summary>
+		private static Dictionary<string, string> GraphOfHosts(Page page)
+		{
+			var hosts = Regex.Match(page.Html, "<option value=\"([^\"]*)\">Hosts</option>").Groups[1].Value;
+			return Fields("hidViewState", "Graph", "comboAccounts$checked", "0,1", Cloud + "comboGraphViewMode", hosts);
+		}
+
 		[Fact]
 		public void ReportScreenShowsItsGroupsReportsMenusAndTheFilterControlItNames()
 		{
@@ -118,12 +125,14 @@ namespace UserSite.Tests
 
 			var organizations = browser.PostBack(credits, Cloud + "tabs$tabStrip", "1", AllAccounts);
 			Assert.Contains("<td>DEFAULT/Project1</td><td>13.0</td><td>2</td>", organizations.Html);
-			var graph = browser.Click(organizations, Cloud + "btnGenerate", Fields("hidViewState", "Graph", "comboAccounts$checked", "0,1"));
+			var graph = browser.Click(organizations, Cloud + "btnGenerate", GraphOfHosts(organizations));
 			Assert.Contains("hostedControl_chart", graph.Html);
 			Assert.DoesNotContain("hostedControl_reportGrid", graph.Html);
+			Assert.Contains("<td>R&amp;D</td><td>2</td>", graph.Html);
 
 			var days = GenerateCloudReport(browser, "AccountsUsage", "hidTimeFrameView", "Days");
 			Assert.Contains("2026-11-02<br />Credits", days.Html);
+			Assert.Contains("<td>2026-11-02</td><td>2</td>", browser.Click(days, Cloud + "btnGenerate", GraphOfHosts(days)).Html);
 			var utilization = GenerateCloudReport(_site.NewBrowser(), "Utilization");
 			Assert.Contains("<td>DEFAULT/Project1</td><td>180</td><td>180</td><td>6.5</td>", utilization.Html);
 		}

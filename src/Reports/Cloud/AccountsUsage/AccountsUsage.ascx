@@ -21,7 +21,7 @@
         <telerik:RadComboBox ID="comboGraphViewMode" runat="server">
             <Items>
                 <telerik:RadComboBoxItem Text="Credits" Value="Cost" />
-                <telerik:RadComboBoxItem Text="Hosts" Value="Instances" />
+                <telerik:RadComboBoxItem Text="Hosts" Value="Hosts" />
             </Items>
         </telerik:RadComboBox>
     </div>
