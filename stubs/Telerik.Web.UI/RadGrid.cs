@@ -765,7 +765,7 @@ namespace Telerik.Web.UI
             var columns = _master.RenderColumns;
             var keep = Enumerable.Range(0, columns.Length).Where(i => !columns[i].IsStructure && columns[i].Visible && columns[i].Display
                 && !(ExportSettings.ExportOnlyData && (columns[i] is GridButtonColumn || columns[i] is GridClientSelectColumn))).ToList();
-            var rows = new List<string[]> { keep.Select(i => columns[i].HeaderText ?? "").ToArray() };
+            var rows = new List<string[]> { keep.Select(i => ExportHeader(columns[i])).ToArray() };
             foreach (var item in Items) rows.Add(keep.Select(i => CellText(item.Cells[i])).ToArray());
             string name = string.IsNullOrEmpty(ExportSettings.FileName) ? "RadGridExport" : ExportSettings.FileName;
             byte[] content;

@@ -1,6 +1,7 @@
-// Stand-in additions for the cloud usage reports: grid column groups, the CSV export's other name, sort expressions by
-// index, and the HTML chart's title, legend, column series and data binding (the chart still renders its series' points
-// as a table; a bound series takes its points from the DataFieldY of each data item).
+// Stand-in additions for the cloud usage reports: grid column groups (a group's header is rendered above its columns'
+// headers and exported before them), the CSV export's other name, sort expressions by index, and the HTML chart's title,
+// legend, column series and data binding (the chart still renders its series' points as a table, labelled by the x-axis
+// items; a bound series takes its points from the DataFieldY of each data item).
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -149,11 +150,25 @@ namespace Telerik.Web.UI
 		/// <summary>The header of the column's group above the column's own header ("" for a column of no group).</summary>
 		private static string GroupHeaderHtml(GridColumn column)
 		{
+			var group = GroupHeader(column);
+			return group == null ? "" : System.Web.HttpUtility.HtmlEncode(group) + "<br />";
+		}
+
+		/// <summary>The header of the column's group (null for a column of no group).</summary>
+		private static string GroupHeader(GridColumn column)
+		{
 			var bound = column as GridBoundColumn;
 			if (bound == null || string.IsNullOrEmpty(bound.ColumnGroupName))
-				return "";
+				return null;
 			var group = bound.OwnerTableView.ColumnGroups.FirstOrDefault(g => g.Name == bound.ColumnGroupName);
-			return System.Web.HttpUtility.HtmlEncode(group == null ? bound.ColumnGroupName : group.HeaderText) + "<br />";
+			return group == null ? bound.ColumnGroupName : group.HeaderText;
+		}
+
+		/// <summary>The column's header as an export writes it: its group's header before its own.</summary>
+		private static string ExportHeader(GridColumn column)
+		{
+			var group = GroupHeader(column);
+			return group == null ? column.HeaderText ?? "" : group + " " + column.HeaderText;
 		}
 	}
 }

@@ -170,9 +170,11 @@ namespace UserSite.Tests
 			Assert.Contains("onclick=\"ShowHelp(20051); return false;\"", credits.Html);
 			var csv = browser.Click(credits, Cloud + "hostedControl$btnExport2CSV", AllAccounts);
 			Assert.Equal("text/csv", csv.ContentType);
+			Assert.Contains("\"Project\",\"Large Credits\",\"Large Hosts\",\"Medium Credits\",\"Medium Hosts\"", csv.Html);
 			Assert.Contains("\"DEFAULT/Project1\",\"10.0\",\"1\",\"3.0\",\"1\"", csv.Html);
 			var pdf = browser.Click(credits, Cloud + "hostedControl$btnExport2PDF", AllAccounts);
 			Assert.Equal("application/pdf", pdf.ContentType);
+			Assert.Contains("(Project | Large Credits | Large Hosts | Medium Credits | Medium Hosts)", pdf.Html);
 			Assert.Contains("(DEFAULT/Project1 | 10.0 | 1 | 3.0 | 1)", pdf.Html);
 		}
 	}
