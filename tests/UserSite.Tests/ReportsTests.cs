@@ -118,6 +118,8 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var credits = GenerateCloudReport(browser, "CreditsByType");
 			Assert.Equal("Cloud Credits by Type", credits.Text("lblReportTitle"));
+			// A new session has no dashboard size: the report takes the height its address gives.
+			Assert.Contains("radPageView\" style=\"height:600px;", credits.Html);
 			Assert.Contains("<th align=\"center\">Large<br />Credits</th><th>Large<br />Hosts</th>", credits.Html);
 			Assert.Contains("<td>DEFAULT/Project1</td><td>10.0</td><td>1</td><td>3.0</td><td>1</td>", credits.Html);
 			Assert.Contains("<td>Total</td><td align=\"center\">10.0</td>", credits.Html);

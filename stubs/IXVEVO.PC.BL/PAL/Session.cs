@@ -35,24 +35,15 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 {
     public partial class Presenter : Api.IReportsPresenter
     {
-        private const int DefaultClientWidth = 1280, DefaultClientHeight = 800;
+        private const int DefaultClientHeight = 800;
 
-        /// <summary>The size the dashboard's browser reported; a common screen's until it has.</summary>
-        int Api.IDashboardPresenter.ClientHeight
-        {
-            get { return ClientHeight > 0 ? ClientHeight : DefaultClientHeight; }
-            set { ClientHeight = value; }
-        }
-
-        int Api.IDashboardPresenter.ClientWidth
-        {
-            get { return ClientWidth > 0 ? ClientWidth : DefaultClientWidth; }
-            set { ClientWidth = value; }
-        }
-
+        /// <summary>
+        /// The dashboard's size (IDashboardPresenter) is 0 until its browser reports it; the production-analysis pages'
+        /// height is a common screen's until then (their splitters subtract from it).
+        /// </summary>
         int Api.IPresenter.ClientHeight
         {
-            get { return ((Api.IDashboardPresenter)this).ClientHeight; }
+            get { return ClientHeight > 0 ? ClientHeight : DefaultClientHeight; }
             set { ClientHeight = value; }
         }
 
