@@ -1,11 +1,13 @@
-// The report toolbar's export buttons click the hosted grid's own export button (PDF or CSV).
+// The report toolbar's export buttons click the hosted grid's own export button (PDF or CSV); the operations report
+// hosts no such grid: its export downloads the operations workbook from the operations report handler.
 function exportCloudReport(kind) {
     var inputs = document.getElementsByTagName("input");
     for (var i = 0; i < inputs.length; i++)
         if (/\$hostedControl\$btnExport2/.test(inputs[i].name) && inputs[i].name.slice(-kind.length) === kind) {
             inputs[i].click();
-            break;
+            return false;
         }
+    window.location.href = "/loadtest/PCControls/OperationReportDownload.ashx";
     return false;
 }
 

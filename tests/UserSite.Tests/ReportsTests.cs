@@ -146,6 +146,10 @@ namespace UserSite.Tests
 			var operations = GenerateCloudReport(browser, "Operations");
 			Assert.Equal("Operations", operations.Text("reportTypeLabel"));
 			Assert.Contains("<td>701</td>", operations.Html);
+			// The toolbar's export (no grid of its own here) downloads the workbook from the handler its script names.
+			var script = browser.Get(Regex.Match(operations.Html, "src=\"/loadtest/(Reports/ReportToolBar.ascx.js)\"").Groups[1].Value).Html;
+			var workbook = browser.Get(Regex.Match(script, "/loadtest/(PCControls/OperationReportDownload.ashx)").Groups[1].Value);
+			Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", workbook.ContentType);
 
 			var hosts = browser.PostBack(operations, Cloud + "reportOperationsGrid$ctl00$r1$btnHost", "", AllAccounts);
 			Assert.Equal("Hosts", hosts.Text("reportTypeLabel"));
