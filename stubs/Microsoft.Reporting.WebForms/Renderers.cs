@@ -55,11 +55,15 @@ namespace Microsoft.Reporting.WebForms
 				var cell = (width - 2 * margin) / Math.Max(1, columns.Count);
 				Action<IList<string>, XFont> row = (cells, f) =>
 				{
-					if (g == null || y + 14 > height - margin)
+					// A text wider than its cell goes on over more lines, as the viewer wraps it.
+					var lines = cells.Select(c => Wrap(g, c, f, cell - 4)).ToList();
+					var count = lines.Max(l => l.Count);
+					if (g == null || y + 14 * count > height - margin)
 						newPage();
 					for (var i = 0; i < cells.Count; i++)
-						g.DrawString(Fit(g, cells[i], f, cell - 4), f, XBrushes.Black, new XPoint(margin + i * cell, y + 10));
-					y += 14;
+						for (var k = 0; k < lines[i].Count; k++)
+							g.DrawString(lines[i][k], f, XBrushes.Black, new XPoint(margin + i * cell, y + 10 + 14 * k));
+					y += 14 * count;
 				};
 				row(columns, bold);
 				foreach (DataRow r in source.Value.Rows)
@@ -73,6 +77,20 @@ namespace Microsoft.Reporting.WebForms
 				document.Save(stream, false);
 				return stream.ToArray();
 			}
+		}
+
+		/// <summary>The text's words in lines of the width; a word wider than that alone is cut to it.</summary>
+		private static List<string> Wrap(XGraphics g, string text, XFont font, double width)
+		{
+			var lines = new List<string>();
+			foreach (var word in (text ?? "").Split(' '))
+			{
+				if (lines.Count > 0 && g.MeasureString(lines[lines.Count - 1] + " " + word, font).Width <= width)
+					lines[lines.Count - 1] += " " + word;
+				else
+					lines.Add(word);
+			}
+			return lines.Select(l => Fit(g, l, font, width)).ToList();
 		}
 
 		private static string Fit(XGraphics g, string text, XFont font, double width)

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -46,6 +48,21 @@ namespace UserSite.Tests
 		{
 			var hosts = Regex.Match(page.Html, "<option value=\"([^\"]*)\">Hosts</option>").Groups[1].Value;
 			return Fields("hidViewState", "Graph", "comboAccounts$checked", "0,1", Cloud + "comboGraphViewMode", hosts);
+		}
+
+		/// <summary>The text of a PDF's compressed streams (its pages' drawing operators).</summary>
+		private static string PdfText(byte[] pdf)
+		{
+			var raw = Encoding.GetEncoding("ISO-8859-1").GetString(pdf);
+			var text = new StringBuilder();
+			// A stream compressed by zlib starts with 0x78, two header bytes before its deflate data.
+			foreach (Match m in Regex.Matches(raw, "(?<!end)stream\r?\n\x78"))
+			{
+				var start = m.Index + m.Length + 1;
+				using (var inflate = new DeflateStream(new MemoryStream(pdf, start, raw.IndexOf("endstream", start) - start), CompressionMode.Decompress))
+					text.Append(new StreamReader(inflate, Encoding.GetEncoding("ISO-8859-1")).ReadToEnd());
+			}
+			return text.ToString();
 		}
 
 		[Fact]
@@ -99,6 +116,8 @@ namespace UserSite.Tests
 			var pdf = browser.Click(browser.Get("ReportingEx/ReportExporter.aspx?name=ProjectUsage&format=pdf&filter=daterange=All"), "btnOK");
 			Assert.Equal("application/pdf", pdf.ContentType);
 			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(pdf.Body, 0, 5));
+			// The runs' header "Duration (minutes)" is wrapped in its cell, not cut.
+			Assert.Contains("\\(minutes\\)", PdfText(pdf.Body));
 		}
 
 		[Fact]
