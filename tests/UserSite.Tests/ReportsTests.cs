@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -39,6 +41,28 @@ namespace UserSite.Tests
 			for (var i = 0; i < fields.Length; i += 2)
 				all[fields[i]] = fields[i + 1];
 			return browser.Click(page, Cloud + "btnGenerate", all);
+		}
+
+		/// <summary>The page's graph mode combo with its "Hosts" item chosen (the value the markup gives that item).</summary>
+		private static Dictionary<string, string> GraphOfHosts(Page page)
+		{
+			var hosts = Regex.Match(page.Html, "<option value=\"([^\"]*)\">Hosts</option>").Groups[1].Value;
+			return Fields("hidViewState", "Graph", "comboAccounts$checked", "0,1", Cloud + "comboGraphViewMode", hosts);
+		}
+
+		/// <summary>The text of a PDF's compressed streams (its pages' drawing operators).</summary>
+		private static string PdfText(byte[] pdf)
+		{
+			var raw = Encoding.GetEncoding("ISO-8859-1").GetString(pdf);
+			var text = new StringBuilder();
+			// A stream compressed by zlib starts with 0x78, two header bytes before its deflate data.
+			foreach (Match m in Regex.Matches(raw, "(?<!end)stream\r?\n\x78"))
+			{
+				var start = m.Index + m.Length + 1;
+				using (var inflate = new DeflateStream(new MemoryStream(pdf, start, raw.IndexOf("endstream", start) - start), CompressionMode.Decompress))
+					text.Append(new StreamReader(inflate, Encoding.GetEncoding("ISO-8859-1")).ReadToEnd());
+			}
+			return text.ToString();
 		}
 
 		[Fact]
@@ -92,6 +116,8 @@ namespace UserSite.Tests
 			var pdf = browser.Click(browser.Get("ReportingEx/ReportExporter.aspx?name=ProjectUsage&format=pdf&filter=daterange=All"), "btnOK");
 			Assert.Equal("application/pdf", pdf.ContentType);
 			Assert.StartsWith("%PDF-", Encoding.ASCII.GetString(pdf.Body, 0, 5));
+			// The runs' header "Duration (minutes)" is wrapped in its cell, not cut.
+			Assert.Contains("\\(minutes\\)", PdfText(pdf.Body));
 		}
 
 		[Fact]
@@ -111,6 +137,8 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var credits = GenerateCloudReport(browser, "CreditsByType");
 			Assert.Equal("Cloud Credits by Type", credits.Text("lblReportTitle"));
+			// A new session has no dashboard size: the report takes the height its address gives.
+			Assert.Contains("radPageView\" style=\"height:600px;", credits.Html);
 			Assert.Contains("<th align=\"center\">Large<br />Credits</th><th>Large<br />Hosts</th>", credits.Html);
 			Assert.Contains("<td>DEFAULT/Project1</td><td>10.0</td><td>1</td><td>3.0</td><td>1</td>", credits.Html);
 			Assert.Contains("<td>Total</td><td align=\"center\">10.0</td>", credits.Html);
@@ -118,12 +146,14 @@ namespace UserSite.Tests
 
 			var organizations = browser.PostBack(credits, Cloud + "tabs$tabStrip", "1", AllAccounts);
 			Assert.Contains("<td>DEFAULT/Project1</td><td>13.0</td><td>2</td>", organizations.Html);
-			var graph = browser.Click(organizations, Cloud + "btnGenerate", Fields("hidViewState", "Graph", "comboAccounts$checked", "0,1"));
+			var graph = browser.Click(organizations, Cloud + "btnGenerate", GraphOfHosts(organizations));
 			Assert.Contains("hostedControl_chart", graph.Html);
 			Assert.DoesNotContain("hostedControl_reportGrid", graph.Html);
+			Assert.Contains("<td>R&amp;D</td><td>2</td>", graph.Html);
 
 			var days = GenerateCloudReport(browser, "AccountsUsage", "hidTimeFrameView", "Days");
 			Assert.Contains("2026-11-02<br />Credits", days.Html);
+			Assert.Contains("<td>2026-11-02</td><td>2</td>", browser.Click(days, Cloud + "btnGenerate", GraphOfHosts(days)).Html);
 			var utilization = GenerateCloudReport(_site.NewBrowser(), "Utilization");
 			Assert.Contains("<td>DEFAULT/Project1</td><td>180</td><td>180</td><td>6.5</td>", utilization.Html);
 		}
@@ -135,6 +165,10 @@ namespace UserSite.Tests
 			var operations = GenerateCloudReport(browser, "Operations");
 			Assert.Equal("Operations", operations.Text("reportTypeLabel"));
 			Assert.Contains("<td>701</td>", operations.Html);
+			// The toolbar's export (no grid of its own here) downloads the workbook from the handler its script names.
+			var script = browser.Get(Regex.Match(operations.Html, "src=\"/loadtest/(Reports/ReportToolBar.ascx.js)\"").Groups[1].Value).Html;
+			var workbook = browser.Get(Regex.Match(script, "/loadtest/(PCControls/OperationReportDownload.ashx)").Groups[1].Value);
+			Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", workbook.ContentType);
 
 			var hosts = browser.PostBack(operations, Cloud + "reportOperationsGrid$ctl00$r1$btnHost", "", AllAccounts);
 			Assert.Equal("Hosts", hosts.Text("reportTypeLabel"));
@@ -161,9 +195,11 @@ namespace UserSite.Tests
 			Assert.Contains("onclick=\"ShowHelp(20051); return false;\"", credits.Html);
 			var csv = browser.Click(credits, Cloud + "hostedControl$btnExport2CSV", AllAccounts);
 			Assert.Equal("text/csv", csv.ContentType);
+			Assert.Contains("\"Project\",\"Large Credits\",\"Large Hosts\",\"Medium Credits\",\"Medium Hosts\"", csv.Html);
 			Assert.Contains("\"DEFAULT/Project1\",\"10.0\",\"1\",\"3.0\",\"1\"", csv.Html);
 			var pdf = browser.Click(credits, Cloud + "hostedControl$btnExport2PDF", AllAccounts);
 			Assert.Equal("application/pdf", pdf.ContentType);
+			Assert.Contains("(Project | Large Credits | Large Hosts | Medium Credits | Medium Hosts)", pdf.Html);
 			Assert.Contains("(DEFAULT/Project1 | 10.0 | 1 | 3.0 | 1)", pdf.Html);
 		}
 	}
