@@ -577,14 +577,6 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
-		public void OperationsReportDownloadsAsAWorkbook()
-		{
-			var report = _site.NewBrowser().Get("PCControls/OperationReportDownload.ashx");
-			Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", report.ContentType);
-			Assert.Equal("PK", Encoding.ASCII.GetString(report.Body, 0, 2));
-		}
-
-		[Fact]
 		public void RuntimeSettingsFileIsReadAsJsonAndABadFileGivesItsError()
 		{
 			var browser = _site.NewBrowser();

@@ -169,6 +169,9 @@ namespace UserSite.Tests
 			var script = browser.Get(Regex.Match(operations.Html, "src=\"/loadtest/(Reports/ReportToolBar.ascx.js)\"").Groups[1].Value).Html;
 			var workbook = browser.Get(Regex.Match(script, "/loadtest/(PCControls/OperationReportDownload.ashx)").Groups[1].Value);
 			Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", workbook.ContentType);
+			var sheet = new MemoryStream();
+			Ionic.Zip.ZipFile.Read(new MemoryStream(workbook.Body))["xl/worksheets/sheet1.xml"].Extract(sheet);
+			Assert.Contains("<t>701</t><t>2026-11-02 08:00</t><t>Provision</t>", Regex.Replace(Encoding.UTF8.GetString(sheet.ToArray()), "</?(c|is)\\b[^>]*>", ""));
 
 			var hosts = browser.PostBack(operations, Cloud + "reportOperationsGrid$ctl00$r1$btnHost", "", AllAccounts);
 			Assert.Equal("Hosts", hosts.Text("reportTypeLabel"));

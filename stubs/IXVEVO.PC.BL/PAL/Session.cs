@@ -57,15 +57,18 @@ namespace IXVEVO.PC.Web.Presentation.Impl
             return this;
         }
 
-        /// <summary>A one-sheet workbook (Office Open XML) with a row for each of the project's runs.</summary>
+        /// <summary>A one-sheet workbook (Office Open XML) with a row for each cloud operation of the report's time frame, projects and accounts.</summary>
         public string DownloadOperationsData(string sessionId)
         {
-            List<RunRecord> runs;
-            lock (StandInData.Sync)
-                runs = RunData.All.Where(r => r.Project == Security.SSO.AppContext.Current.Project).ToList();
+            var filter = new BL.Cloud.Filter();
+            BL.Cloud.Filter.AddDateRange(filter.Query, "date", StartTimeFrame, EndTimeFrame);
+            BL.Cloud.Filter.AddMultiQuery(filter.Query, "prj-uid", ProjectsIds);
+            BL.Cloud.Filter.AddMultiQuery(filter.Query, "caa-id", CloudAccountsIds);
+            var operations = new BL.Cloud.CloudAuditBL().GetOperations(filter);
             Func<string, string> cell = v => "<c t=\"inlineStr\"><is><t>" + System.Security.SecurityElement.Escape(v ?? "") + "</t></is></c>";
-            var rows = new[] { "<row>" + cell("Run") + cell("Name") + cell("State") + cell("Start") + cell("End") + "</row>" }
-                .Concat(runs.Select(r => "<row>" + cell(r.Id.ToString()) + cell(r.Name) + cell(r.State) + cell(r.StartTime.ToString()) + cell(r.EndTime.ToString()) + "</row>"));
+            var rows = new[] { "<row>" + cell("ID") + cell("Date") + cell("Operation") + cell("Project") + cell("Cloud account") + cell("User") + cell("Requested") + cell("Succeeded") + "</row>" }
+                .Concat(operations.Select(o => "<row>" + cell(o.ID.ToString()) + cell(o.Date.ToString("yyyy-MM-dd HH:mm")) + cell(o.Operation) + cell(o.ProjectName) + cell(o.AccountName)
+                    + cell(o.UserName) + cell(o.AmountRequested.ToString()) + cell(o.AmountSucceeded.ToString()) + "</row>"));
             var folder = DownloadManager.GetSessionLocalPath(sessionId);
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, "operationsReport.xlsx");
