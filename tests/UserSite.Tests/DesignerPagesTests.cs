@@ -123,6 +123,7 @@ namespace UserSite.Tests
 			var empty = browser.Get(Designer + "WANEmulationSettings.aspx?testID=7002");
 			Assert.Contains("GridFilter", empty.Html);
 			Assert.DoesNotMatch("Select\\$\\d", empty.Html);
+			Assert.Contains("GridFilter", browser.PostBack(empty, Content + "gridview", "Filter$", Fields(Content + "gridview$filter$LocationName", "bran")).Html);
 		}
 
 		[Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
@@ -11,7 +12,7 @@ namespace IXVEVO.PC.Web.UI.WebControls
 	/// <summary>
 	/// A grid view with a filter box above each bound column. The Filter link posts back "Filter$" (__EVENTTARGET = the
 	/// grid's UniqueID, the boxes as "UniqueID$filter$DataField"): the grid keeps the texts, shows the rows of its data
-	/// source whose columns contain them (an ObjectDataSource's filter), goes back to its first page and raises
+	/// source whose columns contain them (a row filter on the data view), goes back to its first page and raises
 	/// ItemFiltered. An ObjectDataSource whose type is the page's gets the page itself to call its select method on.
 	/// </summary>
 	public class FilteredGridView : GridView
@@ -55,27 +56,22 @@ namespace IXVEVO.PC.Web.UI.WebControls
 				};
 		}
 
-		protected override void PerformSelect()
-		{
-			var source = ObjectSource;
-			if (source != null)
-				source.FilterExpression = string.Join(" AND ", Filters.Where(f => !string.IsNullOrEmpty(f.Value))
-					.Select(f => string.Format("Convert([{0}], 'System.String') LIKE '%{1}%'", f.Key.Replace("]", "\\]"), Escape(f.Value))));
-			base.PerformSelect();
-		}
-
-		/// <summary>A select method that returns null (no rows) comes from the data source as one null item: the grid shows as empty.</summary>
+		/// <summary>The rows' view narrowed to the filter texts. A select method that returns null (no rows) comes from the
+		/// data source as one null item: the grid shows as empty.</summary>
 		protected override void PerformDataBinding(IEnumerable data)
 		{
+			var view = data as DataView;
+			if (view != null)
+				view.RowFilter = string.Join(" AND ", Filters.Where(f => !string.IsNullOrEmpty(f.Value))
+					.Select(f => string.Format("Convert([{0}], 'System.String') LIKE '%{1}%'", f.Key.Replace("]", "\\]"), Escape(f.Value))));
 			var items = data as ICollection;
 			base.PerformDataBinding(items != null && items.Count == 1 && items.Cast<object>().Single() == null ? null : data);
 		}
 
-		/// <summary>The text as a LIKE pattern's literal, with the braces the data source formats doubled.</summary>
+		/// <summary>The text as a LIKE pattern's literal.</summary>
 		private static string Escape(string text)
 		{
-			var escaped = string.Concat(text.Select(c => c == '\'' ? "''" : c == '*' || c == '%' || c == '[' || c == ']' ? "[" + c + "]" : c.ToString()));
-			return escaped.Replace("{", "{{").Replace("}", "}}");
+			return string.Concat(text.Select(c => c == '\'' ? "''" : c == '*' || c == '%' || c == '[' || c == ']' ? "[" + c + "]" : c.ToString()));
 		}
 
 		protected override void RaisePostBackEvent(string eventArgument)
