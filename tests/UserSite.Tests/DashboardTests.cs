@@ -84,6 +84,10 @@ namespace UserSite.Tests
 			var lab = Open(browser, 2);
 			Assert.Equal(new[] { "Test Set", "Related Topology", "Run Results" }, Views(lab).ToArray());
 			Assert.Contains("isInTestLab = true;", lab.Html);
+			// The address switches the perspective too: from the test lab, and back to it.
+			var resources = browser.Get("PCWeb/Default.aspx?hidPerspective=6&h=800&w=1280");
+			Assert.Contains("var SelectedTemplate = 6;", resources.Html);
+			Assert.Contains("isInTestLab = true;", browser.Get("PCWeb/Default.aspx?hidPerspective=2&h=800&w=1280").Html);
 		}
 
 		[Fact]

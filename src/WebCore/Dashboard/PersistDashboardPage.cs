@@ -20,19 +20,27 @@ namespace IXVEVO.PC.Web.Presentation.Common
 		private const string PERSONALIZED_TEMPLATES_KEY = "PersonalizedTemplates";
 		private const string SELECTED_TEMPLATE_KEY = "SelectedTemplate";
 
+		private int? _requestedTemplateId;
+
 		/// <summary>
 		/// The views and controls of the page read the perspective while they initialize, before the page
-		/// changes to the perspective the request names (hidPerspective), or on a first request to the one
-		/// the user saw last: they see that one from the start.
+		/// changes to the perspective the request names (hidPerspective; the page's OnInit compares it with the
+		/// presenter's), or on a first request to the one the user saw last: they see that one from the start.
 		/// </summary>
 		protected override void OnPreInit(EventArgs e)
 		{
 			base.OnPreInit(e);
 			int templateId;
 			if (int.TryParse(Request["hidPerspective"], out templateId))
-				Presenter.TemplateId = templateId;
+				_requestedTemplateId = templateId;
 			else if (!IsPostBack)
 				Presenter.TemplateId = SelectedTemplate;
+		}
+
+		protected override void OnInit(EventArgs e)
+		{
+			_requestedTemplateId = null;
+			base.OnInit(e);
 		}
 
 		private iPCTemplate _shownTemplate;
@@ -42,6 +50,9 @@ namespace IXVEVO.PC.Web.Presentation.Common
 		{
 			get
 			{
+				iPCTemplate requested;
+				if (_requestedTemplateId.HasValue && _requestedTemplateId != Presenter.TemplateId)
+					return PCWebItemHelper.TemplateWebParts.TryGetValue(_requestedTemplateId.Value, out requested) ? requested : null;
 				var template = base.CurrentTemplate;
 				if (template != null)
 					_shownTemplate = template;
