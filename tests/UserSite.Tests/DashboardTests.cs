@@ -248,7 +248,12 @@ namespace UserSite.Tests
 		public void TestResourcesViewSelectsTheMonitorTheAddressNames()
 		{
 			var browser = _site.NewBrowser();
-			Open(browser, 1);
+			var open = Open(browser, 1);
+			// The test resources' and topologies' trees load a folder's children from their services on Expand.
+			var resources = Regex.Match(open.Html, "ctl00\\$PageContent\\$\\w+\\$View\\$GenericTreeView1\\$RadTreeView1").Value;
+			Assert.Contains("node-unique=\"resource-folder:6951\"", PostBack(browser, open, resources, "Expand:0").Html);
+			var topologies = Regex.Match(open.Html, "ctl00\\$PageContent\\$\\w+\\$View\\$TopologiesTreeControl\\$GenericTreeView1\\$RadTreeView1").Value;
+			Assert.Contains("node-unique=\"topology:6961\"", PostBack(browser, open, topologies, "Expand:0").Html);
 			var page = browser.Get("PCWeb/Default.aspx?monitor=6953&h=800&w=1280");
 			Assert.Contains("node-unique=\"Monitor Over Firewall:6953\" node-type=\"Monitor Over Firewall\" data-value=\"6953\" aria-selected=\"true\"", page.Html);
 			Assert.Contains("TestResourcesClickNode(\\\"Monitor Over Firewall:6953\\\"", page.Html);
