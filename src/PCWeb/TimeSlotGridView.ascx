@@ -5,11 +5,11 @@
 <div id="divRadSplitter" runat="server">
 <telerik:RadToolBar ID="toolbar" runat="server" OnButtonClick="OnToolbarButtonClick">
     <Items>
+        <telerik:RadToolBarButton Text="Calendar View" Value="CalendarView" PostBack="false" />
         <telerik:RadToolBarButton Text="Create" Value="Create" PostBack="false" />
         <telerik:RadToolBarButton Text="Edit" Value="Edit" PostBack="false" />
         <telerik:RadToolBarButton Text="Abort" Value="Abort" CommandName="AbortTimeslot" />
         <telerik:RadToolBarButton Text="Delete" Value="Delete" CommandName="DeleteTimeslot" />
-        <telerik:RadToolBarButton Text="Hosts" Value="Hosts" PostBack="false" />
     </Items>
 </telerik:RadToolBar>
 <asp:ImageButton ID="btnSelectedColumn" runat="server" AlternateText="Columns" />

@@ -399,7 +399,11 @@ namespace UserSite.Tests
 			var timeslotLogPanel = ViewId(page, "Timeslots") + "_View_EventLogControl_disabledPanel";
 			Assert.Contains(timeslotLogPanel, page.Html);
 			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", "{\"id\":6301}");
-			Assert.DoesNotContain(timeslotLogPanel, PostBack(browser, page, "", "").Html);
+			page = PostBack(browser, page, "", "");
+			Assert.DoesNotContain(timeslotLogPanel, page.Html);
+			// The toolbar's buttons take their own states: the open timeslot is aborted, not deleted.
+			Assert.Contains("title=\"Abort timeslot\" data-command=\"AbortTimeslot\" data-value=\"Abort\" href=", page.Html);
+			Assert.Contains("title=\"The timeslot has started\" data-command=\"DeleteTimeslot\" data-value=\"Delete\" disabled", page.Html);
 		}
 	
 		[Fact]
