@@ -1,6 +1,6 @@
 // Stand-in for the Telerik scheduler (and the calendar members its view sets), written from the timeslots calendar view: it asks its web service (WebServiceSettings.Path/Method, called on the
 // server as the browser would) for the appointments of the visible range and renders the range as a plain table: a column a day, a row an hour, each
-// time slot (raised through TimeSlotCreated) listing the appointments that start in it (their subject is markup, as the service writes it) (one begun before the range, in the first slot). Postback: __EVENTARGUMENT = a SchedulerNavigationCommand name.
+// time slot (raised through TimeSlotCreated) listing the appointments that start in it (their subject is markup, as the service writes it) (one begun before the range, in the first slot). Postback: __EVENTARGUMENT = a SchedulerNavigationCommand name, applied to the view and day last shown.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,10 +126,23 @@ namespace Telerik.Web.UI
             }
         }
 
+        /// <summary>The browser navigates from the range it shows, whatever view and day the page set on the postback's load.</summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            ViewState["ShownView"] = SelectedView;
+            ViewState["ShownDate"] = SelectedDate;
+        }
+
         public void RaisePostBackEvent(string eventArgument)
         {
             SchedulerNavigationCommand command;
             if (!Enum.TryParse(eventArgument, out command)) return;
+            if (ViewState["ShownDate"] != null)
+            {
+                SelectedView = (SchedulerViewType)ViewState["ShownView"];
+                SelectedDate = (DateTime)ViewState["ShownDate"];
+            }
             switch (command)
             {
                 case SchedulerNavigationCommand.NavigateToPreviousPeriod: SelectedDate = SelectedDate - (VisibleRangeEnd - VisibleRangeStart); break;

@@ -513,6 +513,10 @@ namespace UserSite.Tests
 			var scheduler = Regex.Match(page.Html, "__doPostBack\\(&#39;([^&]*radTimeslotsScheduler)&#39;").Groups[1].Value;
 			var week = PostBack(browser, page, scheduler, "SwitchToWeekView");
 			Assert.Equal(7, Regex.Matches(week.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			// Next shows the following week.
+			var next = PostBack(browser, week, scheduler, "NavigateToNextPeriod");
+			Assert.Equal(7, Regex.Matches(next.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			Assert.NotEqual(Regex.Match(week.Html, "<th>([A-Z][a-z][a-z], \\d+)</th>").Value, Regex.Match(next.Html, "<th>([A-Z][a-z][a-z], \\d+)</th>").Value);
 			// The view mode that the timeslot service keeps for the user (2: the work week) is the one the view opens in.
 			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":2}");
 			Assert.Equal(5, Regex.Matches(browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
