@@ -419,6 +419,10 @@ namespace UserSite.Tests
 			Assert.DoesNotContain("updatePALFlowStep(this, 2)", step.Html);
 			Assert.Contains("updatePALFlowStep(this, 3)", step.Html);
 			Assert.Equal("{\"d\":[\"1\",\"Release trend\",\"8401\"]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":8401,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
+			Assert.Contains("Trend report: Release trend<", browser.Get("Trend/Default.aspx").Html);
+			// The report page opens the report chosen last.
+			Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":8402,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}");
+			Assert.Contains("Trend report: Nightly trend<", browser.Get("Trend/Default.aspx").Html);
 			Assert.Equal("{\"d\":[\"0\",null,null]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":1,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
 			Assert.Equal("{\"d\":[\"1\",\"Weekly report\",\"6981\"]}", Call(browser, "PCWeb/Default.aspx/ViewPALReport", "{\"reportID\":6981,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false,\"isFromDLT\":false}").Html);
 		}

@@ -14,12 +14,19 @@ namespace IXVEVO.PC.Trending.Presentation
 	/// Where the trend pages find the report they work on: the report opened in the session
 	/// (Session "ReportObject_{id}", put there by the trend service's LoadTrendReport or the
 	/// dashboard's ViewReport), for the id of the page's view state, its query ("id"), or else
-	/// the last report a trend page of the session worked on.
+	/// the report opened last (a copy no trend page has taken yet), else the last report a trend
+	/// page of the session worked on.
 	/// </summary>
 	internal static class TrendSession
 	{
 		internal const string ReportKeyPrefix = "ReportObject_";
 		private const string CurrentReportKey = "TrendReportID";
+		private const string TakenReportsKey = "TrendReportsTaken";
+
+		private static HashSet<Report> TakenReports
+		{
+			get { return (HashSet<Report>)(HttpContext.Current.Session[TakenReportsKey] ?? (HttpContext.Current.Session[TakenReportsKey] = new HashSet<Report>())); }
+		}
 
 		internal static int CurrentReportId(StateBag viewState)
 		{
@@ -29,16 +36,12 @@ namespace IXVEVO.PC.Trending.Presentation
 				return (int)viewState[CurrentReportKey];
 			if (!int.TryParse(context.Request.QueryString["id"], out id))
 			{
-				if (context.Session[CurrentReportKey] is int)
-					id = (int)context.Session[CurrentReportKey];
-				else
-				{
-					// The latest report put in the session.
-					id = -1;
-					foreach (string key in context.Session.Keys)
-						if (key.StartsWith(ReportKeyPrefix) && int.TryParse(key.Substring(ReportKeyPrefix.Length), out var opened))
-							id = opened;
-				}
+				id = context.Session[CurrentReportKey] as int? ?? -1;
+				// The latest report opened in the session that no trend page has taken yet.
+				var taken = TakenReports;
+				foreach (string key in context.Session.Keys)
+					if (key.StartsWith(ReportKeyPrefix) && context.Session[key] is Report opened && !taken.Contains(opened))
+						id = opened.ID;
 			}
 			if (id > 0)
 			{
@@ -58,6 +61,8 @@ namespace IXVEVO.PC.Trending.Presentation
 			var report = session[ReportKeyPrefix + id] as Report;
 			if (report == null && (report = ReportsManager.LoadReport(id)) != null)
 				session[ReportKeyPrefix + id] = report;
+			if (report != null)
+				TakenReports.Add(report);
 			return report;
 		}
 
@@ -74,6 +79,7 @@ namespace IXVEVO.PC.Trending.Presentation
 				return;
 			}
 			session[ReportKeyPrefix + report.ID] = report;
+			TakenReports.Add(report);
 			session[CurrentReportKey] = report.ID;
 			if (viewState != null)
 				viewState[CurrentReportKey] = report.ID;
