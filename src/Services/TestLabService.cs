@@ -99,8 +99,9 @@ namespace Services
         [WebMethod(true)]
         public void TestResourcesSetNodeCollpsed(string nodeId, string nodeType)
         {
-            // Throws if the session tree has been cleared by Refresh.
-            TypedSession.LoadTestResourcesNodes.SetNodeAsCollapsed(nodeId, nodeType);
+            // With no tree in the session (Refresh clears it until the tree is drawn again) there
+            // is no node state to keep.
+            TypedSession.LoadTestResourcesNodes?.SetNodeAsCollapsed(nodeId, nodeType);
         }
 
         [WebMethod(true)]
@@ -171,13 +172,13 @@ namespace Services
         [WebMethod(true)]
         public void TestPlanSetNodeCollpsed(string nodeId, string nodeType)
         {
-            TypedSession.TestPlanNodes.SetNodeAsCollapsed(nodeId, nodeType);
+            TypedSession.TestPlanNodes?.SetNodeAsCollapsed(nodeId, nodeType);
         }
 
         [WebMethod(true)]
         public void TestsetsSetNodeCollpsed(string nodeId, string nodeType)
         {
-            TypedSession.TestLabNodes.SetNodeAsCollapsed(nodeId, nodeType);
+            TypedSession.TestLabNodes?.SetNodeAsCollapsed(nodeId, nodeType);
         }
 
         [WebMethod(true)]

@@ -86,6 +86,10 @@ namespace UserSite.Tests
 		public void TestLabTreeOfItsHostPageLoadsTestSetsThroughTheService()
 		{
 			var browser = _site.NewBrowser();
+			// The dashboard's test lab draws no such tree: collapsing a node of one there keeps nothing and fails nothing.
+			browser.Post("PCWeb/Default.aspx", new FormUrlEncodedContent(Fields("hidPerspective", "2", "h", "800", "w", "1280")));
+			Call(browser, "TestPlanService", "TestsetsSetNodeCollpsed", "{\"nodeId\":\"0\",\"nodeType\":\"test-set-folder\"}");
+			Call(browser, "TestResourcesService", "TestResourcesSetNodeCollpsed", "{\"nodeId\":\"1\",\"nodeType\":\"resource-folder\"}");
 			const string tree = Content + "TestSetTreeControl$GenericTreeView1$RadTreeView1";
 			var page = browser.Get(Dialogs + "CrudTestSet.aspx");
 			Assert.DoesNotContain(">Regression<", page.Html);
