@@ -68,8 +68,8 @@ namespace IXVEVO.PC.Web.UI.UserSite
 
         #region User Settings
         /// <summary>
-        /// The id -1 holds the user's general settings. Ids 0 and above belong to single entities
-        /// through GetEntitySettings.
+        /// The id -1 holds the user's general settings, as the user saved them before the session
+        /// began. Ids 0 and above belong to single entities through GetEntitySettings.
         /// </summary>
         public static UserPersonalization UserSettings
         {
@@ -80,6 +80,8 @@ namespace IXVEVO.PC.Web.UI.UserSite
                 if (!UserSettingsMap.ContainsKey(-1))
                 {
                     UserSettingsMap[-1] = new UserPersonalization(AppContext.Current.UserName, -1);
+                    foreach (Aspects aspect in Enum.GetValues(typeof(Aspects)))
+                        UsProvider.LoadUserSettings(UserSettingsMap[-1], aspect);
                 }
 
                 return UserSettingsMap[-1];

@@ -248,6 +248,11 @@ namespace UserSite.Tests
 			Assert.Contains("\"LatestNotification\":\"\"", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotification", "{\"notificationId\":" + id + "}");
 			Assert.DoesNotContain("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
+			// What the user saved comes back in the user's next sessions, and a save there keeps the rest.
+			Call(_site.NewBrowser(), "NotificationsService", "SaveUserData", "{\"userData\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true,\"HasAgreedToLicense\":false}}");
+			var next = _site.NewBrowser();
+			Assert.Contains("\"Personalized\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true", Call(next, "NotificationsService", "GetUserData", "{}"));
+			Assert.DoesNotContain("Lab maintenance", Call(next, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotifications", "{\"selectedNotificationsIds\":[]}");
 			Call(browser, "NotificationsService", "GetUserData", "{}");
 			Assert.Contains("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
@@ -258,6 +263,7 @@ namespace UserSite.Tests
 			Assert.Contains("\"TestHistorySelectedColumns\":[\"Version\",\"Date\"]", Call(browser, "NotificationsService", "GetTestHistoryUserData", "{\"context\":\"IPC_7\"}"));
 			Assert.Contains("\"RunsFilter\":{}", Call(browser, "NotificationsService", "GetRunsUserData", "{\"context\":\"IPC_6\"}"));
 			Assert.Contains("{\"d\":{\"main\":{},\"custom\":{}}}", Call(browser, "NotificationsService", "GetPerspectivesUserData", "{}"));
+			Call(browser, "NotificationsService", "SaveUserData", "{\"userData\":{\"IsAutoRefreshEnabled\":false,\"IsMyRunsOnly\":true,\"HasAgreedToLicense\":false}}");
 		}
 	}
 }

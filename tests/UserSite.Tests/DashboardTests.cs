@@ -524,6 +524,7 @@ namespace UserSite.Tests
 			// The view mode that the timeslot service keeps for the user (2: the work week) is the one the view opens in.
 			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":2}");
 			Assert.Equal(5, Regex.Matches(browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":0}");
 		}
 	}
 }
