@@ -454,13 +454,16 @@ namespace UserSite.Tests
 			{
 				var id = Regex.Match(page.Html, @"HostId=(\d+)'[^>]*>lg-lab-view<").Groups[1].Value;
 				Assert.NotEqual("", id);
+				var toolbar = Regex.Match(page.Html, "data-value=\"Check\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
+				// Remove with no host selected removes none, not even a host the lab does not list (lts1, which has no id).
+				Assert.Contains(">lg-lab-view<", PostBack(browser, page, toolbar, "2").Html);
+				Assert.Contains("Load Testing Host 26.1.0.100", browser.Get("Hosts/HostComponents.aspx?hostName=lts1&entity=LabHost").Html);
 				// The host's event log shows its "nothing selected" panel until a host is selected.
 				var hostLogPanel = ViewId(page, "Lab Hosts") + "_View_EventLogControl_disabledPanel";
 				Assert.Contains(hostLogPanel, page.Html);
 				Call(browser, "Services/DashboardService.asmx/SetSelectedHost", "{\"id\":" + id + "}");
 				page = PostBack(browser, page, "", "");
 				Assert.DoesNotContain(hostLogPanel, page.Html);
-				var toolbar = Regex.Match(page.Html, "data-value=\"Check\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
 
 				var checkedPage = PostBack(browser, page, toolbar, "3");
 				Assert.Contains("openCheckHostWindow(\\u0027lg-lab-view\\u0027, \\u0027/loadtest/Hosts/HostCheckResults.aspx?hostName=lg-lab-view\u0026entity=LabHost", checkedPage.Html);

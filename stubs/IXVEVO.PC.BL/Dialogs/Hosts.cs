@@ -224,7 +224,8 @@ namespace IXVEVO.PC.Web.Presentation.Impl
 {
     public partial class Presenter : Api.IMonitorProfilesPresenter, Api.IAUTHostPresenter, Api.ITasksPresenter
     {
-        public int SelectedHostId { get; private set; }
+        /// <summary>The host the user selected; -1: none.</summary>
+        public int SelectedHostId { get; private set; } = -1;
 
         public Api.IHostsPresenter GetHostsPresenter()
         {
