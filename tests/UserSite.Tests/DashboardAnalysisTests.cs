@@ -109,6 +109,12 @@ namespace UserSite.Tests
 			var nodes = browser.Post("Services/PALDatasetsService.asmx/LoadPALDatasetsNodes", new StringContent("{\"node\":{\"Value\":\"1000\",\"Attributes\":{\"node-unique\":\"DatasetFolder:1000\"}},\"context\":{}}", Encoding.UTF8, "application/json"));
 			Assert.Contains("Production week 1", nodes.Html);
 			Assert.Contains("\"Value\":\"" + folder + "\"", nodes.Html);
+			// A data set cut and pasted into the folder is given there at once, before the tree is drawn again.
+			var cutPaste = "{\"selectedNodeIdToCopy\":6971,\"nodeToPasteParentId\":{0},\"nodeType\":\"True\"}";
+			Assert.Contains("{\"d\":0}", browser.Post("Services/DashboardService.asmx/PalTreeCutPaste", new StringContent(cutPaste.Replace("{0}", folder), Encoding.UTF8, "application/json")).Html);
+			var moved = browser.Post("Services/PALDatasetsService.asmx/LoadPALDatasetsNodes", new StringContent("{\"node\":{\"Value\":\"" + folder + "\",\"Attributes\":{\"node-unique\":\"DatasetFolder:" + folder + "\"}},\"context\":{}}", Encoding.UTF8, "application/json"));
+			Assert.Contains("Production week 1", moved.Html);
+			browser.Post("Services/DashboardService.asmx/PalTreeCutPaste", new StringContent(cutPaste.Replace("{0}", "1000"), Encoding.UTF8, "application/json"));
 
 			var grid = Uid(page, "PALDataSetsTree$treeGrid");
 			page = browser.PostBack(page, grid, "Select:" + Row(page, grid, folder));

@@ -5,7 +5,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
 {
 	/// <summary>
 	/// Loads the children of a node of the generic data-set tree (PALDataSetsGenericTree) from the
-	/// nodes that the tree kept in the session when it was drawn.
+	/// data sets as they are, with the node types and expanded nodes that the tree kept in the
+	/// session when it was drawn.
 	/// </summary>
 	[WebService(Namespace = "http://software.example/PerformanceCenter/")]
 	[WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
@@ -18,6 +19,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
 		{
 			if (TypedSession.PALDatasetNodes == null || node == null)
 				return new RadTreeNodeData[0];
+			TypedSession.PALDatasetNodes.MergePreservingExpandInformation(new NodesContainer(TypedSession.iPCPresenter.GetPALDataSetPresenter().GetPALDatasetsNodes(), null, null));
 			return TypedSession.PALDatasetNodes.GetNodes(node);
 		}
 	}
