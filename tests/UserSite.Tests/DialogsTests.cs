@@ -156,8 +156,14 @@ namespace UserSite.Tests
 			Assert.Equal("Run 1 output: 20 Vusers passed", Encoding.UTF8.GetString(log.Body));
 			var report = browser.Click(browser.Get(Dialogs + "DownloadResult.aspx?resultID=6902"), Content + "btnOK");
 			using (var zip = ZipFile.Read(new MemoryStream(report.Body)))
-			using (var reader = new StreamReader(zip["Reports.zip"].OpenReader()))
+			using (var reader = new StreamReader(zip["index.html"].OpenReader()))
 				Assert.Equal("<html><body>Run 1 report</body></html>", reader.ReadToEnd());
+			// A binary file uploaded to the selected run downloads with the bytes it was stored with.
+			browser.Post("Services/DashboardService.asmx/SetSelectedRun", new StringContent("{\"id\":1}", Encoding.UTF8, "application/json"));
+			var bytes = Enumerable.Range(0, 256).Select(i => (byte)i).ToArray();
+			browser.Post("PCWeb/UploadResults.aspx", new MultipartFormDataContent { { new ByteArrayContent(bytes), "file1", "bytes.bin" } });
+			var id = Regex.Match(browser.Get(Dialogs + "RunsResults.aspx").Html, @"<td>(\d+)</td><td>[^\n]*?</td><td>bytes.bin</td>").Groups[1].Value;
+			Assert.Equal(bytes, browser.Click(browser.Get(Dialogs + "DownloadResult.aspx?resultID=" + id), Content + "btnOK").Body);
 		}
 
 		[Fact]

@@ -167,9 +167,9 @@ namespace IXVEVO.PC.BL.Results
 
         public void UploadFileToStorage(int resultId, string filePath)
         {
-            var content = File.ReadAllText(filePath);
+            var content = File.ReadAllBytes(filePath);
             lock (StandInData.Sync)
-                Find(resultId).Content = content;
+                Find(resultId).Data = content;
         }
     }
 }

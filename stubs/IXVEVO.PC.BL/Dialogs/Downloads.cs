@@ -1,7 +1,6 @@
-// Stand-in for the server's result storage and its download folders: run result files and exported production-analysis packages are written as zip files to the session's temp folder.
+// Stand-in for the server's result storage and its download folders: run result files are written as stored, and exported production-analysis packages as zip files, to the session's temp folder.
 using System.IO;
 using System.Linq;
-using System.Text;
 using IXVEVO.PC.BL.StandIn;
 
 namespace IXVEVO.PC.BL.Results
@@ -37,7 +36,7 @@ namespace IXVEVO.PC.BL.Results
 
         public void DownloadFileFromStorage(int resultId, string fileName, Stream output)
         {
-            var data = Encoding.UTF8.GetBytes(Find(resultId).Content ?? "");
+            var data = Find(resultId).Bytes;
             output.Write(data, 0, data.Length);
         }
 
@@ -58,11 +57,12 @@ namespace IXVEVO.PC
 {
     public partial class DownloadManager
     {
-        /// <summary>Fetches the result file into the session's folder as the zip &lt;zipName&gt; and returns its path.</summary>
+        /// <summary>Fetches the result file (an HTML report's is a zip) into the session's folder as &lt;zipName&gt; and returns its path.</summary>
         public string DownloadResult(int resultId, string zipName, object options)
         {
-            var record = BL.Results.ResultBL.Find(resultId);
-            return Zip(zipName, zip => zip.AddEntry(record.Name, record.Content ?? ""));
+            var path = Path.Combine(Directory.CreateDirectory(GetSessionLocalPath(_sessionId)).FullName, zipName);
+            File.WriteAllBytes(path, BL.Results.ResultBL.Find(resultId).Bytes);
+            return path;
         }
 
         /// <summary>Packs the production-analysis export of run N (name "Package_N") and its result files into &lt;name&gt;.zip; returns its path.</summary>
@@ -80,7 +80,7 @@ namespace IXVEVO.PC
                 {
                     zip.AddEntry("export.txt", string.Format("Run: {0}\r\nApplication: {1}\r\nDescription: {2}\r\n", runId, export.ApplicationId, export.Description));
                     foreach (var result in results)
-                        zip.AddEntry("Results/" + result.Name, result.Content ?? "");
+                        zip.AddEntry("Results/" + result.Name, result.Bytes);
                 });
             }
         }

@@ -7,7 +7,7 @@ using IXVEVO.PC.Web.Model.Api;
 
 namespace IXVEVO.PC.BL.StandIn
 {
-    /// <summary>A file of a run's results; Content is the file's text.</summary>
+    /// <summary>A file of a run's results: its bytes (Data: uploaded, or Base64 in the seed), else its text (Content).</summary>
     public partial class ResultRecord
     {
         public int Id { get; set; }
@@ -15,6 +15,12 @@ namespace IXVEVO.PC.BL.StandIn
         public string Name { get; set; }
         public string Type { get; set; }
         public string Content { get; set; }
+        public byte[] Data { get; set; }
+
+        internal byte[] Bytes
+        {
+            get { return Data ?? System.Text.Encoding.UTF8.GetBytes(Content ?? ""); }
+        }
     }
 
     public partial class DialogsSeed
@@ -48,7 +54,7 @@ namespace IXVEVO.PC.Web.Model.Impl
 
         internal static IResult From(ResultRecord record)
         {
-            return new Result { Id = record.Id, Name = record.Name, Type = record.Type, RunId = record.RunId, Size = (record.Content ?? "").Length };
+            return new Result { Id = record.Id, Name = record.Name, Type = record.Type, RunId = record.RunId, Size = record.Bytes.Length };
         }
     }
 }
