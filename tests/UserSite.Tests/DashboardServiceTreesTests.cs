@@ -86,6 +86,10 @@ namespace UserSite.Tests
 		public void TestLabTreeOfItsHostPageLoadsTestSetsThroughTheService()
 		{
 			var browser = _site.NewBrowser();
+			// The dashboard's test lab draws no such tree: collapsing a node of one there keeps nothing and fails nothing.
+			browser.Post("PCWeb/Default.aspx", new FormUrlEncodedContent(Fields("hidPerspective", "2", "h", "800", "w", "1280")));
+			Call(browser, "TestPlanService", "TestsetsSetNodeCollpsed", "{\"nodeId\":\"0\",\"nodeType\":\"test-set-folder\"}");
+			Call(browser, "TestResourcesService", "TestResourcesSetNodeCollpsed", "{\"nodeId\":\"1\",\"nodeType\":\"resource-folder\"}");
 			const string tree = Content + "TestSetTreeControl$GenericTreeView1$RadTreeView1";
 			var page = browser.Get(Dialogs + "CrudTestSet.aspx");
 			Assert.DoesNotContain(">Regression<", page.Html);
@@ -244,6 +248,11 @@ namespace UserSite.Tests
 			Assert.Contains("\"LatestNotification\":\"\"", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotification", "{\"notificationId\":" + id + "}");
 			Assert.DoesNotContain("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
+			// What the user saved comes back in the user's next sessions, and a save there keeps the rest.
+			Call(_site.NewBrowser(), "NotificationsService", "SaveUserData", "{\"userData\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true,\"HasAgreedToLicense\":false}}");
+			var next = _site.NewBrowser();
+			Assert.Contains("\"Personalized\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true", Call(next, "NotificationsService", "GetUserData", "{}"));
+			Assert.DoesNotContain("Lab maintenance", Call(next, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotifications", "{\"selectedNotificationsIds\":[]}");
 			Call(browser, "NotificationsService", "GetUserData", "{}");
 			Assert.Contains("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
@@ -254,6 +263,7 @@ namespace UserSite.Tests
 			Assert.Contains("\"TestHistorySelectedColumns\":[\"Version\",\"Date\"]", Call(browser, "NotificationsService", "GetTestHistoryUserData", "{\"context\":\"IPC_7\"}"));
 			Assert.Contains("\"RunsFilter\":{}", Call(browser, "NotificationsService", "GetRunsUserData", "{\"context\":\"IPC_6\"}"));
 			Assert.Contains("{\"d\":{\"main\":{},\"custom\":{}}}", Call(browser, "NotificationsService", "GetPerspectivesUserData", "{}"));
+			Call(browser, "NotificationsService", "SaveUserData", "{\"userData\":{\"IsAutoRefreshEnabled\":false,\"IsMyRunsOnly\":true,\"HasAgreedToLicense\":false}}");
 		}
 	}
 }

@@ -84,6 +84,10 @@ namespace UserSite.Tests
 			var lab = Open(browser, 2);
 			Assert.Equal(new[] { "Test Set", "Related Topology", "Run Results" }, Views(lab).ToArray());
 			Assert.Contains("isInTestLab = true;", lab.Html);
+			// The address switches the perspective too: from the test lab, and back to it.
+			var resources = browser.Get("PCWeb/Default.aspx?hidPerspective=6&h=800&w=1280");
+			Assert.Contains("var SelectedTemplate = 6;", resources.Html);
+			Assert.Contains("isInTestLab = true;", browser.Get("PCWeb/Default.aspx?hidPerspective=2&h=800&w=1280").Html);
 		}
 
 		[Fact]
@@ -244,7 +248,12 @@ namespace UserSite.Tests
 		public void TestResourcesViewSelectsTheMonitorTheAddressNames()
 		{
 			var browser = _site.NewBrowser();
-			Open(browser, 1);
+			var open = Open(browser, 1);
+			// The test resources' and topologies' trees load a folder's children from their services on Expand.
+			var resources = Regex.Match(open.Html, "ctl00\\$PageContent\\$\\w+\\$View\\$GenericTreeView1\\$RadTreeView1").Value;
+			Assert.Contains("node-unique=\"resource-folder:6951\"", PostBack(browser, open, resources, "Expand:0").Html);
+			var topologies = Regex.Match(open.Html, "ctl00\\$PageContent\\$\\w+\\$View\\$TopologiesTreeControl\\$GenericTreeView1\\$RadTreeView1").Value;
+			Assert.Contains("node-unique=\"topology:6961\"", PostBack(browser, open, topologies, "Expand:0").Html);
 			var page = browser.Get("PCWeb/Default.aspx?monitor=6953&h=800&w=1280");
 			Assert.Contains("node-unique=\"Monitor Over Firewall:6953\" node-type=\"Monitor Over Firewall\" data-value=\"6953\" aria-selected=\"true\"", page.Html);
 			Assert.Contains("TestResourcesClickNode(\\\"Monitor Over Firewall:6953\\\"", page.Html);
@@ -390,7 +399,11 @@ namespace UserSite.Tests
 			var timeslotLogPanel = ViewId(page, "Timeslots") + "_View_EventLogControl_disabledPanel";
 			Assert.Contains(timeslotLogPanel, page.Html);
 			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", "{\"id\":6301}");
-			Assert.DoesNotContain(timeslotLogPanel, PostBack(browser, page, "", "").Html);
+			page = PostBack(browser, page, "", "");
+			Assert.DoesNotContain(timeslotLogPanel, page.Html);
+			// The toolbar's buttons take their own states: the open timeslot is aborted, not deleted.
+			Assert.Contains("title=\"Abort timeslot\" data-command=\"AbortTimeslot\" data-value=\"Abort\" href=", page.Html);
+			Assert.Contains("title=\"The timeslot has started\" data-command=\"DeleteTimeslot\" data-value=\"Delete\" disabled", page.Html);
 		}
 	
 		[Fact]
@@ -406,6 +419,10 @@ namespace UserSite.Tests
 			Assert.DoesNotContain("updatePALFlowStep(this, 2)", step.Html);
 			Assert.Contains("updatePALFlowStep(this, 3)", step.Html);
 			Assert.Equal("{\"d\":[\"1\",\"Release trend\",\"8401\"]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":8401,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
+			Assert.Contains("Trend report: Release trend<", browser.Get("Trend/Default.aspx").Html);
+			// The report page opens the report chosen last.
+			Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":8402,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}");
+			Assert.Contains("Trend report: Nightly trend<", browser.Get("Trend/Default.aspx").Html);
 			Assert.Equal("{\"d\":[\"0\",null,null]}", Call(browser, "PCWeb/Default.aspx/ViewReport", "{\"trendReportID\":1,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false}").Html);
 			Assert.Equal("{\"d\":[\"1\",\"Weekly report\",\"6981\"]}", Call(browser, "PCWeb/Default.aspx/ViewPALReport", "{\"reportID\":6981,\"clientWidth\":1200,\"clientHeight\":700,\"isNewReport\":false,\"isFromDLT\":false}").Html);
 		}
@@ -437,13 +454,16 @@ namespace UserSite.Tests
 			{
 				var id = Regex.Match(page.Html, @"HostId=(\d+)'[^>]*>lg-lab-view<").Groups[1].Value;
 				Assert.NotEqual("", id);
+				var toolbar = Regex.Match(page.Html, "data-value=\"Check\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
+				// Remove with no host selected removes none, not even a host the lab does not list (lts1, which has no id).
+				Assert.Contains(">lg-lab-view<", PostBack(browser, page, toolbar, "2").Html);
+				Assert.Contains("Load Testing Host 26.1.0.100", browser.Get("Hosts/HostComponents.aspx?hostName=lts1&entity=LabHost").Html);
 				// The host's event log shows its "nothing selected" panel until a host is selected.
 				var hostLogPanel = ViewId(page, "Lab Hosts") + "_View_EventLogControl_disabledPanel";
 				Assert.Contains(hostLogPanel, page.Html);
 				Call(browser, "Services/DashboardService.asmx/SetSelectedHost", "{\"id\":" + id + "}");
 				page = PostBack(browser, page, "", "");
 				Assert.DoesNotContain(hostLogPanel, page.Html);
-				var toolbar = Regex.Match(page.Html, "data-value=\"Check\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;").Groups[1].Value;
 
 				var checkedPage = PostBack(browser, page, toolbar, "3");
 				Assert.Contains("openCheckHostWindow(\\u0027lg-lab-view\\u0027, \\u0027/loadtest/Hosts/HostCheckResults.aspx?hostName=lg-lab-view\u0026entity=LabHost", checkedPage.Html);
@@ -500,9 +520,14 @@ namespace UserSite.Tests
 			var scheduler = Regex.Match(page.Html, "__doPostBack\\(&#39;([^&]*radTimeslotsScheduler)&#39;").Groups[1].Value;
 			var week = PostBack(browser, page, scheduler, "SwitchToWeekView");
 			Assert.Equal(7, Regex.Matches(week.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			// Next shows the following week.
+			var next = PostBack(browser, week, scheduler, "NavigateToNextPeriod");
+			Assert.Equal(7, Regex.Matches(next.Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			Assert.NotEqual(Regex.Match(week.Html, "<th>([A-Z][a-z][a-z], \\d+)</th>").Value, Regex.Match(next.Html, "<th>([A-Z][a-z][a-z], \\d+)</th>").Value);
 			// The view mode that the timeslot service keeps for the user (2: the work week) is the one the view opens in.
 			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":2}");
 			Assert.Equal(5, Regex.Matches(browser.Get("PCWeb/Default.aspx?h=800&w=1280").Html, "<th>[A-Z][a-z][a-z], \\d+</th>").Count);
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedSchedulerViewMode", "{\"schedulerView\":0}");
 		}
 	}
 }
