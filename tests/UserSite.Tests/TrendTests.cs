@@ -186,7 +186,7 @@ namespace UserSite.Tests
 			var fields = Fields("hidAtState", "True", "ctl00$PageContent$chkCreateNewReport", "on", "txtNewReportName", "Nightly trend",
 				"ctl00$PageContent$rblMaxRunsAction", Radio(page, "rblMaxRunsAction_1"), "txtTrendedRangeStartTime", "000:01", "txtTrendedRangeEndTime", "000:05");
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
-			Assert.Contains("Report name exists error", Text(page));
+			Assert.Contains("A trend report of this name exists.", Text(page));
 			fields["txtNewReportName"] = "Automatic trend";
 			page = browser.Click(page, "ctl00$PageContent$btnOK", fields);
 			Assert.Contains("btnRefreshTrendStatus", page.Html);
@@ -211,8 +211,10 @@ namespace UserSite.Tests
 			var page = browser.Get(Report + "0");
 			Assert.Contains("Trend report: Trended runs", Text(page));
 			Assert.Contains("openChooseResultsWindowFirstLoad(" + id + ")", page.Html);
+			Assert.Contains("title=\"Views cannot be added to this tab\"", page.Html);
 
 			page = AddRuns(browser);
+			Assert.Contains("Project Project1, test Nightly load test, runs: 1, 5001", Text(page));
 			Assert.Contains("SetNumberOfPublishingRuns(0)", page.Html);
 			Assert.Equal("{\"d\":[2,0]}", Json(browser, "Trend/Default.aspx/CheckNumberOfPublishingRunsChanged", "{\"trendReportID\":" + id + "}"));
 			page = browser.Get(Report + "0");
@@ -336,6 +338,7 @@ namespace UserSite.Tests
 			page = browser.Get("Trend/SetThreshold.aspx");
 			Assert.Contains("value=\"20\"", Regex.Match(page.Html, "<input[^>]*name=\"ctl00\\$PageContent\\$Major1\"[^>]*>").Value);
 
+			Assert.Contains("The minor regression must not be larger than the major regression.", Text(browser.Click(page, "ctl00$PageContent$btnOK", Fields("Minor1", "25"))));
 			page = browser.Click(page, "ctl00$PageContent$btnOK", Fields("Minor1", "15"));
 			Assert.Contains("GetRadWindow().Close()", page.Html);
 			Assert.Contains("value=\"15\"", Regex.Match(browser.Get("Trend/SetThreshold.aspx").Html, "<input[^>]*name=\"ctl00\\$PageContent\\$Minor1\"[^>]*>").Value);
@@ -382,7 +385,8 @@ namespace UserSite.Tests
 			page = browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", "Sign in", "txtMappingDescription", "Sign-in time", "ctl00$PageContent$listMappingDataType", "Transaction"));
 			Assert.Contains("Sign in Sign-in time", Text(page));
 			page = browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", "sign in"));
-			Assert.Contains("Mapping name in use", Text(page));
+			Assert.Contains("The mapping name is already in use.", Text(page));
+			Assert.Contains("Enter a mapping name.", Text(browser.Click(page, "ctl00$PageContent$btnAdd", Fields("txtMappingName", " "))));
 
 			var runs = Regex.Matches(page.Html, "GROUPS\\[([1-9]\\d*)\\]").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
 			page = browser.PostBack(page, "ctl00$PageContent$list", "Select:0");
