@@ -539,8 +539,9 @@ namespace Dundas.Charting.WebControl
                 {
                     foreach (var point in series.Points)
                     {
-                        writer.Write("<tr class=\"point\"><td>{0}</td><td>{1}</td><td>{2}</td></tr>", HttpUtility.HtmlEncode(series.Name),
-                            HttpUtility.HtmlEncode(point.XText), point.YValues[0].ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
+                        writer.Write("<tr class=\"point\" title=\"{3}\"><td>{0}</td><td>{1}</td><td>{2}</td></tr>", HttpUtility.HtmlEncode(series.Name),
+                            HttpUtility.HtmlEncode(point.XText), point.YValues[0].ToString("0.###", System.Globalization.CultureInfo.InvariantCulture),
+                            HttpUtility.HtmlAttributeEncode(point.ToolTip));
                     }
                 }
                 writer.RenderEndTag();

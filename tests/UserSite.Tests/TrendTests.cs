@@ -293,6 +293,7 @@ namespace UserSite.Tests
 			page = browser.PostBack(page, "ctl00$PageContent$cbtrt_table", "", Fields("ctl00$PageContent$cbtrt_table", "on"));
 			page = browser.Get(Report + "1");
 			Assert.Contains("Transaction response time table Name Type Average Maximum browse TRT 1.688 1.59", Text(page));
+			Assert.Matches("title=\"Run ID: 5001, value: [0-9.]+, measurement: browse\"", page.Html);
 
 			var table = Views(page).Last();
 			// A ninth view is refused (another session, whose chosen views the tab never takes).
@@ -317,7 +318,9 @@ namespace UserSite.Tests
 			Assert.Contains("Average transaction response time Name Type Average browse TRT 1.688 1.59", Text(browser.Get(Report + "1")));
 			// and then a stacked chart.
 			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "3"));
-			Assert.Contains("Hide legend V C Type Function Scale Name TRT Avg 1 login", Regex.Replace(Text(browser.Get(Report + "1")), "[\\s\u00a0]+", " "));
+			var stacked = browser.Get(Report + "1");
+			Assert.Contains("Hide legend V C Type Function Scale Name TRT Avg 1 login", Regex.Replace(Text(stacked), "[\\s\u00a0]+", " "));
+			Assert.Matches("title=\"Run: 5001, value: [0-9.]+, measurement: browse\"", stacked.Html);
 
 			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
 			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
