@@ -363,7 +363,10 @@ namespace UserSite.Tests
 			var chart = Text(browser.Get(Report + "1"));
 			Assert.Contains("login_Avg_TRT", chart);
 			Assert.DoesNotContain("logout_Avg_TRT", chart);
-			Assert.Equal(string.Join("&", keys), Browser.FormFields(browser.Get(url).Html)["ctl00$PageContent$Last_SelectedMeasurementIDs"]);
+			page = browser.Get(url);
+			Assert.Equal(string.Join("&", keys), Browser.FormFields(page.Html)["ctl00$PageContent$Last_SelectedMeasurementIDs"]);
+			// Without rules no row is ticked and locked by one.
+			Assert.Matches("name=logout;machine=\\]\"><input [^>]*name=\"[^\"]*\" onclick=\"checkMeasurementChanged\\(this\\);\" />", page.Html);
 
 			// A rule picks the measurements by name, and is kept.
 			page = browser.Click(browser.Get(url), "ctl00$PageContent$btnApply", Fields("Current_GroupHasRules", "1", "Current_GroupRules", "log.*"));
@@ -418,11 +421,15 @@ namespace UserSite.Tests
 			Assert.Contains("Logo.ashx", page.Html);
 			Assert.Equal(logo, browser.Get("Trend/Logo.ashx").Body);
 
-			page = browser.Click(page, "ctl00$PageContent$btnOk", Fields("txtReportTitle", "Nightly PDF"));
+			// With the tab's views: the line view's legend lists the measurements the page shows.
+			var tab = Regex.Match(page.Html, "name=\"(ctl00\\$PageContent\\$\\d+)\"").Groups[1].Value;
+			page = browser.Click(browser.PostBack(page, tab, "", Fields(tab, "on")), "ctl00$PageContent$btnOk", Fields("txtReportTitle", "Nightly PDF"));
 			Assert.Contains("closeWindowStartDownload();", page.Html);
 			var pdf = browser.Get("PCControls/ExportPDFHandler.ashx");
 			Assert.Equal("application/pdf", pdf.ContentType);
 			Assert.Contains("(Nightly PDF)", Encoding.ASCII.GetString(pdf.Body));
+			var texts = string.Join(" | ", Regex.Matches(Encoding.ASCII.GetString(pdf.Body), "\\((.*?)\\) Tj").Cast<Match>().Select(m => m.Groups[1].Value));
+			Assert.Contains("Name |  |  | TRT | Avg | 1 | login", texts);
 		}
 
 		/// <summary>The trending engine's call of the site: a report (the seeded release trend, two tabs) to PDF, every view as a table.</summary>
@@ -438,7 +445,9 @@ namespace UserSite.Tests
 			var texts = string.Join(" | ", Regex.Matches(pdf, "\\((.*?)\\) Tj").Cast<Match>().Select(m => m.Groups[1].Value.Replace("\\", "")));
 			Assert.Contains("Response times | Login response time", texts);
 			Assert.Contains("Load | Running Vusers", texts);
-			Assert.Contains("login | TRT | 2.025 | 2.025 | 1.65 (-18.52%)", texts);
+			// A run's column once, headed by its date and name under its value type.
+			Assert.Contains("Login response time | Name | Type | Avg |  |  | ", texts);
+			Assert.Contains(" (Project1_5001) | login | TRT | 2.025 | 1.65 (-18.52%)", texts);
 		}
 
 		[Fact]

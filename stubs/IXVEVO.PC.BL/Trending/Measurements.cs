@@ -11,14 +11,14 @@ namespace IXVEVO.PC.Trending.Business
     /// <summary>How a view shows a measurement type's aggregated measurement ("Aggregated_&lt;type&gt;") beside the others.</summary>
     public enum AggregationDisplayMode
     {
-        ShowAggregationAndRawData,
         ShowOnlyAggregation,
+        ShowAggregationAndRawData,
         ShowOnlyRawData,
-        Both = ShowAggregationAndRawData,
-        AggregatedOnly = ShowOnlyAggregation,
-        Show = ShowOnlyAggregation,
+        Hide,
+        Both = ShowOnlyAggregation,
+        AggregatedOnly = ShowAggregationAndRawData,
+        Show = ShowAggregationAndRawData,
         SeperateOnly = ShowOnlyRawData,
-        Hide = ShowOnlyRawData,
         None = ShowOnlyRawData
     }
 }
@@ -212,10 +212,10 @@ namespace IXVEVO.PC.Trending.Business.MeasurementManagement
                 _groupRules = _groupRulePatterns.Select(p => new Regex(p, RegexOptions.None, TimeSpan.FromSeconds(1))).ToList();
         }
 
-        /// <summary>True when a rule matches the name (without rules, every name).</summary>
+        /// <summary>True when a rule matches the name (without rules, none).</summary>
         public bool IsMsrNameSupportedByRules(string name)
         {
-            return !UsesRules || GroupRules.Any(r => r.IsMatch(name ?? ""));
+            return UsesRules && GroupRules.Any(r => r.IsMatch(name ?? ""));
         }
 
         public IEnumerator<MeasurementDefinition> GetEnumerator()

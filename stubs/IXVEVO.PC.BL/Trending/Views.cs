@@ -94,7 +94,7 @@ namespace IXVEVO.PC.Trending.Presentation.View
     /// <summary>
     /// A table view's data: a row per measurement ("Name", "Type"), and per value type and run a column
     /// "&lt;value type&gt;Run_&lt;project&gt;_&lt;run&gt;" with the shown text (the base run's name ends "&amp;nbsp;[Base]")
-    /// and the same name with "_Value" with the number, the runs in the report's order.
+    /// and, but for an export, the same name with "_Value" with the number (the page sorts by it), the runs in the report's order.
     /// </summary>
     public static partial class TableViewManagement
     {
@@ -111,16 +111,16 @@ namespace IXVEVO.PC.Trending.Presentation.View
         /// <summary>Each run's value with its change from the base run's.</summary>
         public static DataTable CreateCompareToBaseTable(Report report, ICollection<MeasurementDefinition> measurements, ICollection<MsrValueType> msrValueTypes, bool isColorTrends, ComparisionDiffMode diffMode, bool isExport, bool isPlainText)
         {
-            return Create(report, measurements, msrValueTypes, isColorTrends, diffMode, isPlainText, true);
+            return Create(report, measurements, msrValueTypes, isColorTrends, diffMode, isExport, isPlainText, true);
         }
 
         /// <summary>Each run's value with its change from the run before it.</summary>
         public static DataTable CreateCompareToPreviousTable(Report report, ICollection<MeasurementDefinition> measurements, ICollection<MsrValueType> msrValueTypes, bool isColorTrends, ComparisionDiffMode diffMode, bool isExport, bool isPlainText)
         {
-            return Create(report, measurements, msrValueTypes, isColorTrends, diffMode, isPlainText, false);
+            return Create(report, measurements, msrValueTypes, isColorTrends, diffMode, isExport, isPlainText, false);
         }
 
-        private static DataTable Create(Report report, ICollection<MeasurementDefinition> measurements, ICollection<MsrValueType> msrValueTypes, bool isColorTrends, ComparisionDiffMode diffMode, bool isPlainText, bool toBase)
+        private static DataTable Create(Report report, ICollection<MeasurementDefinition> measurements, ICollection<MsrValueType> msrValueTypes, bool isColorTrends, ComparisionDiffMode diffMode, bool isExport, bool isPlainText, bool toBase)
         {
             var table = new DataTable("Trend");
             table.Columns.Add("Name");
@@ -131,8 +131,9 @@ namespace IXVEVO.PC.Trending.Presentation.View
                 foreach (var run in runs)
                 {
                     var name = Column(type, run, toBase && run == baseline);
-                    table.Columns.Add(name).Caption = string.Format("Run {0}", run.RunID);
-                    table.Columns.Add(name + "_Value", typeof(double));
+                    table.Columns.Add(name);
+                    if (!isExport)
+                        table.Columns.Add(name + "_Value", typeof(double));
                 }
             foreach (var measurement in measurements)
             {
@@ -149,7 +150,7 @@ namespace IXVEVO.PC.Trending.Presentation.View
                         var compareTo = toBase ? baseline : previous;
                         var compareValue = compareTo == null || compareTo == run ? null : Value(compareTo, measurement.Key, type);
                         var name = Column(type, run, toBase && run == baseline);
-                        if (value.HasValue)
+                        if (value.HasValue && !isExport)
                             row[name + "_Value"] = value.Value;
                         row[name] = Text(value, compareValue, diffMode, isColorTrends && !isPlainText, threshold, report.ThresholdColorsSettings);
                         previous = run;
