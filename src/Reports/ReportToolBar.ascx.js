@@ -1,5 +1,6 @@
 // The report toolbar's export buttons click the hosted grid's own export button (PDF or CSV); the operations report
-// hosts no such grid: its export downloads the operations workbook from the operations report handler.
+// (the page's name=Operations) hosts no such grid: its export downloads the operations workbook from the operations
+// report handler. Elsewhere (a graph, no data) there is no grid export button and the click does nothing.
 function exportCloudReport(kind) {
     var inputs = document.getElementsByTagName("input");
     for (var i = 0; i < inputs.length; i++)
@@ -7,7 +8,8 @@ function exportCloudReport(kind) {
             inputs[i].click();
             return false;
         }
-    window.location.href = "/loadtest/PCControls/OperationReportDownload.ashx";
+    if (/[?&]name=Operations(&|$)/.test(window.location.search))
+        window.location.href = "/loadtest/PCControls/OperationReportDownload.ashx";
     return false;
 }
 

@@ -165,9 +165,10 @@ namespace UserSite.Tests
 			var operations = GenerateCloudReport(browser, "Operations");
 			Assert.Equal("Operations", operations.Text("reportTypeLabel"));
 			Assert.Contains("<td>701</td>", operations.Html);
-			// The toolbar's export (no grid of its own here) downloads the workbook from the handler its script names.
+			// The toolbar's export (no grid of its own here) downloads the workbook from the handler its script names for this
+			// report alone (a greyed button elsewhere, with no grid export button, does nothing).
 			var script = browser.Get(Regex.Match(operations.Html, "src=\"/loadtest/(Reports/ReportToolBar.ascx.js)\"").Groups[1].Value).Html;
-			var workbook = browser.Get(Regex.Match(script, "/loadtest/(PCControls/OperationReportDownload.ashx)").Groups[1].Value);
+			var workbook = browser.Get(Regex.Match(script, "name=Operations.*\n.*/loadtest/(PCControls/OperationReportDownload.ashx)").Groups[1].Value);
 			Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", workbook.ContentType);
 			var sheet = new MemoryStream();
 			Ionic.Zip.ZipFile.Read(new MemoryStream(workbook.Body))["xl/worksheets/sheet1.xml"].Extract(sheet);
