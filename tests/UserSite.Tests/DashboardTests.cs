@@ -404,6 +404,16 @@ namespace UserSite.Tests
 			// The toolbar's buttons take their own states: the open timeslot is aborted, not deleted.
 			Assert.Contains("title=\"Abort timeslot\" data-command=\"AbortTimeslot\" data-value=\"Abort\" href=", page.Html);
 			Assert.Contains("title=\"The timeslot has started\" data-command=\"DeleteTimeslot\" data-value=\"Delete\" disabled", page.Html);
+			// A timeslot open since half an hour ago, aborted from the toolbar, has ended at once: it is no longer open.
+			var start = (long)(DateTime.UtcNow.AddMinutes(-30) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+			Call(browser, "Services/TimeslotsService.asmx/ResetDemands", "{}");
+			var booked = Call(browser, "Services/TimeslotsService.asmx/SubmitTimeslot", "{\"resId\":-1,\"reservation\":{\"Name\":\"Aborted\",\"FromTime\":\"\\/Date(" + start + ")\\/\",\"ToTime\":\"\\/Date(" + (start + 3600000) + ")\\/\",\"TestInstanceId\":6101,\"Vusers\":20},\"autEnv\":{}}");
+			var select = "{\"id\":" + Regex.Match(booked.Html, "\"Id\":(\\d+)").Groups[1].Value + "}";
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", select);
+			page = PostBack(browser, page, "", "");
+			PostBack(browser, page, Regex.Match(page.Html, "data-value=\"Abort\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;,&#39;3&#39;\\)").Groups[1].Value, "3");
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", select);
+			Assert.Contains("title=\"The timeslot is not open\" data-command=\"AbortTimeslot\" data-value=\"Abort\" disabled", PostBack(browser, page, "", "").Html);
 		}
 	
 		[Fact]

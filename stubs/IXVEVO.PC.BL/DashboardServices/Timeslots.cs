@@ -412,7 +412,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 var record = DialogsData.Data.Reservations.FirstOrDefault(r => r.Id == SelectedReservationId);
                 if (record == null || Reservations.Start(record) > DateTime.Now || BL.Reservations.ReservationBL.End(record) <= DateTime.Now)
                     return 1;
-                record.DurationInMinutes = (int)Math.Ceiling((DateTime.Now - Reservations.Start(record)).TotalMinutes);
+                record.DurationInMinutes = (int)(DateTime.Now - Reservations.Start(record)).TotalMinutes;
                 DashboardLog.Add(EventLogType.Timeslot, record.Id, "Timeslot aborted");
                 return 0;
             }
