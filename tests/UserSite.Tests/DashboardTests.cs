@@ -329,7 +329,7 @@ namespace UserSite.Tests
 			Assert.Equal(HttpStatusCode.OK, browser.Post("PCWeb/UploadResults.aspx", upload).Status);
 
 			var results = PostBack(browser, lab, "refresh", "");
-			Assert.Matches("<td>6902</td><td>.*?</td><td>Reports.zip</td><td>HTML Report</td>", results.Html);
+			Assert.Matches("<td>6902</td><td>.*?</td><td>Reports</td><td>HTML Report</td>", results.Html);
 			Assert.Matches("<td>\\d+</td><td>.*?</td><td>notes.txt</td><td>User File</td>", results.Html);
 			var report = Call(browser, "PCWeb/Default.aspx/GetHTMLResults", "{\"resultID\":6902}");
 			Assert.Matches("\"d\":\"[^\"]*Reports.zip\"", report.Html);

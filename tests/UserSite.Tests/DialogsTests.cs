@@ -155,6 +155,8 @@ namespace UserSite.Tests
 			var log = browser.Click(browser.Get(Dialogs + "DownloadResult.aspx?resultID=6901"), Content + "btnOK");
 			Assert.Equal("Run 1 output: 20 Vusers passed", Encoding.UTF8.GetString(log.Body));
 			var report = browser.Click(browser.Get(Dialogs + "DownloadResult.aspx?resultID=6902"), Content + "btnOK");
+			// The report is a folder: it is saved under the folder's name with ".zip".
+			Assert.Equal("Reports.zip", report.FileName);
 			using (var zip = ZipFile.Read(new MemoryStream(report.Body)))
 			using (var reader = new StreamReader(zip["index.html"].OpenReader()))
 				Assert.Equal("<html><body>Run 1 report</body></html>", reader.ReadToEnd());

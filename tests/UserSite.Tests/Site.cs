@@ -116,6 +116,8 @@ namespace UserSite.Tests
 		public string Html;
 		public byte[] Body;
 		public string ContentType;
+		/// <summary>The name a download is saved under, or null.</summary>
+		public string FileName;
 		/// <summary>Where a redirect pointed, when the browser did not follow it.</summary>
 		public string Location;
 
@@ -240,6 +242,7 @@ namespace UserSite.Tests
 					Body = body,
 					Html = System.Text.Encoding.UTF8.GetString(body),
 					ContentType = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.MediaType,
+					FileName = response.Content.Headers.ContentDisposition == null ? null : response.Content.Headers.ContentDisposition.FileName.Trim('"'),
 					Location = response.Headers.Location == null ? null : response.Headers.Location.ToString()
 				};
 			}

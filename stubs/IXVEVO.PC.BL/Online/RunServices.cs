@@ -312,10 +312,10 @@ namespace IXVEVO.PC
             return Path.Combine(GetSessionLocalPath(_sessionId), "Results") + Path.DirectorySeparatorChar;
         }
 
-        /// <summary>Fetches the run's HTML report into the session's folder; its URL (the site serves the temp files folder as /loadtest/Files/).</summary>
+        /// <summary>Fetches the run's HTML report (a folder) into the session's folder as the zip &lt;resultName&gt;.zip; its URL (the site serves the temp files folder as /loadtest/Files/).</summary>
         public string DownloadHtmlReport(int resultId, string resultName, string sessionId)
         {
-            return FileUrl(DownloadResult(resultId, resultName, null));
+            return FileUrl(DownloadResult(resultId, resultName + ".zip", null));
         }
 
         public string DownloadNVAnalyticsReport(int resultId, string resultName, string sessionId)
