@@ -700,8 +700,10 @@ namespace Telerik.Web.UI
                     var last = item.Cells[item.Cells.Count - 1];
                     last.Visible = true;
                     last.ColumnSpan = Math.Max(1, columns.Count(c => c.Visible) + (indicator ? 1 : 0));
-                    last.Text = item is GridPagerItem ? PagerHtml() : CommandHtml();
-                    item.Visible = !(item is GridPagerItem) || PageCount > 1;
+                    // The grid's own text goes before what the page's code put in the cell (a page-size box, a command template), which stays; a pager that holds some shows on one page too.
+                    bool added = last.HasControls();
+                    last.Controls.AddAt(0, new LiteralControl(item is GridPagerItem ? PagerHtml() : CommandHtml()));
+                    item.Visible = !(item is GridPagerItem) || PageCount > 1 || added;
                 }
                 else if (item is GridDataItem && item.ItemIndex >= 0)
                 {

@@ -319,6 +319,13 @@ namespace UserSite.Tests
 
 			page = browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewInfoControl$btnOK", Fields("HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2", "EditTrendViewInfoControl$txtViewName", "Response table"));
 			Assert.Contains("Response table Name Type", Text(browser.Get(Report + "1")));
+			// Alone in the tab, the table is full screen: its pager's box sets the rows of a page, and its change clicks the view's button.
+			ClickImage(browser, browser.Get(Report + "1"), "ctl00$PageContent$WebPartMenuControl$imgDeleteView", "HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "3");
+			page = browser.Get(Report + "1");
+			Assert.Contains("Page 1 of 1, items 1 to 3 of 3 Page size:", Text(page));
+			var button = Regex.Match(page.Html, "name=\"hidSize\"[^>]*getElementById\\('([^']*)'\\)").Groups[1].Value;
+			page = browser.Click(page, Regex.Match(page.Html, "name=\"([^\"]*)\"[^>]*id=\"" + button + "\"").Groups[1].Value, Fields("hidSize", "2"));
+			Assert.Contains("login TRT 2.025 1.65 (-18.52%) 2.8 2.5 (-10.71%) 1 2 Page 1 of 2, items 1 to 2 of 3 Page size:", Text(page));
 			page = ClickImage(browser, browser.Get(Report + "1"), "ctl00$PageContent$WebPartMenuControl$imgDeleteView", "HidActiveWebPartID", table, "HidActiveWebPartTypeID", "2");
 			Assert.DoesNotContain("Response table", Text(browser.Get(Report + "1")));
 		}

@@ -109,8 +109,10 @@ namespace IXVEVO.PC.Trending.Presentation
 		{
 			if (pager.Cells.Count == 0)
 				return;
+			// A change posts the size through the view's page-size button beside the grid.
+			System.Web.UI.Control button = grid.NamingContainer.FindControl("btnPageSizeChange");
 			pager.Cells[pager.Cells.Count - 1].Controls.Add(new System.Web.UI.LiteralControl(string.Format(
-				"<span id=\"{0}_{1}\">Page size: <input type=\"text\" name=\"hidSize\" size=\"3\" value=\"{2}\" /></span>", grid.ClientID, placeHolderId, grid.PageSize)));
+				"<span id=\"{0}_{1}\">Page size: <input type=\"text\" name=\"hidSize\" size=\"3\" value=\"{2}\" onchange=\"document.getElementById('{3}').click();\" /></span>", grid.ClientID, placeHolderId, grid.PageSize, button.ClientID)));
 		}
 
 		/// <summary>Keeps the size the user chose with the view; false when it is no number or no change.</summary>
