@@ -29,6 +29,7 @@
                                         </Columns>
                                     </MasterTableView>
                                 </telerik:RadGrid>
+                                <asp:Button ID="btnPageSizeChange" runat="server" Style="display:none" OnClick="btnPageSizeChange_Click" />
                             </ContentTemplate>
                         </asp:UpdatePanel>
                     </telerik:RadPageView>

@@ -455,6 +455,11 @@ namespace UserSite.Tests
 			Assert.DoesNotContain("TPS", table);
 			Assert.DoesNotContain("1800", table);
 			Assert.DoesNotContain("browse", table);
+			// The grid's page-size box posts its size through the page's button.
+			dialog = browser.Get("PAL/SelectMeasurements.aspx?wId=" + view + "&mode=3");
+			var button = Regex.Match(dialog.Html, "name=\"hidSize\"[^>]*getElementById\\('([^']*)'\\)").Groups[1].Value;
+			dialog = browser.Click(dialog, Regex.Match(dialog.Html, "name=\"([^\"]*)\"[^>]*id=\"" + button + "\"").Groups[1].Value, Fields("hidSize", "1"));
+			Assert.Contains("Page 1 of 3, items 1 to 1 of 3 Page size:", Text(dialog));
 
 			var filter = browser.Get("PAL/SelectMeasurements.aspx?Global=1");
 			var box = Regex.Match(filter.Html, "name=\"([^\"]*filterValue)\"").Groups[1].Value;

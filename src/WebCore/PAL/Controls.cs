@@ -124,8 +124,9 @@ namespace IXVEVO.PC.PAL.PresentationModel.Layout
 		{
 			if (pager.Cells.Count == 0)
 				return;
+			Control button = grid.NamingContainer.FindControl("btnPageSizeChange");
 			pager.Cells[pager.Cells.Count - 1].Controls.Add(new LiteralControl(string.Format(
-				"<span id=\"{0}_{1}\">Page size: <input type=\"text\" name=\"hidSize\" size=\"3\" value=\"{2}\" /></span>", grid.ClientID, placeHolderId, pageSize)));
+				"<span id=\"{0}_{1}\">Page size: <input type=\"text\" name=\"hidSize\" size=\"3\" value=\"{2}\" onchange=\"document.getElementById('{3}').click();\" /></span>", grid.ClientID, placeHolderId, pageSize, button.ClientID)));
 		}
 
 		/// <summary>Keeps the size the user chose with the view; false when it is no number or no change.</summary>
