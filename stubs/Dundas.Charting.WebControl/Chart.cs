@@ -14,7 +14,7 @@ using System.Web.UI.WebControls;
 
 namespace Dundas.Charting.WebControl
 {
-    public enum SeriesChartType { StackedBar, Line, StackedBar100 }
+    public enum SeriesChartType { StackedBar, Line, StackedBar100, StackedColumn }
     public enum MarkerStyle { None, Circle }
     public enum ChartDashStyle { NotSet, Solid, Dash, Dot, DashDot, DashDotDot }
     public enum GradientType { None, TopBottom }

@@ -419,7 +419,9 @@ namespace UserSite.Tests
 			Assert.EndsWith("/loadtest/Images/PC_logo.png", browser.Get("Trend/Logo.ashx", false).Location);
 			NewReport(browser, "Exported report");
 			AddRuns(browser);
-			var page = browser.PostBack(browser.Get(Report + "1"), "ctl00$PageContent$toolbar", "6");
+			var page = browser.Get("Trend/AddViewsToTab.aspx?tab=1");
+			browser.PostBack(page, "ctl00$PageContent$cbtrt_stacked", "", Fields("ctl00$PageContent$cbtrt_stacked", "on"));
+			page = browser.PostBack(browser.Get(Report + "1"), "ctl00$PageContent$toolbar", "6");
 			Assert.Contains("OpenExportPDFWindow()", page.Html);
 
 			page = browser.Get("Trend/ExportPDF.aspx");
@@ -444,6 +446,9 @@ namespace UserSite.Tests
 			Assert.Contains("(Nightly PDF)", Encoding.ASCII.GetString(pdf.Body));
 			var texts = string.Join(" | ", Regex.Matches(Encoding.ASCII.GetString(pdf.Body), "\\((.*?)\\) Tj").Cast<Match>().Select(m => m.Groups[1].Value));
 			Assert.Contains("Name |  |  | TRT | Avg | 1 | login", texts);
+			// The stacked view added to the tab: its chart (the line view's and its own) and its legend.
+			Assert.Equal(2, Regex.Matches(Encoding.ASCII.GetString(pdf.Body), "/Subtype /Image").Count);
+			Assert.Contains("Transaction response time stacked | C | Type | Function | Scale | Name |  | TRT | Avg | 1 | login", texts);
 		}
 
 		/// <summary>The trending engine's call of the site: a report (the seeded release trend, two tabs) to PDF, every view as a table.</summary>
