@@ -402,7 +402,7 @@ namespace UserSite.Tests
 			page = PostBack(browser, page, "", "");
 			Assert.DoesNotContain(timeslotLogPanel, page.Html);
 			// The toolbar's buttons take their own states: the open timeslot is aborted, not deleted.
-			Assert.Contains("title=\"Abort timeslot\" data-command=\"AbortTimeslot\" data-value=\"Abort\" href=", page.Html);
+			Assert.Contains("<a data-command=\"AbortTimeslot\" data-value=\"Abort\" href=", page.Html);
 			Assert.Contains("title=\"The timeslot has started\" data-command=\"DeleteTimeslot\" data-value=\"Delete\" disabled", page.Html);
 			// A timeslot open since half an hour ago, aborted from the toolbar, has ended at once: it is no longer open.
 			var start = (long)(DateTime.UtcNow.AddMinutes(-30) - new DateTime(1970, 1, 1)).TotalMilliseconds;
@@ -413,7 +413,16 @@ namespace UserSite.Tests
 			page = PostBack(browser, page, "", "");
 			PostBack(browser, page, Regex.Match(page.Html, "data-value=\"Abort\" href=\"javascript:__doPostBack\\(&#39;([^&]*)&#39;,&#39;3&#39;\\)").Groups[1].Value, "3");
 			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", select);
-			Assert.Contains("title=\"The timeslot is not open\" data-command=\"AbortTimeslot\" data-value=\"Abort\" disabled", PostBack(browser, page, "", "").Html);
+			page = PostBack(browser, page, "", "");
+			Assert.Contains("title=\"The timeslot is not open\" data-command=\"AbortTimeslot\" data-value=\"Abort\" disabled", page.Html);
+			Assert.Contains("title=\"A timeslot that has started can&#39;t be edited\" data-argument=", page.Html);
+			// An open timeslot selected next enables Abort and Edit, which no longer say why they were disabled.
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", "{\"id\":9601}");
+			page = PostBack(browser, page, "", "");
+			Assert.Contains("<a data-command=\"AbortTimeslot\" data-value=\"Abort\" href=", page.Html);
+			Assert.Contains("<a data-argument=\"9601\" data-value=\"Edit\" href=", page.Html);
+			Assert.DoesNotContain("The timeslot is not open", page.Html);
+			Assert.DoesNotContain("can&#39;t be edited", page.Html);
 		}
 	
 		[Fact]

@@ -49,13 +49,13 @@ namespace IXVEVO.PC.Web.Presentation.Common
 	/// <summary>Shared by the pages' and the views' SetToolBarButtonState.</summary>
 	internal static class ToolBarButtonState
 	{
-		/// <summary>A disabled button shows the tooltip that says why, when one is given.</summary>
+		/// <summary>A disabled button shows the tooltip that says why, when one is given, and drops it once enabled.</summary>
 		public static void Set(RadToolBarItem button, string disabledToolTip, bool isEnabled, bool isAllowed, string imageUrl)
 		{
 			button.Enabled = isEnabled && isAllowed;
 			button.ImageUrl = imageUrl;
-			if (!button.Enabled && !string.IsNullOrEmpty(disabledToolTip))
-				button.ToolTip = disabledToolTip;
+			if (!string.IsNullOrEmpty(disabledToolTip))
+				button.ToolTip = button.Enabled ? "" : disabledToolTip;
 		}
 	}
 }
