@@ -454,7 +454,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                         BaseWebPart webPart = AddNewWebPart(webPartElement);
                         // Views are spread over the zones by taking the position modulo the zone
                         // count.
-                        int zoneIndex = i % zones.Count;
+                        int zoneIndex = i++ % zones.Count;
                         int zooneWebPartsCount = zones[zoneIndex].WebParts.Count;
                         WebPartManager1.AddWebPart(webPart, zones[zoneIndex], zooneWebPartsCount);
                         WebPartManager1.SetDirty();

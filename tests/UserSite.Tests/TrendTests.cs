@@ -173,6 +173,18 @@ namespace UserSite.Tests
 			Assert.Contains("Nightly trend_1 Nightly runs", list);
 			Assert.Contains("Release copy Runs of each release", list);
 			Assert.Contains("Release trend 2 Each release", list);
+
+			// A copy of a report whose tab holds more views than the automatic layouts place spreads them over zones A and C, as the report does.
+			var id = NewReport(browser, "Spread report");
+			var dialog = browser.Get("Trend/AddViewsToTab.aspx?tab=1");
+			foreach (var view in new[] { "trt_line", "trt_table", "trt_stacked", "vusers" })
+				dialog = browser.PostBack(dialog, "ctl00$PageContent$cb" + view, "", Fields("ctl00$PageContent$cb" + view, "on"));
+			browser.Get(Report + "1");
+			browser.Click(browser.Get("Trend/SaveAsWindow.aspx?reportId=" + id), "ctl00$PageContent$btnOK");
+			var copy = Regex.Match(Json(browser, "Services/Trend.asmx/GetTrendReports", "{}"), "(\\d+),\"Name\":\"Spread report_1\"").Groups[1].Value;
+			Json(browser, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + copy + ",\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":true}");
+			var html = browser.Get(Report + "1&id=" + copy).Html;
+			Assert.Contains("data-webpartid", html.Substring(html.IndexOf("_1_C_Zone\"")));
 		}
 
 		[Fact]
