@@ -266,7 +266,12 @@ namespace Telerik.Web.UI
         public bool ShowStatusBar { get; set; }
         public GridLines GridLines { get; set; } = GridLines.Both;
         public CultureInfo Culture { get; set; }
-        public int PageSize { get; set; } = 10;
+
+        public int PageSize
+        {
+            get { return (int)(ViewState["PageSize"] ?? 10); }
+            set { ViewState["PageSize"] = value; }
+        }
 
         public int CurrentPageIndex
         {

@@ -438,6 +438,14 @@ namespace UserSite.Tests
 			page = browser.Click(page, Content + "EditViewInfoControl$btnOK", Fields("HidActiveWebPartID", views["Transactions"], "EditViewInfoControl$txtViewName", "Traffic table"));
 			page = ClickImage(browser, browser.Get(Report + id), Content + "PALMenuControl$imgDeleteView", "HidActiveWebPartID", views["Transactions chart"]);
 			Assert.Equal(new[] { "Traffic table" }, Views(browser.Get(Report + id)).Keys);
+			// Alone in the tab, the table is full screen: a size from its pager's box holds while it pages.
+			page = browser.Get(Report + id);
+			var button = Regex.Match(page.Html, "name=\"hidSize\"[^>]*getElementById\\('([^']*)'\\)").Groups[1].Value;
+			page = browser.Click(page, Regex.Match(page.Html, "name=\"([^\"]*)\"[^>]*id=\"" + button + "\"").Groups[1].Value, Fields("hidSize", "1"));
+			Assert.Contains("Page 1 of 3, items 1 to 1 of 3 Page size:", Text(page));
+			var link = Regex.Match(page.Html, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;Page:1&#39;\\)").Groups[1].Value;
+			page = browser.PostBack(page, link, "Page:1");
+			Assert.Contains("Page 2 of 3, items 2 to 2 of 3 Page size:", Text(page));
 		}
 
 		[Fact]
