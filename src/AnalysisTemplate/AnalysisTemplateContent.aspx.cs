@@ -275,7 +275,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
             _records.Clear();
             try
             {
-                var id = Convert.ToInt32(AnalysisTemplateSessionStorage.GetSessionParam(HttpContext.Current.Session, "resourceId"));
+                var requestId = Request["resourceId"];
+                var id = Convert.ToInt32(!string.IsNullOrEmpty(requestId) ? requestId : AnalysisTemplateSessionStorage.GetSessionParam(HttpContext.Current.Session, "resourceId"));
 
                 IAnalysisTemplateBL _analysisTemplateBL = BLRegistry.Resolve<IAnalysisTemplateBL>();
                 var fileInfo = _analysisTemplateBL.Get(id).AnalysisTemplateFileInfo;
