@@ -201,6 +201,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
 
             string fileName = fileInfo.Name; 
             string toSaveFilePath = GetLocalPath(fileName);
+            Directory.CreateDirectory(GetSessionLocalPath);
 
             if (!File.Exists(toSaveFilePath))
             {
