@@ -511,7 +511,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
                     else
                     {
 
-                        string message3 = string.Format(this.Translate("ErrorOnTestIsLocked"), isCheckedoutByUserName);
+                        string message3 = string.Format(this.Translate("ErrorOnTestIsLocked"), System.Web.HttpUtility.JavaScriptStringEncode(isCheckedoutByUserName));
                         ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), Guid.NewGuid().ToString(), string.Format("alert('{0}');", message3), true);
                         return;
                     }
