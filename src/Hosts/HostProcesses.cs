@@ -35,6 +35,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
 
         private DataTable _hostsProcesses = null;
 
+        private string HostProcessesSessionKey
+        {
+            get { return SESSION_HOST_PROCESSES_KEY + "_" + Entity + "_" + HostName; }
+        }
+
         protected System.Web.UI.UpdatePanel UpdatePaneToolBar;
         protected RadToolBar toolbar;
         protected AuthorizationToolBarButton imgKillProcess;
@@ -57,7 +62,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
             {
                 // A first load clears any cached list from an earlier visit, so it always fetches
                 // fresh data.
-                Session[SESSION_HOST_PROCESSES_KEY] = null;
+                Session[HostProcessesSessionKey] = null;
                 Title = string.Format("{0} ({1})",
                     GetLocalResourceObject(HOST_PROCESSES).ToString(),
                     System.Web.HttpUtility.HtmlEncode(HostName));
@@ -97,9 +102,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
         {
             if (_hostsProcesses == null)
             {
-                if (Session[SESSION_HOST_PROCESSES_KEY] != null)
+                if (Session[HostProcessesSessionKey] != null)
                 {
-                    _hostsProcesses = Session[SESSION_HOST_PROCESSES_KEY] as DataTable;
+                    _hostsProcesses = Session[HostProcessesSessionKey] as DataTable;
                 }
                 else
                 {
@@ -141,7 +146,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
                         }
                         return null;
                     }
-                    Session[SESSION_HOST_PROCESSES_KEY] = _hostsProcesses = GetMachineProcessesDT(processes);
+                    Session[HostProcessesSessionKey] = _hostsProcesses = GetMachineProcessesDT(processes);
                 }
             }
             return _hostsProcesses;
@@ -196,7 +201,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
                 case KillProcessResult.SUCCESS:
                     // After a successful kill, both caches are cleared so the refresh loads the
                     // list again without the ended process.
-                    Session[SESSION_HOST_PROCESSES_KEY] = null;
+                    Session[HostProcessesSessionKey] = null;
                     _hostsProcesses = null;
                     DoRefresh();
                     break;
@@ -288,7 +293,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
                 case "Refresh":
                         // The cache is dropped before the refresh, otherwise the rebind would
                         // reuse the stale session list.
-                        Session.Remove(SESSION_HOST_PROCESSES_KEY);
+                        Session.Remove(HostProcessesSessionKey);
                         DoRefresh();
                     break;
                 case "KillProcess":

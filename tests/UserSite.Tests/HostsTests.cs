@@ -68,6 +68,17 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void ProcessesOfTwoHostsOpenInOneSessionStayApartOnPaging()
+		{
+			var browser = _site.NewBrowser();
+			var lg1 = browser.Get("Hosts/HostProcesses.aspx?hostName=lg1&entity=LabHost");
+			browser.Get("Hosts/HostProcesses.aspx?hostName=pcserver1&entity=PCServer");
+			var paged = browser.PostBack(lg1, Content + "gridView", "Page:0");
+			Assert.Contains("agent.exe", paged.Html);
+			Assert.DoesNotContain("w3wp.exe", paged.Html);
+		}
+
+		[Fact]
 		public void DataProcessingQueueListsTheProjectsPendingTasksAndRemoveCancelsTheSelectedOne()
 		{
 			var browser = _site.NewBrowser();
