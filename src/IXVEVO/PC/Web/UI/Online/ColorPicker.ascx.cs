@@ -43,8 +43,13 @@ namespace IXVEVO.PC.Web.UI.Online
 			// The client value may start with "#"; the rest is read as hex RGB.
 			sColor = sColor.Trim('#');
 			_logger.Debug("sMsrId=" + sMsrId + "; sColor=" + sColor);
-			// Forces alpha to 0xFF so the colour is opaque; "FF0000" becomes 0xFFFF0000. Empty or
-			// non-hex input throws here.
+			if (string.IsNullOrEmpty(sColor))
+			{
+				_logger.Exit("btnColorPickerOk_Click");
+				return;
+			}
+			// Forces alpha to 0xFF so the colour is opaque; "FF0000" becomes 0xFFFF0000. Non-hex
+			// input throws here.
 			var color = Color.FromArgb((int)(Convert.ToUInt32(sColor, 16) | 0xff000000));
 			_logger.Exit("btnColorPickerOk_Click");
 		}
