@@ -300,7 +300,7 @@ namespace IXVEVO.PC.Web.UI.RuntimeOperations
                 retVal = GetLocalResourceObject("ErrorOccured").ToString();
             }
 
-            if (mi.ReturnType == typeof(void))
+            if (mi.ReturnType == typeof(void) && retVal == null)
             {
                 txtReturnValue.Text = "void";
             }
