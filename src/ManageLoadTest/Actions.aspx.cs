@@ -63,6 +63,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 		/// </summary>
 		private int _reason;
 
+		/// <summary>Set when saving the design load test threw during this request.</summary>
+		private bool _saveFailed;
+
 		protected UpdatePanel actionsPanel;
 		protected Table tblStatus;
 		protected Image imgStatus;
@@ -269,15 +272,20 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 			//Update the LTOM's sla property with the updated data coming from api's model. 
 			LoadTestObject.SLA.UpdateLTOM(LoadTestObject, TypedSession.ExternalSessionID);
 
-            //do not display error when there is no GoldenTest related to the loadtest
+            //a failure to save the design load test is logged and shown as an error status
 		    try
 		    {
-		        // Exceptions here are swallowed so that a test without a related golden test does
-		        // not show an error.
+		        // Exceptions here stop the save, and their message is shown as an error status.
 		        Presenter.SaveDesignLoadTest(null);
 		    }
-		    catch (Exception)
+		    catch (Exception ex)
 		    {
+		        _logger.Error("Save of the design load test failed: " + ex);
+		        _saveFailed = true;
+		        Session["Error"] = ex;
+		        UpdateLoadTestUIStatus(
+		            new DesignLoadTestManager.Result { IsContainsMessages = true, IsSuccess = false, IsValid = false, Message = ex.Message }, true);
+		        return;
                     
 		    }
 			
@@ -297,6 +305,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 			if (hidDoSave.Value == "1")
 			{
 				SaveLoadTest_Click(sender, e);
+				if (_saveFailed)
+					return;
 			}
 
 			string script;
