@@ -155,9 +155,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
                 TextBox tbLGsToAdd = (TextBox)e.Item.FindControl("tbLGsToAdd");
 
-                // Convert.ToInt32 throws on text that is not a whole number; no check is made here
-                // before the hosts are added.
-                LoadTestObject.HostManager.AddVirtualHosts(Convert.ToInt32(tbLGsToAdd.Text));
+                // Text that is not a whole number is ignored and no hosts are added.
+                int lgsToAdd;
+                if (Int32.TryParse(tbLGsToAdd.Text, out lgsToAdd))
+                {
+                    LoadTestObject.HostManager.AddVirtualHosts(lgsToAdd);
+                }
 
                 // The list is reloaded from the host manager so the rebind shows the newly added
                 // virtual hosts.
