@@ -316,12 +316,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         }
 
         /// <summary>
-        /// Convert.ToInt32 throws on text that is not a whole number; an empty box gives 0 instead
-        /// of throwing.
+        /// Text that is not a whole number, an empty box included, gives 0, so no hosts are added.
         /// </summary>
         protected void OnAddHostsClick(object sender, EventArgs e)
         {
-            var num = Convert.ToInt32(txtAddHosts.Text);
+            int num;
+            Int32.TryParse(txtAddHosts.Text, out num);
             AddHostsAction(num);
         }
 
