@@ -388,9 +388,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls {
                 if (!childNode.Category.Equals(TreeNodeCategory.Folder.ToString()))
                     if (childNode.Attributes[CATEGORY_ATTRIBUTE] != TreeNodeCategory.Folder.ToString())
                         continue;
-                // This overload passes foldersOnly as false, so levels below the first do not keep
-                // the folders-only setting.
-                LoadTreeNodeRecursive(childNode, entityBL, numLevels - 1);
+                // The folders-only setting is passed down, so every level keeps it.
+                LoadTreeNodeRecursive(childNode, entityBL, numLevels - 1, foldersOnly);
             }
         }
         #endregion
