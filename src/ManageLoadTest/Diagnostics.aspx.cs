@@ -11,9 +11,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         #region Fields
 
         /// <summary>
-        /// These strings are static, so they are shared by every request and translated only once,
-        /// by the first request that reaches InitializeLocalResources; later requests reuse that
-        /// translation.
+        /// These strings are static, so they are shared by every request; each request that
+        /// reaches InitializeLocalResources translates them again in its own culture.
         /// </summary>
         private static string _serverConfigWarning;
         private static string _mediatorConfigWarning;
@@ -124,10 +123,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
             TelerikSkinManagerUtility.RegisterTelerikSkin(this, typeof(RadInputControl));
             TelerikSkinManagerUtility.RegisterTelerikSkin(this, typeof(RadWindow));
 
+            InitializeLocalResources();
+
             if (!IsPostBack)
             {
-                InitializeLocalResources();
-
                 lblTitle.Text = _diagnosticsTitle;
 
                 // Every first load resets this flag to "0"; nothing on this page sets it to "1".
@@ -189,14 +188,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         }
 
         /// <summary>
-        /// The ?? keeps the first translation for the life of the process, so a later request in
-        /// another culture still gets the strings that were cached first.
+        /// The strings are translated on every call, so each request gets them in its own culture.
         /// </summary>
         private void InitializeLocalResources()
         {
-            _serverConfigWarning = _serverConfigWarning ?? Translate("SERVER_CONFIG_WARNING");
-            _mediatorConfigWarning = _mediatorConfigWarning ?? Translate("MEDIATOR_CONFIG_WARNING");
-            _diagnosticsTitle = _diagnosticsTitle ?? Translate("DIAGNOSTICS_TITLE");
+            _serverConfigWarning = Translate("SERVER_CONFIG_WARNING");
+            _mediatorConfigWarning = Translate("MEDIATOR_CONFIG_WARNING");
+            _diagnosticsTitle = Translate("DIAGNOSTICS_TITLE");
 
             if (string.IsNullOrEmpty(lblSubTitle1.Text)) lblSubTitle1.Text = Translate("LBL_SUBTITLE1");
             if (string.IsNullOrEmpty(lblSubTitle2.Text)) lblSubTitle2.Text = Translate("LBL_SUBTITLE2");
@@ -228,8 +226,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         }
 
         /// <summary>
-        /// Every distribution entry gets the same percent from the numeric box. Value.Value throws
-        /// if the box is empty.
+        /// Every distribution entry gets the same percent from the numeric box, or the stored
+        /// PercentLimit if the box is empty.
         /// </summary>
         private void UpdateLoadTestObject()
         {
@@ -239,7 +237,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
             foreach (IXVEVO.PC.LTOM.Model.DiagnosticsDistribution d in LoadTestObject.Diagnostics.Distribution)
             {
-                d.Distribution = (int)numDiagnosticsBreakdownPct.Value.Value;
+                d.Distribution = numDiagnosticsBreakdownPct.Value.HasValue ? (int)numDiagnosticsBreakdownPct.Value.Value : LoadTestObject.Diagnostics.PercentLimit;
             }
         }
 
@@ -342,8 +340,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         }
 
         /// <summary>
-        /// An empty box stores 10 as the limit. UpdateLoadTestObject then reads the empty box's
-        /// Value.Value.
+        /// An empty box stores 10 as the limit. UpdateLoadTestObject then uses that stored limit.
         /// </summary>
         protected void DiagnosticsBreakdown_OnTextChanged(object sender, EventArgs e)
         {

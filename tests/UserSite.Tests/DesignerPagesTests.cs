@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -141,6 +142,18 @@ namespace UserSite.Tests
 			var summary = browser.Get(Designer + "GeneralContent.aspx?testID=7001").Html;
 			Assert.Matches(">browsers</td>.*LG7, LG8</td>", Regex.Replace(summary, "\\s+", " "));
 			Assert.Matches(">bookers</td>[^/]*</td>[^/]*</td>[^/]*LG7</td>", Regex.Replace(summary, "\\s+", " "));
+		}
+
+		[Fact]
+		public void ClearingTheDiagnosticsShareOfVusersKeepsThePage()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7003);
+			browser.Post(Designer + "Tabs.aspx/SetActiveTab", new StringContent("{\"testID\":7003,\"tabName\":\"diagnostics\"}", Encoding.UTF8, "application/json"));
+			var page = browser.Get(Designer + "Diagnostics.aspx?testID=7003");
+			page = browser.PostBack(page, Content + "chbEnableDiagnostics", "", Fields(Content + "chbEnableDiagnostics", "on"));
+			page = browser.PostBack(page, Content + "numDiagnosticsBreakdownPct", "", Fields(Content + "numDiagnosticsBreakdownPct", ""));
+			Assert.Contains("name=\"" + Content + "numDiagnosticsBreakdownPct\"", page.Html);
 		}
 	}
 }
