@@ -99,14 +99,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
             int i = 0;
             foreach (IDiagnosticsMediator mediator in LoadTestObject.Diagnostics.Mediators) {
                 ddlMediatorList.Items.Add(new ListItem(mediator.MachineNameIp, mediator.ID.ToString()));
-                // This needs a non-null _diagnostic; with no matching diagnostic it throws once
-                // there is any mediator.
-                if (_diagnostic.MediatorId.Equals(mediator.ID)) {
+                // With no matching diagnostic nothing is selected here.
+                if (_diagnostic != null && _diagnostic.MediatorId.Equals(mediator.ID)) {
                     ddlMediatorList.SelectedIndex = i;
                 }
                 i++;
             }
-            if (ddlMediatorList.Items.Count > 0) {
+            if (_diagnostic != null && ddlMediatorList.Items.FindByValue(_diagnostic.MediatorId + "") != null) {
                 // Selecting by value overrides the index picked in the loop above.
                 ddlMediatorList.SelectedValue = _diagnostic.MediatorId + "";
             }
