@@ -175,6 +175,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.DiagnosticsControls
                 return true;
             }
 
+            if (!serverTypeDropDownList.SelectedValue.Equals("Application"))
+            {
+                return true;
+            }
+
             foreach (SiebelMediatorServer server in _diagnostics.Servers)
             {
                 if (server.ServerId.Equals(serverId))
