@@ -127,8 +127,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         protected void RadGridTargetGroups_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
         {
             var groups = FillTargetGroups();
-            // FillTargetGroups returns null with no source group, and Select would then throw.
-            RadGridTargetGroups.DataSource = groups.Select(groupName => new { GroupName = groupName });
+            // FillTargetGroups returns null with no source group, so an empty list is bound then.
+            RadGridTargetGroups.DataSource = (groups ?? new Collection<string>()).Select(groupName => new { GroupName = groupName });
         }
 
         private void CopySchedulerSettings()
