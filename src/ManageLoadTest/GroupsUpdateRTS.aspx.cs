@@ -30,7 +30,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
             {
                 group.RunTimeSettings = runTimeSettigsStr;
                 group.RunLogic = runLogicString;
-                group.ActionsRunLogic = runLogicActionsString;
+                if (runLogicActionsString != null)
+                {
+                    group.ActionsRunLogic = runLogicActionsString;
+                }
 
             }
 
@@ -84,7 +87,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
             catch (Exception exc)
             {
                 _logger.Error(exc);
-                return "";
+                return null;
             }
         }
     }
