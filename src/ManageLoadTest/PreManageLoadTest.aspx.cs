@@ -172,7 +172,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
       var authorizationManager = BLRegistry.Resolve<IAuthorizationManager>();
 
       LoadTestObject.GroupsData.IsLoggedUserCanEditScript = true;
-      LoadTestObject.IsReadOnly = !authorizationManager.IsAuthorized("Test", PermissionTypes.Read);
+      LoadTestObject.IsReadOnly = !authorizationManager.IsAuthorized("Test", PermissionTypes.Edit);
     }
   }
 }
