@@ -241,6 +241,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         private void txtTimeOutSeconds_TextChanged(object sender, EventArgs e)
         {
+            if (string.IsNullOrEmpty(txtTimeOutSeconds.Text))
+            {
+                return;
+            }
             foreach (string rendezvousName in SelectedRendezvous)
             {
                 RendezvousHelper.GetRendezvous(rendezvousName).Timeout = Convert.ToInt32(txtTimeOutSeconds.Text);
@@ -253,7 +257,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         private void txtNum_TextChanged(object sender, EventArgs e)
         {
-            if (IsLegalChange())
+            if (!string.IsNullOrEmpty(txtNum.Text) && IsLegalChange())
             {
                 foreach (string rendezvousName in SelectedRendezvous)
                 {

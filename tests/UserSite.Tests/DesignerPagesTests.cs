@@ -155,5 +155,15 @@ namespace UserSite.Tests
 			page = browser.PostBack(page, Content + "numDiagnosticsBreakdownPct", "", Fields(Content + "numDiagnosticsBreakdownPct", ""));
 			Assert.Contains("name=\"" + Content + "numDiagnosticsBreakdownPct\"", page.Html);
 		}
+
+		[Fact]
+		public void ARendezvousPolicyWithoutAUserCountAsksForOne()
+		{
+			var browser = _site.NewBrowser();
+			Open(browser, 7001);
+			var dialog = browser.Get(Designer + "Rendezvous.aspx?testID=7001");
+			var saved = browser.Click(dialog, Content + "btnSave", Fields(Content + "list$selected", "0", "txtNum", ""));
+			Assert.Contains("alert('Enter a policy value.');", saved.Html);
+		}
 	}
 }
