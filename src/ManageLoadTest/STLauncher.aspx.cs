@@ -6,15 +6,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
   public class STLauncher : PageBase {
     /// <summary>
     /// Injects a client function that returns the service-test launch link. The values are put into
-    /// the script literal without escaping.
+    /// the script literal with JavaScript string escaping.
     /// </summary>
     protected void Page_Init(object sender, EventArgs e) {
       var appContext = AppContext.Current;
       var stUrl = string.Format("function GetSTUrl() {{ return stUrl = 'ServiceTest://{0}?domain={1}&project={2}&username={3}&testid={4}'}}", 
-        appContext.UriPrefix,
-        appContext.Domain,
-        appContext.Project,
-        appContext.UserName,
+        HttpUtility.JavaScriptStringEncode(appContext.UriPrefix),
+        HttpUtility.JavaScriptStringEncode(appContext.Domain),
+        HttpUtility.JavaScriptStringEncode(appContext.Project),
+        HttpUtility.JavaScriptStringEncode(appContext.UserName),
         TestId);
       System.Web.UI.ScriptManager.RegisterClientScriptBlock(Page, Page.GetType(), Guid.NewGuid().ToString(), stUrl, true);
     }
