@@ -17,7 +17,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 		private static ILTLogger _logger = LTLogger.GetLogger(typeof(SchedulerInfoObject));
 		private LTSchedulerData m_schedulerDataModel;
 
-		public event EventHandler OnUpdateStartMode;
+		public event EventHandler OnUpdateStartMode = delegate { };
 
 		public void FillSchedulers(ICollection schedulersList, int nSelectedSchedulerID)
 		{
