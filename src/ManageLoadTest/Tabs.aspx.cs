@@ -105,6 +105,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                 SelectedImageUrl = "/loadtest/Images/SVG/Selected/selected_diagnostics.svg",
                 ToolTip = Translate("RadTabResource5.Text")
             });
+            base.OnInit(e);
         }
     }
 }
