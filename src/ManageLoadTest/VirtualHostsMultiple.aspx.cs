@@ -171,12 +171,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                 TableCell tableCell = new TableCell();
                 CheckBox chkBox = new CheckBox();
                 chkBox.ID = GROUP_CHECKBOX_ID_PREFIX + group.Name;
-                chkBox.Attributes["onclick"] = string.Format("GroupChkBoxCheckedChanged('{0}','{1}');", chkBox.ID, group.Name);
+                chkBox.Attributes["onclick"] = string.Format("GroupChkBoxCheckedChanged('{0}','{1}');", HttpUtility.JavaScriptStringEncode(chkBox.ID), HttpUtility.JavaScriptStringEncode(group.Name));
                 tableCell.Controls.Add(chkBox);
                 tableRow.Controls.Add(tableCell);
 
                 tableCell = new TableCell();
-                tableCell.Text = group.Name;
+                tableCell.Text = HttpUtility.HtmlEncode(group.Name);
                 tableRow.Controls.Add(tableCell);
 
                 TblGroups.Rows.Add(tableRow);
