@@ -150,6 +150,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                 if (!IsGridEmpty())
                 {
                     _logger.Debug("gridview.Rows.Count" + gridview.Rows.Count);
+                    chkEnable.Enabled = true;
                     HostBase host = this.LoadTestObject.GroupsData.getHostDataByName(gridview.SelectedRow.Cells[0].Text);
 
                     if (host != null)
