@@ -1340,8 +1340,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
         private string NoiseCurrError { set; get; }
 
         /// <summary>
-        /// Inserted URLs are trimmed and lower-cased before the duplicate check, so case variants
-        /// of an existing entry are rejected.
+        /// Inserted URLs are trimmed but keep their case before the duplicate check, so an exact
+        /// match of an existing entry is rejected.
         /// </summary>
         protected void NoiseGrid_InsertCommand(object source, GridCommandEventArgs e)
         {
@@ -1355,7 +1355,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
                 return;
             }
 
-            string newUrl = values["Name"].ToString().Trim().ToLower();
+            string newUrl = values["Name"].ToString().Trim();
 
             if (NoiseScripts.Contains(newUrl))
             {
