@@ -139,7 +139,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
 
                 // _controls is static, so it is shared by every request and every instance of this
                 // control, and it is rebuilt only on a first load.
-                _controls = new Dictionary<ControlId, RadToolBarItem>();
+                Dictionary<ControlId, RadToolBarItem> controlMap = new Dictionary<ControlId, RadToolBarItem>();
                 foreach (RadToolBarItem item in groupsToolbar.GetAllItems())
                 {
                     string id = item.Attributes[ITEM_ENUM_ID];
@@ -148,9 +148,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
                     if (!string.IsNullOrEmpty(id) && Enum.IsDefined(typeof(ControlId), id))
                     {
                         ControlId controlId = (ControlId)Enum.Parse(typeof(ControlId), id, true);
-                        _controls.Add(controlId, item);
+                        controlMap.Add(controlId, item);
                     }
                 }
+                _controls = controlMap;
                 // on postbacks the toolbar is not refreshed here; the item states come from view
                 // state until UpdateToolbar is called again.
                 UpdateToolbar();
