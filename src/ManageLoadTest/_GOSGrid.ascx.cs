@@ -120,6 +120,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
         }
        
         protected override void OnPreRender(EventArgs e) {
+            base.OnPreRender(e);
             PageHeaderManager.RegisterJavascriptInclude(Page, "_GOSGrid.ascx.js",  ResolveUrl("~/ManageLoadTest/_GOSGrid.ascx.js"));
 
             // Everything below runs only for goal-oriented scenarios; for any other load test this
@@ -129,7 +130,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
                 // handlers attached in InitControls are set once and kept by view state on later
                 // postbacks.
                 if (!IsPostBack) {
-                    base.OnPreRender(e);
                     InitControls();
                 }
                 // Runs on every request, including postbacks, so the fields are overwritten from
@@ -264,8 +264,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
                 Enum.TryParse(goalDefenitionType.Value, true, out goalDefinition);
 
                 goalScheduler.GoalType = goalDefinition;
-                // If the text is not in days:hours:minutes:seconds form, this stores a zeroed
-                // TimeInterval and shows the format message instead of stopping the save.
+                // If the text is not in days:hours:minutes:seconds form, this shows the format
+                // message and throws, which stops the save.
                 goalScheduler.ScenarioSettings.RunTimeAfterGoalAchieved = GetTimeControlFormatterRevert(RunForTextBox1.Text);
 
                 switch (goalDefinition) {
@@ -275,12 +275,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
                             goalScheduler.GoalVirtualUsers.LoadBehavior = new GoalLoadBehavior();
                         }
 
-                        // The goal object is replaced with a new one, so LoadBehavior and any
-                        // other existing settings of the previous object are not carried into what
-                        // is saved.
-                        goalScheduler.GoalVirtualUsers = new GoalVirtualUsers {
-                            TargetVusersNumber = Convert.ToInt32(ReachGoalNumericTextBox.Value)
-                        };
+                        // The existing goal object is updated in place, so LoadBehavior and any
+                        // other existing settings are carried into what is saved.
+                        goalScheduler.GoalVirtualUsers.TargetVusersNumber = Convert.ToInt32(ReachGoalNumericTextBox.Value);
                         break;
                     case GoalTypeEnum.HitsPerSec:
                         if (goalScheduler.GoalHitsPerSecond.LoadBehavior == null)
@@ -288,11 +285,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
                             goalScheduler.GoalHitsPerSecond.LoadBehavior = new GoalLoadBehavior();
                         }
 
-                        goalScheduler.GoalHitsPerSecond = new GoalHitsPerSecond {
-                            TargetHitsPerSecond = Convert.ToInt32(ReachGoalNumericTextBox.Value),
-                            MaxVusers = Convert.ToInt32(maxVusers.Value),
-                            MinVusers = Convert.ToInt32(minVusers.Value)
-                        };
+                        goalScheduler.GoalHitsPerSecond.TargetHitsPerSecond = Convert.ToInt32(ReachGoalNumericTextBox.Value);
+                        goalScheduler.GoalHitsPerSecond.MaxVusers = Convert.ToInt32(maxVusers.Value);
+                        goalScheduler.GoalHitsPerSecond.MinVusers = Convert.ToInt32(minVusers.Value);
                         break;
                     case GoalTypeEnum.TransactionsPerSec:
                         // An empty transaction name stops the save: the message is shown and the
@@ -310,12 +305,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
                             goalScheduler.GoalTransactionsPerSecond.LoadBehavior = new GoalLoadTransactionBehavior();
                         }
 
-                        goalScheduler.GoalTransactionsPerSecond = new GoalTransactionsPerSecond {
-                            TargetTransactionsPerSecond = Convert.ToInt32(ReachGoalNumericTextBox.Value),
-                            MaxVusers = Convert.ToInt32(maxVusers.Value),
-                            MinVusers = Convert.ToInt32(minVusers.Value),
-                            TransactionName = TransactionTextBox.Text
-                        };
+                        goalScheduler.GoalTransactionsPerSecond.TargetTransactionsPerSecond = Convert.ToInt32(ReachGoalNumericTextBox.Value);
+                        goalScheduler.GoalTransactionsPerSecond.MaxVusers = Convert.ToInt32(maxVusers.Value);
+                        goalScheduler.GoalTransactionsPerSecond.MinVusers = Convert.ToInt32(minVusers.Value);
+                        goalScheduler.GoalTransactionsPerSecond.TransactionName = TransactionTextBox.Text;
                         break;
                 }
 
@@ -342,8 +335,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
 
         /// <summary>
         /// Expects exactly four colon-separated integers, days:hours:minutes:seconds; fewer parts
-        /// or non-numeric parts end in the catch block, and the fields already set before the
-        /// failure are kept in the returned value.
+        /// or non-numeric parts end in the catch block, which shows the format message and throws.
         /// </summary>
         private TimeInterval GetTimeControlFormatterRevert(string timeAsText)
         {
@@ -363,6 +355,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
             catch (Exception ex) {
                 DisplayTextMessages(TimeNotInTheCorrectFormat);
                 _logger.ErrorEx(ex.Message, ex);
+                throw new Exception(TimeNotInTheCorrectFormat, ex);
             }
             _logger.Exit("GetTimeControlFormatterRevert");
             return tmpTime;

@@ -605,6 +605,12 @@ namespace UserSite.Tests
 			browser.Click(page, goal + "HiddenBtn", Fields(goal + "goalDefenitionType", "Vusers", goal + "ReachGoalNumericTextBox", "40", goal + "RunForTextBox1", "00:00:20:00"));
 			page = browser.Get(Designer + "Workload/Workload.aspx?testID=7004");
 			Assert.Equal(new[] { "Vusers", "40", "00:00:20:00" }, new[] { Value(page, "goalDefenitionType"), Value(page, "ReachGoalNumericTextBox"), Value(page, "RunForTextBox1") });
+
+			// a run-for time without its days part is refused, not saved as hours
+			page = browser.Click(page, goal + "HiddenBtn", Fields(goal + "goalDefenitionType", "Vusers", goal + "ReachGoalNumericTextBox", "50", goal + "RunForTextBox1", "00:20:00"));
+			Assert.Equal("Error: The time is not in the correct format (dd:HH:MM:SS).", page.Text("GOSGrid_txtMessages"));
+			page = browser.Get(Designer + "Workload/Workload.aspx?testID=7004");
+			Assert.Equal(new[] { "40", "00:00:20:00" }, new[] { Value(page, "ReachGoalNumericTextBox"), Value(page, "RunForTextBox1") });
 		}
 
 		[Fact]
