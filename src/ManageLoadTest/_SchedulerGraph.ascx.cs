@@ -284,7 +284,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                     offset += action.ActionVector.Count;
 
                     var sectionType = action.CheckedAction.Type.ToString();
-                    sb.Append(AddDataForClientGraph(_series, schedulerSectionId, _oneSeriesProps.Color, !_oneSeriesProps.IsEnabled, datapoints, sectionType));
+                    sb.Append(AddDataForClientGraph(_series, schedulerSectionId, _oneSeriesProps.Color, _oneSeriesProps.IsEnabled, datapoints, sectionType));
 
                     schedulerSectionId++;
                 }
