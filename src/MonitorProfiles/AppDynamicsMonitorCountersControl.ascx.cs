@@ -90,7 +90,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         {
             radTreeView.Nodes.Clear();
 
-            XElement availMeasurements = _dic[0];//this is the root
+            XElement availMeasurements = _dic.ContainsKey(0) ? _dic[0] : null;//this is the root
 
             if (availMeasurements != null)
             {
