@@ -114,13 +114,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         /// <summary>
         /// Only first-level objects are shown. Ones with children, or dynamic ones, are not
         /// checkable and load their children through the web service. The dictionary must already
-        /// hold the keyed root.
+        /// be built; without a keyed root, as when the available tree is null, the tree stays empty.
         /// </summary>
         public override void BuildTreeView(RadTreeView radTreeView)
         {
             radTreeView.Nodes.Clear();
 
-            XElement availMeasurements = _dic[0];//this is the root
+            XElement availMeasurements;
+            _dic.TryGetValue(0, out availMeasurements);//this is the root
             if (availMeasurements != null)
             {
                 foreach (XElement child in availMeasurements.Elements(MonitorProfileEditMonitor.XObject))
