@@ -214,7 +214,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                 // XElement.Parse throws on malformed XML; nothing here catches it.
                 var subTreeElement = XElement.Parse(countersData);
                 CreateSubDictionaryFromXml(subTreeElement);
-                parentElement.Add(subTreeElement.Elements());
+                var children = subTreeElement.Elements().ToList();
+                subTreeElement.RemoveNodes();
+                parentElement.Add(children);
 
                 result = _dic[0].ToString();
             }
