@@ -18,6 +18,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         protected const string GENERAL_LOADING_ERROR_USER_MSG = "GENERAL_LOADING_ERROR_USER_MSG";
         protected const string USER_MSG_SUFFIX_TRY_AGAIN = "USER_MSG_SUFFIX_TRY_AGAIN";
         private static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(MonitorProfileAddMonitor));
+        [Serializable]
         protected struct AvailableMonitorsGridRecord
         {
             public string ProfileID { get; set; }
@@ -58,11 +59,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         }
 
         /// <summary>
-        /// Static, so one collection is shared by every request and user of this page; each click
-        /// of BtnGetAvailableMonitors replaces it for all of them, and NeedDataSource binds
-        /// whatever the latest fill left behind.
+        /// Kept in the user's session, so each user has their own collection; each click of
+        /// BtnGetAvailableMonitors replaces it for that user, and NeedDataSource binds
+        /// whatever that user's latest fill left behind.
         /// </summary>
-        private static Collection<AvailableMonitorsGridRecord> _records;
+        private Collection<AvailableMonitorsGridRecord> _records
+        {
+            get { return this.Session["MonitorProfileAddMonitor.Records"] as Collection<AvailableMonitorsGridRecord>; }
+            set { this.Session["MonitorProfileAddMonitor.Records"] = value; }
+        }
         protected void RadGridAvailableMonitors_NeedDataSource(object source, Telerik.Web.UI.GridNeedDataSourceEventArgs e)
         {
             RadGridAvailableMonitors.DataSource = _records;

@@ -184,6 +184,23 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void AddMonitorGridKeepsItsOwnProfileWhileAnotherUserFillsTheirs()
+		{
+			var browser = _site.NewBrowser();
+			var other = _site.NewBrowser();
+			browser.Get(string.Format(Content, 4001, "edit"));
+			var page = browser.Get("MonitorProfiles/MonitorProfileAddMonitor.aspx");
+			page = browser.Click(page, Uid(page, "BtnGetAvailableMonitors"));
+			other.Get(string.Format(Content, 4002, "edit"));
+			var otherPage = other.Get("MonitorProfiles/MonitorProfileAddMonitor.aspx");
+			other.Click(otherPage, Uid(otherPage, "BtnGetAvailableMonitors"));
+
+			page = browser.PostBack(page, Uid(page, "RadGridAvailableMonitors$rows").Replace("$rows", ""), "Page:0");
+			Assert.Contains("profile=4001", page.Html);
+			Assert.DoesNotContain("profile=4002", page.Html);
+		}
+
+		[Fact]
 		public void MiListenerServiceListsPagesAndExportsTheListeners()
 		{
 			var browser = _site.NewBrowser();
