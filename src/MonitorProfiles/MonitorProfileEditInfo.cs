@@ -63,7 +63,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         }
         
         /// <summary>
-        /// Save errors are only logged; the caller is not told that the save failed.
+        /// Save errors are logged and rethrown so the caller knows the save failed.
         /// </summary>
         public void SaveEditMonitor()
         {
@@ -75,6 +75,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
             catch (Exception e)
             {
                 _logger.Error("Fail to save Monitor", e);
+                throw;
             }
         }
 
