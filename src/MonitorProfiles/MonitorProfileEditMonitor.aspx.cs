@@ -800,6 +800,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                 }
                 if (allChecked)
                     return CheckState.Checked;
+                if (currChecked)
+                    return CheckState.Indeterminate;
             }
             #endregion
 
