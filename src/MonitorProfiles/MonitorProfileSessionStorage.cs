@@ -9,10 +9,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
     public partial class MonitorProfileSessionStorage
     {
         /// <summary>
-        /// All values share one dictionary stored under this session key, so ClearSessionParams
+        /// All session params share one dictionary stored under this session key, so ClearSessionParams
         /// removes every one of them in a single call.
         /// </summary>
         private const string STORAGE_KEY = "MPSessionStorage";
+
+        /// <summary>
+        /// Session key under which the monitor to copy is kept for the current user.
+        /// </summary>
+        private const string MONITOR_TO_COPY_KEY = "MPMonitorToCopy";
 
         #region Methods
 
@@ -43,10 +48,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         /// <value>The monitor to copy.</value>
         public static Monitor MonitorToCopy
         {
-            // A static auto-property is shared by every session and request in the application
-            // domain, not kept per user session.
-            get;
-            set;
+            // Kept in the current request's user session, so each session has its own value.
+            get
+            {
+                return System.Web.HttpContext.Current.Session[MONITOR_TO_COPY_KEY] as Monitor;
+            }
+            set
+            {
+                System.Web.HttpContext.Current.Session[MONITOR_TO_COPY_KEY] = value;
+            }
         }
 
         /// <summary>

@@ -201,6 +201,27 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void CopyTakesTheMonitorThisUserChoseWhileAnotherUserChoosesAnother()
+		{
+			var browser = _site.NewBrowser();
+			var other = _site.NewBrowser();
+			browser.Get(string.Format(Content, 4002, "edit"));
+			var page = browser.Get("MonitorProfiles/MonitorProfileCopyMonitor.aspx?profile=4002&monitor=4111");
+			other.Get(string.Format(Content, 4001, "edit"));
+			other.Get("MonitorProfiles/MonitorProfileCopyMonitor.aspx?profile=4001&monitor=4102");
+
+			var tree = Uid(page, "EntityTreeView");
+			page = browser.PostBack(page, tree, "Expand:0");
+			page = browser.PostBack(page, tree, "Expand:0_0");
+			page = browser.PostBack(page, tree, "Click:0_0_3");
+			browser.Click(page, Uid(page, "btnCopy"));
+
+			var spare = browser.Get(string.Format(Content, 4004, "view")).Html;
+			Assert.Contains("db01", spare);
+			Assert.DoesNotContain("web02", spare);
+		}
+
+		[Fact]
 		public void MiListenerServiceListsPagesAndExportsTheListeners()
 		{
 			var browser = _site.NewBrowser();
