@@ -415,7 +415,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
 
                 if (!success) //no item was marked as default
                 {
-                    this.DefaultObjectName = this.RadComboBoxObjects.Items[0].Value;
+                    this.DefaultObjectName = item.Value;
                     item.Selected = true;
                     success = true;
                 }
@@ -588,7 +588,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         protected void UpdateCountersAndAddButtonState()
         {
             ScriptManager.RegisterClientScriptBlock(this.Page, this.Page.GetType(), Guid.NewGuid().ToString(),
-                   "updateCountersAndAddButtonState(" + this.RadGridInstances.Items.Count + this.RadGridInstances.SelectedItems.Count + "," + this.RadGridCounters.SelectedItems.Count + ");", true);
+                   "updateCountersAndAddButtonState(" + this.RadGridInstances.Items.Count + "," + this.RadGridInstances.SelectedItems.Count + "," + this.RadGridCounters.SelectedItems.Count + ");", true);
         }
 
 
@@ -655,7 +655,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                 var selectedOracleCounterNode = this.AvailableMeasurementsTree.XPathSelectElement(availableCounterNodeXPath);
                 if (selectedOracleCounterNode != null)
                 {
-                    selectedOraclePresentationName = selectedOracleCounterNode.Attribute("OnlinePresentationName").Value;
+                    selectedOraclePresentationName = (string)selectedOracleCounterNode.Attribute("OnlinePresentationName");
                 }
             }
 
