@@ -56,6 +56,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls
 
 		public override void StoreProperties()
 		{
+			if (MonitorProfileSessionStorage.GetMonitorInfo(Session) == null || MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor == null)
+			{
+				return;
+			}
 			// An untouched mask keeps the stored password instead of saving spaces.
 			string password = IsPasswordMask(TxtPassword.Text) ? MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.Password : TxtPassword.Text;
 			SaveEditMonitorParams(TxtServer.Text, TxtUserName.Text, password);
