@@ -80,7 +80,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls
 
 			// The monitor counts as already configured only when both ServerName and UserName are
 			// set; the API key is then taken from UserName and locked so it can't be changed.
-			if (MonitorProfileSessionStorage.GetMonitorInfo(Session) != null && !string.IsNullOrEmpty(MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.ServerName)
+			if (MonitorProfileSessionStorage.GetMonitorInfo(Session) != null && MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor != null && !string.IsNullOrEmpty(MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.ServerName)
 				&& !string.IsNullOrEmpty(MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.UserName))
 			{
 				TxtAPIKey.Text = MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.UserName;
@@ -95,7 +95,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls
 
 					// Password holds the application id saved by StoreProperties, so it selects
 					// the matching list item.
-					ddApplications.Items.FindByValue(MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.Password).Selected = true;
+					var selectedItem = ddApplications.Items.FindByValue(MonitorProfileSessionStorage.GetMonitorInfo(Session).EditedMonitor.Password);
+					if (selectedItem != null)
+						selectedItem.Selected = true;
 				}
 				else
 					ddApplications.Items.Add(new ListItem("-No Applications-"));
@@ -236,10 +238,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles.PropertiesControls
 		/// </summary>
 		private void GetNextPage(string url, ref Dictionary<string, string> listValues)
 		{
-			// The filter is appended to every URL, including next-page links taken from the Link
-			// header.
-			if (!string.IsNullOrEmpty(AppFilterKey))
-				url = string.Format("{0}?filter[name]={1}", url, AppFilterKey);
+			// The filter is appended to every URL that does not already carry it, including
+			// next-page links taken from the Link header.
+			if (!string.IsNullOrEmpty(AppFilterKey) && !url.Contains("filter[name]") && !url.Contains("filter%5Bname%5D"))
+				url = string.Format("{0}{1}filter[name]={2}", url, url.Contains("?") ? "&" : "?", Uri.EscapeDataString(AppFilterKey));
 
 			var httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
 			httpWebRequest.Headers.Add("X-Api-Key", RESTAPIKey);
