@@ -47,8 +47,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         private int CreateSubDictionaryFromXml(XElement parentElement)
         {
             int count = 0;
-            // A level that has counters is treated as a leaf level; any object elements beside
-            // those counters are not visited.
+            // Counters at a level are keyed first; any object elements beside those counters are
+            // visited after them.
             IEnumerable<XElement> elements = parentElement.Elements(MonitorProfileEditMonitor.XCounter);
 
             int numOfCounters = elements.Count();
@@ -62,7 +62,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                     _dic.Add(++_key, counterElem);
                     counterElem.Add(new XAttribute("key", _key.ToString()));
                 }
-                return numOfCounters;  //element is a counter            
+                count = numOfCounters;  //element is a counter            
             }
 
             foreach (XElement subElem in parentElement.Elements(MonitorProfileEditMonitor.XObject))
@@ -122,8 +122,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         /// </summary>
         private void CheckRootOfSelectedCounters()
         {
-           // _dic[0] throws if the available tree was null and the root was never stored.
-           IEnumerable<XElement> rootChildNodes = _dic[0].Elements(MonitorProfileEditMonitor.XObject);
+           // Nothing is marked if the available tree was null and the root was never stored.
+           XElement root;
+           if (!_dic.TryGetValue(0, out root))
+               return;
+           IEnumerable<XElement> rootChildNodes = root.Elements(MonitorProfileEditMonitor.XObject);
            CheckState checkState;
             XElement selectedMeasurments = GetSelectedMeasurementsTree();
             foreach (XElement subElem in rootChildNodes)
