@@ -303,8 +303,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                 {
                     try
                     {
-                        // A count of zero shows no notice. Exceptions are only logged, so the user
-                        // sees no error either way.
+                        // A count of zero shows no notice. Exceptions are logged and shown to the
+                        // user as an error.
                         long vusersInitialized = proxy.InitVusers(RunId, VuserState.Down, vuserOperations);
                         if (vusersInitialized > 0)
                         {
@@ -322,6 +322,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                         logMessage.Append("\n");
                         logMessage.Append(e);
                         _logger.Error(logMessage.ToString());
+                        SetErrorMessage(e.Message);
                     }
                 }
             }
@@ -419,7 +420,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                 {
                     try
                     {
-                        // Stops users in any state. Failures are only logged.
+                        // Stops users in any state. Failures are logged and shown as an error.
                         long vusersStopped = proxy.StopVusers(RunId, VuserState.Any, vuserOperations);
                         if (vusersStopped > 0)
                         {
@@ -437,6 +438,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                         logMessage.Append("\n");
                         logMessage.Append(e);
                         _logger.Error(logMessage.ToString());
+                        SetErrorMessage(e.Message);
                     }
                 }
             }
