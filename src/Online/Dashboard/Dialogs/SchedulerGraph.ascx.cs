@@ -712,7 +712,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
 
         public System.TimeSpan GetXAxisInterval()
         {
-            return new TimeSpan(0, 0, (int)dundasChart.ChartAreas[chartAreaName].AxisX.Interval);
+            Axis axisX = dundasChart.ChartAreas[chartAreaName].AxisX;
+            switch (axisX.IntervalType)
+            {
+                case DateTimeIntervalType.Minutes:
+                    return TimeSpan.FromMinutes(axisX.Interval);
+                case DateTimeIntervalType.Hours:
+                    return TimeSpan.FromHours(axisX.Interval);
+                case DateTimeIntervalType.Days:
+                    return TimeSpan.FromDays(axisX.Interval);
+                default:
+                    return new TimeSpan(0, 0, (int)axisX.Interval);
+            }
         }
 
         public void UnsubscribeEvents()
