@@ -86,8 +86,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                 // Runs before the grid binds in OnPreRender, so the first render reads the log
                 // freshly from the runtime.
                 DoRefresh();
-                lblGroupName.Text = GroupName;
-                lblVuserID.Text = VUserID;
+                lblGroupName.Text = Server.HtmlEncode(GroupName);
+                lblVuserID.Text = Server.HtmlEncode(VUserID);
             }
         }
 
@@ -398,8 +398,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
             // Iteration and step are put into the onclick call without quotes, so they must be
             // plain tokens such as numbers.
             bool isIconShown = Convert.ToBoolean(state);
-            if (isIconShown)
-                return string.Format("<img src=\"../../../images/OneVoice/ictb_snapshots_16.png\" border=\"0\" onclick=\"OpenSnapshotWindow({0},{1});\" style=\"cursor:pointer;\" >", iteration, step);
+            int iterationNumber, stepNumber;
+            if (isIconShown && int.TryParse(Convert.ToString(iteration), out iterationNumber) && int.TryParse(Convert.ToString(step), out stepNumber))
+                return string.Format("<img src=\"../../../images/OneVoice/ictb_snapshots_16.png\" border=\"0\" onclick=\"OpenSnapshotWindow({0},{1});\" style=\"cursor:pointer;\" >", iterationNumber, stepNumber);
             return "&nbsp;";
         }
 
