@@ -42,7 +42,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
             string snapshotFileLocation = GetVuserSnapshot();
 
             // If the fetch failed an empty path comes back, and FileInfo rejects an empty path, so
-            // this throws.
+            // the error page says that the snapshot could not be downloaded.
+            if (string.IsNullOrEmpty(snapshotFileLocation))
+            {
+                Session["ErrorMessage"] = Translate("failedToDownloadSnapshotFile");
+                Response.Redirect("/loadtest/General/ErrorPage.aspx");
+            }
+
             DownLoadVuserSnapshot(snapshotFileLocation);
         }
 
