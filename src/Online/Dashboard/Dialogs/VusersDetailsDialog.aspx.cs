@@ -65,15 +65,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
             // requests.
             int.TryParse(Request["runID"], out _runId);
 
-            // _isLimitedProject is only set on the first request. It is not kept across postbacks,
-            // so on postback it is false and the log button's enabled state comes from the
-            // selection alone.
+            // _isLimitedProject is not kept across postbacks, so it is read on every request.
+            _isLimitedProject = LimitedProjectsUtility.IsLimitedProject();
+
             if (!Page.IsPostBack)
             {
                 // The URL filters are applied only on first load, so a filter the user changes
                 // later is not overwritten by the query string.
                 InitGridFilterValues();
-                _isLimitedProject = LimitedProjectsUtility.IsLimitedProject();
             }
 
             // The handler is attached on every request because event subscriptions are not kept
@@ -620,7 +619,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
             }
             // SetColumnFilter only applies a URL group filter if it is a key in this stored list,
             // so the combobox data source has to run before a refresh can accept one.
-            Session[SessionGroupsNames] = groupsNames.Values;
+            Session[SessionGroupsNames] = groupsNames;
             return groupsNames.Values;
         }
 
@@ -642,7 +641,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                     statusNames.Add(colHeader, colHeader);
                 }
             }
-            Session[SessionStatussNames] = statusNames.Values;
+            Session[SessionStatussNames] = statusNames;
             return statusNames.Values;
         }
 
@@ -678,7 +677,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                     }
                 }
             }
-            Session[SessionLGsNames] = lgsNames.Values;
+            Session[SessionLGsNames] = lgsNames;
             return lgsNames.Values;
         }
 
