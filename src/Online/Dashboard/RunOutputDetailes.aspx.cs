@@ -367,7 +367,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 
                 if (loadedMessages.Count < (startIndex + pageSize))
                 {
-                    count = loadedMessages.Count - startIndex;
+                    startIndex = loadedMessages.Count > startIndex ? startIndex : 0;
+
+                    count = Math.Min(pageSize, loadedMessages.Count - startIndex);
                 }
             }
 
