@@ -2,6 +2,7 @@ using IXVEVO.PC.Online.PresentationModel.Model;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Web;
 
 namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 {
@@ -13,8 +14,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
         public int VirtualItemCount = 0;
 
         /// <summary>
-        /// Builds the JSON by hand; header strings are written without escaping, so a quote or
-        /// backslash in a header produces invalid JSON.
+        /// Builds the JSON by hand; header strings are escaped as JSON string content.
         /// </summary>
         public string ToJSON()
         {
@@ -27,7 +27,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
                     sb.Append(",");
                 }
                 sb.Append("\"");
-                sb.Append(ColumnHeaders[i]);
+                sb.Append(HttpUtility.JavaScriptStringEncode(ColumnHeaders[i]));
                 sb.Append("\"");
             }
 
