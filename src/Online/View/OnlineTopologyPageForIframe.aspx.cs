@@ -8,9 +8,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.View
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Script key is fixed, so it is registered once per page; it must come before
+            // Script is added at the top of the page header; it must come before
             // mxClient.js loads, which reads mxBasePath.
-            ScriptManager.RegisterStartupScript(this.Page, typeof(object), "mxBasePathInitialization", "mxBasePath = '/loadtest/Lib/mxgraph';", true);
+            this.Page.Header.Controls.AddAt(0, new LiteralControl("<script type=\"text/javascript\">mxBasePath = '/loadtest/Lib/mxgraph';</script>"));
 
             // Each key is unique; re-registering the same key is skipped, and scripts are added in
             // this order, so libraries come before the scripts that depend on them.
