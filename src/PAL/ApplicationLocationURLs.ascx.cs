@@ -94,8 +94,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                 }
                 else
                 {
-                    // On a standalone page the configuration is used without a null check.
-                    findResult = this.DataSetPresenter.GetDatasetConfiguration(_dataSetID).Network.Urls;
+                    // On a standalone page the stored configuration is used when there is one.
+                    var configuration = this.DataSetPresenter.GetDatasetConfiguration(_dataSetID);
+                    if (configuration != null)
+                    {
+                        findResult = configuration.Network.Urls;
+                    }
                 }
             }            
 
