@@ -141,9 +141,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
 
                     int dataSetId;
 
-                    // Unlike DataSetDetails, this has no fallback to the session data set, so
-                    // without a query id it asks for data set 0.
+                    // As in DataSetDetails, without a query id the data set selected in session
+                    // is used.
                     int.TryParse(QueryDataSetID, out dataSetId);
+                    if (dataSetId == 0)
+                    {
+                        dataSetId = TypedSession.iPCPresenter.GetPALDataSetPresenter().SelectedDataSetId;
+                    }
 
                     List<string> failedContentItems;
                     List<string> contentItems = IPCPresenter.GetPALDataSetPresenter().GetDataSetContentItems(dataSetId, out failedContentItems);

@@ -186,6 +186,9 @@ namespace UserSite.Tests
 			var actions = Regex.Match(Text(page), "Transactions Transactions(.*?) Actions Actions").Groups[1].Value;
 			Assert.Contains("POST /login http://shop.example/login?submit 900", actions);
 			Assert.DoesNotContain("GET /catalog", actions);
+			// Opened without an id, the page shows the data set chosen in the tree, its content too.
+			Json(browser, "Services/DashboardService.asmx/SetPALDataSetReport", "{\"id\":6971}");
+			Assert.Contains("production-week1.zip Configuration (Real-user configuration data)", Text(browser.Get("PAL/DataSetOverview.aspx")));
 		}
 
 		[Fact]
