@@ -477,10 +477,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                     string activeTabIDStr = activeTab.ID.ToString();
                     foreach (WebPartZone zone in WebPartManager1.Zones)
                     {
-                        // Zones belong to a tab when their ID starts with the tab ID as text, so
-                        // with tab IDs 1 and 12, zones of tab 12 also match tab 1. A zone ID
-                        // shorter than the tab ID makes Substring throw.
-                        if (zone.ID.Substring(0, activeTabIDStr.Length) == activeTabIDStr)
+                        // Zones belong to a tab when their ID starts with the tab ID followed by
+                        // an underscore.
+                        if (zone.ID.StartsWith(activeTabIDStr + "_", StringComparison.Ordinal))
                         {
                             tabZones.Add(zone);
                         }
