@@ -254,6 +254,7 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			const string dialog = "PAL/Dialogs/CreateApplication.aspx";
 			var page = browser.Get(dialog);
+			Assert.Contains("6991 Web shop", Text(browser.PostBack(page, Content + "toolbar", "3")));
 			page = browser.Click(page, Content + "btnSave", Fields("txtName", "Kiosk", "txtDesc", "In-store kiosks"));
 			Assert.Contains("Kiosk", Text(page));
 			var duplicate = browser.Click(page, Content + "btnSave", Fields("txtName", "Kiosk", "txtDesc", ""));

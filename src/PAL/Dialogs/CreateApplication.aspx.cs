@@ -102,7 +102,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
                 case "Delete":
                     if (!Presenter.GetPALReportPresenter().Permissions.IsAllowDelete) return;
                     // Cell 2 of the selected row holds the id. With no row selected,
-                    // SelectedItems[0] throws.
+                    // nothing is deleted.
+                    if (GridViewControl.SelectedItems.Count == 0) return;
                     int selectedRowId = int.Parse(GridViewControl.SelectedItems[0].Cells[2].Text);
 
                     // A false result means the application is still assigned; the error is shown
