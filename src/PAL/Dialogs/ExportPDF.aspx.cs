@@ -132,7 +132,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
             // ADD TAB ROWS *** 
             foreach (Tab tab in TabsByOrder)
             {
-                cbSelection = AddListRow(tab.ID.ToString(), tab.Name);
+                cbSelection = AddListRow(tab.ID.ToString(), HttpUtility.HtmlEncode(tab.Name));
                 cbSelection.CheckedChanged += cbSelectTab_CheckedChanged;
                 cbSelection.Attributes["TabID"] = tab.ID.ToString();
 
@@ -162,7 +162,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
                         cbSelection.AutoPostBack = true;
                         cbSelection.Attributes["webPartID"] = webPart.ID;
                         cbSelection.CheckedChanged += cbSelectWebPart_CheckedChanged;
-                        cbSelection.Text = "<span></span>" + webPart.Name;
+                        cbSelection.Text = "<span></span>" + HttpUtility.HtmlEncode(webPart.Name);
                         tc.Controls.Add(cbSelection);
                         tr.Cells.Add(tc);
 
