@@ -499,7 +499,10 @@ namespace UserSite.Tests
 			page = browser.PostBack(browser.Get("PAL/Dialogs/QuickMeasurementsMapping.aspx?selectedNode=1"), Content + "LTGruping$RadListBoxAllMeasurements", "Transfer", Fields(Content + "LTGruping$RadListBoxAllMeasurements", "1,2"));
 			page = browser.Click(page, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"));
 			Assert.Contains("The group was created.", Text(page));
-			Assert.Contains("Give the group a name that no other group has.", Text(browser.Click(page, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"))));
+			// The chosen group is saved again under its own name; a new group may not take that name.
+			Assert.Contains("The group was saved.", Text(browser.Click(page, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"))));
+			var other = browser.PostBack(browser.PostBack(page, Content + "LTGruping$toolbar", "0"), Content + "LTGruping$RadListBoxAllMeasurements", "Transfer", Fields(Content + "LTGruping$RadListBoxAllMeasurements", "0"));
+			Assert.Contains("Give the group a name that no other group has.", Text(browser.Click(other, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"))));
 			page = browser.PostBack(page, Content + "LTGruping$toolbar", "1", Fields(Content + "LTGruping$groupingList$selected", Row(page, "groupingList", "Sign in and out")));
 			Assert.Contains("The group Sign in and out was deleted.", Text(page));
 		}

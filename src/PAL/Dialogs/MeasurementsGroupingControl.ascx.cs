@@ -130,7 +130,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 					    var deletedName = SelectedGroup.Name;
 						ReportsPresenter.DeleteGroup(SelectedGroup);
 						UpdateControl();
-						lblMessages.Text = string.Format(MSG_INFO_FORMAT, Translate("Msg_DeletedSuccessfully", deletedName));
+						lblMessages.Text = string.Format(MSG_INFO_FORMAT, Translate("Msg_DeletedSuccessfully", HttpUtility.HtmlEncode(deletedName)));
 					}
 					break;
 			}
@@ -190,7 +190,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 				return;
 			}
 
-			if (string.IsNullOrEmpty(name) || ReportsPresenter.ReportProperties.Groups.ContainsKey(Tuple.Create(name, GroupingType)))
+			if (string.IsNullOrEmpty(name) || (ReportsPresenter.ReportProperties.Groups.ContainsKey(Tuple.Create(name, GroupingType)) && !Tuple.Create(name, GroupingType).Equals(SelectedGroupTuple)))
 			{
 				lblMessages.Text = string.Format(MSG_WARN_FORMAT, Translate("Msg_GroupNameExistsOrEmpty"));
 				return;
@@ -254,9 +254,19 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 		{
 		    var groupedItems = GetGroupedTrafficDataList();
 		    var notAvailable = groupedItems.Concat(GetGroupedLeftBoxList()).Distinct().ToDictionary(a => a,a => a);
+			Regex regex = null;
+			try
+			{
+				regex = new Regex(filter, RegexOptions.IgnoreCase);
+			}
+			catch (ArgumentException)
+			{
+			}
+			if (regex == null)
+				yield break;
 			foreach (var measurement in Traffic.Keys)
 			{
-                if (Regex.IsMatch(measurement.ToLower(), filter.ToLower()) & !notAvailable.ContainsKey(measurement))
+                if (regex.IsMatch(measurement) & !notAvailable.ContainsKey(measurement))
                     yield return String.Format("{0} ({1})", measurement, String.Join(", ", Traffic[measurement]));
 			}
 		}
