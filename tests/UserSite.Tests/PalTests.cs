@@ -530,6 +530,11 @@ namespace UserSite.Tests
 			Assert.Contains("The mapping was duplicated.", Text(page));
 			page = browser.PostBack(page, monitors + "toolbar", "2");
 			Assert.Contains("The mapping was deleted.", Text(page));
+			// With the first of two mappings deleted, the other one is the chosen one.
+			page = browser.PostBack(page, monitors + "toolbar", "1");
+			page = browser.PostBack(page, "", "", Fields(monitors + "hidRowSelect", Regex.Match(page.Html, "<td>(\\d+)</td><td>CPU</td>").Groups[1].Value));
+			page = browser.PostBack(page, monitors + "toolbar", "2");
+			Assert.Contains("The mapping was duplicated.", Text(browser.PostBack(page, monitors + "toolbar", "1")));
 		}
 
 		[Fact]

@@ -186,8 +186,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
         private void DeleteSelectedMapping()
         {
             ReportsPresenter.DeleteMeasurementMappings(PALMapName);
-            SelectDefaultItemInGrid();
             GridViewRebind();
+            SelectDefaultItemInGrid();
+            mappingDetails.DataSource = MappingDetails_GetListDataSource();
+            mappingDetails.Rebind();
             DisplayMessage(Translate("MappingRemoved"), Color.Black);
         }
 
@@ -411,7 +413,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
                     string monitoredHostMapping = ddlMonitoredHostsMapping.SelectedValue;
                     foreach (MeasurementMapping cm in ReportsPresenter.ReportProperties.MeasurementMappings.Values)
                     {
-                        if (cm.Name.Equals(monitoredHostMapping))
+                        if (cm.Name.Equals(monitoredHostMapping) && cm.MappingItems.ContainsKey(reportItem.ID))
                         {
                             string mappingHostState = cm.MappingItems[reportItem.ID].MappingItemName;
                             if (reportItem.MonitorsData.MonitorsDataPerMachine.ContainsKey(mappingHostState))
