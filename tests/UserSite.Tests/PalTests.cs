@@ -551,6 +551,11 @@ namespace UserSite.Tests
 			var saved = browser.Get("PAL/Dialogs/SetThreshold.aspx").Html;
 			Assert.Contains("value=\"30\"", Regex.Match(saved, "<input[^>]*Minor_0[^>]*>").Value);
 			Assert.Contains("value=\"40\"", Regex.Match(saved, "<input[^>]*Major_0[^>]*>").Value);
+			// A colour picked and then cancelled is not kept.
+			page = browser.PostBack(browser.Get("PAL/Dialogs/SetThreshold.aspx"), Content + "Minor_color", "", Fields("Minor_color", "#00FF00"));
+			Assert.Contains("background-color:#00FF00;", page.Html);
+			browser.Click(page, Content + "btnCancel");
+			Assert.DoesNotContain("#00FF00", browser.Get("PAL/Dialogs/SetThreshold.aspx").Html);
 		}
 
 		[Fact]

@@ -18,6 +18,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
         /// </summary>
         private const string VIEW_STATE_THRESHOLD_SETTINGS = "ThresholdsSettings";
 
+        // ViewState keys holding the regression colours as they were on first load.
+        private const string VIEW_STATE_MINOR_COLOR = "MinorRegressionColor";
+        private const string VIEW_STATE_MAJOR_COLOR = "MajorRegressionColor";
+
         private static readonly IXVEVO.LT.Logger.ILTLogger _logger = IXVEVO.LT.Logger.LTLogger.GetLogger(typeof(SetThreshold));
 
         #region Events Handlers
@@ -32,6 +36,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
                 // Written only on the first request: later postbacks would otherwise overwrite the
                 // snapshot with already-edited values and Cancel could not undo them.
                 ViewState[VIEW_STATE_THRESHOLD_SETTINGS] = ReportObject.ThresholdsSettings;
+                ViewState[VIEW_STATE_MINOR_COLOR] = ReportObject.MinorRegressionColor;
+                ViewState[VIEW_STATE_MAJOR_COLOR] = ReportObject.MajorRegressionColor;
             }
 
             // The header and rows are dynamic controls, so they are rebuilt on every request,
@@ -408,6 +414,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
         {
             // Revert changes
             ReportObject.ThresholdsSettings = ViewState[VIEW_STATE_THRESHOLD_SETTINGS] as Dictionary<string, ThresholdSettings>;
+            ReportObject.MinorRegressionColor = ViewState[VIEW_STATE_MINOR_COLOR] as string;
+            ReportObject.MajorRegressionColor = ViewState[VIEW_STATE_MAJOR_COLOR] as string;
 
             ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), Guid.NewGuid().ToString(), "closeWin();", true);
         }
