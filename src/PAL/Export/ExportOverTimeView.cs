@@ -199,7 +199,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
 
         /// <summary>
         /// Builds the legend with the same loop and skip rules as AddAllSeriesToChart, so rows line
-        /// up one for one with drawn series. Unlike there, a null item is not skipped here.
+        /// up one for one with drawn series. As there, a null item is skipped here.
         /// </summary>
         protected void AddViewLegend()
         {
@@ -220,7 +220,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
 
                 foreach (ReportItemAdapter item in Presenter.GetDataSetsPresenter().ReportData)
                 {
-                    if (item.TrafficData == null)
+                    if (item == null || item.TrafficData == null)
                     {
                         continue;
                     }
