@@ -154,7 +154,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
                     string.Format("{0}[{1}][{2}]", item.ID, item.StartTime.ToShortDateString(), IXVEVO.PC.Web.UI.UserSite.Trend.Messages.baseTitle) :
                     string.Format("{0}[{1}]", item.ID, item.StartTime.ToShortDateString());
 
-                New.Text.IText cell = GetCell(row, groupMsrValueTypesCount).AddText(); cell.Style = normalStyle;
+                New.Text.IText cell = GetCell(row, 1).AddText(); cell.Style = normalStyle;
                 cell.Alignment.Horizontal = Infragistics.Documents.Report.Alignment.Center; cell.AddContent(timeTitle);
             }
         }
@@ -222,8 +222,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
         }
 
         /// <summary>
-        /// A null value adds no cell at all, so later cells in the row shift left under the wrong
-        /// header. The width argument is unused; every value cell has width 1.
+        /// A null value adds an empty cell, so later cells in the row stay under their header.
+        /// The width argument is unused; every value cell has width 1.
         /// </summary>
         protected void AddCellToInnerTable(MeasurementValue value, bool isBase, int groupMsrValueTypesCount, New.Table.ITableRow row)
         {
@@ -250,6 +250,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
                     cell.Background = new Infragistics.Documents.Report.Background(new Infragistics.Documents.Graphics.Color(value.ThresholdColor));
                 }
                 text.AddContent(cellText);
+            }
+            else
+            {
+                GetCell(row, 1);
             }
         }
         #endregion
