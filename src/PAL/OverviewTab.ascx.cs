@@ -645,12 +645,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                     lblError.Visible = true;
                     txtRepublish.Visible = true;
                     lblStateInfo.Text = Translate("PublishError");
-                    lblError.Text = reportItem.ErrorDescription;
-                    // Descriptions that hold a placeholder get the item ID filled in; a single "{"
-                    // without a valid placeholder makes Format throw.
+                    lblError.Text = Server.HtmlEncode(reportItem.ErrorDescription);
+                    // Descriptions that hold a placeholder get the item ID filled in; a "{"
+                    // without a valid placeholder leaves the text as it is.
                     if (reportItem.ErrorDescription.Contains("{"))
                     {
-                        lblError.Text = String.Format(reportItem.ErrorDescription, reportItem.ID);
+                        try
+                        {
+                            lblError.Text = Server.HtmlEncode(String.Format(reportItem.ErrorDescription, reportItem.ID));
+                        }
+                        catch (FormatException)
+                        {
+                        }
                     }
                 }
                 else if (reportItem.IsRunningTest)
