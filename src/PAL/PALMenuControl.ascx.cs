@@ -64,7 +64,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
         {
             // Only table views host PALTableViewUserControl; for any other hosted control the
             // click does nothing.
-            var control = ((BaseWebPart)MyPAL.ActiveWebPart).HostedControl as PALTableViewUserControl;
+            var activeWP = MyPAL.ActiveWebPart;
+            var control = activeWP != null ? ((BaseWebPart)activeWP).HostedControl as PALTableViewUserControl : null;
             if (control != null)
             {
                 control.ExportToCSV();

@@ -437,6 +437,7 @@ namespace UserSite.Tests
 			ReportWithTab(browser, id, "Menu");
 			var page = AddViews(browser, id, 3, 4);
 			var views = Views(page);
+			Assert.Contains("Transactions", Views(ClickImage(browser, page, Content + "PALMenuControl$imgExportCSV", "HidActiveWebPartID", "")).Keys);
 			var csv = ClickImage(browser, page, Content + "PALMenuControl$imgExportCSV", "HidActiveWebPartID", views["Transactions"]);
 			Assert.Contains("\"browse\",\"2400\"", Encoding.UTF8.GetString(csv.Body));
 			page = browser.Click(page, Content + "EditViewInfoControl$btnOK", Fields("HidActiveWebPartID", views["Transactions"], "EditViewInfoControl$txtViewName", "Traffic table"));
