@@ -304,9 +304,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
             if (!IsGlobal)   //. take selection from active tab
             {
                 mappings = ActiveWebPart.SelectedMappings;
-                // The web part's SelectAll value is written into the local object only, but
-                // selectAll was already read above, so it does not affect the rows built here.
+                // The web part's SelectAll value is written into the local object and read again
+                // into selectAll, so it decides the rows built here.
                 measurmentsSelection.SelectAll = ActiveWebPart.SelectAll;
+                selectAll = measurmentsSelection.SelectAll;
                 transactions = ActiveWebPart.SelectedTransactions;
             }
             foreach (var item in report.AllMappings(mappingType))
@@ -432,7 +433,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                     int id;
                     // The id comes from the attribute set at data bind time, not from the cell
                     // text. That cell text may carry the appended "base" label.
-                    if (int.TryParse(numeric.Attributes["reportItemId"], out id))
+                    if (int.TryParse(numeric.Attributes["reportItemId"], out id) && numeric.Value.HasValue)
                     {
                         // The box shows a percentage and the report stores a fraction, so 25 is
                         // saved as 0.25. reportItemsGrid_ItemDataBound multiplies by 100 on

@@ -470,6 +470,7 @@ namespace UserSite.Tests
 			Assert.DoesNotContain("browse", table);
 			// The grid's page-size box posts its size through the page's button.
 			dialog = browser.Get("PAL/SelectMeasurements.aspx?wId=" + view + "&mode=3");
+			Assert.Equal(new[] { Row(dialog, "Msrs", "login") }, Regex.Matches(dialog.Html, "Msrs\\$selected\" value=\"(\\d+)\" checked").Cast<Match>().Select(m => m.Groups[1].Value));
 			var button = Regex.Match(dialog.Html, "name=\"hidSize\"[^>]*getElementById\\('([^']*)'\\)").Groups[1].Value;
 			dialog = browser.Click(dialog, Regex.Match(dialog.Html, "name=\"([^\"]*)\"[^>]*id=\"" + button + "\"").Groups[1].Value, Fields("hidSize", "1"));
 			Assert.Contains("Page 1 of 3, items 1 to 1 of 3 Page size:", Text(dialog));
@@ -477,6 +478,9 @@ namespace UserSite.Tests
 			var filter = browser.Get("PAL/SelectMeasurements.aspx?Global=1");
 			var box = Regex.Match(filter.Html, "name=\"([^\"]*filterValue)\"").Groups[1].Value;
 			browser.Click(filter, Content + "btnApply", Fields(box, "50"));
+			Assert.Contains(" 50% ", Overview(browser, id));
+			// A cleared box leaves the item's filter as it was.
+			Assert.Contains("BrowserWindow.Refresh()", browser.Click(browser.Get("PAL/SelectMeasurements.aspx?Global=1"), Content + "btnApply", Fields(box, "")).Html);
 			Assert.Contains(" 50% ", Overview(browser, id));
 		}
 
