@@ -260,6 +260,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
           // If the selected item is a data set rather than a folder, its parent folder is the one
           // searched.
           int selectedId = newModel.IsNode ? newModel.ParentID : newModel.Id;
+          // The folder chosen in the tree is the one the data set is stored in.
+          int chosenFolderId;
+          if (PALTree.SelectedNode() != null && int.TryParse(PALTree.SelectedNode().Value, out chosenFolderId))
+          {
+              selectedId = chosenFolderId;
+          }
 
             return Presenter.GetPALDataSetPresenter().Get().Any(item => item.ParentID == selectedId && 
                 item.Name.ToLower() == nodeName.ToLower().Trim());
