@@ -315,8 +315,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                             splitLabel = ReportDataProperties.MeasurementMappings[itemName].MappingItems[adapter.ID].MappingItemName;
                         }
 
-                        //no data found for this item name in this set
-                        if (adapter.TrafficData.GetTimeBasedData(splitLabel).Length == 0)
+                        //not enough data for a line for this item name in this set
+                        if (adapter.TrafficData.GetTimeBasedData(splitLabel).Length < 2)
                         {
                             continue;
                         }
@@ -397,7 +397,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
 
                         int nameWidth = 200;
                         tc3.Width = nameWidth;
-                        tc3.Text = itemName;
+                        tc3.Text = System.Web.HttpUtility.HtmlEncode(itemName);
                         tc3.ToolTip = itemName;
                         tr.Attributes["onclick"] = string.Format("SetActiveWebPartID('{1}');onLegendSelectLine('{0}','{1}',{2});", CurrentWebPart.ID, ID, rowIndex);
                         tr.Cells.Add(tc3);
