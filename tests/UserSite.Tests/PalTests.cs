@@ -315,6 +315,11 @@ namespace UserSite.Tests
 			var closed = browser.Click(dialog, Content + "btnOK", Fields(Content + "list$selected", Row(dialog, "list", "2"), Content + "comboSelectInterval", "10"));
 			Assert.Contains("refreshUIAfterAddingItem", closed.Html);
 			Assert.Matches("Production \\(Prod\\) \\d+ \\[base\\] Production week 1 .* Testing \\(LT\\) 2 Run 2", Overview(browser, id));
+			// Opened from the test designer, the report shows its design tab while it follows the run.
+			const string view = "{\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":false,\"reportID\":";
+			Json(browser, "PCWeb/Default.aspx/ViewPALReport", view + id + ",\"isFromDLT\":true}");
+			Assert.Contains("Design load test", Tabs(browser.Get(Report + id)));
+			Json(browser, "PCWeb/Default.aspx/ViewPALReport", view + id + ",\"isFromDLT\":false}");
 
 			const string grid = Content + "Overview$list";
 			const string toolbar = Content + "Overview$propertiesToolBar";

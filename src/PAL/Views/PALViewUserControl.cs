@@ -181,9 +181,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            // Skipped for DLT unless a running test is selected, since the state below reads
-            // CurrentWebPart, which can be null there.
-            if (!this.IsFromDLT || !string.IsNullOrEmpty(this.Presenter.SelectedRunningTestID))
+            // Skipped when there is no web part, and for DLT unless a running test is selected,
+            // since the state below reads CurrentWebPart.
+            if (this.CurrentWebPart != null && (!this.IsFromDLT || !string.IsNullOrEmpty(this.Presenter.SelectedRunningTestID)))
             {
                 this.RegisterWebPartJSState();
             }
