@@ -198,8 +198,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
 
             if (e.Item is GridHeaderItem)
             {
-                foreach (var type in this.View.SelectedMeasurementsTypes)
+                foreach (var type in this.CurrentWebPartElement.MeasurmentTypes)
                 {
+                    var groupDef = this.CurrentWebPartElement.GetMeasurementGroup(type);
+                    if (!this.View.SelectedMeasurementsTypes.Contains(groupDef.GroupType))
+                    {
+                        continue;
+                    }
+
                     var dataTable = new Table
                     {
                         Width = Unit.Percentage(100),
@@ -209,16 +215,21 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                         BorderColor = System.Drawing.Color.Black
                     };
 
-                    var colspanMeasurments = this.CurrentWebPartElement.GetMeasurementAgregates(type);
+                    var colspanMeasurments = this.CurrentWebPartElement.GetMeasurementAgregates(groupDef.GroupType);
                     var cells = this.GetUpperHeadersCells(colspanMeasurments);
 
                     AddTR(dataTable, cells);
                     cells = this.GetHeaderCells(colspanMeasurments.Count);
                     AddTR(dataTable, cells);
                     
-                    // Each selected type fills the next header cell; this assumes as many cells as
-                    // selected types, so the extra Agg columns receive no header table here.
+                    // Each selected type fills the next header cell in column order; the extra Agg
+                    // columns receive no header table here but are skipped to keep alignment.
                     e.Item.Cells[++index].Controls.Add(dataTable);
+
+                    if (groupDef.AggregationMode)
+                    {
+                        ++index;
+                    }
                 }
             }
             else if (e.Item is GridDataItem)
@@ -231,7 +242,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 if (this.IsReportContainsTests())
                 {
                     var scrpGroups = this.View.GetScriptsForTransaction(transValue);
-                    e.Item.Cells[index].Text = scrpGroups.Item2;
+                    e.Item.Cells[index].Text = HttpContext.Current.Server.HtmlEncode(scrpGroups.Item2);
                     e.Item.Cells[index].ToolTip = scrpGroups.Item2;
                 }
 
