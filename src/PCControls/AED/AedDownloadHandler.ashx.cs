@@ -48,7 +48,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCControls.AED
                 }
 
                 context.Response.ContentType = "application/xml";
-                context.Response.Cache.SetCacheability(HttpCacheability.Public);
+                context.Response.Cache.SetCacheability(HttpCacheability.Private);
                 context.Response.BufferOutput = false;
                 // The file name comes from the query string and is inserted into the header as
                 // given.
