@@ -21,7 +21,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
         private const string PARENT_TYPE = "test";
         private int entityId;
 
-        private static List<IAttachment> attachmentsOnDisplay = new List<IAttachment>();
+        private List<IAttachment> attachmentsOnDisplay = new List<IAttachment>();
 
         private Dictionary<string, BlacklistReason> blockedFiles;
 
@@ -310,6 +310,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
             var faultyAttachments = new Dictionary<string, string>();
 
             var service = BLRegistry.Resolve<IAttachmentBL>();
+            attachmentsOnDisplay = service.GetAttachments(EntityId, PARENT_TYPE).ToList();
 
             foreach (var attachmentId in attachmentIds)
             {
