@@ -441,11 +441,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 // to the first zone instead of an exception being thrown.
                 itemAdded = AddWebPart(pcItem, true);
             }
-            // Runs even when the item type is not in PCWebItems, where itemAdded is still null and
-            // this line throws a NullReferenceException.
-            itemAdded.Hidden = true;
-            itemAdded.AlwaysHidden = true;
-            itemAdded.OnRefreshHandler = Presenter.GetRefreshMethod(itemAdded.ItemType);
+            // Runs only when the item type is in PCWebItems and a part was added; otherwise null
+            // is returned.
+            if (itemAdded != null)
+            {
+                itemAdded.Hidden = true;
+                itemAdded.AlwaysHidden = true;
+                itemAdded.OnRefreshHandler = Presenter.GetRefreshMethod(itemAdded.ItemType);
+            }
             return itemAdded;
         }
 
