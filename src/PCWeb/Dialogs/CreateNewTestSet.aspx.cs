@@ -116,8 +116,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
                 return;
             }
 
-            // With parent 0 no test set is created, yet the dialog still closes below without an
-            // error message.
+            // With parent 0 no test set is created; an error message is shown and the dialog
+            // stays open.
             if (TestSetParentId != 0)
             {
                 try
@@ -137,6 +137,16 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
                         "</div>", Translate(ERR_CREATE_NEW_TEST_SET), ConstImages.ERROR_MESSAGE);
                     return;
                 }
+            }
+            else
+            {
+                lblCreateMessages.Text = string.Format("<div style='display:inline-flex;'>" +
+                    "<div style='display: inline-block;'>" +
+                        "<img style='vertical-align: middle; margin-right: 10px; padding-bottom: 4px;' src='{1}'/>" +
+                    "</div>" +
+                    "<div style='display: inline-block;' class='fieldValidator'>{0}</div>" +
+                    "</div>", Translate(ERR_CREATE_NEW_TEST_SET), ConstImages.ERROR_MESSAGE);
+                return;
             }
             // The short delay lets the postback response finish rendering before the RadWindow
             // closes itself.
