@@ -226,7 +226,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
         protected void gridTestInstances_NeedDataSource(object source, GridNeedDataSourceEventArgs e)
         {
             List<ITestInstance> dataSource = new List<ITestInstance>();
-            foreach (var testInstance in TestInstances)
+            foreach (var testInstance in TestInstances ?? new Dictionary<int, ITestInstance>())
             {
                 // The full path is split on backslashes; the last segment is the test set name.
                 // For example "Root\Sprint\Set A" gives name "Set A" and display path "Root \
