@@ -41,7 +41,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
         private const string WINDOWS = "Windows";
 
         /// <summary>
-        /// Set only after provisioning succeeds; RoleBack uses a non-null value to decide whether
+        /// Set as soon as the container is requested; RoleBack uses a non-null value to decide whether
         /// the container must be removed.
         /// </summary>
         private ActualHost _dockerController { get; set; }
@@ -191,6 +191,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             catch (PCRemoteException exRemote)
             {
                 _logger.Error(exRemote.Message);
+                throw;
             }
             catch (Exception ex)
             {
@@ -229,6 +230,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
                 DockerProvider.CreateMachines(1, DockerContImageName,
                     WINDOWS, DynamicHostProvisionConsts.Purpose.Controller, LoadTestObject.LT.DynamicContMemoryLimit.HasValue ? LoadTestObject.LT.DynamicContMemoryLimit + "Gi" : null,
                     LoadTestObject.LT.DynamicContCpuLimit.HasValue ? LoadTestObject.LT.DynamicContCpuLimit.ToString() : null, false, null);
+                _dockerController = dockerController;
 
                 // wait for controller to be created
                 int iteration = 0;
