@@ -56,13 +56,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
      
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Page_Load reads CandidateReservations without a null check, unlike
-            // GetListDataSource, so a missing session entry throws here.
-            hostsNum = CandidateReservations.TestDemandHostsNumber;
-            vusersNum = CandidateReservations.TestDemandVusers;
+            // Like GetListDataSource, Page_Load skips the totals when the session entry is missing.
+            if (CandidateReservations != null)
+            {
+                hostsNum = CandidateReservations.TestDemandHostsNumber;
+                vusersNum = CandidateReservations.TestDemandVusers;
 
-            lblTotalHostsNumber.Text = CandidateReservations.TestDemandHostsNumber.ToString();
-            lblTotalVusers.Text = CandidateReservations.TestDemandVusers.ToString();
+                lblTotalHostsNumber.Text = CandidateReservations.TestDemandHostsNumber.ToString();
+                lblTotalVusers.Text = CandidateReservations.TestDemandVusers.ToString();
+            }
             
             PageHeaderManager.RegisterJavascriptInclude(this, "DialogGeneral.js", this.ResolveUrl("~/PCWeb/Dialogs/DialogGeneral.js"));
         }
