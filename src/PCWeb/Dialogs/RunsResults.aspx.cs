@@ -99,8 +99,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
         {
             get
             {
-                if (GridViewControl.SelectedItems.Count > 0)
-                    return Convert.ToInt32(((TableRow)GridViewControl.SelectedItems[0]).Cells[RESULT_ID_CELL_INDEX].Text);
+                int id;
+                if (GridViewControl.SelectedItems.Count > 0 && int.TryParse(((TableRow)GridViewControl.SelectedItems[0]).Cells[RESULT_ID_CELL_INDEX].Text, out id))
+                    return id;
                 else
                     return -1;
             }
@@ -111,7 +112,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             // The button is enabled only for a positive stored id, so both -1 and a zero id
             // disable it.
             var enabled = Presenter.SelectedResultId > 0;
-            DownloadToolBar.CommandArgument = ResultID + "";
+            DownloadToolBar.CommandArgument = Presenter.SelectedResultId + "";
             DownloadToolBar.Enabled = enabled;
         }
 
