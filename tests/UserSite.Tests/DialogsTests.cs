@@ -133,6 +133,18 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void ReservedTimeslotOfMoreThanADayOffersItsWholeRemainingTime()
+		{
+			var browser = _site.NewBrowser();
+			var run = browser.Click(browser.Get(Dialogs + "StartRun.aspx?loadTestId=6202&id=6102"), Content + "btnRun", Fields(Content + "rntHours", "30", Content + "rntMins", "0"));
+			var reservation = Regex.Match(run.Html, @"ReservationID=(\d+)").Groups[1].Value;
+			var reserved = browser.PostBack(browser.Get(Dialogs + "StartRun.aspx?loadTestId=6202&id=6102"), Content + "timeSlotMode$tabStrip", "1");
+			var row = Regex.Match(reserved.Html, @"RowClick:(\d+)&#39;\)"" /></td><td>" + reservation + "</td>").Groups[1].Value;
+			var selected = browser.PostBack(reserved, Content + "listIReservations", "RowClick:" + row);
+			Assert.Contains("value=\"29\" name=\"" + Content + "rntHours\"", selected.Html);
+		}
+
+		[Fact]
 		public void RunOverTheProjectsLimitsIsRefusedWithItsReasonAndAnInvalidTestCannotRun()
 		{
 			var browser = _site.NewBrowser();

@@ -1180,7 +1180,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
             {
                 int postRunActionValue = reservation.PostRunAction.HasValue ? (int)reservation.PostRunAction.Value : 1;
 
-                if (postRunActionValue <= 2 && postRunActionValue >= 0)
+                if (postRunActionValue < ddlPostRunAction.Items.Count && postRunActionValue >= 0)
                 {
                     ddlPostRunAction.SelectedIndex = postRunActionValue;
                 }
@@ -1213,7 +1213,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
                 btnRun.Enabled = false;
             }
 
-            int hours = Convert.ToInt32(endDuration.Hours);
+            int hours = (int)endDuration.TotalHours;
             int minutes = Convert.ToInt32(endDuration.Minutes);
             rntHours.Value = hours;
             rntMins.Value = minutes;
