@@ -277,6 +277,18 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void TimeslotRecurrenceChosenInTheDialogIsKept()
+		{
+			var browser = _site.NewBrowser();
+			var page = browser.Get(Dialogs + "Timeslots/RecurrenceDetails.aspx");
+			var ok = browser.Click(page, Content + "btnOK", Fields(Content + "radioListRecurrencePeriodicity", "2", Content + "recurrenceOccurrencies", "3"));
+			Assert.Contains("onCloseModelDialog(false);", ok.Html);
+			var reopened = browser.Get(Dialogs + "Timeslots/RecurrenceDetails.aspx");
+			Assert.Contains("value=\"2\" checked=\"checked\"", reopened.Html);
+			Assert.Contains("value=\"3\" name=\"" + Content + "recurrenceOccurrencies\"", reopened.Html);
+		}
+
+		[Fact]
 		public void UrlAttachmentIsAddedToTheTestAndAnAttachmentDownloaded()
 		{
 			var browser = _site.NewBrowser();

@@ -73,6 +73,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs.Timeslots
             // periodicity or occurrence count in the query string.
             bool refreshCalendar = !string.IsNullOrEmpty(this.Periodicity) || !string.IsNullOrEmpty(this.Occurrencies);
             var lastSelectedRecurrenceParam = new TimeslotRecurrence(radioListRecurrencePeriodicity.SelectedValue, recurrenceOccurrencies.Value.ToString());
+            if (TimeslotRecurrenceParam == null)
+            {
+                Session["TimeslotRecurrenceParam"] = lastSelectedRecurrenceParam;
+            }
             TimeslotRecurrenceParam.Periodicity = lastSelectedRecurrenceParam.Periodicity;
             // With no recurrence the count is forced to 1 whatever the box holds.
             TimeslotRecurrenceParam.Occurrencies = lastSelectedRecurrenceParam.Periodicity == TimeslotRecurrencePeriodicity.NoRecurrence ? 1 : lastSelectedRecurrenceParam.Occurrencies;
