@@ -555,6 +555,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             IsFilterChanged = true;
             IsCustomDateChanged = true;
             CustomDateKey = key;
+            //raise event to inform users that they need to update their lists
+            FilterChanged();
         }
 
 
@@ -879,7 +881,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 
                 if (CurrentWebPart.FilterMode == FilterMode.NonEditable)
                 {
-                    strValue = String.Format("<img style='float:left; margin-top:3px' src='{0}'/> <span id='relatedTestName'>{1}</span>", GetContextIcon(CurrentPCWebItem.Context), GetFilterDescription(CurrentPCWebItem.Context));
+                    strValue = String.Format("<img style='float:left; margin-top:3px' src='{0}'/> <span id='relatedTestName'>{1}</span>", GetContextIcon(CurrentPCWebItem.Context), HttpUtility.HtmlEncode(GetFilterDescription(CurrentPCWebItem.Context)));
                 }
 
                 label.Text = String.Format(FILTER_FORMAT, strValue);
