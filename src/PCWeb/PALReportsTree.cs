@@ -253,9 +253,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             // Rebinds only the visible view so it drops the deleted item.
             if (ShowAsTreeView)
             {
-                // TreeData is not reset here, so the tree rebinds from the cached dictionary.
-                TreeViewControl.DataSource = TreeData.Values;
-                TreeViewControl.DataBind();
+                // TreeData is reset and the tree is rebuilt, including icons, attributes and handlers.
+                RefreshPALReportsTree();
             }
             else
             {
