@@ -29,8 +29,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         }
 
         /// <summary>
-        /// Rows are rebuilt on each request and placed under the user or system panel according to
-        /// IsUserTemplate.
+        /// Rows are rebuilt on each request and placed under the user, classic or system panel
+        /// according to IsUserTemplate and the template id.
         /// </summary>
         private void InitPerspectiveList()
         {
@@ -77,6 +77,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 if (t.IsUserTemplate)
                 {
                     UserPerspectivesList.Rows.Add(row);
+                }
+                else if (t.ID > 100 && t.ID < 1000)
+                {
+                    ClassicViewList.Rows.Add(row);
                 }
                 else
                 {
