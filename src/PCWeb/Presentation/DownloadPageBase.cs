@@ -39,8 +39,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
                 Response.AddHeader("content-disposition", "attachment; filename=\"" + ToHexString(archiveName) + "\"");
                 Response.AddHeader("content-Length", fileInfo.Length.ToString());
                 Response.WriteFile(fileInfo.FullName);
-                // CompleteRequest stops the rest of the page from rendering into the download
-                // without throwing the abort that Response.End raises.
+                // SuppressContent keeps the rest of the page from rendering into the download and
+                // CompleteRequest ends it without throwing the abort that Response.End raises.
+                Response.SuppressContent = true;
                 this.Context.ApplicationInstance.CompleteRequest();
             }
             else
