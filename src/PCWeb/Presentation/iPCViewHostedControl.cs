@@ -31,8 +31,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Presentation
                     CurrentWebPart.GetSelectedColumnsJSON(OptionsJSONMaper, ExludeList),
                     CurrentWebPart.GetAvailableColumnsJSON(OptionsJSONMaper, ExludeList),
                     menuId,
-                    CurrentWebPart.FiltersToString,
-                    currentContainer
+                    System.Web.HttpUtility.JavaScriptStringEncode(CurrentWebPart.FiltersToString),
+                    System.Web.HttpUtility.JavaScriptStringEncode(currentContainer)
                 );
                // A new GUID key means each call adds its own block instead of being skipped as a
                // duplicate.

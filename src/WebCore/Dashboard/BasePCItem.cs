@@ -157,7 +157,7 @@ namespace IXVEVO.PC.Web.Presentation.Layout
 		/// <summary>The filters as "key=value" pairs joined by ';'.</summary>
 		public string FiltersToString
 		{
-			get { return string.Join(";", Filters.Select(f => f.Key + "=" + f.Value)).Replace("'", "\\'"); }
+			get { return string.Join(";", Filters.Select(f => f.Key + "=" + f.Value)); }
 		}
 
 		protected override void OnInit(EventArgs e)
