@@ -257,10 +257,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 {
                     IGroupTrace parentDiscussion;
                     // If the parent is not in last week's discussions, parentDiscussion stays null
-                    // and the next line throws.
+                    // and no topic is appended.
                     Presenter.GetLastWeekDiscussions().TryGetValue(((int)iTM.ParentID), out parentDiscussion);
 
-                    retVal = retVal + " (" + parentDiscussion.Topic + ")";
+                    if (parentDiscussion != null)
+                    {
+                        retVal = retVal + " (" + parentDiscussion.Topic + ")";
+                    }
                 }
 
                 return retVal;
