@@ -82,7 +82,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 Node node = Presenter.GetTestPlanPresenter().GetSelectedNode();
                 // Only performance-test nodes carry a numeric test id; other node types leave
                 // SelectedTest_Id unchanged.
-                if (node.Type == "PERFORMANCE-TEST")
+                if (node != null && node.Type == "PERFORMANCE-TEST")
                 {
                     string nodeId = node.Id;
                     Presenter.GetTestSetPresenter().SelectedTest_Id = int.Parse(nodeId);
