@@ -128,9 +128,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 RadTreeNodeData radNode = new RadTreeNodeData();
                 radNode.Text = childNode.Name;
                 radNode.Value = childNode.ID.ToString();
-                // Children are expanded on the client, so only this level goes through the web
-                // service.
-                radNode.ExpandMode = TreeNodeExpandMode.ClientSide;
+                // A folder's children are loaded on demand through the web service when it is
+                // expanded; a leaf has nothing to expand.
+                radNode.ExpandMode = childNode.GetNodeCategory() == NodeCategory.Folder ? TreeNodeExpandMode.WebService : TreeNodeExpandMode.ClientSide;
 
                 string fileName;
                 // Component types missing from imageSet keep the tree's default image.
