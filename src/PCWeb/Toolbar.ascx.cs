@@ -121,13 +121,19 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         
         private void UpdateMainToolBar()
         {
-            this.toolbar2.Visible = this.FilterPerspectiveToolbar.Visible = CurrentTemplate.IsTestLabTemplate;
+            this.toolbar2.Visible = this.FilterPerspectiveToolbar.Visible = null != CurrentTemplate && CurrentTemplate.IsTestLabTemplate;
 
             SetImage(toolbar2.Items[2], "~/Images/SVG/default/default_test-set-performance.svg");
 
             
-            if (CurrentTemplate.IsTestLabTemplate)
+            if (null != CurrentTemplate && CurrentTemplate.IsTestLabTemplate)
             {
+              // A perspective that was missing at OnInit falls back to the test lab later in the
+              // request, so the test set tree is added here.
+              if (null == SelectTestSetTree)
+              {
+                InitSelectTestSetTree();
+              }
               ScriptManager.RegisterClientScriptBlock(this.Page, typeof(object), Guid.NewGuid().ToString(), "var TestSetCombTreeViewClientId = '" + SelectTestSetTree.TreeView.ClientID + "';", true);
               ScriptManager.RegisterClientScriptBlock(this.Page, typeof(object), Guid.NewGuid().ToString(), "var TestSetCombTreeRootNodeClientId = '" + SelectTestSetTree.RootId + "';", true);
 

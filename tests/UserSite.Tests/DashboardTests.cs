@@ -204,6 +204,8 @@ namespace UserSite.Tests
 			var deleted = browser.PostBack(again, "", "", Fields(delete + ".x", "1", delete + ".y", "1"));
 			Assert.Contains("UpdatePerspective(1);", deleted.Html);
 			Assert.DoesNotContain("Views kept", browser.Get("PCWeb/Default.aspx?hidPerspective=1&h=800&w=1280").Html);
+			// The deleted perspective's address falls back to the test lab.
+			Assert.Contains("isInTestLab = true;", browser.Get("PCWeb/Default.aspx?hidPerspective=" + id + "&h=800&w=1280").Html);
 		}
 	
 		[Fact]
