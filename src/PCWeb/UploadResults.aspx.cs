@@ -53,6 +53,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                     catch (Exception ex)
                     {
                         _logger.Error("Encountered an issue while uploading the result file.", ex);
+                        Response.StatusCode = 500;
                     }
                 }
             }
