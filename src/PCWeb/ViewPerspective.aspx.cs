@@ -48,7 +48,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                 {
                     if (!string.IsNullOrEmpty(trendReportId))
                     {
-                        urlRedirect = string.Format("/Loadtest/pcx/tabs?type={0}&objectId={1}&params={2}", 1, trendReportId, System.Web.HttpUtility.UrlEncode(string.Format("{{\"id\":{0}, \"name\":{1}}}", trendReportId, string.Format("Trend Report ({0})", trendReportId))));
+                        urlRedirect = string.Format("/Loadtest/pcx/tabs?type={0}&objectId={1}&params={2}", 1, trendReportId, System.Web.HttpUtility.UrlEncode(string.Format("{{\"id\":{0}, \"name\":\"{1}\"}}", trendReportId, string.Format("Trend Report ({0})", trendReportId))));
                     }
                     else if (!string.IsNullOrEmpty(palReportId))
                     {
@@ -111,6 +111,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             loginColl.Add("UriPrefix", UriPrefix);
             loginColl.Add("ServerName", almUrl);
             loginColl.Add("LastUserName", AppContext.Current.UserName);
+            if ((domain != null && domain.IndexOfAny(new[] { '&', '=' }) >= 0) || (project != null && project.IndexOfAny(new[] { '&', '=' }) >= 0))
+            {
+                throw new ArgumentException();
+            }
             loginColl.Add("LastDomain", domain);
             loginColl.Add("Domain", domain);
             loginColl.Add("LastProject", project);

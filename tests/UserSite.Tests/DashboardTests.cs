@@ -313,6 +313,8 @@ namespace UserSite.Tests
 			Assert.Equal("abc", browser.Cookie("QCSession"));
 			browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=other&PId=5&fromQC=Y", false);
 			Assert.Equal("other", browser.Cookie("QCSession"));
+			var report = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=other&PId=4&TrendReportId=7", false);
+			Assert.Equal("/Loadtest/pcx/tabs?type=1&objectId=7&params=" + System.Web.HttpUtility.UrlEncode("{\"id\":7, \"name\":\"Trend Report (7)\"}"), report.Location);
 		}
 	
 		private static Page Call(Browser browser, string path, string json)
