@@ -164,14 +164,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
             get
             {
                 // The settings object is cached per request in the field and per session in
-                // Session[SessionKey]. A value stored under the key with another type reads back
-                // as null through "as".
+                // Session[SessionKey]. A value stored under the key with another type is replaced
+                // by fresh settings.
                 if (_rtsGeneralSettings == null)
                 {
-                    if (Session[SessionKey] == null)
+                    _rtsGeneralSettings = Session[SessionKey] as RTSGeneralSettings;
+                    if (_rtsGeneralSettings == null)
                         Session[SessionKey] = _rtsGeneralSettings = new RTSGeneralSettings(TypedSession.ExternalSessionID);
-                    else
-                        _rtsGeneralSettings = Session[SessionKey] as RTSGeneralSettings;
                 }
                 return _rtsGeneralSettings;
             }
