@@ -10,7 +10,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 {
     public partial class ControllerOptionsTabDataInfo : System.Web.UI.UserControl
     {
-        private const string SessionKey = "SessionKey";
+        private const string SessionKey = "RTS.Options.ControlerOptions";
         private ControlerOptions _controlerOptions;
         private BaseRTSControl _selectedTab = null;
 

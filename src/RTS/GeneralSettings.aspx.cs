@@ -14,8 +14,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 	    private static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(GeneralSettings));
 
 	    /// <summary>
-	    /// The three pages and the tab control all use this one session key, so the settings object
-	    /// lives in a single shared slot per user session.
+	    /// This page and its tab control use this one session key, so the settings object lives in a
+	    /// single slot per user session.
 	    /// </summary>
 	    private const string SessionKey = "SessionKey";
         private RTSGeneralSettings _rtsGeneralSettings;
@@ -35,7 +35,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
             if (!IsPostBack)
             {
                 // Clearing the slot on first load makes the RTSGeneralSettings getter build fresh
-                // settings, dropping any object an earlier page left under the shared key.
+                // settings, dropping any object an earlier visit left under the key.
                 Session[SessionKey] = null;
                 InitNavigationTree();
             }

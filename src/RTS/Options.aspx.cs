@@ -9,7 +9,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 {
     public partial class Options : PageBase
     {
-        private const string SessionKey = "SessionKey";
+        private const string SessionKey = "RTS.Options.ControlerOptions";
         private ControlerOptions _controlerOptions;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -30,7 +30,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 
             if (!IsPostBack)
             {
-                // Clears whatever object another page stored under the shared "SessionKey" slot,
+                // Clears the object stored under this page's session slot,
                 // so ControlerOptions is rebuilt for this page.
                 Session[SessionKey] = null;
                 InitNavigationTree();

@@ -81,6 +81,11 @@ namespace UserSite.Tests
 			var defaults = browser.Click(saved, "ctl00$PageContent$btnDefaults");
 			browser.Click(defaults, "ctl00$PageContent$btnSave");
 			Assert.Equal("180", Value(_site.NewBrowser().Get("RTS/Options.aspx"), "InitTimeout"));
+
+			// the general settings opened meanwhile in the same session leave the options page working
+			page = browser.Get("RTS/Options.aspx");
+			browser.Get("RTS/GeneralSettings.aspx");
+			Assert.Equal("The controller options were saved.", browser.Click(page, "ctl00$PageContent$btnSave").Text("lblNotes"));
 		}
 
 		[Fact]
