@@ -23,6 +23,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
         private const string SessionKey = "SessionKey";
         private const string NODE_KEY = "nodeUniqueKey";
         private static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(RTSettings));
+        private string GroupSessionKey
+        {
+            get { return string.Format("{0}_{1}_{2}_{3}_{4}", SessionKey, Request["testID"], Request["runID"], Request["scriptId"], Request["groupName"]); }
+        }
         private IDesignGroupPresenter _presenter;
         protected IDesignGroupPresenter DesignGroupPresenter
         {
@@ -59,9 +63,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 
             if (!IsPostBack)
             {
-                // Clears the shared slot so the RunTimeSettings getter builds a new object from
+                // Clears this group's slot so the RunTimeSettings getter builds a new object from
                 // the group's stored data.
-                Session[SessionKey] = null;
+                Session[GroupSessionKey] = null;
                 InitNavigationTree();
                 // Nodes[0] throws when the tree is empty instead of yielding null. The null checks
                 // do not guard against an empty tree.
@@ -133,24 +137,24 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
             {
                 if (_runTimeSettings == null)
                 {
-                    if (Session[SessionKey] == null)
+                    if (Session[GroupSessionKey] == null)
                     {
                         // Existing group data seeds the editor. Otherwise the script's own
                         // settings are loaded and written back to the group, so a later Close
                         // still leaves the group filled.
                         if (GroupRunTimeSettings != null || GroupRunLogic != null)
                         {
-                            Session[SessionKey] = _runTimeSettings = new RunTimeSettings(TypedSession.ExternalSessionID, Group.Script.ID, GroupRunTimeSettings, GroupRunLogic);
+                            Session[GroupSessionKey] = _runTimeSettings = new RunTimeSettings(TypedSession.ExternalSessionID, Group.Script.ID, GroupRunTimeSettings, GroupRunLogic);
                         }
                         else
                         {
-                            Session[SessionKey] = _runTimeSettings = new RunTimeSettings(TypedSession.ExternalSessionID, Group.Script.ID);
+                            Session[GroupSessionKey] = _runTimeSettings = new RunTimeSettings(TypedSession.ExternalSessionID, Group.Script.ID);
                             GroupRunTimeSettings = RunTimeSettings.GetRunTimeSettingsData();
                             GroupRunLogic = RunTimeSettings.GetSavedRunLogicData();
                         }    
                     }
                     else
-                        _runTimeSettings = Session[SessionKey] as RunTimeSettings;
+                        _runTimeSettings = Session[GroupSessionKey] as RunTimeSettings;
                 }
                 return _runTimeSettings;
             }
@@ -239,7 +243,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
             // the window.
             GroupRunTimeSettings = RunTimeSettings.RTSData;
             GroupRunLogic = RunTimeSettings.RunLogicData;
-            Session.Remove(SessionKey);
+            Session.Remove(GroupSessionKey);
             string script = "clearHandlerApplyChange(); ShowLoading(); setChangeWasMade();";
             script += "if (opener && opener.parent && opener.parent.document.getElementById('actions').contentWindow) {opener.parent.document.getElementById('actions').contentWindow.setChangeWasMade();} this.close();";
             ScriptManager.RegisterClientScriptBlock(this, GetType(), Guid.NewGuid().ToString(), script, true);
@@ -248,7 +252,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 		#endregion
         protected void btnClose_Click(object sender, EventArgs e)
         {
-            Session.Remove(SessionKey);
+            Session.Remove(GroupSessionKey);
             ScriptManager.RegisterClientScriptBlock(this, GetType(), Guid.NewGuid().ToString(), "this.close();", true);
         }
 

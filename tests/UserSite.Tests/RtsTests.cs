@@ -33,6 +33,12 @@ namespace UserSite.Tests
 			var saved = browser.Click(page, "ctl00$PageContent$btnSave", new Dictionary<string, string> { { "hidJson", "{\"Log\":{\"LogOptions\":\"LogExtended\"}}" } });
 			Assert.Contains("this.close();", saved.Html);
 			Assert.Contains("\"LogOptions\":\"LogExtended\"", _site.NewBrowser().Get(url).Html);
+
+			// another group's window opened meanwhile in the same session does not give this group its settings
+			page = browser.Get(url);
+			browser.Get("RTS/RTSettings.aspx?testID=201&groupName=login_users&scriptId=101");
+			Assert.Contains("this.close();", browser.Click(page, "ctl00$PageContent$btnSave").Html);
+			Assert.Contains("\"LogOptions\":\"LogExtended\"", _site.NewBrowser().Get(url).Html);
 		}
 
 		[Fact]
