@@ -128,7 +128,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
         {
             StringBuilder o = new StringBuilder();
             o.Append("{");
-            o.AppendFormat("name: \"{0}\"", _screenName);
+            o.AppendFormat("name: \"{0}\"", HttpUtility.JavaScriptStringEncode(_screenName));
             o.AppendFormat(",helpId: \"{0}\"", _helpId);
             o.Append(",reports:[");
             XmlElement[] reportDefs = XmlUtils.SelectElements(_screenConfig, "reports/report[@name]", false);
