@@ -243,9 +243,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.ReportingEx
             if (!IsRunningFromLabProject)
             {
                 IProject project = BLRegistry.Resolve<IProjectBL>().GetCurrent();
-                // Add appends rather than replaces, so a "projects" value from the request filter
-                // ends up in the same key alongside the current project id.
-                _filterData.Add("projects", project.ID.ToString());
+                // The indexer replaces any "projects" value from the request filter with the
+                // current project id.
+                _filterData["projects"] = project.ID.ToString();
             }
         }
         private string Domain
