@@ -186,6 +186,10 @@ namespace UserSite.Tests
 			var back = browser.PostBack(browser.PostBack(usage, Cloud + "btnBackToHost", "", AllAccounts), Cloud + "btnBackToOperations", "", AllAccounts);
 			Assert.Equal("Operations", back.Text("reportTypeLabel"));
 			Assert.Contains("<td>702</td>", back.Html);
+			// The hosts that an operation terminated are listed again on the way back from a host's usage.
+			var terminated = browser.PostBack(operations, Cloud + "reportOperationsGrid$ctl00$r2$btnHost", "", AllAccounts);
+			var usageBack = browser.PostBack(browser.PostBack(terminated, Cloud + "reportGridHosts$ctl00$r1$btncolumnUsage", "", AllAccounts), Cloud + "btnBackToHost", "", AllAccounts);
+			Assert.Contains("<td>cloud-lg-2</td>", usageBack.Html);
 			var terminatedBy = browser.PostBack(hosts, Cloud + "reportGridHosts$ctl00$r1$btnTerminateOperation", "", AllAccounts);
 			Assert.Contains("<td>702</td>", terminatedBy.Html);
 			Assert.DoesNotContain("<td>701</td>", terminatedBy.Html);

@@ -65,9 +65,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Reports.Cloud.CloudOperations
             // CreateRestFilter reads these attributes: a grid with a date field is queried by
             // filter, and a grid without one (the usage grid) is queried by host id.
             reportGridHosts.Attributes["dateFieldName"] = "start-time";
-            // Reset on every load because showLinkedHosts_Click may switch it to the termination
-            // id field during the previous postback.
-            reportGridHosts.Attributes["operationIdFieldName"] = "cao-prov-id";
+            // Restored on every load from the field chosen by showLinkedHosts_Click, which may
+            // have switched it to the termination id field; the provision id field is the default.
+            reportGridHosts.Attributes["operationIdFieldName"] = (string)ViewState["operationIdFieldName"] ?? "cao-prov-id";
 
             reportOperationsGrid.Attributes["dateFieldName"] = "date";
             reportOperationsGrid.Attributes["operationIdFieldName"] = "id";
@@ -249,6 +249,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Reports.Cloud.CloudOperations
                 reportGridHosts.Attributes["operationIdFieldName"] = "cao-prov-id";
             else
                 reportGridHosts.Attributes["operationIdFieldName"] = "cao-deprov-id";
+            ViewState["operationIdFieldName"] = reportGridHosts.Attributes["operationIdFieldName"];
 
             ShowHost();
             reportToSee.Visible = false;
