@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI.WebControls;
 using System.Drawing;
 using IXVEVO.LT.Logger;
@@ -75,7 +76,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Resources
             }
 
             InitTaskIDFromRequest();
-            this.lblSubHeader.Text = Translate("communicationSettings", new[] { _mLGInfoDB.Name, _mLGInfoDB.MIListener });
+            this.lblSubHeader.Text = Translate("communicationSettings", new[] { HttpUtility.HtmlEncode(_mLGInfoDB.Name), HttpUtility.HtmlEncode(_mLGInfoDB.MIListener) });
             return true;
         }
 
@@ -247,8 +248,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Resources
         protected void ConnectionTimeoutCustomValidator_ServerValidate(object source, ServerValidateEventArgs args)
         {
              
-            int connectionTimeout = int.Parse(txtConnectionTimeout.Text);
-            args.IsValid = true;
+            int connectionTimeout;
+            args.IsValid = int.TryParse(txtConnectionTimeout.Text, out connectionTimeout);
             if (connectionTimeout < 1)
             {
                 args.IsValid = false;
