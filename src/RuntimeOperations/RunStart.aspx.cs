@@ -45,7 +45,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RuntimeOperations
         private bool _reservationDataRetrieved;
         private bool _initRunFailed;
 
-        static string _cntrlMachineName;
+        private string _cntrlMachineName;
 
         private IXVEVO.PC.LT.Model.StepProperties[] CurrentSteps { get; set; }
         #endregion
