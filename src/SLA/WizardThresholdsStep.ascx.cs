@@ -99,7 +99,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
                     LTSLA.SLAPercentileDefinition slaPercentileDefinition = Wizard.GetDesignLoadTest.SLA.NewSLADefinition as LTSLA.SLAPercentileDefinition;
                     // The percentile grid gets a data source but is not bound here; the RadGrid
                     // binds it itself when it needs data.
-                    txtPercentile.Text = slaPercentileDefinition.GetPercentile().ToString();
+                    if (Request.Form[txtPercentile.UniqueID] == null)
+                    {
+                        txtPercentile.Text = slaPercentileDefinition.GetPercentile().ToString();
+                    }
 
                     lblThresholdInfo.Text = Translate("lblThresholdInfoResource1.Text");
                     listPercentile.Columns.FindByUniqueName("Threshold").HeaderText = Translate("Percentile", slaPercentileDefinition.GetPercentile());
@@ -122,7 +125,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
                     LTSLA.SLASimpleLoadDefinition simpleLoadDefinition = Wizard.GetDesignLoadTest.SLA.NewSLADefinition as LTSLA.SLASimpleLoadDefinition;
                     if (simpleLoadDefinition.GetCriteriaMeasurement() == LTSLA.LoadCriteria.User)
                     {                                                
-                        txtThreshold.Text = simpleLoadDefinition.MeasurementValue.ToString();
+                        if (Request.Form[txtThreshold.UniqueID] == null)
+                        {
+                            txtThreshold.Text = simpleLoadDefinition.MeasurementValue.ToString();
+                        }
                         SimpleThresholdRow.Visible = true;
                     }
                     else
@@ -140,7 +146,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
                     // row.
                     lblThresholdInfo.Text = string.Format(Translate("lblThresholdInfoResource4.Text"), LTSLA.SLAHelper.GetDescription(Wizard.GetDesignLoadTest.SLA.NewSLADefinition.MeasurementType));
 
-                    txtThreshold.Text = Wizard.GetDesignLoadTest.SLA.NewSLADefinition.MeasurementValue.ToString();
+                    if (Request.Form[txtThreshold.UniqueID] == null)
+                    {
+                        txtThreshold.Text = Wizard.GetDesignLoadTest.SLA.NewSLADefinition.MeasurementValue.ToString();
+                    }
 
                     SimpleThresholdRow.Visible = true;
                     break;

@@ -112,6 +112,15 @@ namespace UserSite.Tests
 
 			page = PastIntroduction(browser, browser.Click(page, Wizard + "FinishNavigationTemplateContainerID$FinishButton"));
 			Assert.Matches("Measurement3\"[^>]*disabled=\"disabled\"", page.Html);
+
+			// a simple measurement's threshold is kept when the wizard goes back a step and on again
+			var other = _site.NewBrowser();
+			var simple = PastIntroduction(other, other.Get("SLA/SLAWizard.aspx?testID=201"));
+			simple = other.PostBack(simple, Wizard + "WizardMeasurementStep$Measurement6", "", new Dictionary<string, string> { { Wizard + "WizardMeasurementStep$Measurement", "Measurement6" } });
+			simple = other.Click(other.Click(simple, Wizard + "StepNavigationTemplateContainerID$StepNextButton"), Wizard + "StepNavigationTemplateContainerID$StepNextButton");
+			simple = other.Click(simple, Wizard + "FinishNavigationTemplateContainerID$FinishPreviousButton", new Dictionary<string, string> { { Wizard + "WizardThresholdsStep$txtThreshold", "9" } });
+			simple = other.Click(simple, Wizard + "StepNavigationTemplateContainerID$StepNextButton");
+			Assert.Equal("9", Browser.FormFields(simple.Html)[Wizard + "WizardThresholdsStep$txtThreshold"]);
 		}
 
 		[Fact]
