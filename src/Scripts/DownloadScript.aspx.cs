@@ -100,6 +100,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
                 scriptFile = zipFile.FirstOrDefault(i => i.FileName.EndsWith(".jmx"));
             }
 
+            if (scriptFile == null)
+            {
+                return;
+            }
+
             // Everything up to and including the last '/' in the script path becomes the new root.
             // For "a/b/x.usr" the position is 4, so "a/b/x.usr" becomes "x.usr".
             int rootFolderPos = scriptFile.FileName.LastIndexOf("/") + 1;
