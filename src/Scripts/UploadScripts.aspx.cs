@@ -256,10 +256,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
                 Directory.Delete(tempFolderName, true);
             }
             Directory.CreateDirectory(tempFolderName);
-            // An existing zip of the same name in the session folder is reused and the newly
-            // posted file is not saved over it.
-            if (!File.Exists(filePath))
-                zipPostedFile.SaveAs(filePath);
+            // An existing zip of the same name in the session folder is replaced by the newly
+            // posted file.
+            if (File.Exists(filePath))
+                File.Delete(filePath);
+            zipPostedFile.SaveAs(filePath);
             var objZipHelper = new ZipHelper();
             objZipHelper.UnZipDirectory(filePath, tempFolderName);
 
@@ -333,10 +334,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
                 {
                     if (Translate("ListItemResource2.Value").Equals(radioButtonsOverwrite.Value)) return ScriptUploaderSettings.TestExistUploadOption.Overwrite;
                 }
-                else
+                else if (radioButtonsRename.Checked)
                 {
-                    // This branch runs whenever Overwrite is unchecked, so it tests the Rename
-                    // value even if Rename is not checked either.
+                    // This branch runs only when Rename is checked, and then tests its value.
                     if (Translate("ListItemResource1.Value").Equals(radioButtonsRename.Value)) return ScriptUploaderSettings.TestExistUploadOption.Rename;
                 }
                 return ScriptUploaderSettings.TestExistUploadOption.Skip;
