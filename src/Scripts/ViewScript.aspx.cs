@@ -130,7 +130,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
 				if (!IsPostBack)
 				{
 					//reset logic manager because users can incorrectly refresh page
-					Session["ScriptLogicManager"] = null;
+					Session[ScriptLogicManagerSessionKey] = null;
 
 					try
 					{
@@ -257,7 +257,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
 				if( dir != null )
 					foreach (string file in Directory.GetFiles(dir, "*.*", SearchOption.AllDirectories).Where(file => file.ToLower().EndsWith(JMETER_EXTENSION) || file.ToLower().EndsWith(".csv")).ToArray())
 					{
-						ScriptActions.Add(Path.GetFileName(file), Path.GetFileName(file));
+						ScriptActions[Path.GetFileName(file)] = Path.GetFileName(file);
 					}
 			}
 
@@ -558,13 +558,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.Scripts
 			{
 				if (_scriptLogicManager == null)
 				{
-					if (Session["ScriptLogicManager"] != null)
-						_scriptLogicManager = Session["ScriptLogicManager"] as ScriptLogicManager;
+					if (Session[ScriptLogicManagerSessionKey] != null)
+						_scriptLogicManager = Session[ScriptLogicManagerSessionKey] as ScriptLogicManager;
 					else
-						Session["ScriptLogicManager"] = _scriptLogicManager = new ScriptLogicManager(ScriptID, TypedSession.ExternalSessionID, Version, false, Script.Name);
+						Session[ScriptLogicManagerSessionKey] = _scriptLogicManager = new ScriptLogicManager(ScriptID, TypedSession.ExternalSessionID, Version, false, Script.Name);
 				}
 				return _scriptLogicManager;
 			}
+		}
+
+		private string ScriptLogicManagerSessionKey
+		{
+			get { return string.Format("ScriptLogicManager_{0}_{1}", ScriptID, Version); }
 		}
 
 		private bool isJMeterScript(string fileName)
