@@ -179,14 +179,13 @@ namespace Services
 				runsPresenter.SetSelectedRun(-1);
 			}
 
-			// Paging here always starts at row 0. GetRange throws if maximumRows is larger than
-			// the number of runs or negative.
+			// Paging here always starts at row 0, returning at most maximumRows runs.
 			List<IRun> runs = runsPresenter.GetAll().Sort(sortExpressions).ToList();
 
 			return new
 			{
 				TotalRowsCount = runs.Count(),
-				Rows = runs.Sort(sortExpressions).GetRange(0, maximumRows),
+				Rows = SortExpression.GetRange(runs, 0, maximumRows),
 			};
 		}
 
@@ -939,7 +938,7 @@ namespace Services
             // The run id is taken from the text after the first ':' in the description, e.g.
             // "Collate: 42" gives 42. A description without ':' or with non-numeric text gives 0.
             // A null description throws.
-            var taskInfo = description.Split(new[] {":"}).ToArray();
+            var taskInfo = description.Split(new[] {":"}, StringSplitOptions.None).ToArray();
 	        if (taskInfo.Length > 1)
 	            Int32.TryParse(taskInfo[1].Trim(), out runId);
 	        return runId;

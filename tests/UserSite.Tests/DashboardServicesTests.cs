@@ -93,6 +93,15 @@ namespace UserSite.Tests
 		}
 
 		[Fact]
+		public void ChangingTheSelectedTestListsTheRunsUpToAPage()
+		{
+			var runs = Call(_site.NewBrowser(), "DashboardService", "ChangeSelectedTest", "{\"selectedTestId\":201,\"maximumRows\":50,\"sortExpressions\":\"Id ASC\",\"context\":null,\"columnFilters\":null}");
+			Assert.Equal(HttpStatusCode.OK, runs.Status);
+			var total = int.Parse(Regex.Match(runs.Html, "\"TotalRowsCount\":(\\d+)").Groups[1].Value);
+			Assert.Equal(Math.Min(total, 50), Regex.Matches(runs.Html, "\"CleanName\":").Count);
+		}
+
+		[Fact]
 		public void SelectedRunIsRenamedListsItsResultsAndIsExportedForProductionAnalysis()
 		{
 			var browser = _site.NewBrowser();
