@@ -201,9 +201,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
                 HttpContext.Current.Response.Clear();
                 HttpContext.Current.Response.ClearContent();
                 HttpContext.Current.Response.ContentType = "text/csv";
-                // The header gets the full path, not just the file name, with each character
+                // The header gets just the file name, not the full path, with each character
                 // outside the allowed set percent-encoded.
-                HttpContext.Current.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + ToHexString(filePath + fileName) + "\";");
+                HttpContext.Current.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + ToHexString(Path.GetFileName(fileName)) + "\";");
                 HttpContext.Current.Response.TransmitFile(filePath + fileName);
 
                 HttpContext.Current.Response.Flush();
