@@ -216,6 +216,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
         {
             Group group = GetGroup(isRunTime, scriptId, groupName, testId, runId);
             group.RunTimeSettings = rtxJMX;
+            //if runtime save to design group
+            if (isRunTime)
+                DesignGroupPresenter(runId).SaveGroup(group);
         }
 
         [WebMethod(true)]
