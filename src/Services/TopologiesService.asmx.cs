@@ -72,7 +72,7 @@ namespace Services
                 }
                 else
                 {
-                    topPresenter.SetSelectedTopologyNode("toplogy-folder:1");
+                    topPresenter.SetSelectedTopologyNode("topology-folder:1");
                 }
 
                 topPresenter.OverrideUserSelectionTopology = true;
