@@ -102,7 +102,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Templates
         {
             // Pages that skip the postback check re-store the hash on each request instead of
             // comparing it.
-            if (!IsPostBack || ((PageBase)Page).IgnoreXSRFPostBackCheck)
+            if (!IsPostBack || (Page is PageBase && ((PageBase)Page).IgnoreXSRFPostBackCheck))
             {
                 // A non-postback POST must carry the XSRF header or the request is rejected.
                 if (Request.HttpMethod == "POST" &&
