@@ -47,6 +47,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         private List<AnalyzedRun> _selectedAnalyzedRuns;
         private IDictionary<string, AnalyzedRun> _cachedAnalyzedRuns;
+        private bool _addRunsFailed;
         
         private const string NOTE_TEXT = "Note";
         private const string TXT_All = "All";
@@ -386,7 +387,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         {
             List<AnalyzedRun> filteredResults;
             
-            if (SelectedTestID != "-1")
+            if (SelectedTestID != "-1" && SelectedTestID != string.Empty)
                 filteredResults = SelectedAnalyzedRuns.FindAll(r => r.ProjectName == SelectedProjectName && r.LoadTestID == int.Parse(SelectedTestID));
             else
                 filteredResults = SelectedAnalyzedRuns.FindAll(r => r.ProjectName == SelectedProjectName);
@@ -406,6 +407,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         protected void btnAdd_Click(object sender, EventArgs e)
         {
            AddRunsToReport();
+            if (_addRunsFailed)
+                return;
 
             ReportObject.UpdateLastModified(CurrentUserName);
 
@@ -449,6 +452,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             catch (Exception e)
             {
                 _logger.Error(e);
+                _addRunsFailed = true;
             }
             finally
             {
@@ -679,7 +683,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 {
                     if (CachedAnalyzedRuns.ContainsKey(runKey))
                     {
-                        _selectedAnalyzedRuns.Add(CachedAnalyzedRuns[runKey]);
+                        if (!_selectedAnalyzedRuns.Contains(CachedAnalyzedRuns[runKey]))
+                            _selectedAnalyzedRuns.Add(CachedAnalyzedRuns[runKey]);
                     }
                     else
                     {
