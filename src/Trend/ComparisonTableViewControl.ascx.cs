@@ -346,13 +346,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 		}
 
 		/// <summary>
-		/// get column name without chars after &nbsp
+		/// get column name without &nbsp and the chars after
 		/// </summary>
 		private string GetRunInfoFromColumnName(string columnName)
 		{
 			if (columnName.Contains("&nbsp;")) 
 			{
-				return columnName.Substring(0, columnName.IndexOf("&nbsp;") + 6);
+				return columnName.Substring(0, columnName.IndexOf("&nbsp;"));
 			}
 		    return columnName;
 		}
@@ -760,7 +760,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 }
                 System.Web.UI.ObjectStateFormatter objState = new System.Web.UI.ObjectStateFormatter();
                 var result = new Dictionary<string, string>();
-                var tempStr = UserSettings.GetAspectValue(Aspects.Runs, Tagkey);
+                var tempStr = IsEnabled ? UserSettings.GetAspectValue(Aspects.Runs, Tagkey) : null;
                 if (!string.IsNullOrEmpty(tempStr))
                 {
                     using (var stream = new System.IO.MemoryStream(tempStr.Split(';').Select(byte.Parse).ToArray()))
