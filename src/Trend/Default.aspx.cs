@@ -1055,8 +1055,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         #region Properties
         /// <summary>
-        /// These are the zones whose IDs begin with the active tab's ID. The list is empty on the
-        /// overview tab or when no tab matches.
+        /// These are the zones whose IDs begin with the active tab's ID and "_". The list is empty
+        /// on the overview tab or when no tab matches.
         /// </summary>
         IList<WebPartZone> ActiveTabZones
         {
@@ -1069,7 +1069,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                     string tID = t.ID.ToString();
                     foreach (WebPartZone zone in WebPartManager1.Zones)
                     {
-                        if (zone.ID.Substring(0, tID.Length) == tID)
+                        if (zone.ID.StartsWith(tID + "_"))
                         {
                             result.Add(zone);
                         }
