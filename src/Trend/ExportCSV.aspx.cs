@@ -163,9 +163,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             for (int i = 0; i < iColCount; i++)
             {
                 
-                // Cells are written without quoting or escaping. A comma or line break inside a
-                // value shifts or splits columns.
-                sb.Append(dt.Columns[i]);
+                // A value holding a comma, quote or line break is quoted, with inner quotes
+                // doubled.
+                sb.Append(EscapeCsv(dt.Columns[i].ColumnName));
                 if (i < iColCount - 1)
                 {
                     sb.Append(",");
@@ -181,7 +181,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                     // DBNull cells become empty fields, but their separators are kept so columns
                     // stay aligned.
                     if (!Convert.IsDBNull(dr[i]))
-                        sb.Append(dr[i]);
+                        sb.Append(EscapeCsv(Convert.ToString(dr[i])));
                     if (i < iColCount - 1)
                     {
                         sb.Append(",");
@@ -191,6 +191,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             }
 
             return sb.ToString();
+        }
+
+        private static string EscapeCsv(string value)
+        {
+            if (value == null)
+                return string.Empty;
+            if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0)
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            return value;
         }
     }
 }
