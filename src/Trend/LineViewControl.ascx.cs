@@ -661,6 +661,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             int currIndex = 1;
             foreach (var msr in WebPartObject.Definition.Measurements)
             {
+                // take only measurements that are in the published runs, as the legend does
+                if (!ReportObject.HasRunsDataForMeasurement(msr.Key))
+                {
+                    continue;
+                }
+
                 GroupDefinition group = WebPartObject.Definition[msr.MeasurementType];
 
                 // user may choose to display measurements together,  or separetly as well as the aggregated
@@ -1423,7 +1429,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 {
                     if (WebPartObject.IsFullScreen || WebPartObject.IsFullHeigth)
                     {
-                        Chart1.Height = Unit.Pixel(ViewHeight.Value - LEGEND_HEIGHT);
+                        Chart1.Height = Unit.Pixel(ViewHeight.Value - Convert.ToInt32(Math.Max(LEGEND_HEIGHT, ViewHeight.Value * 0.3)));
                     }
                     else
                     {
