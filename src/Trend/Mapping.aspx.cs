@@ -241,9 +241,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         private int GetSelectedMapping()
         {            
-            if (this.list.SelectedItems.Count > 0)
+            int selectedId;
+            if (this.list.SelectedItems.Count > 0 && int.TryParse(this.GridViewControl.SelectedItems[0].Cells[ID_CELL_INDEX].Text, out selectedId))
             {
-                return Convert.ToInt32(this.GridViewControl.SelectedItems[0].Cells[ID_CELL_INDEX].Text);
+                return selectedId;
             }
             return -1;
         }
@@ -297,6 +298,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         /// <param name="e"></param>
         protected void btnAdd_Click(object sender, EventArgs e)
         {
+            if (!IsAuthorizedEditReport)
+            {
+                return;
+            }
             string errorMsg = string.Empty;
             if (ValidateMappingName(this.txtMappingName.Text, ref errorMsg))
             {
@@ -325,6 +330,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         protected void btnSaveEdit_Click(object sender, EventArgs e)
         {
+            if (!IsAuthorizedEditReport)
+            {
+                return;
+            }
             string errorMsg = string.Empty;
             if (SelectedMapping.Name == this.txtName.Text.Trim() || ValidateMappingName(this.txtName.Text, ref errorMsg))
             {
@@ -710,6 +719,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
         private void DeleteReportMapping()
         {
+            if (!IsAuthorizedEditReport)
+            {
+                return;
+            }
             ReportsManager.DeleteReportMapping(ReportObject, SelectedMappingId);   
             ReportObject.UpdateLastModified(CurrentUserName);
             RefreshPanelGrid();
