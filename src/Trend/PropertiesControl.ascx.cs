@@ -499,12 +499,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                                 case TrendOverviewColumn.PROJECT_NAME:
                                     if (!string.IsNullOrEmpty(data.ProjectName) && data.ProjectName.Length > MAX_CHARS_IN_UI_STR)
                                     {
-                                        rowCell.Text = data.ProjectName.Substring(0, MAX_CHARS_IN_UI_STR - 3) + "...";
+                                        rowCell.Text = HttpUtility.HtmlEncode(data.ProjectName.Substring(0, MAX_CHARS_IN_UI_STR - 3)) + "...";
                                         rowCell.ToolTip = data.ProjectName;
                                     }
                                     else
                                     {
-                                        rowCell.Text = data.ProjectName;
+                                        rowCell.Text = HttpUtility.HtmlEncode(data.ProjectName);
                                     }
                                     break;
 
@@ -514,12 +514,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                                     {
                                         if (data.LoadTestName.Length > MAX_CHARS_IN_UI_STR)
                                         {
-                                            rowCell.Text = data.LoadTestName.Substring(0, MAX_CHARS_IN_UI_STR - 3) + "...";
+                                            rowCell.Text = HttpUtility.HtmlEncode(data.LoadTestName.Substring(0, MAX_CHARS_IN_UI_STR - 3)) + "...";
                                             rowCell.ToolTip = data.LoadTestName;
                                         }
                                         else
                                         {
-                                            rowCell.Text = data.LoadTestName;
+                                            rowCell.Text = HttpUtility.HtmlEncode(data.LoadTestName);
                                         }
                                     }
 
