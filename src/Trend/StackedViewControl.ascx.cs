@@ -419,6 +419,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             int i = LEGEND_BASE_INDEX;
             foreach (MeasurementDefinition msr in WebPartObject.Definition.Measurements)
             {
+                if (!ReportObject.HasRunsDataForMeasurement(msr.Key))
+                {
+                    continue;
+                }
                 GroupDefinition groupDef = WebPartObject.Definition[msr.MeasurementType];
                 if (groupDef.AggregationMode != AggregationDisplayMode.Hide && (groupDef.AggregationMode != AggregationDisplayMode.Show || msr.MeasurementName.Equals(string.Format("Aggregated_{0}", groupDef.GroupType))) && (groupDef.AggregationMode != AggregationDisplayMode.None || msr.MeasurementName.Equals(string.Format("Aggregated_{0}", groupDef.GroupType)) == false))
                 {
@@ -1094,7 +1098,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 
                 //set chart's height
                 if (WebPartObject.LegendEnabled && (WebPartObject.IsFullScreen || WebPartObject.IsFullHeigth))
-                    Chart1.Height = Unit.Pixel(this.ViewHeight.Value - LEGEND_HEIGHT);
+                    Chart1.Height = Unit.Pixel(this.ViewHeight.Value - Convert.ToInt32(Math.Max(LEGEND_HEIGHT, this.ViewHeight.Value * 0.3)));
                 else
                     Chart1.Height = Unit.Pixel(this.ViewHeight.Value);
 
