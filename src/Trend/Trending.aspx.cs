@@ -439,6 +439,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             catch (Exception exc)
             {
                 _logger.Error(exc);
+                NotifyUser("The report information could not be saved.");
             }
             finally
             {

@@ -129,10 +129,15 @@ namespace UserSite.Tests
 			Assert.Contains("Weekly trend Weekly runs", Text(page));
 			Assert.Contains("\"Name\":\"Weekly trend\"", Json(browser, "Services/DashboardService.asmx/GetFullDataTrendReport", "{\"startIndex\":0,\"maximumRows\":10,\"sortExpressions\":\"\"}"));
 
+			// Another user has the report open when it is deleted: their save is refused with a message.
+			var other = _site.NewBrowser();
+			var open = other.Get("Trend/Trending.aspx");
+			open = other.PostBack(open, "ctl00$PageContent$gridview", Row(open, 7001));
 			page = browser.PostBack(page, "ctl00$PageContent$gridview", Row(page, 7001));
 			page = browser.PostBack(page, "", "", Fields("ctl00$PageContent$imgDelete.x", "1", "ctl00$PageContent$imgDelete.y", "1"));
 			Assert.DoesNotContain("Weekly trend", Text(page));
 			Assert.Null(Row(page, 7001));
+			Assert.Contains("alert('The report information could not be saved.');", other.Click(open, "ctl00$PageContent$btnSaveChanges", Fields("txtName", "Monthly trend")).Html);
 		}
 
 		[Fact]
