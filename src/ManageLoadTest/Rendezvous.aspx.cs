@@ -564,7 +564,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         private bool IsLegalChange()
         {
-            if (ddlRendezvousType.Text.Contains("%") && Convert.ToInt32(txtNum.Text) > 100)
+            if (ddlRendezvousType.Text.Contains("%") && !string.IsNullOrEmpty(txtNum.Text) && Convert.ToInt32(txtNum.Text) > 100)
             {
                 if (_isLegalChange)
                 {
