@@ -31,7 +31,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.DiagnosticsControls
 
         private void Password_PreRender(object sender, EventArgs e)
         {
-            passwordTextBox.Attributes["value"] = passwordTextBox.Text;
+            passwordTextBox.Attributes.Remove("value");
         }
 
         private void Initialize()
@@ -111,7 +111,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.DiagnosticsControls
             server.IsUsingSecureShell = useSecureShellCheckBox.Checked;
             server.LogDirectory = logDirectoryTextBox.Text;
             server.Username = userNameTextBox.Text;
-            server.Password = passwordTextBox.Text;
+            if (_diagnosticsServerNum < 0 || passwordTextBox.Text.Length > 0)
+            {
+                server.Password = passwordTextBox.Text;
+            }
             server.PrivateKeyFile = privateKeyTextBox.Text;
             server.Domain = domainTextBox.Text;
 
