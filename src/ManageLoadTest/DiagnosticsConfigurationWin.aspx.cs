@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web;
 using IXVEVO.PC.BL.Diagnostics;
 using IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.DiagnosticsControls;
@@ -112,7 +113,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
         }
 
         protected void ServersRadGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e) {
-            RadGrid.DataSource = _diagnostic.Servers;
+            RadGrid.DataSource = _diagnostic != null ? _diagnostic.Servers : new List<MediatorServer>();
         }
 
        
@@ -130,7 +131,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
 
 
         protected void btnTestMediator_Click(object sender, EventArgs e) {
-            if (ddlMediatorList.SelectedItem != null) {
+            if (ddlMediatorList.SelectedItem != null && _diagnostic != null) {
                 string ip = (ddlMediatorList.SelectedItem.Text);
                 string diagnosticsName = DiagnosticsData.GetNameByTypeId(_diagnostic.TypeId);
                 if (LoadTestObject.Diagnostics.TestMediator(diagnosticsName, ip)) {
@@ -181,7 +182,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
 
         protected void btnOk_Click(object sender, EventArgs e) {
             ListItem mediator = ddlMediatorList.SelectedItem;
-            if (mediator != null) {
+            if (mediator != null && _diagnostic != null) {
                 _diagnostic.MediatorId = Convert.ToInt32(mediator.Value);
             }
             // The edits go to the live diagnostic in the load test, not to the session copy.
