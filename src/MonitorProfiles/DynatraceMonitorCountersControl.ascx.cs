@@ -96,9 +96,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         {
             _logger.Entry("BuildTreeView");
             radTreeView.Nodes.Clear();
-            // Throws KeyNotFoundException when CreateDictionaryFromXml was given null, because key
-            // 0 is then never set.
-            var availableMeasurementsTree = _dic[0];
+            // Key 0 is never set when CreateDictionaryFromXml was given null; the tree then stays
+            // empty.
+            _dic.TryGetValue(0, out XElement availableMeasurementsTree);
             if (availableMeasurementsTree != null)
             {
                 foreach (var parent in availableMeasurementsTree.Elements(MonitorProfileEditMonitor.XObject))
@@ -183,15 +183,17 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
 
         /// <summary>
         /// Order matters: dynamic leaves that hold saved counters are loaded before the tree is
-        /// built, and nodes must exist before they can be checked.
+        /// built, and nodes must exist before they can be checked. Without an available tree only
+        /// the empty tree is built.
         /// </summary>
         public override void LoadCountersData()
         {
             _logger.Entry("LoadCountersData");
             var availableMeasurementsTree = InitializeDataStructures();
-            PreloadCheckedCounters(availableMeasurementsTree);
+            if (availableMeasurementsTree != null)
+                PreloadCheckedCounters(availableMeasurementsTree);
             BuildTreeView(CountersRadTreeView);
-            if (string.Compare(Request["action"], "update", true) == 0)
+            if (availableMeasurementsTree != null && string.Compare(Request["action"], "update", true) == 0)
             {
                 CheckRootOfSelectedCounters();
             }
