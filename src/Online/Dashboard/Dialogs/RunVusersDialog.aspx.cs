@@ -343,8 +343,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                 {
                     try
                     {
-                        // A count of zero shows no notice. Exceptions are only logged, not shown
-                        // to the user.
+                        // A count of zero shows no notice. Exceptions are logged and shown to the
+                        // user as an error.
                         long vusersPassed = proxy.RunVusers(RunId, VuserState.Down, vuserOperations);
                         if (vusersPassed > 0)
                         {
@@ -362,6 +362,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                         logMessage.Append("\n");
                         logMessage.Append(e);
                         _logger.Error(logMessage.ToString());
+                        SetErrorMessage(e.Message);
                     }
                 }
             }
@@ -400,6 +401,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                         logMessage.Append("\n");
                         logMessage.Append(e);
                         _logger.Error(logMessage.ToString());
+                        SetErrorMessage(e.Message);
                     }
                 }
             }
@@ -459,7 +461,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                 {
                     try
                     {
-                        // Resets users in any state. Failures are only logged.
+                        // Resets users in any state. Failures are logged and shown as an error.
                         long vusersResetted = proxy.ResetVusers(RunId, VuserState.Any, vuserOperations);
                         if (vusersResetted > 0)
                         {
@@ -477,6 +479,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
                         logMessage.Append("\n");
                         logMessage.Append(e);
                         _logger.Error(logMessage.ToString());
+                        SetErrorMessage(e.Message);
                     }
                 }
             }
