@@ -673,24 +673,24 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                                     if ((!string.IsNullOrEmpty(data.ProjectName)) &&
                                         (data.ProjectName.Length > MAX_CHARS_IN_UI_STR))
                                     {
-                                        rowCell.Text = data.ProjectName.Substring(0, MAX_CHARS_IN_UI_STR - 3) + "...";
+                                        rowCell.Text = HttpUtility.HtmlEncode(data.ProjectName.Substring(0, MAX_CHARS_IN_UI_STR - 3)) + "...";
                                         rowCell.ToolTip = data.ProjectName;
                                     }
                                     else
                                     {
-                                        rowCell.Text = data.ProjectName;
+                                        rowCell.Text = HttpUtility.HtmlEncode(data.ProjectName);
                                     }
                                     break;
 
                                 case TrendOverviewColumn.LOAD_TEST_NAME:
                                     if (data.LoadTestName.Length > MAX_CHARS_IN_UI_STR )
                                     {
-                                        rowCell.Text = data.LoadTestName.Substring(0, MAX_CHARS_IN_UI_STR - 3) + "...";
+                                        rowCell.Text = HttpUtility.HtmlEncode(data.LoadTestName.Substring(0, MAX_CHARS_IN_UI_STR - 3)) + "...";
                                         rowCell.ToolTip = data.LoadTestName;
                                     }
                                     else
                                     {
-                                        rowCell.Text = data.LoadTestName;
+                                        rowCell.Text = HttpUtility.HtmlEncode(data.LoadTestName);
                                     }
                                     break;
 
