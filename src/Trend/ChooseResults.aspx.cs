@@ -655,7 +655,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         {
             if(GridViewControl.SelectedItems.Count > 0)
             {           
-                Predicate<AnalyzedRun> isCurrentTestRun = (r => SelectedTestID != "-1" ? r.ProjectName == SelectedProjectName && r.LoadTestID == int.Parse(SelectedTestID) : r.ProjectName == SelectedProjectName);
+                Predicate<AnalyzedRun> isCurrentTestRun = (r => SelectedTestID != "-1" && SelectedTestID != string.Empty ? r.ProjectName == SelectedProjectName && r.LoadTestID == int.Parse(SelectedTestID) : r.ProjectName == SelectedProjectName);
                 {
                     foreach (AnalyzedRun run in SelectedAnalyzedRuns.FindAll(isCurrentTestRun))
                         _selectedAnalyzedRuns.Remove(run);
