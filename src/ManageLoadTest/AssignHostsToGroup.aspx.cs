@@ -170,9 +170,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                 // Cancels the grid's own handling of this custom command; the page adds the hosts
                 // and rebinds by itself.
                 e.Canceled = true;
-                // The textbox text must parse as an integer; otherwise Convert.ToInt32 throws.
-                var numLGsToAdd = Convert.ToInt32(((TextBox)e.Item.FindControl(TEXTBOX_ADD_LG_ID)).Text);
-                LoadTestObject.HostManager.AddVirtualHosts(numLGsToAdd);
+                // Text that is not a whole number is ignored and no hosts are added.
+                int numLGsToAdd;
+                if (Int32.TryParse(((TextBox)e.Item.FindControl(TEXTBOX_ADD_LG_ID)).Text, out numLGsToAdd))
+                {
+                    LoadTestObject.HostManager.AddVirtualHosts(numLGsToAdd);
+                }
                 // Reloads the list before rebinding so NeedDataSource binds the newly added
                 // virtual hosts rather than the list read in Page_Load.
                 _virtualHostsList = LoadTestObject.HostManager.VirtualHosts;
