@@ -126,7 +126,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
             if (!IsRunningFromLabProject) 
             {
                 var projectInfo = BLRegistry.Resolve<BL.Projects.IProjectBL>().GetCurrent();
-                _filterData.Add("projects", projectInfo.ID.ToString());
+                _filterData["projects"] = projectInfo.ID.ToString();
                 ScriptManager.RegisterClientScriptBlock(this.Page, typeof(object), "setLabProjectContext", "var IsLabProject = 0;", true);
             }
             else
