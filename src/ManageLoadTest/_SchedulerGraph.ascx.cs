@@ -959,9 +959,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         public TimeSpan GetXAxisInterval()
         {
-            // The X interval is read as whole seconds, so fractions are dropped. This matches
-            // SetXAxisInterval only when it set a Seconds interval type.
-            return new TimeSpan(0, 0, (int)dundasChart.ChartAreas[chartAreaName].AxisX.Interval);
+            Axis axisX = dundasChart.ChartAreas[chartAreaName].AxisX;
+            switch (axisX.IntervalType)
+            {
+                case DateTimeIntervalType.Minutes:
+                    return TimeSpan.FromMinutes(axisX.Interval);
+                case DateTimeIntervalType.Hours:
+                    return TimeSpan.FromHours(axisX.Interval);
+                case DateTimeIntervalType.Days:
+                    return TimeSpan.FromDays(axisX.Interval);
+                default:
+                    return new TimeSpan(0, 0, (int)axisX.Interval);
+            }
         }
         public void Redraw()
         {
