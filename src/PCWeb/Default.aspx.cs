@@ -980,9 +980,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             PageHeaderManager.RegisterJavascriptInclude(this, "WindowOperations.js", ResolveUrl("~/JS/WindowOperations.js"));
             PageHeaderManager.RegisterJavascriptInclude(this, "Logout.js", ResolveUrl("~/JS/Logout.js"));
             PageHeaderManager.RegisterJavascriptInclude(this, "Moment.js", ResolveUrl("~/JS/Moment.js"));
-            // The graph library reads mxBasePath when it loads, so this script is registered
-            // before mxClient.js is included.
-            ScriptManager.RegisterStartupScript(Page, typeof(object), "mxBasePathInitialization", "mxBasePath = '/loadtest/Lib/mxgraph';", true);
+            // The graph library reads mxBasePath when it loads, so this script is added at the top
+            // of the page header, before mxClient.js is included.
+            Page.Header.Controls.AddAt(0, new LiteralControl("<script type=\"text/javascript\">mxBasePath = '/loadtest/Lib/mxgraph';</script>"));
             PageHeaderManager.RegisterJavascriptInclude(this, "mxClient.js", ResolveUrl("~/Lib/mxgraph/js/mxClient.js"));
             PageHeaderManager.RegisterJavascriptInclude(this, "ui-bootstrap-tpls-0.10.0.min.js", ResolveUrl("~/Lib/ui-bootstrap/ui-bootstrap-tpls-0.10.0.min.js"));
             PageHeaderManager.RegisterStylesheetLink(this, "ui-grid-4.0.4.min.css", ResolveUrl("~/Lib/ng-grid/ui-grid-4.0.4.min.css"), true);

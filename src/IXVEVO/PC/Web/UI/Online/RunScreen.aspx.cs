@@ -437,7 +437,7 @@ namespace IXVEVO.PC.Web.UI.Online
             PageHeaderManager.RegisterJavascriptInclude(this, "jquery-2.1.1.min", ResolveUrl("~/Lib/jQuery/jQuery.min.js"));
             PageHeaderManager.RegisterJavascriptInclude(this, "jquery-ui.min", ResolveUrl("~/Lib/jQueryUI/jquery-ui.min.js"));
             // handle problem with native ASP url rewrite
-            ScriptManager.RegisterStartupScript(this.Page, typeof(object), "mxBasePathInitialization", "mxBasePath = '/loadtest/Lib/mxgraph';", true);
+            this.Page.Header.Controls.AddAt(0, new LiteralControl("<script type=\"text/javascript\">mxBasePath = '/loadtest/Lib/mxgraph';</script>"));
             PageHeaderManager.RegisterJavascriptInclude(this, "mxClient.js", ResolveUrl("~/Lib/mxgraph/js/mxClient.js"));
           
 
