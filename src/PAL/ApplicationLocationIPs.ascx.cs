@@ -125,9 +125,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                 }
                 else
                 {
-                    // This result is dereferenced without a null check on the configuration or on
-                    // Network.
-                    findResult = this.DataSetPresenter.GetDatasetConfiguration(_dataSetID).Network.IPs;
+                    // The stored configuration is used when there is one.
+                    var configuration = this.DataSetPresenter.GetDatasetConfiguration(_dataSetID);
+                    if (configuration != null)
+                    {
+                        findResult = configuration.Network.IPs;
+                    }
                 }
             }            
 

@@ -104,7 +104,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
                         return publishedDataSetReportItem.ConfigurationData.GetActions();
                     }
                 }
-                return DataSetPresenter.GetDatasetConfiguration(_dataSetID).GetActions();
+                // A data set without a stored configuration has no actions.
+                var configuration = DataSetPresenter.GetDatasetConfiguration(_dataSetID);
+                return configuration != null ? configuration.GetActions() : new List<ActionDefenition>();
             }
             else
             {
