@@ -125,6 +125,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 
                 case "Edit":
                     if (!Presenter.GetPALReportPresenter().Permissions.IsAllowEdit) return;
+                    // With no row selected, nothing is edited.
+                    if (GridViewControl.SelectedItems.Count == 0) return;
                     ViewState["id"] = int.Parse(GridViewControl.SelectedItems[0].Cells[2].Text); //id
 
                     txtName.Text = GridViewControl.SelectedItems[0].Cells[3].Text;  //name
