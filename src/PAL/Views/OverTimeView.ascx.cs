@@ -305,7 +305,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 TransactionValueDefinition lineInfo = GetTransactionValueDefinition(itemName, "Hits");
                 foreach (ReportItemAdapter adapter in ReportData)
                 {
-                    if (adapter.TrafficData != null)
+                    if (adapter != null && adapter.TrafficData != null)
                     {
                         string splitLabel = itemName;
                         if (isMapped)
