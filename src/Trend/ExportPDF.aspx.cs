@@ -285,7 +285,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             cb.CheckedChanged += new EventHandler(cbSelectTrendOverviewTab_CheckedChanged);
             foreach (Tab tab in TabsByOrder)
             {
-                cb = AddListRow(tab.ID.ToString(), tab.Name);
+                cb = AddListRow(tab.ID.ToString(), System.Web.HttpUtility.HtmlEncode(tab.Name));
                 cb.CheckedChanged += new EventHandler(cbSelectTab_CheckedChanged);
                 cb.Attributes["TabID"] = tab.ID.ToString();
 
@@ -309,7 +309,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                     cb.AutoPostBack = true;
                     cb.Attributes["webPartID"] = webPart.ID;
                     cb.CheckedChanged += new EventHandler(cbSelectWebPart_CheckedChanged);
-                    cb.Text = "<span></span>" + webPart.Title;
+                    cb.Text = "<span></span>" + System.Web.HttpUtility.HtmlEncode(webPart.Title);
                     itemCell.Controls.Add(cb);
 
                     itemRow.Cells.Add(itemCell);
