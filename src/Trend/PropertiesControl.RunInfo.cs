@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 
 namespace IXVEVO.PC.Web.UI.UserSite.Trend
 {
@@ -9,10 +10,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
 		{
 			var published = SelectedPublishedRun;
 			var publishing = published == null ? SelectedPublishingRun : null;
-			lblLoadTestName.Text = published != null ? published.LoadTestName : publishing != null ? publishing.LoadTestName : string.Empty;
+			lblLoadTestName.Text = HttpUtility.HtmlEncode(published != null ? published.LoadTestName : publishing != null ? publishing.LoadTestName : string.Empty);
 			lblRunUserNotes.Text = string.Empty;
 			trErrorsDiv.Visible = publishing != null && publishing.IsErrorState;
-			lblError.Text = publishing != null && publishing.IsErrorState ? publishing.ErrorDescription : string.Empty;
+			lblError.Text = HttpUtility.HtmlEncode(publishing != null && publishing.IsErrorState ? publishing.ErrorDescription : string.Empty);
 			if (published != null)
 			{
 				lblStateInfo.Text = Translate("Trended");
