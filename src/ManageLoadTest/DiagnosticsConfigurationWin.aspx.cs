@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web;
 using IXVEVO.PC.BL.Diagnostics;
 using IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.DiagnosticsControls;
@@ -99,21 +100,20 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
             int i = 0;
             foreach (IDiagnosticsMediator mediator in LoadTestObject.Diagnostics.Mediators) {
                 ddlMediatorList.Items.Add(new ListItem(mediator.MachineNameIp, mediator.ID.ToString()));
-                // This needs a non-null _diagnostic; with no matching diagnostic it throws once
-                // there is any mediator.
-                if (_diagnostic.MediatorId.Equals(mediator.ID)) {
+                // With no matching diagnostic nothing is selected here.
+                if (_diagnostic != null && _diagnostic.MediatorId.Equals(mediator.ID)) {
                     ddlMediatorList.SelectedIndex = i;
                 }
                 i++;
             }
-            if (ddlMediatorList.Items.Count > 0) {
+            if (_diagnostic != null && ddlMediatorList.Items.FindByValue(_diagnostic.MediatorId + "") != null) {
                 // Selecting by value overrides the index picked in the loop above.
                 ddlMediatorList.SelectedValue = _diagnostic.MediatorId + "";
             }
         }
 
         protected void ServersRadGrid_NeedDataSource(object source, GridNeedDataSourceEventArgs e) {
-            RadGrid.DataSource = _diagnostic.Servers;
+            RadGrid.DataSource = _diagnostic != null ? _diagnostic.Servers : new List<MediatorServer>();
         }
 
        
@@ -131,7 +131,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
 
 
         protected void btnTestMediator_Click(object sender, EventArgs e) {
-            if (ddlMediatorList.SelectedItem != null) {
+            if (ddlMediatorList.SelectedItem != null && _diagnostic != null) {
                 string ip = (ddlMediatorList.SelectedItem.Text);
                 string diagnosticsName = DiagnosticsData.GetNameByTypeId(_diagnostic.TypeId);
                 if (LoadTestObject.Diagnostics.TestMediator(diagnosticsName, ip)) {
@@ -182,7 +182,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest {
 
         protected void btnOk_Click(object sender, EventArgs e) {
             ListItem mediator = ddlMediatorList.SelectedItem;
-            if (mediator != null) {
+            if (mediator != null && _diagnostic != null) {
                 _diagnostic.MediatorId = Convert.ToInt32(mediator.Value);
             }
             // The edits go to the live diagnostic in the load test, not to the session copy.

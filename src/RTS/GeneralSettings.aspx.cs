@@ -14,8 +14,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
 	    private static readonly ILTLogger _logger = LTLogger.GetLogger(typeof(GeneralSettings));
 
 	    /// <summary>
-	    /// The three pages and the tab control all use this one session key, so the settings object
-	    /// lives in a single shared slot per user session.
+	    /// This page and its tab control use this one session key, so the settings object lives in a
+	    /// single slot per user session.
 	    /// </summary>
 	    private const string SessionKey = "SessionKey";
         private RTSGeneralSettings _rtsGeneralSettings;
@@ -35,7 +35,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
             if (!IsPostBack)
             {
                 // Clearing the slot on first load makes the RTSGeneralSettings getter build fresh
-                // settings, dropping any object an earlier page left under the shared key.
+                // settings, dropping any object an earlier visit left under the key.
                 Session[SessionKey] = null;
                 InitNavigationTree();
             }
@@ -164,14 +164,13 @@ namespace IXVEVO.PC.Web.UI.UserSite.RTS
             get
             {
                 // The settings object is cached per request in the field and per session in
-                // Session[SessionKey]. A value stored under the key with another type reads back
-                // as null through "as".
+                // Session[SessionKey]. A value stored under the key with another type is replaced
+                // by fresh settings.
                 if (_rtsGeneralSettings == null)
                 {
-                    if (Session[SessionKey] == null)
+                    _rtsGeneralSettings = Session[SessionKey] as RTSGeneralSettings;
+                    if (_rtsGeneralSettings == null)
                         Session[SessionKey] = _rtsGeneralSettings = new RTSGeneralSettings(TypedSession.ExternalSessionID);
-                    else
-                        _rtsGeneralSettings = Session[SessionKey] as RTSGeneralSettings;
                 }
                 return _rtsGeneralSettings;
             }

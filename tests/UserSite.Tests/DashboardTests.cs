@@ -204,6 +204,8 @@ namespace UserSite.Tests
 			var deleted = browser.PostBack(again, "", "", Fields(delete + ".x", "1", delete + ".y", "1"));
 			Assert.Contains("UpdatePerspective(1);", deleted.Html);
 			Assert.DoesNotContain("Views kept", browser.Get("PCWeb/Default.aspx?hidPerspective=1&h=800&w=1280").Html);
+			// The deleted perspective's address falls back to the test lab.
+			Assert.Contains("isInTestLab = true;", browser.Get("PCWeb/Default.aspx?hidPerspective=" + id + "&h=800&w=1280").Html);
 		}
 	
 		[Fact]
@@ -311,6 +313,8 @@ namespace UserSite.Tests
 			Assert.Equal("abc", browser.Cookie("QCSession"));
 			browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=other&PId=5&fromQC=Y", false);
 			Assert.Equal("other", browser.Cookie("QCSession"));
+			var report = browser.Get("PCWeb/ViewPerspective.aspx?Domain=DEFAULT&Project=Project1&QCSession=other&PId=4&TrendReportId=7", false);
+			Assert.Equal("/Loadtest/pcx/tabs?type=1&objectId=7&params=" + System.Web.HttpUtility.UrlEncode("{\"id\":7, \"name\":\"Trend Report (7)\"}"), report.Location);
 		}
 	
 		private static Page Call(Browser browser, string path, string json)

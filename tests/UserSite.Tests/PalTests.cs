@@ -186,6 +186,9 @@ namespace UserSite.Tests
 			var actions = Regex.Match(Text(page), "Transactions Transactions(.*?) Actions Actions").Groups[1].Value;
 			Assert.Contains("POST /login http://shop.example/login?submit 900", actions);
 			Assert.DoesNotContain("GET /catalog", actions);
+			// Opened without an id, the page shows the data set chosen in the tree, its content too.
+			Json(browser, "Services/DashboardService.asmx/SetPALDataSetReport", "{\"id\":6971}");
+			Assert.Contains("production-week1.zip Configuration (Real-user configuration data)", Text(browser.Get("PAL/DataSetOverview.aspx")));
 		}
 
 		[Fact]
@@ -251,6 +254,7 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			const string dialog = "PAL/Dialogs/CreateApplication.aspx";
 			var page = browser.Get(dialog);
+			Assert.Contains("6991 Web shop", Text(browser.PostBack(page, Content + "toolbar", "3")));
 			page = browser.Click(page, Content + "btnSave", Fields("txtName", "Kiosk", "txtDesc", "In-store kiosks"));
 			Assert.Contains("Kiosk", Text(page));
 			var duplicate = browser.Click(page, Content + "btnSave", Fields("txtName", "Kiosk", "txtDesc", ""));
@@ -311,6 +315,11 @@ namespace UserSite.Tests
 			var closed = browser.Click(dialog, Content + "btnOK", Fields(Content + "list$selected", Row(dialog, "list", "2"), Content + "comboSelectInterval", "10"));
 			Assert.Contains("refreshUIAfterAddingItem", closed.Html);
 			Assert.Matches("Production \\(Prod\\) \\d+ \\[base\\] Production week 1 .* Testing \\(LT\\) 2 Run 2", Overview(browser, id));
+			// Opened from the test designer, the report shows its design tab while it follows the run.
+			const string view = "{\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":false,\"reportID\":";
+			Json(browser, "PCWeb/Default.aspx/ViewPALReport", view + id + ",\"isFromDLT\":true}");
+			Assert.Contains("Design load test", Tabs(browser.Get(Report + id)));
+			Json(browser, "PCWeb/Default.aspx/ViewPALReport", view + id + ",\"isFromDLT\":false}");
 
 			const string grid = Content + "Overview$list";
 			const string toolbar = Content + "Overview$propertiesToolBar";
@@ -433,6 +442,7 @@ namespace UserSite.Tests
 			ReportWithTab(browser, id, "Menu");
 			var page = AddViews(browser, id, 3, 4);
 			var views = Views(page);
+			Assert.Contains("Transactions", Views(ClickImage(browser, page, Content + "PALMenuControl$imgExportCSV", "HidActiveWebPartID", "")).Keys);
 			var csv = ClickImage(browser, page, Content + "PALMenuControl$imgExportCSV", "HidActiveWebPartID", views["Transactions"]);
 			Assert.Contains("\"browse\",\"2400\"", Encoding.UTF8.GetString(csv.Body));
 			page = browser.Click(page, Content + "EditViewInfoControl$btnOK", Fields("HidActiveWebPartID", views["Transactions"], "EditViewInfoControl$txtViewName", "Traffic table"));
@@ -465,6 +475,7 @@ namespace UserSite.Tests
 			Assert.DoesNotContain("browse", table);
 			// The grid's page-size box posts its size through the page's button.
 			dialog = browser.Get("PAL/SelectMeasurements.aspx?wId=" + view + "&mode=3");
+			Assert.Equal(new[] { Row(dialog, "Msrs", "login") }, Regex.Matches(dialog.Html, "Msrs\\$selected\" value=\"(\\d+)\" checked").Cast<Match>().Select(m => m.Groups[1].Value));
 			var button = Regex.Match(dialog.Html, "name=\"hidSize\"[^>]*getElementById\\('([^']*)'\\)").Groups[1].Value;
 			dialog = browser.Click(dialog, Regex.Match(dialog.Html, "name=\"([^\"]*)\"[^>]*id=\"" + button + "\"").Groups[1].Value, Fields("hidSize", "1"));
 			Assert.Contains("Page 1 of 3, items 1 to 1 of 3 Page size:", Text(dialog));
@@ -472,6 +483,9 @@ namespace UserSite.Tests
 			var filter = browser.Get("PAL/SelectMeasurements.aspx?Global=1");
 			var box = Regex.Match(filter.Html, "name=\"([^\"]*filterValue)\"").Groups[1].Value;
 			browser.Click(filter, Content + "btnApply", Fields(box, "50"));
+			Assert.Contains(" 50% ", Overview(browser, id));
+			// A cleared box leaves the item's filter as it was.
+			Assert.Contains("BrowserWindow.Refresh()", browser.Click(browser.Get("PAL/SelectMeasurements.aspx?Global=1"), Content + "btnApply", Fields(box, "")).Html);
 			Assert.Contains(" 50% ", Overview(browser, id));
 		}
 
@@ -495,7 +509,10 @@ namespace UserSite.Tests
 			page = browser.PostBack(browser.Get("PAL/Dialogs/QuickMeasurementsMapping.aspx?selectedNode=1"), Content + "LTGruping$RadListBoxAllMeasurements", "Transfer", Fields(Content + "LTGruping$RadListBoxAllMeasurements", "1,2"));
 			page = browser.Click(page, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"));
 			Assert.Contains("The group was created.", Text(page));
-			Assert.Contains("Give the group a name that no other group has.", Text(browser.Click(page, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"))));
+			// The chosen group is saved again under its own name; a new group may not take that name.
+			Assert.Contains("The group was saved.", Text(browser.Click(page, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"))));
+			var other = browser.PostBack(browser.PostBack(page, Content + "LTGruping$toolbar", "0"), Content + "LTGruping$RadListBoxAllMeasurements", "Transfer", Fields(Content + "LTGruping$RadListBoxAllMeasurements", "0"));
+			Assert.Contains("Give the group a name that no other group has.", Text(browser.Click(other, Content + "btnSave", Fields("LTGruping$txtName", "Sign in and out"))));
 			page = browser.PostBack(page, Content + "LTGruping$toolbar", "1", Fields(Content + "LTGruping$groupingList$selected", Row(page, "groupingList", "Sign in and out")));
 			Assert.Contains("The group Sign in and out was deleted.", Text(page));
 		}
@@ -523,6 +540,11 @@ namespace UserSite.Tests
 			Assert.Contains("The mapping was duplicated.", Text(page));
 			page = browser.PostBack(page, monitors + "toolbar", "2");
 			Assert.Contains("The mapping was deleted.", Text(page));
+			// With the first of two mappings deleted, the other one is the chosen one.
+			page = browser.PostBack(page, monitors + "toolbar", "1");
+			page = browser.PostBack(page, "", "", Fields(monitors + "hidRowSelect", Regex.Match(page.Html, "<td>(\\d+)</td><td>CPU</td>").Groups[1].Value));
+			page = browser.PostBack(page, monitors + "toolbar", "2");
+			Assert.Contains("The mapping was duplicated.", Text(browser.PostBack(page, monitors + "toolbar", "1")));
 		}
 
 		[Fact]
@@ -539,6 +561,11 @@ namespace UserSite.Tests
 			var saved = browser.Get("PAL/Dialogs/SetThreshold.aspx").Html;
 			Assert.Contains("value=\"30\"", Regex.Match(saved, "<input[^>]*Minor_0[^>]*>").Value);
 			Assert.Contains("value=\"40\"", Regex.Match(saved, "<input[^>]*Major_0[^>]*>").Value);
+			// A colour picked and then cancelled is not kept.
+			page = browser.PostBack(browser.Get("PAL/Dialogs/SetThreshold.aspx"), Content + "Minor_color", "", Fields("Minor_color", "#00FF00"));
+			Assert.Contains("background-color:#00FF00;", page.Html);
+			browser.Click(page, Content + "btnCancel");
+			Assert.DoesNotContain("#00FF00", browser.Get("PAL/Dialogs/SetThreshold.aspx").Html);
 		}
 
 		[Fact]

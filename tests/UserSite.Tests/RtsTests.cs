@@ -33,6 +33,12 @@ namespace UserSite.Tests
 			var saved = browser.Click(page, "ctl00$PageContent$btnSave", new Dictionary<string, string> { { "hidJson", "{\"Log\":{\"LogOptions\":\"LogExtended\"}}" } });
 			Assert.Contains("this.close();", saved.Html);
 			Assert.Contains("\"LogOptions\":\"LogExtended\"", _site.NewBrowser().Get(url).Html);
+
+			// another group's window opened meanwhile in the same session does not give this group its settings
+			page = browser.Get(url);
+			browser.Get("RTS/RTSettings.aspx?testID=201&groupName=login_users&scriptId=101");
+			Assert.Contains("this.close();", browser.Click(page, "ctl00$PageContent$btnSave").Html);
+			Assert.Contains("\"LogOptions\":\"LogExtended\"", _site.NewBrowser().Get(url).Html);
 		}
 
 		[Fact]
@@ -81,6 +87,11 @@ namespace UserSite.Tests
 			var defaults = browser.Click(saved, "ctl00$PageContent$btnDefaults");
 			browser.Click(defaults, "ctl00$PageContent$btnSave");
 			Assert.Equal("180", Value(_site.NewBrowser().Get("RTS/Options.aspx"), "InitTimeout"));
+
+			// the general settings opened meanwhile in the same session leave the options page working
+			page = browser.Get("RTS/Options.aspx");
+			browser.Get("RTS/GeneralSettings.aspx");
+			Assert.Equal("The controller options were saved.", browser.Click(page, "ctl00$PageContent$btnSave").Text("lblNotes"));
 		}
 
 		[Fact]
@@ -101,6 +112,15 @@ namespace UserSite.Tests
 
 			page = PastIntroduction(browser, browser.Click(page, Wizard + "FinishNavigationTemplateContainerID$FinishButton"));
 			Assert.Matches("Measurement3\"[^>]*disabled=\"disabled\"", page.Html);
+
+			// a simple measurement's threshold is kept when the wizard goes back a step and on again
+			var other = _site.NewBrowser();
+			var simple = PastIntroduction(other, other.Get("SLA/SLAWizard.aspx?testID=201"));
+			simple = other.PostBack(simple, Wizard + "WizardMeasurementStep$Measurement6", "", new Dictionary<string, string> { { Wizard + "WizardMeasurementStep$Measurement", "Measurement6" } });
+			simple = other.Click(other.Click(simple, Wizard + "StepNavigationTemplateContainerID$StepNextButton"), Wizard + "StepNavigationTemplateContainerID$StepNextButton");
+			simple = other.Click(simple, Wizard + "FinishNavigationTemplateContainerID$FinishPreviousButton", new Dictionary<string, string> { { Wizard + "WizardThresholdsStep$txtThreshold", "9" } });
+			simple = other.Click(simple, Wizard + "StepNavigationTemplateContainerID$StepNextButton");
+			Assert.Equal("9", Browser.FormFields(simple.Html)[Wizard + "WizardThresholdsStep$txtThreshold"]);
 		}
 
 		[Fact]

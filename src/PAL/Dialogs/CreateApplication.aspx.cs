@@ -102,7 +102,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
                 case "Delete":
                     if (!Presenter.GetPALReportPresenter().Permissions.IsAllowDelete) return;
                     // Cell 2 of the selected row holds the id. With no row selected,
-                    // SelectedItems[0] throws.
+                    // nothing is deleted.
+                    if (GridViewControl.SelectedItems.Count == 0) return;
                     int selectedRowId = int.Parse(GridViewControl.SelectedItems[0].Cells[2].Text);
 
                     // A false result means the application is still assigned; the error is shown
@@ -124,6 +125,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 
                 case "Edit":
                     if (!Presenter.GetPALReportPresenter().Permissions.IsAllowEdit) return;
+                    // With no row selected, nothing is edited.
+                    if (GridViewControl.SelectedItems.Count == 0) return;
                     ViewState["id"] = int.Parse(GridViewControl.SelectedItems[0].Cells[2].Text); //id
 
                     txtName.Text = GridViewControl.SelectedItems[0].Cells[3].Text;  //name
