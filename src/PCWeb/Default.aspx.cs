@@ -790,8 +790,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         [System.Web.Services.WebMethod]
         public static ICollection<IGroupTrace> GetLastWeekDiscussions()
         {
-            var discussionsList = NotificationPresenter.GetLastWeekDiscussions().Values;
-            return discussionsList;
+            return NotificationPresenter.GetLastWeekDiscussions().Values;
         }
 
         [System.Web.Services.WebMethod]
@@ -811,8 +810,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             var linkToZipFile = new DownloadManager(sessionID).DownloadHtmlReport(resultID, result, sessionID);
             //update path to allow URL
 
-            var urlLink = linkToZipFile.Replace("\\", "//");
-            return urlLink;
+            return linkToZipFile.Replace("\\", "//");
         }
 
         public void ChangeTemplate(int templateId)

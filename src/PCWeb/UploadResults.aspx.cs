@@ -87,8 +87,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
         private string GetLocalTempFolder()
         {
             string guid = System.Guid.NewGuid().ToString();
-            var relativeResultFolderPath = string.Format(@"{0}\{1}\{2}\", LocalInstallation.GetRootDirectoryPath(), @"orchidtmp\TempFiles\", guid);
-            return relativeResultFolderPath;
+            return string.Format(@"{0}\{1}\{2}\", LocalInstallation.GetRootDirectoryPath(), @"orchidtmp\TempFiles\", guid);
         }
 
         private void DeleteTemporaryDirectory(string tempFolder)

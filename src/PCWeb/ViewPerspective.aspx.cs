@@ -125,8 +125,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
             string data = string.Join("&", loginColl.AllKeys.Select(key => key + "=" + loginColl[key]));
 
             IXVEVO.PC.Common.Security.Cryptography cryptography = new IXVEVO.PC.Common.Security.Cryptography();
-            var result = cryptography.Encrypt(data);
-            return result;
+            return cryptography.Encrypt(data);
         }
 
         public static Dictionary<string, string> GetAlmConnection()

@@ -45,8 +45,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
 
         private static string ProcessFileName(string attachmentFileName)
         {
-            var name = Path.GetFileName(attachmentFileName);
-            return name;
+            return Path.GetFileName(attachmentFileName);
         }
     }
 }

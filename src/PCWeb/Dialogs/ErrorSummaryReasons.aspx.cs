@@ -59,8 +59,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
         {
             // The table is expected in session under "ErrorSummaryReasons"; when it is missing the
             // grid gets null and shows no records.
-            DataTable list = Session["ErrorSummaryReasons"] as DataTable;
-            return list;
+            return Session["ErrorSummaryReasons"] as DataTable;
         }
 
         protected void ListItemCreated(object sender, GridItemEventArgs e)
