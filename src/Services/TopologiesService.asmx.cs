@@ -30,8 +30,7 @@ namespace Services
                 // error.
                 return new RadTreeNodeData[0];
             }
-            var nodes = TypedSession.TopologiesTreeNodes.GetNodes(node);
-            return nodes;
+            return TypedSession.TopologiesTreeNodes.GetNodes(node);
         }
 
         [WebMethod(EnableSession = true)]
