@@ -835,9 +835,7 @@ namespace Services
         [WebMethod]
         public IEnumerable<ResourceData> GetResources(SchedulerInfo schedulerInfo)
         {
-            List<ResourceData> resources = new List<ResourceData>();
-
-            return resources;
+            return new List<ResourceData>();
         }
 
 
