@@ -59,13 +59,13 @@ namespace Services
 		{
 			_logger.Entry("checkNodesHaveMonitors");
 			IPresenter presenter = PcApiServiceRegistry.Container.Resolve<IPresenter>();
-			ITopologyPresenter presenter1 = presenter.GetTopologyPresenter();
-			ITopology topology = presenter1.Get(topologyId);
+			ITopologyPresenter topologyPresenter = presenter.GetTopologyPresenter();
+			ITopology topology = topologyPresenter.Get(topologyId);
 			presenter.InitializeSiSService(topology);
 			IDictionary<string, bool> nodesHaveMonitorsList = new Dictionary<string, bool>();
 			foreach (var nodeGUID in nodesGUIDList)
 			{
-				var nodeHaveMonitors = presenter1.CheckHasMonitors(topology, nodeGUID);
+				var nodeHaveMonitors = topologyPresenter.CheckHasMonitors(topology, nodeGUID);
 				nodesHaveMonitorsList.Add(new KeyValuePair<string, bool>(nodeGUID, nodeHaveMonitors));
 			}
 
