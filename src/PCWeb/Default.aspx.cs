@@ -647,15 +647,15 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
                     // ReSharper restore RedundantCaseLabel
                     for (int i = 0; i < items.Count; i++)
                     {
-                        BasePCItem item5 = items[i];
-                        item5.SetNormalSize();
-                        item5.Hidden = false;
+                        BasePCItem view = items[i];
+                        view.SetNormalSize();
+                        view.Hidden = false;
                         int placeIndex = 0;
                         if (i != 0)
                             placeIndex = i / 2;
 
                         if (moveViews)
-                            WebPartManager1.MoveWebPart(item5, zones[i % 2], placeIndex);
+                            WebPartManager1.MoveWebPart(view, zones[i % 2], placeIndex);
                     }
                     break;
             }
