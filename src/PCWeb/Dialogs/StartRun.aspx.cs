@@ -1063,7 +1063,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
         {
             get
             {
-                return Convert.ToInt32((int)(Convert.ToDouble(rntHours.Value) * 60 + Convert.ToDouble(rntMins.Value)));
+                return (int)(Convert.ToDouble(rntHours.Value) * 60 + Convert.ToDouble(rntMins.Value));
             }
         }
 
