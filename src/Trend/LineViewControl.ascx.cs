@@ -760,7 +760,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                                 }
 
                                 cb.AutoPostBack = false;
-                                // BACKLOG 14286: limit curve count on Trend report 
+                                // limit curve count on Trend report 
                                 // Start
                                 cb.Attributes["onclick"] = string.Format("return changeMsrVisibility('{0}','{1}',this,{2});", this.ID, hidVisibleMsrCount.ClientID, MAX_VISIBLE_LINES);
 

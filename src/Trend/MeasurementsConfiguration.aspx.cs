@@ -154,7 +154,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                         _logger.Debug(String.Format("msrCol : msrKey = {0}",tempMsrKey));
                     }
 
-                    //Added for bug 103161
                     if (!currMsrSelection.MeasurementType.Equals("USR") || GetReportObject(reportID).HasRunsDataForMeasurement(currMsrSelection.Key))
                     {
                         _logger.Debug(String.Format("Current measurement key [With Selection] = {0} ; IsExist already = {1} ",currMsrSelection.MeasurementKey,msrCol.Contains(currMsrSelection.MeasurementKey)));
@@ -477,7 +476,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             {
                 foreach (MeasurementData msrData in currentRunData.Measurements)
                 {
-                    //Added for bug 103161
                     if (msrData.Type.Equals(SelectedMeasurementGroup) && !msrCol.Contains(msrData.Key.ToString()))
                     {
                         msrCol.Add(msrData.Key.ToString());
@@ -497,7 +495,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 {
                     MeasurementDefinition currMsrDef = msrKeyValue.Value;
 
-                    //Added for bug 103161
                     if (currMsrDef.MeasurementType.Equals(SelectedMeasurementGroup) && !msrCol.Contains(currMsrDef.MeasurementKey))
                     {
                         msrCol.Add(currMsrDef.MeasurementKey);
@@ -811,7 +808,6 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                         currDef.MsrValueTypes.Add(valueType);
                     }
 
-                    //Bug 80678.
                     Dictionary<MeasurementKey, MeasurementDefinition> newMeasurements = new Dictionary<MeasurementKey, MeasurementDefinition>();
                     // Each measurement is rebuilt so that it keeps only the value definitions of
                     // the statistical functions still selected. Definitions for functions that

@@ -125,7 +125,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 scriptStr = "\"" + scriptStr.Replace("javascript:", "") + "\"";
                 string optionsString = "ShowLoading();" + "promptBeforeChangeRow(" + scriptStr + ");";
                 e.Row.Attributes["onclick"] = optionsString;
-                //Hack for Ticket : 141547
+                //Hack
                 Label lblTrendReportID = e.Row.Cells[3].FindControl("ID") as Label;
 
                 if (lblTrendReportID != null)
@@ -323,7 +323,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 if (gridview.Rows.Count != 0)
                 {                    
                     _logger.Debug("gridview.Rows.Count" + gridview.Rows.Count);
-                    //Ticket : 141546
+                    //Hack
                     imgSaveAs.Attributes["onclick"] = String.Format("ViewSaveAsWindow({0});return false;", TrendReportID);
                     //End Hack
                     Report report = GetReport(TrendReportID);

@@ -1066,7 +1066,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend.Export
                                 if (measurementValueDefinition.AutoScale)
                                 {
                                     double value;
-                                    // 22/08/16, PS:39116 Change scale implementation - use maxValue of the overall measurement, instead of
+                                    // 22/08/16, Change scale implementation - use maxValue of the overall measurement, instead of
                                     // maxValue of current run. This way, user can compare between runs, and see number grow/shrink
                                     // according to data
                                     double maxValueOverall = 0;
