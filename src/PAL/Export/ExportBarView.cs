@@ -222,9 +222,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Export
                 bool isChartArea = int.TryParse(area.Name, out currGraphIndex);
 
                 RectangleF areaRect = area.Position.ToRectangleF();
-                areaRect.Y -= (float)(DundasChartControl.Titles[0].Position.Height + 1);
+                areaRect.Y -= DundasChartControl.Titles[0].Position.Height + 1;
                 areaRect.Width += 1;
-                areaRect.Height += (float)(DundasChartControl.Titles[0].Position.Height);
+                areaRect.Height += DundasChartControl.Titles[0].Position.Height;
 
                 if (isChartArea)
                 {

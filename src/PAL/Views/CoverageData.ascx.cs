@@ -114,7 +114,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 RectangleF position = chartArea.Position.ToRectangleF();
 
                 //decrement Y to include title
-                position.Y -= (float)(DundasChartControl.Titles[0].Position.Height + 1);
+                position.Y -= DundasChartControl.Titles[0].Position.Height + 1;
 
                 //set width to be +1 to contain dashes border visible when x min is bigger then 0
                 position.Width = position.Width + 1;

@@ -237,7 +237,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
                 RectangleF rect = chartArea.Position.ToRectangleF();
                 // The border is stretched upward by the first title's height so that it encloses
                 // the area's title as well.
-                rect.Y -= (float)(DundasChartControl.Titles[0].Position.Height + 1);
+                rect.Y -= DundasChartControl.Titles[0].Position.Height + 1;
                 rect.Width = rect.Width + 1;
                 rect.Height = rect.Height + DundasChartControl.Titles[0].Position.Height;
                 if (isIntGraphName)
