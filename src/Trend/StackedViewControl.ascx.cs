@@ -194,7 +194,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                     // The text is parsed as hex after stripping '#'. OR-ing 0xFF000000 forces full
                     // alpha, e.g. "#1A2B3C" becomes 0xFF1A2B3C, an opaque colour. Text that is not
                     // hex throws and is logged below.
-                    int argb = ((int)Convert.ToUInt32(oSender.Text.Trim(new char[] { '#' }), 16) | (int)(255 << 24));
+                    int argb = ((int)Convert.ToUInt32(oSender.Text.Trim(new char[] { '#' }), 16) | (255 << 24));
 
                     MeasurementValueDefinition measurementValueDefinition = GetMeasurementValueDefinitionByIndex(checkboxIndex);
                     if (measurementValueDefinition != null)

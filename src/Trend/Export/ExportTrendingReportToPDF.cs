@@ -722,10 +722,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend.Export
             foreach (var controlObj in ReportWebParts)
             {
                 // Any control in ReportWebParts that is not a BaseWebPart makes this cast throw.
-                BaseWebPart bwPartObj = (BaseWebPart)(WebPart)controlObj;
+                BaseWebPart bwPartObj = (BaseWebPart)controlObj;
                 // Only a visible part with a matching ID is used. Its Definition is replaced with
                 // the report's stored web part before it is drawn.
-                if (webPartID == ((BaseWebPart)bwPartObj).WebPartID && bwPartObj.Visible == true)
+                if (webPartID == bwPartObj.WebPartID && bwPartObj.Visible == true)
                 {
                     var webPart = ReportObject.GetReportWebPart(webPartID);
                     if (bwPartObj is ComparisonTableWebPart)
