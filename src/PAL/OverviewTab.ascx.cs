@@ -490,8 +490,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL
             // Items that are not report items get a neutral factor of 1.
             if (item == null)
                 return 1;
-            Double Result = PAL.Presenter.GetReportsPresenter().ReportProperties.GetScalingFactor(item.ID);
-            return Result;
+            return PAL.Presenter.GetReportsPresenter().ReportProperties.GetScalingFactor(item.ID);
         }
 
         protected string SetGlobalFilter(object reportItem)

@@ -70,10 +70,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 		}
         protected IEnumerable<Group> GetListDataSource()
         {
-            var groups = from g in ReportsPresenter.ReportProperties.Groups.Values
+            return from g in ReportsPresenter.ReportProperties.Groups.Values
 						where g.GroupType == GroupingType
 						select g;
-            return groups;
         }
 
         protected void RadGrid_ItemCommand(object source, GridCommandEventArgs e)

@@ -235,8 +235,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
 
                 double maxTitleWidth = (string.Compare(_graphsOrigin, "Online") == 0) ? TITLE_WIDTH * CalculatChartAreaWidth(_chart) 
                                                                    : TITLE_WIDTH * CHRAT_TOPOLOGY_WIDTH_PRCTS * _chart.Width.Value;
-                var title = Calculate(g, actualTitle, font, maxTitleWidth);
-                return title;
+                return Calculate(g, actualTitle, font, maxTitleWidth);
             }
         }
     }
