@@ -69,8 +69,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
         public Scenario GetAnalysisResult()
         {
             var datasetID = TypedSession.iPCPresenter.SelectedDataSetId;
-            var scenario = TypedSession.iPCPresenter.GetPalScenarioPresenter().GetScenarioByDataSetId(datasetID);
-            return scenario;
+            return TypedSession.iPCPresenter.GetPalScenarioPresenter().GetScenarioByDataSetId(datasetID);
         }
 
         [WebMethod(true)]
@@ -126,8 +125,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
         [WebMethod(true)]
         public Scenario GetScenarioByID(int dataSetID)
         {
-            var scenario = TypedSession.iPCPresenter.GetPalScenarioPresenter().GetScenarioByDataSetId(dataSetID);
-            return scenario;
+            return TypedSession.iPCPresenter.GetPalScenarioPresenter().GetScenarioByDataSetId(dataSetID);
         }
 
         [WebMethod(true)]
