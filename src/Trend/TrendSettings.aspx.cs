@@ -417,8 +417,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
         {
             // Hours are padded to three digits and keep totals over a day, e.g. 26h05m becomes
             // "026:05"; seconds are dropped.
-            var durationStr = String.Format("{0:D3}:{1:D2}", (int)timeSpan.TotalHours, timeSpan.Minutes);
-            return durationStr;
+            return String.Format("{0:D3}:{1:D2}", (int)timeSpan.TotalHours, timeSpan.Minutes);
         }
     }
 }

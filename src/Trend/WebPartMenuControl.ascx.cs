@@ -153,8 +153,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
             get 
             {
                 string webPartID = ((Default)Page).ActiveWebPartID;
-                TrendWebPart currentWebPart = ((Default)Page).LoadWebPart(webPartID); 
-                return currentWebPart;
+                return ((Default)Page).LoadWebPart(webPartID);
             }
         }
 
