@@ -236,8 +236,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Views
             {
                 // Cell 2 is the transaction name column; the raw text is kept for lookups before
                 // being HTML encoded for display.
-                string transValue = e.Item.Cells[2].Text;
-                e.Item.Cells[2].Text = HttpContext.Current.Server.HtmlEncode(transValue);
+                string transValue = e.Item.Cells[TRANSACTION_CELL_INDEX].Text;
+                e.Item.Cells[TRANSACTION_CELL_INDEX].Text = HttpContext.Current.Server.HtmlEncode(transValue);
 
                 if (this.IsReportContainsTests())
                 {
