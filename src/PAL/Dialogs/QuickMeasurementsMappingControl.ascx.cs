@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Xml.Serialization;
 using IXVEVO.PC.Web.UI.UserSite.PCWeb;
 using Telerik.Web.UI;
-using TelerikHtmlControls = System.Web.UI.HtmlControls;
+using HtmlControls = System.Web.UI.HtmlControls;
 using IXVEVO.PC.Web.UI.UserSite.Images;
 using IXVEVO.PC.PAL.PresentationModel.Tasks;
 using IXVEVO.PC.PAL.PresentationModel.PresenterApi;
@@ -557,7 +557,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 
         protected Table LegendControl { get { return Legend; } }
 
-        protected TelerikHtmlControls.HtmlGenericControl LegendDivControl { get { return LegendDiv; } }
+        protected HtmlControls.HtmlGenericControl LegendDivControl { get { return LegendDiv; } }
 
         protected UpdatePanel LegendUpdatePanel { get { return panelLegend; } }
 
@@ -567,7 +567,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PAL.Dialogs
 
         protected Label LegendTitleControl { get { return lblLegendTitle; } }
 
-        protected TelerikHtmlControls.HtmlTableRow LegendRowControl { get { return LegendRow; } }
+        protected HtmlControls.HtmlTableRow LegendRowControl { get { return LegendRow; } }
 
         /// <summary>
         /// The key is per report, so each report keeps its own legend state within a session.
