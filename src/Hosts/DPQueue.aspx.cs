@@ -191,7 +191,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Hosts
             {
                 for (int i = 0; i < dbQueue.Rows.Count; ++i)
                 {
-                    // Need to show only the tasks that concerns our project (Fix #712840)
+                    // Need to show only the tasks that concerns our project
                     if (CurrentProjectName == "LAB_PROJECT" || dbQueue.Rows[i]["QC_PROJECT"].ToString().ToLower() == CurrentProjectName.ToLower())
                     {
                         DataRow row = dataSource.NewRow();
