@@ -321,7 +321,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 					{
 						// The loop index maps straight to the VusersStatesColumn enum value, so
 						// the enum order must match the grid's state column order.
-						VusersStatesColumn vusersStateColumnName = (VusersStatesColumn)int.Parse(i.ToString());
+						VusersStatesColumn vusersStateColumnName = (VusersStatesColumn)i;
 						GridTableCell vusersStateCellControl = item.Controls[NAME_CELL_INDEX + i + 1] as GridTableCell;
 						vusersStateCellControl.Attributes["Column"] = vusersStateColumnName.ToString();
 						vusersStateCellControl.Attributes["onMouseOver"] = "onVuserCellMouseOver(this);";
@@ -338,7 +338,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 					// Rows that are not group rows, meaning per-generator rows, get a light grey
 					// background.
 					if (!dataRow.IsGroupRow)
-						((WebControl)item).BackColor = System.Drawing.Color.FromArgb(240, 240, 240);
+						item.BackColor = System.Drawing.Color.FromArgb(240, 240, 240);
 				}
 			}
 		}

@@ -28,7 +28,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            HelpTopic = (string)IXVEVO.PC.Web.UI.UserSite.Properties.Resources.ONLINE_STOP_DIALOG;
+            HelpTopic = IXVEVO.PC.Web.UI.UserSite.Properties.Resources.ONLINE_STOP_DIALOG;
 
             PageHeaderManager.RegisterJavascriptInclude(this, "ManageGeneral.js", ResolveUrl("~/ManageLoadTest/ManageGeneral.js"));
             PageHeaderManager.RegisterJavascriptInclude(this.Page, "StopLoadTest.aspx.js", ResolveUrl("~/Online/Dashboard/Dialogs/StopLoadTest.aspx.js"));

@@ -25,7 +25,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard.Dialogs
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            HelpTopic = (string)IXVEVO.PC.Web.UI.UserSite.Properties.Resources.ONLINE_TIMESLOT_DURATION_DIALOG;
+            HelpTopic = IXVEVO.PC.Web.UI.UserSite.Properties.Resources.ONLINE_TIMESLOT_DURATION_DIALOG;
 
             PageHeaderManager.RegisterJavascriptInclude(this, "ManageGeneral.js", ResolveUrl("~/ManageLoadTest/ManageGeneral.js"));
             PageHeaderManager.RegisterJavascriptInclude(this.Page, "TimeslotData.aspx.js", ResolveUrl("~/Online/Dashboard/Dialogs/TimeslotData.aspx.js"));
