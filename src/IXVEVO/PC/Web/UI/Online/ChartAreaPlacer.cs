@@ -210,9 +210,7 @@ namespace IXVEVO.PC.Web.UI.Online
 				// 210.8 px in the example above.
 				double dChartTitleSize = string.Compare(_graphsOrigin, "Online") == 0 ? TITLE_WIDTH*CalculatChartAreaWidth(_chart) : 0.612 * _chart.Width.Value;
 				// Calculated trimmed text
-				string text2 = Calculate(graphics, actualTitle, font, dChartTitleSize);
-
-				return text2;
+				return Calculate(graphics, actualTitle, font, dChartTitleSize);
 			}
 		}
 		private static readonly ILTLogger _logger = LTLogger.GetLogger(typeof (ChartAreaPlacer));
