@@ -635,9 +635,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
             }
 
             IMonitorProfileManager monitorProfileManager = new MonitorProfileManagerFactory().GetManager(runId); 
-            MonitorProfile profile = monitorProfileManager.LoadMonitorProfile(profileId);  
-
-            return profile;
+            return monitorProfileManager.LoadMonitorProfile(profileId);
         }
 
         /// <summary>
@@ -655,9 +653,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
             }
 
             IMonitorProfileManager monitorProfileManager = new MonitorProfileManagerFactory().GetManager(runId);
-            MonitorProfile profile = monitorProfileManager.LoadMonitorProfileByVersionNum(profileId, versionNumber);
-
-            return profile;
+            return monitorProfileManager.LoadMonitorProfileByVersionNum(profileId, versionNumber);
         }
 
         /// <summary>
