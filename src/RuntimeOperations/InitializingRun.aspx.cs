@@ -174,8 +174,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RuntimeOperations
 
         private string DecryptRequestQueryStringParam(string paramName)
         {
-            string rv = Request.QueryString[paramName];
-            return rv;
+            return Request.QueryString[paramName];
         }
 
         private void UpdateReservationInfo()
