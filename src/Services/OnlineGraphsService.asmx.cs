@@ -79,8 +79,8 @@ namespace Services
 
             IRunsPresenter runsPresenter = TypedSession.iPCPresenter.GetRunsPresenter();
             runsPresenter.Refresh();
-            IRun run1 = runsPresenter.Get(qcRunId);
-            if((int)run1.StateValue > 2 && !(run1.IsRunActive))
+            IRun run = runsPresenter.Get(qcRunId);
+            if((int)run.StateValue > 2 && !(run.IsRunActive))
                 isRunOffline = true;
 
             return isRunOffline;
