@@ -875,30 +875,30 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                     node.Enabled = parentNode.HasElements;
                 }
                 XElement selectedMeasurments = GetSelectedMeasurementsTree();
-                foreach (XElement node1 in parentNode.Elements())
+                foreach (XElement childElement in parentNode.Elements())
                 {
-                    if (ElementHasChildren(node1))
+                    if (ElementHasChildren(childElement))
                     {
                         // NoExpand="true" hides existing children from expansion, but a dynamic
                         // folder is always expandable so its children can be fetched.
-                        bool hasChilds = (node1.Elements().Any() && getAttribute(node1.Attribute("NoExpand")) != "true") || isDynamicElement(node1);
+                        bool hasChilds = (childElement.Elements().Any() && getAttribute(childElement.Attribute("NoExpand")) != "true") || isDynamicElement(childElement);
 
-                        var newNode = CreateTreeNode(node1.Name.LocalName, getAttribute(node1.Attribute("name")),
-                                                      getAttribute(node1.Attribute("desc")), getAttribute(node1.Attribute("id")),
-                                                      getAttribute(node1.Attribute("OnlinePresentationName")), node1.Attribute("key").Value,
+                        var newNode = CreateTreeNode(childElement.Name.LocalName, getAttribute(childElement.Attribute("name")),
+                                                      getAttribute(childElement.Attribute("desc")), getAttribute(childElement.Attribute("id")),
+                                                      getAttribute(childElement.Attribute("OnlinePresentationName")), childElement.Attribute("key").Value,
                                                       hasChilds);
 
                         // Nodes with children get a derived checked state; leaves are checked by
                         // id match, and an unloaded dynamic folder is never shown as checked.
-                        if (node1.Elements().Any())
+                        if (childElement.Elements().Any())
                         {
-                            CheckState isSelected = RecursiveCheck(node1, selectedMeasurments);
+                            CheckState isSelected = RecursiveCheck(childElement, selectedMeasurments);
                             if (isSelected == CheckState.Checked)
                                 CheckSelectedObject(newNode, false);
                             else if (isSelected == CheckState.Indeterminate)
                                CheckSelectedObject(newNode, true);
                         }
-                        else if (!isDynamicElement(node1) && CheckIfCounterWasSelected(node1, selectedMeasurments))
+                        else if (!isDynamicElement(childElement) && CheckIfCounterWasSelected(childElement, selectedMeasurments))
                             CheckSelectedObject(newNode, false);
 
 
