@@ -28,7 +28,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online
 
             if (!IsPostBack)
             {
-                RunManagerMultiPage.SelectedIndex = 0;
+                RunManagerMultiPage.SelectedIndex = GRAPHS_TAB_VALUE;
                 this.MainToolBarCntrl.SetSelectedTab(this.Presenter.ManagerPaneIndex);
                 UpdateFilter();
             }

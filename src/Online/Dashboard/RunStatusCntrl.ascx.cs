@@ -293,7 +293,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 				List<string> headers;
 				List<int> totals;
 				GetColHeadersAndTotals(Presenter.GetVusersStates(), out headers, out totals);
-                ((item.Controls[2] as GridTableHeaderCell)).Text = headers[0] + HTML_BR + HTML_SPACE;
+                ((item.Controls[NAME_CELL_INDEX] as GridTableHeaderCell)).Text = headers[0] + HTML_BR + HTML_SPACE;
                 string startSpan = "<span class='emphasize'>", endSpan = "</span>";
                 for (int i = 3; i < item.Controls.Count; i++)
 				{
