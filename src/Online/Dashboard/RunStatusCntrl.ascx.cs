@@ -293,7 +293,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 				List<string> headers;
 				List<int> totals;
 				GetColHeadersAndTotals(Presenter.GetVusersStates(), out headers, out totals);
-                ((item.Controls[2] as GridTableHeaderCell)).Text = headers[0] + HTML_BR + HTML_SPACE;
+                ((item.Controls[NAME_CELL_INDEX] as GridTableHeaderCell)).Text = headers[0] + HTML_BR + HTML_SPACE;
                 string startSpan = "<span class='emphasize'>", endSpan = "</span>";
                 for (int i = 3; i < item.Controls.Count; i++)
 				{
@@ -321,7 +321,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 					{
 						// The loop index maps straight to the VusersStatesColumn enum value, so
 						// the enum order must match the grid's state column order.
-						VusersStatesColumn vusersStateColumnName = (VusersStatesColumn)int.Parse(i.ToString());
+						VusersStatesColumn vusersStateColumnName = (VusersStatesColumn)i;
 						GridTableCell vusersStateCellControl = item.Controls[NAME_CELL_INDEX + i + 1] as GridTableCell;
 						vusersStateCellControl.Attributes["Column"] = vusersStateColumnName.ToString();
 						vusersStateCellControl.Attributes["onMouseOver"] = "onVuserCellMouseOver(this);";
@@ -338,7 +338,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Online.Dashboard
 					// Rows that are not group rows, meaning per-generator rows, get a light grey
 					// background.
 					if (!dataRow.IsGroupRow)
-						((WebControl)item).BackColor = System.Drawing.Color.FromArgb(240, 240, 240);
+						item.BackColor = System.Drawing.Color.FromArgb(240, 240, 240);
 				}
 			}
 		}
