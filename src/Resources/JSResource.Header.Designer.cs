@@ -4,8 +4,10 @@ namespace Resources {
     
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   The class's header and its members before "Online_" that the code reads; the others
-    ///   members are in the JSResource.Designer.cs, .2, .3 and .4 pieces.
+    ///   The class's header and its members before "Online_" that the code reads; the other
+    ///   members are in JSResource.Designer.cs (Online_ to PCWeb_SetFilterPane_None),
+    ///   JSResource.PCWebSetFilterPaneToScripts.Designer.cs, JSResource.SearchToTopologyDescription.Designer.cs
+    ///   and JSResource.TopologyDesignerToEnd.Designer.cs.
     /// </summary>
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
