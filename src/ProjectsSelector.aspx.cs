@@ -45,12 +45,12 @@ namespace IXVEVO.PC.Web.UI.UserSite {
 
                 // 15 pixels per item, with a minimum of 200. For example, 20 items gives 300 and
                 // 10 items gives 200.
-                int h = Convert.ToInt32((int)(lbAvailProjects.Items.Count * 15));
+                int h = Convert.ToInt32(lbAvailProjects.Items.Count * 15);
                 lbAvailProjects.Height = h > 200 ? h : 200;
 
                 // Both list boxes are sized from the available-projects count, so they always get
                 // the same height.
-                int h2 = Convert.ToInt32((int)(lbAvailProjects.Items.Count * 15));
+                int h2 = Convert.ToInt32(lbAvailProjects.Items.Count * 15);
                 lbSelectedProjects.Height = h2 > 200 ? h2 : 200;
 
                 lbAvailProjects.Width = 500;

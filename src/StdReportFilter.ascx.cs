@@ -207,7 +207,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
                 System.Web.UI.WebControls.WebControl val = c as System.Web.UI.WebControls.WebControl;
                 if (val != null)
                     val.Enabled = State;
-                DisableControls((Control)c, State);
+                DisableControls(c, State);
             }
         }
     }

@@ -361,7 +361,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Templates
 
                 if (gridItem != null)
                 {
-                    String genName = (string)((Hashtable)gridItem.OwnerTableView.DataKeyValues[gridItem.ItemIndex])["Name"];
+                    String genName = (string)gridItem.OwnerTableView.DataKeyValues[gridItem.ItemIndex]["Name"];
                     if (!string.IsNullOrEmpty(genName))
                         genNames.Add(genName);
                 }
