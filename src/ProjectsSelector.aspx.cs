@@ -27,18 +27,15 @@ namespace IXVEVO.PC.Web.UI.UserSite {
                 DataTable t = ReportsRemoteProvider.GetProjects();
                 MarkSelectedProjects(t, _selectedProjects);
 
-                // The names are swapped: "avail" holds the selected rows and is bound to
-                // lbSelectedProjects, while "sel" holds the unselected rows and is bound to
-                // lbAvailProjects.
-                DataView avail = new DataView(t);
-                avail.RowFilter = "selected=1";
-                avail.Sort = "PROJECT";
+                DataView selected = new DataView(t);
+                selected.RowFilter = "selected=1";
+                selected.Sort = "PROJECT";
 
-                DataView sel = new DataView(t);
-                sel.RowFilter = "selected=0";
-                sel.Sort = "PROJECT";
+                DataView available = new DataView(t);
+                available.RowFilter = "selected=0";
+                available.Sort = "PROJECT";
 
-                lbAvailProjects.DataSource = sel;
+                lbAvailProjects.DataSource = available;
                 lbAvailProjects.DataTextField = "Project";
                 lbAvailProjects.DataValueField = "ProjectId";
                 lbAvailProjects.DataBind();
@@ -56,7 +53,7 @@ namespace IXVEVO.PC.Web.UI.UserSite {
                 lbAvailProjects.Width = 500;
                 lbSelectedProjects.Width = 500;
 
-                lbSelectedProjects.DataSource = avail;
+                lbSelectedProjects.DataSource = selected;
                 lbSelectedProjects.DataTextField = "Project";
                 lbSelectedProjects.DataValueField = "ProjectId";
                 lbSelectedProjects.DataBind();
