@@ -189,8 +189,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
         {
             get
             {
-                bool isEditMode = string.Compare(this.Request["action"], "edit", true) == 0;
-                return isEditMode;
+                return string.Compare(this.Request["action"], "edit", true) == 0;
             }
         }
 
@@ -198,8 +197,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
         {
             get
             {
-                bool isLockingAllowed = !IsRuntimeMode;
-                return isLockingAllowed;
+                return !IsRuntimeMode;
             }
         }
 
