@@ -59,9 +59,8 @@ namespace Telerik.Web.UI
 
         private bool IsValid(UploadedFile f)
         {
-            bool extensionOk = AllowedFileExtensions == null || AllowedFileExtensions.Length == 0
+            return AllowedFileExtensions == null || AllowedFileExtensions.Length == 0
                 || AllowedFileExtensions.Any(x => string.Equals(x.StartsWith(".") ? x : "." + x, f.GetExtension(), StringComparison.OrdinalIgnoreCase));
-            return extensionOk;
         }
 
         public UploadedFileCollection UploadedFiles { get { var c = new UploadedFileCollection(); c.AddRange(Posted().Where(IsValid)); return c; } }

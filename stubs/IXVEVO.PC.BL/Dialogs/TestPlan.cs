@@ -113,7 +113,7 @@ namespace IXVEVO.PC.Web.Presentation.Impl
         private static Node ToNode(TreeEntry entry, List<TreeEntry> entries)
         {
             var vcUser = DialogsData.Property(entry, "VcUserName");
-            var node = new Node
+            return new Node
             {
                 Id = entry.Id.ToString(),
                 Text = entry.Name,
@@ -123,7 +123,6 @@ namespace IXVEVO.PC.Web.Presentation.Impl
                 IsCheckedOut = vcUser != null,
                 IsLocked = vcUser != null && Security.SSO.AppContext.Current != null && vcUser != Security.SSO.AppContext.Current.UserName
             };
-            return node;
         }
 
         public bool Rename(int id, string newName)
