@@ -39,14 +39,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
             if (RadUpload1.InvalidFiles.Count > 0)
             {
                 var sb = new StringBuilder();
-                string s1 = string.Format("<font style='color:red;'>{0}</font> <br /> ", Translate("FailedUploadTemplate"));
-                string s2 = string.Format("{0} " + string.Join(",", RadUpload1.AllowedFileExtensions) + "<br/>", Translate("AllowedFileExtension"));
-                sb.Append(s1);
-                sb.Append(s2);
+                string failedUploadLine = string.Format("<font style='color:red;'>{0}</font> <br /> ", Translate("FailedUploadTemplate"));
+                string allowedExtensionsLine = string.Format("{0} " + string.Join(",", RadUpload1.AllowedFileExtensions) + "<br/>", Translate("AllowedFileExtension"));
+                sb.Append(failedUploadLine);
+                sb.Append(allowedExtensionsLine);
                 foreach (UploadedFile inValidFile in RadUpload1.InvalidFiles)
                 {
-                    string s3 = string.Format("{0} {1}<br />", Translate("Filename"), Server.HtmlEncode(inValidFile.GetName()));
-                    sb.Append(s3);
+                    string invalidFileLine = string.Format("{0} {1}<br />", Translate("Filename"), Server.HtmlEncode(inValidFile.GetName()));
+                    sb.Append(invalidFileLine);
                 }
 
                 lblNote.Text = sb.ToString();
