@@ -356,7 +356,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
 
                 // PostBack is false, so the refresh click is handled on the client, which gets the
                 // ajax panel id through CommandArgument.
-                RadToolBarButton B4 = new RadToolBarButton()
+                RadToolBarButton refreshButton = new RadToolBarButton()
                 {
                     ToolTip = PCWeb.Resources.refreshAll,
                     CommandName = "Refresh",
@@ -364,12 +364,12 @@ namespace IXVEVO.PC.Web.UI.UserSite
                     PostBack = false,
                     CssClass = "refreshButton",
                 };
-                SetImage(B4, ConstImages.Refresh);
+                SetImage(refreshButton, ConstImages.Refresh);
                 if (!string.IsNullOrWhiteSpace(ClientRefreshFunctionEnabled))
                 {
-                    B4.Attributes.Add("clientRefreshFunctionEnabled", "true");
+                    refreshButton.Attributes.Add("clientRefreshFunctionEnabled", "true");
                 }
-                toolbar.Items.Add(B4);
+                toolbar.Items.Add(refreshButton);
             }
         }
 
