@@ -134,13 +134,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
                 //Get File Stats
                 string fileName = file.GetName();
                 long totalContentLenInKB = file.ContentLength / 1024;
-                long totalContentLenInKB2 = totalContentLenInKB;
 
                 //Set Progress Current Operation to File Name, Primary Percent to 0, and Primary values to file content
                 progressContext.CurrentOperationText = fileName;
                 progressContext.PrimaryPercent = 0;
                 progressContext.PrimaryValue = string.Format("{0}KB", totalContentLenInKB);
-                progressContext.PrimaryTotal = string.Format("{0}KB", totalContentLenInKB2);
+                progressContext.PrimaryTotal = string.Format("{0}KB", totalContentLenInKB);
 
                 attachmentTarget = SaveAttachment(file);
 
