@@ -27,36 +27,33 @@ namespace IXVEVO.PC.Web.UI.UserSite {
                 DataTable t = ReportsRemoteProvider.GetProjects();
                 MarkSelectedProjects(t, _selectedProjects);
 
-                // The names are swapped: "avail" holds the selected rows and is bound to
-                // lbSelectedProjects, while "sel" holds the unselected rows and is bound to
-                // lbAvailProjects.
-                DataView avail = new DataView(t);
-                avail.RowFilter = "selected=1";
-                avail.Sort = "PROJECT";
+                DataView selected = new DataView(t);
+                selected.RowFilter = "selected=1";
+                selected.Sort = "PROJECT";
 
-                DataView sel = new DataView(t);
-                sel.RowFilter = "selected=0";
-                sel.Sort = "PROJECT";
+                DataView available = new DataView(t);
+                available.RowFilter = "selected=0";
+                available.Sort = "PROJECT";
 
-                lbAvailProjects.DataSource = sel;
+                lbAvailProjects.DataSource = available;
                 lbAvailProjects.DataTextField = "Project";
                 lbAvailProjects.DataValueField = "ProjectId";
                 lbAvailProjects.DataBind();
 
                 // 15 pixels per item, with a minimum of 200. For example, 20 items gives 300 and
                 // 10 items gives 200.
-                int h = Convert.ToInt32((int)(lbAvailProjects.Items.Count * 15));
+                int h = Convert.ToInt32(lbAvailProjects.Items.Count * 15);
                 lbAvailProjects.Height = h > 200 ? h : 200;
 
                 // Both list boxes are sized from the available-projects count, so they always get
                 // the same height.
-                int h2 = Convert.ToInt32((int)(lbAvailProjects.Items.Count * 15));
+                int h2 = Convert.ToInt32(lbAvailProjects.Items.Count * 15);
                 lbSelectedProjects.Height = h2 > 200 ? h2 : 200;
 
                 lbAvailProjects.Width = 500;
                 lbSelectedProjects.Width = 500;
 
-                lbSelectedProjects.DataSource = avail;
+                lbSelectedProjects.DataSource = selected;
                 lbSelectedProjects.DataTextField = "Project";
                 lbSelectedProjects.DataValueField = "ProjectId";
                 lbSelectedProjects.DataBind();

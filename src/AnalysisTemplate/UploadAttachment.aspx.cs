@@ -39,14 +39,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
             if (RadUpload1.InvalidFiles.Count > 0)
             {
                 var sb = new StringBuilder();
-                string s1 = string.Format("<font style='color:red;'>{0}</font> <br /> ", Translate("FailedUploadTemplate"));
-                string s2 = string.Format("{0} " + string.Join(",", RadUpload1.AllowedFileExtensions) + "<br/>", Translate("AllowedFileExtension"));
-                sb.Append(s1);
-                sb.Append(s2);
+                string failedUploadLine = string.Format("<font style='color:red;'>{0}</font> <br /> ", Translate("FailedUploadTemplate"));
+                string allowedExtensionsLine = string.Format("{0} " + string.Join(",", RadUpload1.AllowedFileExtensions) + "<br/>", Translate("AllowedFileExtension"));
+                sb.Append(failedUploadLine);
+                sb.Append(allowedExtensionsLine);
                 foreach (UploadedFile inValidFile in RadUpload1.InvalidFiles)
                 {
-                    string s3 = string.Format("{0} {1}<br />", Translate("Filename"), Server.HtmlEncode(inValidFile.GetName()));
-                    sb.Append(s3);
+                    string invalidFileLine = string.Format("{0} {1}<br />", Translate("Filename"), Server.HtmlEncode(inValidFile.GetName()));
+                    sb.Append(invalidFileLine);
                 }
 
                 lblNote.Text = sb.ToString();
@@ -134,13 +134,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.AnalysisTemplate
                 //Get File Stats
                 string fileName = file.GetName();
                 long totalContentLenInKB = file.ContentLength / 1024;
-                long totalContentLenInKB2 = totalContentLenInKB;
 
                 //Set Progress Current Operation to File Name, Primary Percent to 0, and Primary values to file content
                 progressContext.CurrentOperationText = fileName;
                 progressContext.PrimaryPercent = 0;
                 progressContext.PrimaryValue = string.Format("{0}KB", totalContentLenInKB);
-                progressContext.PrimaryTotal = string.Format("{0}KB", totalContentLenInKB2);
+                progressContext.PrimaryTotal = string.Format("{0}KB", totalContentLenInKB);
 
                 attachmentTarget = SaveAttachment(file);
 
