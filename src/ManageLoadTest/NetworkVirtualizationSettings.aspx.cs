@@ -643,7 +643,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         protected RadGrid GridViewControl
         {
-            get { return (RadGrid)gridLocations; }
+            get { return gridLocations; }
         }
 
         protected string GetSelectedRowName()

@@ -117,7 +117,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Controls {
             lblTreePaneTitle.Text = EntityTreeTitle;
 
             //Update for the selectionToolbar
-            RadToolBarButton toolbarTreeActions = (RadToolBarButton)treeSelectionToolbar.FindButtonByCommandName(CMD_APPLY_SELECTION);
+            RadToolBarButton toolbarTreeActions = treeSelectionToolbar.FindButtonByCommandName(CMD_APPLY_SELECTION);
             toolbarTreeActions.ToolTip = ApplySelectionToolTip;
             // On the first load the tree has no selection yet, so apply stays disabled until a
             // postback carries a selection.

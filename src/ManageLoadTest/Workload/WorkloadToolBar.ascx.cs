@@ -448,7 +448,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
 
         private RadToolBarButton PALToolBar
         {
-            get { return (RadToolBarButton)groupsToolbar.FindButtonByCommandName("ProductionDataFromPAL"); }
+            get { return groupsToolbar.FindButtonByCommandName("ProductionDataFromPAL"); }
         }
 
         #endregion
