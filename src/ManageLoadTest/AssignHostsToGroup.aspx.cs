@@ -420,7 +420,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         private void UpdateHostRow(GridEditableItem gridDataItem, HostType type)
         {
             _logger.Entry("UpdateHostRow");
-            var hostID = Convert.ToInt32((int)gridDataItem.GetDataKeyValue(COLUMN_ID));
+            var hostID = (int)gridDataItem.GetDataKeyValue(COLUMN_ID);
             var checkedFlag = GetHostInGroupCollectionByID(hostID, type) != null;
             UpdateHostRow(gridDataItem, hostID, checkedFlag);
             _logger.Exit("UpdateHostRow");
@@ -445,7 +445,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         private HostBase GetSelectedHost(GridEditableItem gridDataItem)
         {
             _logger.Entry("GetSelectedHost");
-            int hostID = Convert.ToInt32((int)gridDataItem.GetDataKeyValue(COLUMN_ID));
+            int hostID = (int)gridDataItem.GetDataKeyValue(COLUMN_ID);
             // Which grid the row belongs to is found from the ID of the row's naming container. A
             // row from any other container leaves the result null.
             string namingContainer = gridDataItem.Parent.Parent.NamingContainer.ID;
@@ -473,7 +473,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         protected void MarkHostAsDeletedIfNeeded(GridDataItem gridDataItem, HostType type)
         {
             _logger.Entry("MarkHostAsDeletedIfNeeded");
-            var hostID = Convert.ToInt32((int)gridDataItem.GetDataKeyValue(COLUMN_ID));
+            var hostID = (int)gridDataItem.GetDataKeyValue(COLUMN_ID);
             if (LoadTestObject.HostManager.IsHostDeleted(hostID, type))
             {
                 gridDataItem.MarkCellValueAsDeleted(COLUMN_NAME);
