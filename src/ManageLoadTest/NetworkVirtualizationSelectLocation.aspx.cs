@@ -102,9 +102,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
             // so turning usage off clears the stored location on OK.
             if (HidLocationUsageEnabled.Value.Equals("1") && GridViewControl.MasterTableView.GetSelectedItems().Count() > 0)
             {
-                string locationName = ((GridEditableItem)GridViewControl.MasterTableView.GetSelectedItems().ElementAt(0))["Name"].Text;
-
-                return locationName;
+                return ((GridEditableItem)GridViewControl.MasterTableView.GetSelectedItems().ElementAt(0))["Name"].Text;
             }
             else
             {

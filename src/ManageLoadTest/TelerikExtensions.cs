@@ -62,8 +62,7 @@ namespace IXVEVO.PC.Web.UI.UserSite
             // FindItemByAttribute returns null when no item matches, and the next line then
             // throws.
             var node= toolBar.Items.FindItemByAttribute(attribute, attributeValue);
-            var ctrl = node.FindControl(controlId);
-            return ctrl;
+            return node.FindControl(controlId);
         }
 
         /// <summary>

@@ -270,9 +270,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
             if (orchestration.OrcCPULimit != null && orchestration.OrcMemoryLimit != null)
             {
 
-                Limits limits = new Limits()
+                return new Limits()
                 { CPULimit = orchestration.OrcCPULimit, MemoryLimit = orchestration.OrcMemoryLimit, CurrentCPULimit = LoadTestObject.LT.DynamicContCpuLimit, CurrentMemoryLimit = LoadTestObject.LT.DynamicContMemoryLimit != null ? ((double?)LoadTestObject.LT.DynamicContMemoryLimit) : null };
-                return limits;
             }
             return new Limits();
         }

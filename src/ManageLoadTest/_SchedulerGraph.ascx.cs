@@ -483,8 +483,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         public bool IsSeriesExists(string seriesName)
         {
-            bool flag = dundasChart.Series.GetIndex(seriesName) != -1;
-            return flag;
+            return dundasChart.Series.GetIndex(seriesName) != -1;
         }
 
         public void PerformHitTest(int xPos, int yPos, ref DataPoint dataPoint)

@@ -2859,8 +2859,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         {
             var actGroup = _schedulerDataModel.Groups.ActiveGroup;
             var actGroupScheduler = _schedulerDataModel.Selection.SelectedManualScheduler.GroupsScheduler[actGroup];
-            var validGroupsScheduler = _schedulerDataModel.Selection.SelectedManualScheduler.GroupsScheduler.GetValidPreviousGroups(actGroupScheduler);
-            return validGroupsScheduler;
+            return _schedulerDataModel.Selection.SelectedManualScheduler.GroupsScheduler.GetValidPreviousGroups(actGroupScheduler);
         }
 
         /// <summary>
