@@ -73,8 +73,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
         {
             get
             {
-                bool returnValue = false;
-                return returnValue;
+                return false;
             }
         }
 
