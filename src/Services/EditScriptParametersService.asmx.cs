@@ -64,9 +64,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.Services
         {
             try
             {
-                var ret = new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(GetParametersFromPrmFile());
-
-                return ret;
+                return new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(GetParametersFromPrmFile());
 
             }
             catch (Exception ex)

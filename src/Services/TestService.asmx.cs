@@ -81,14 +81,12 @@ namespace Services
             var edit = authManager.IsAuthorized("Test", PermissionTypes.Edit);
             var execute = authManager.IsAuthorized("Test", PermissionTypes.Execute);
 
-            var result = new
+            return new
             {
                 CanView = view,
                 CanEdit = edit,
                 CanIncrease = execute
             };
-
-            return result;
         }
 
 
