@@ -510,7 +510,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                 IList<string> lstSelected = new List<string>();
                 foreach (var item in list.SelectedItems)
                 {
-                    var itemName = ((TableRow)item).Cells[2].Text;
+                    var itemName = ((TableRow)item).Cells[RENDEZVOUS_NAME_CELL_INDEX].Text;
                     lstSelected.Add(itemName);
                 }
                 ViewState["SelectedRendezvous"] = lstSelected;
