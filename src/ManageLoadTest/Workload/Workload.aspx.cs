@@ -304,7 +304,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest.Workload
             TelerikSkinManagerUtility.RegisterTelerikSkin(this, typeof(RadTabStrip));
 
             PageHeaderManager.RegisterStylesheetLink(this, "WorkLoad.css", ResolveUrl("~/ManageLoadTest/Workload/WorkLoad.css"), true);
-            //#642 - Blue line appears in Load Tests when the win screen resolution is changed, this line added to shrink down the page so the scroll wont appear
+            //Blue line appears in Load Tests when the win screen resolution is changed, this line added to shrink down the page so the scroll wont appear
             CurrentMaster.Body.Style.Add("margin-left", "10px");
             CurrentMaster.Body.Style.Add("margin-top", "0px");
 
