@@ -373,14 +373,14 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 			}
 
 			//Check if the collation policy is not to be enforced
-			ControlerOptions controlerOptions0 = new ControlerOptions(TypedSession.ExternalSessionID);
+			ControlerOptions controlerOptions = new ControlerOptions(TypedSession.ExternalSessionID);
 
 			// A missing General section or PostRunAction key means nothing is enforced, so the run
 			// is allowed.
-			if (controlerOptions0.Data.ContainsKey("General") == false || controlerOptions0.Data["General"].ContainsKey("General:PostRunAction") == false)
+			if (controlerOptions.Data.ContainsKey("General") == false || controlerOptions.Data["General"].ContainsKey("General:PostRunAction") == false)
 				return true;
 			
-			String postRunAction = controlerOptions0.Data["General"]["General:PostRunAction"];
+			String postRunAction = controlerOptions.Data["General"]["General:PostRunAction"];
 			if (postRunAction == "No Enforcement")
 				return true;
 
