@@ -55,11 +55,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.SLA
 
                     if (lessthan.Visible)
                     {                                                  
-                        var textBox1 = (TextBox)item["LessThan"].FindControl("txtLessThan");                        
+                        var txtLessThan = (TextBox)item["LessThan"].FindControl("txtLessThan");                        
             
                         // Each visible LessThan box is registered with the first input setting, so
                         // client validation covers rows created at bind time.
-                        RadInputManager1.InputSettings[0].TargetControls.Add(new TargetInput(textBox1.ID, true));
+                        RadInputManager1.InputSettings[0].TargetControls.Add(new TargetInput(txtLessThan.ID, true));
                     }
                 }
             }                        
