@@ -268,18 +268,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                 {
                     ResourceGridRecord resourceGridRecord = (ResourceGridRecord)dataItem.DataItem;
 
-                    // Despite its name, this flag is true when the record does not exist. Such
+                    // This flag is true when the record does not exist. Such
                     // rows are painted red in every cell.
-                    bool exists = false;
+                    bool missing = false;
 
                     if (!resourceGridRecord.Exists)
                     {
-                        exists = true;
+                        missing = true;
                     }
 
                     foreach (TableCell cell2 in dataItem.Cells)
                     {
-                        if (exists)
+                        if (missing)
                         {
                             cell2.ForeColor = System.Drawing.Color.Red;
                         }
