@@ -75,8 +75,10 @@ namespace IXVEVO.PC.Web.UI.UserSite
         {
             get
             {
-                // When UserSettingsEnable is false, UserSettingsMap returns null, so this line
-                // throws NullReferenceException.
+                // When UserSettingsEnable is false, UserSettingsMap returns null: the settings start
+                // empty and are neither kept nor loaded.
+                if (UserSettingsMap == null)
+                    return new UserPersonalization(AppContext.Current.UserName, -1);
                 if (!UserSettingsMap.ContainsKey(-1))
                 {
                     UserSettingsMap[-1] = new UserPersonalization(AppContext.Current.UserName, -1);
@@ -91,10 +93,13 @@ namespace IXVEVO.PC.Web.UI.UserSite
 
         /// <summary>
         /// Creates the settings for an entity on first use and keeps them for the rest of the
-        /// session. Repeat calls return the same instance.
+        /// session. Repeat calls return the same instance; when user settings are disabled, each call
+        /// returns new empty settings that are not kept.
         /// </summary>
         public static UserPersonalization GetEntitySettings(int id)
         {
+            if (UserSettingsMap == null)
+                return new UserPersonalization(AppContext.Current.UserName, id);
             if (!UserSettingsMap.ContainsKey(id))
             {
                 UserSettingsMap[id] = new UserPersonalization(AppContext.Current.UserName, id);
