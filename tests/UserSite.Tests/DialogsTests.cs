@@ -307,7 +307,12 @@ namespace UserSite.Tests
 			Assert.Equal(HttpStatusCode.OK, browser.Get(page).Status);
 			var upload = new MultipartFormDataContent();
 			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("notes of the run")), "file1", "notes.txt");
+			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("MZ")), "file2", "Setup.EXE");
+			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("read me")), "file3", "README");
 			var listed = browser.Post(page + "&FileUpload=1", upload);
+			Assert.Contains("Some files were not uploaded, blocked by: Extension", listed.Html);
+			Assert.DoesNotContain("Setup.EXE", listed.Html);
+			Assert.Contains("&#39;README&#39;", listed.Html);
 			var id = System.Text.RegularExpressions.Regex.Match(listed.Html, "downloadAttachment\\(&#39;(\\d+)&#39;,&#39;notes.txt&#39;\\)").Groups[1].Value;
 			Assert.NotEqual("", id);
 

@@ -259,7 +259,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
 
             if (convertionSucceeded)
             {
-                return fileSize < maximumFileSize;
+                return fileSize > maximumFileSize;
             }
 
             return false;
@@ -272,7 +272,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
                 fileExtension = fileExtension.Replace(".", "");
             }
 
-            return SiteAdminBlacklist.Contains(fileExtension);
+            return fileExtension.Length > 0 && !string.IsNullOrEmpty(SiteAdminBlacklist) && SiteAdminBlacklist.IndexOf(fileExtension, StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         private void UploadAttachments(List<IAttachment> attachmentsToUpload)
@@ -282,6 +282,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
 
             foreach (var attachment in attachmentsToUpload)
             {
+                if (FileExtensionIsBlacklisted(Path.GetExtension(attachment.Name)))
+                {
+                    blockedFiles[attachment.Name] = BlacklistReason.Extension;
+                    continue;
+                }
+
+                if (FileSizeExceedesMaximum((int)attachment.Data.Length))
+                {
+                    blockedFiles[attachment.Name] = BlacklistReason.Size;
+                    continue;
+                }
+
                 try
                 {
                     service.Upload(EntityId, attachment);
