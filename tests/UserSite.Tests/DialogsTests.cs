@@ -294,6 +294,9 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var add = browser.Get("PCWeb/Attachments/AddUrlAttachment.aspx?testID=201");
 			Assert.Contains("urlAttachmentCreatedSuccessfully();", browser.Click(add, Content + "btnOK", Fields("txtName", "docs", "txtURL", "http://example.com/docs")).Html);
+			var again = browser.Click(add, Content + "btnOK", Fields("txtName", "docs", "txtURL", "http://example.com/docs"));
+			Assert.DoesNotContain("urlAttachmentCreatedSuccessfully();", again.Html);
+			Assert.Contains("The test already has an attachment named docs.url.", again.Text("lblErrorMessage"));
 			Assert.DoesNotContain("urlAttachmentCreatedSuccessfully();", browser.Click(add, Content + "btnOK", Fields("txtName", "bad name!", "txtURL", "http://example.com/docs")).Html);
 			var download = browser.Click(browser.Get("PCWeb/Attachments/DownloadAttachment.aspx?attachmentId=6911&attachmentName=requirements.txt&testID=201"), Content + "btnOK");
 			Assert.Equal("200 users at peak, 2 second response time", Encoding.UTF8.GetString(download.Body));

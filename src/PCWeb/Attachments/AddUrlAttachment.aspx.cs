@@ -104,15 +104,17 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Attachments
                     try
                     {
                         UploadUrlAttachment(urlPath);
+                        ScriptManager.RegisterStartupScript(Page, Page.GetType(), Guid.NewGuid().ToString(), "urlAttachmentCreatedSuccessfully();", true);
                     }
                     catch (Exception ex)
                     {
                         _logger.Error(string.Format("Cannot upload URL attachment for Entity id: \"{0}\".\r\nReason:{1}", EntityId, ex.Message));
+                        btnOK.Enabled = true;
+                        SetControlState(txtName, ex.Message);
                     }
                     finally
                     {
                         DeleteTemporaryUrl(urlPath);
-                        ScriptManager.RegisterStartupScript(Page, Page.GetType(), Guid.NewGuid().ToString(), "urlAttachmentCreatedSuccessfully();", true);
                     }
                 }
             }
