@@ -319,12 +319,16 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb.Dialogs
                     }
                     break;
                 case PostRunActionEnforce.CollateOnly:
-                    ddlPostRunAction.SelectedIndex = 0;
-                    break;
-                case PostRunActionEnforce.CollateAndAnalyze:
                     if (Presenter.GetRunsPresenter().Permissions.IsAllowCollateResults)
                     {
                         ddlPostRunAction.SelectedIndex = 1;
+                    }
+
+                    break;
+                case PostRunActionEnforce.CollateAndAnalyze:
+                    if (Presenter.GetRunsPresenter().Permissions.IsAllowAnalyzeResults)
+                    {
+                        ddlPostRunAction.SelectedIndex = 2;
                     }
 
                     break;
