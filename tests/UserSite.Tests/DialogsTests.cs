@@ -294,6 +294,9 @@ namespace UserSite.Tests
 			var browser = _site.NewBrowser();
 			var add = browser.Get("PCWeb/Attachments/AddUrlAttachment.aspx?testID=201");
 			Assert.Contains("urlAttachmentCreatedSuccessfully();", browser.Click(add, Content + "btnOK", Fields("txtName", "docs", "txtURL", "http://example.com/docs")).Html);
+			var again = browser.Click(add, Content + "btnOK", Fields("txtName", "docs", "txtURL", "http://example.com/docs"));
+			Assert.DoesNotContain("urlAttachmentCreatedSuccessfully();", again.Html);
+			Assert.Contains("The test already has an attachment named docs.url.", again.Text("lblErrorMessage"));
 			Assert.DoesNotContain("urlAttachmentCreatedSuccessfully();", browser.Click(add, Content + "btnOK", Fields("txtName", "bad name!", "txtURL", "http://example.com/docs")).Html);
 			var download = browser.Click(browser.Get("PCWeb/Attachments/DownloadAttachment.aspx?attachmentId=6911&attachmentName=requirements.txt&testID=201"), Content + "btnOK");
 			Assert.Equal("200 users at peak, 2 second response time", Encoding.UTF8.GetString(download.Body));
@@ -307,7 +310,12 @@ namespace UserSite.Tests
 			Assert.Equal(HttpStatusCode.OK, browser.Get(page).Status);
 			var upload = new MultipartFormDataContent();
 			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("notes of the run")), "file1", "notes.txt");
+			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("MZ")), "file2", "Setup.EXE");
+			upload.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("read me")), "file3", "README");
 			var listed = browser.Post(page + "&FileUpload=1", upload);
+			Assert.Contains("Some files were not uploaded, blocked by: Extension", listed.Html);
+			Assert.DoesNotContain("Setup.EXE", listed.Html);
+			Assert.Contains("&#39;README&#39;", listed.Html);
 			var id = System.Text.RegularExpressions.Regex.Match(listed.Html, "downloadAttachment\\(&#39;(\\d+)&#39;,&#39;notes.txt&#39;\\)").Groups[1].Value;
 			Assert.NotEqual("", id);
 
