@@ -178,6 +178,10 @@ namespace UserSite.Tests
 			Assert.Contains("Nightly trend_1 Nightly runs", list);
 			Assert.Contains("Release copy Runs of each release", list);
 			Assert.Contains("Release trend 2 Each release", list);
+			// The description alone changes: the report's own name is not taken as in use.
+			page = browser.Click(browser.Get("Trend/Dialogs/RenameTrendReport.aspx"), "ctl00$PageContent$btnOK", Fields("txtDescription", "Every release"));
+			Assert.Contains("'Refresh': true", page.Html);
+			Assert.Contains("Release trend 2 Every release", Text(browser.Get("Trend/Trending.aspx")));
 
 			// A copy of a report whose tab holds more views than the automatic layouts place spreads them over zones A and C, as the report does.
 			var id = NewReport(browser, "Spread report");

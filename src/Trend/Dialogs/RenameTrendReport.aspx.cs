@@ -108,9 +108,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend.Dialogs
 
             if (!String.IsNullOrEmpty(name))
             {
-                // An unchanged name is rejected as already in use, so a description-only edit
-                // fails unless the name changes too.
-                if (trendReport.Name.Equals(name) || ReportsManager.IsReportNameExist(name))
+                // Only another report's name is in use, so a description-only edit keeps the name.
+                if (ReportsManager.IsReportNameExist(TrendReportID, name))
                 {
                     this.txtEditMessages.Text = NAME_ALREADY_INUSE;
                     return true;
