@@ -77,8 +77,9 @@ namespace IXVEVO.PC.Web.UI.UserSite.Trend
                 // update the web part on the report's tab in xml
                 int tabID = Convert.ToInt32(zone.ID.Substring(0, zone.ID.IndexOf("_")));
                 Tab wpTab = ReportObject.GetTabByID(tabID);
-                // The stored element is appended to the tab again before the new part is added: its view
-                // control loads with it and reads its definition from the report's tab.
+                // The stored element, with the new type, is appended to the tab again before the new part is
+                // added: its view control loads with it and reads its definition from the report's tab.
+                reportWebPart.View.TypeID = (int)wpType;
                 wpTab.WebParts.Add(reportWebPart);
 
                 ((Default)Page).PageWebPartManager.AddWebPart(wpPart, zone, activeWebPart.WebPartIndex);

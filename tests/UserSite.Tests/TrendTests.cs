@@ -337,6 +337,11 @@ namespace UserSite.Tests
 			// The template's line view becomes a table.
 			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "2"));
 			Assert.Contains("Average transaction response time Name Type Average browse TRT 1.688 1.59", Text(browser.Get(Report + "1")));
+			// A copy of the report, laid out from its stored tab, shows the view as a table too.
+			other.Click(other.Get("Trend/SaveAsWindow.aspx?reportId=" + id), "ctl00$PageContent$btnOK");
+			var copy = Regex.Match(Json(other, "Services/Trend.asmx/GetTrendReports", "{}"), "(\\d+),\"Name\":\"Viewed report_1\"").Groups[1].Value;
+			Json(other, "Services/Trend.asmx/LoadTrendReport", "{\"trendReportID\":" + copy + ",\"clientWidth\":1200,\"clientHeight\":800,\"isNewReport\":true}");
+			Assert.Contains("Average transaction response time Name Type Average browse TRT", Text(other.Get(Report + "1&id=" + copy)));
 			// and then a stacked chart.
 			browser.Click(browser.Get(Report + "1"), "ctl00$PageContent$EditTrendViewControl$btnOK", Fields("HidActiveWebPartID", Views(page).First(), "HidActiveWebPartTypeID", "3"));
 			var stacked = browser.Get(Report + "1");
