@@ -416,8 +416,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
         {
             LoadTestObject.HostManager.ApplyChanges();
             // The hidden field's value, "0" unless client script changes it, is passed to the
-            // caller when the window closes.
-            string applyOkScript = string.Format("GetRadWindow().Close({0});", HidChangeWasMade.Value);
+            // caller as a number when the window closes; text that is not a whole number gives 0.
+            int changeWasMade;
+            Int32.TryParse(HidChangeWasMade.Value, out changeWasMade);
+            string applyOkScript = string.Format("GetRadWindow().Close({0});", changeWasMade);
             ScriptManager.RegisterClientScriptBlock(this, GetType(), System.Guid.NewGuid().ToString(), applyOkScript, true);
         }
 

@@ -236,6 +236,8 @@ namespace UserSite.Tests
 			dialog = browser.Click(dialog, Content + "AddHosts", Fields("txtAddHosts", "2"));
 			Assert.Contains(">LG4</option>", dialog.Html);
 			Assert.Contains("GetRadWindow().Close(0)", browser.Click(dialog, Content + "btnOK").Html);
+			Assert.Contains("GetRadWindow().Close(1);", browser.Click(dialog, Content + "btnOK", Fields(Content + "HidChangeWasMade", "1")).Html);
+			Assert.Contains("GetRadWindow().Close(0);", browser.Click(dialog, Content + "btnOK", Fields(Content + "HidChangeWasMade", "changed")).Html);
 			var hosts = Call(browser, "Services/TestService.asmx/GetVirtualHosts", "{\"testID\":7001}");
 			Assert.Contains("\"Name\":\"LG4\"", hosts);
 			Assert.Contains("\"HOST_LOCATION_ID\":[\"6701\"],\"HOST_PROP1\":[\"Fast\"]", hosts);
