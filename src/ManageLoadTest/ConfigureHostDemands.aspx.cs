@@ -138,7 +138,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
         /// <summary>
         /// Sets the layout from the distribution mode and the optional "hostId" query value, then
-        /// selects the first host to show and fills the demands pane for it.
+        /// selects the first host to show, if there is one, and fills the demands pane for it.
         /// </summary>
         private void InitDisplayMode()
         {
@@ -160,9 +160,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
                     treeHostProperties.Width = Unit.Pixel(300);
                     lgPane.Collapsed = false;
                     RadSplitbar1.Visible = true;
-                    // Items[0] throws when the host list is empty, so at least one offline virtual
-                    // host is assumed here.
-                    firstHost = treeLoadGenerators.Items[0];
+                    // With no offline virtual host yet there is no first host to select.
+                    firstHost = treeLoadGenerators.Items.Count > 0 ? treeLoadGenerators.Items[0] : null;
                     lblExplanation.Text = Translate("MULTIPLE_HOST_HELP_MSG");
                 }
                 else
@@ -185,7 +184,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
             {
                 treeHostProperties.Width = Unit.Pixel(525);
            
-                firstHost = treeLoadGenerators.Items[0];
+                firstHost = treeLoadGenerators.Items.Count > 0 ? treeLoadGenerators.Items[0] : null;
                 lblExplanation.Text = Translate("SINGLE_HOST_HELP_MSG");
                 btnTerminalServices.Visible = false;
             }
@@ -204,8 +203,11 @@ namespace IXVEVO.PC.Web.UI.UserSite.ManageLoadTest
 
             // The pane is refreshed only after the selection is made, because it reads the
             // selected items.
-            firstHost.Selected = true;
-            firstHost.Focus();
+            if (firstHost != null)
+            {
+                firstHost.Selected = true;
+                firstHost.Focus();
+            }
             UpdateHostDemandsPane();
 
             _logger.Exit("InitDisplayMode");

@@ -245,6 +245,10 @@ namespace UserSite.Tests
 			dialog = browser.Click(browser.Get(Designer + "ConfigureHostDemands.aspx?testID=7001"), Content + "AddHosts", Fields("txtAddHosts", "1"));
 			browser.Click(dialog, Content + "btnCancel");
 			Assert.DoesNotContain("\"Name\":\"LG5\"", Call(browser, "Services/TestService.asmx/GetVirtualHosts", "{\"testID\":7001}"));
+
+			Open(browser, 7002);
+			dialog = browser.Get(Designer + "ConfigureHostDemands.aspx?testID=7002");
+			Assert.Contains(">LG1</option>", browser.Click(dialog, Content + "AddHosts", Fields("txtAddHosts", "1")).Html);
 		}
 
 		[Fact]
