@@ -34,6 +34,7 @@ namespace UserSite.Tests
 			Assert.Contains("Stop run", page.Html);
 			Assert.Contains("RunStatusRadGrid", page.Html);
 			Assert.Contains("doFilterGraphs(", page.Html);
+			Assert.DoesNotContain("runEnded();", page.Html);
 			const string toolbar = Content + "RunManagerControl$MainToolBarCntrl$MainToolBar";
 			// each tab shows its own page view: graphs, transactions, messages
 			Assert.Equal("Graphs", ShownView(page));
@@ -62,6 +63,9 @@ namespace UserSite.Tests
 			Assert.Contains("RunStatusRadGrid", browser.PostBack(refreshed, toolbar, "3").Html);
 			var status = browser.Post("Online/RunScreen.aspx/GetOnlineRunStatus", new StringContent("{\"runID\":\"" + runId + "\"}", Encoding.UTF8, "application/json"));
 			Assert.Equal("{\"d\":\"FINISHED\"}", status.Html);
+			// the run view tells the browser that the run has ended, on postback and on a fresh load
+			Assert.Contains("runEnded();", browser.PostBack(refreshed, toolbar, "12").Html);
+			Assert.Contains("runEnded();", browser.Get("Online/RunScreen.aspx?runID=" + runId).Html);
 		}
 
 		/// <summary>The run manager's page view that is not hidden.</summary>

@@ -16,6 +16,7 @@ namespace IXVEVO.PC.Web.UI.Online
 	public class RunViewCntrl : System.Web.UI.UserControl
 	{
 		private IRunViewPresenter _presenter;
+		private IMainPresenter _mainPresenter;
 		private bool _isRunActive;
 
 		protected RadSplitter RadSplitter1;
@@ -59,8 +60,8 @@ namespace IXVEVO.PC.Web.UI.Online
 					_logger.Debug("Not a PostBack");
 					UpdateLoadTestName(_presenter.LoadTestId);
 
-					// Always set true here, so RefreshOnlineData runs on first load.
-					_isRunActive = true;
+					// Only a run that has not finished refreshes its data on first load.
+					_isRunActive = !_mainPresenter.IsFinishedState;
 
 					if (_isRunActive)
 					{
@@ -71,8 +72,8 @@ namespace IXVEVO.PC.Web.UI.Online
 				}
 				else
 				{
-					// Also true on postback, so freezing is always turned off.
-					_isRunActive = true;
+					// On postback the data freezes once the run has finished.
+					_isRunActive = !_mainPresenter.IsFinishedState;
 					_freezeData = !_isRunActive;
 				}
 
@@ -97,6 +98,7 @@ namespace IXVEVO.PC.Web.UI.Online
 		{
 			_logger.Entry("SetPresenters");
 			_presenter = presenter.GetRunViewPresenter();
+			_mainPresenter = presenter.GetMainPresenter();
 
 			Graphs.Presenter = presenter.GetGraphsPresenter();
 			_logger.Exit("SetPresenters");
