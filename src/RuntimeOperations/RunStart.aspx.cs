@@ -265,10 +265,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.RuntimeOperations
             }
             set
             {
-                if(this.ViewState["RunStartedFromQC"] == null)
-                {
-                    this.ViewState["RunStartedFromQC"] = value;
-                }
+                this.ViewState["RunStartedFromQC"] = value;
             }
         }
 
