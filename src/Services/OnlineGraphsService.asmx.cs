@@ -110,7 +110,8 @@ namespace Services
                 return new {};
 
             // Compute the authentication string that will be passed to Diagnostics Recording Browser UI
-            string username_password = diag.UserName + ":" + diag.Password;
+            // (the password only while the run's diagnostics are enabled, as the run screen does)
+            string username_password = diag.UserName + ":" + (diag.Enabled ? diag.Password : string.Empty);
             string url_type = diag.UseHTTPS ? "https://" : "http://";
             string server_port = diag.ServerName + ":" + diag.PortNumber;
             string runId_str = diag.RunID;
