@@ -245,10 +245,18 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         public override void LoadCountersData()
         {
             //create the data structures needed in order to initialize the TreeView
-            InitializeDataStructures();
+            XElement availableMeasurementsTree = InitializeDataStructures();
+
+            //load the dynamic objects that hold counters of the existing selection
+            if (availableMeasurementsTree != null)
+                PreloadCheckedCounters(availableMeasurementsTree);
 
             //generate the tree view out of the data stuctures including check status
             BuildTreeView(CountersRadTreeView);
+            if (availableMeasurementsTree != null && string.Compare(Request["action"], "update", true) == 0)
+            {
+                CheckRootOfSelectedCounters();
+            }
         }
 
 

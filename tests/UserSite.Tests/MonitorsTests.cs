@@ -256,6 +256,14 @@ namespace UserSite.Tests
 				});
 				Assert.Contains("<option value=\"Shop\">Shop</option>", page.Html);
 				Assert.Contains("<option value=\"Billing\">Billing</option>", page.Html);
+
+				// A saved monitor's counters mark their roots, and the dynamic root that holds one is loaded with it ticked.
+				page = browser.Get("MonitorProfiles/MonitorProfileEditMonitor.aspx?action=update&tech=19003&techName=AppDynamics&profile=4004&monitor=4151");
+				page = browser.Click(page, Uid(page, "BtnGetCounters"));
+				page = browser.Click(page, Uid(page, "PostBackCommandGetCounters"));
+				Assert.Equal(2, Regex.Matches(page.Html, "<li key=\"[0-9]+\" indeterminate=\"true\"").Count);
+				page = browser.PostBack(page, Uid(page, "CountersRadTreeView"), "Expand:0");
+				Assert.Contains("value=\"0_0\" checked=\"checked\"", page.Html);
 			}
 			finally
 			{
