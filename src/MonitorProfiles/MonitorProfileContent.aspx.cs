@@ -135,7 +135,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                 {
                     try
                     {
-                        profile = LoadMonitorProfile(profileId);
+                        profile = String.IsNullOrEmpty(versionNumberString) ? LoadMonitorProfile(profileId)
+                            : LoadMonitorProfileByVersionNum(profileId, Convert.ToInt32(versionNumberString));
                         Session["MonitorProfileEntity"] = profile;
                     }
                     catch (Exception ex)
@@ -663,8 +664,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         protected void RefreshMonitors()
         {
             Int32 profileId = Convert.ToInt32(Request["profile"]);
+            string versionNumberString = Request["VersionNumber"];
 
-            MonitorProfile profile = LoadMonitorProfile(profileId);
+            MonitorProfile profile = String.IsNullOrEmpty(versionNumberString) ? LoadMonitorProfile(profileId)
+                : LoadMonitorProfileByVersionNum(profileId, Convert.ToInt32(versionNumberString));
 
             MonitorProfileSessionStorage.SetSessionParam(Session, "ProfileVerStamp", profile.VerStamp.ToString());
 

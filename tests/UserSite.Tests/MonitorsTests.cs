@@ -43,6 +43,15 @@ namespace UserSite.Tests
 		public void UndoCheckOutBringsBackTheCheckedInVersion()
 		{
 			var browser = _site.NewBrowser();
+			var version = browser.Get(string.Format(Content, 4003, "edit") + "&IsFullScreenMode=True&VersionNumber=1");
+			Assert.DoesNotContain("web03", version.Html);
+			version = browser.PostBack(version, Uid(version, "RadGridMonProfileMonitors$rows").Replace("$rows", ""), "Page:0");
+			Assert.Contains("app02", version.Html);
+			Assert.DoesNotContain("web03", version.Html);
+			version = browser.PostBack(version, Uid(version, "RadToolbarMonProfile"), "3");
+			Assert.Contains("app02", version.Html);
+			Assert.DoesNotContain("web03", version.Html);
+
 			var page = browser.Get(string.Format(Content, 4003, "edit") + "&IsFullScreenMode=True");
 			Assert.Contains("web03", page.Html);
 			Assert.Contains("Undo Check Out", page.Html);
