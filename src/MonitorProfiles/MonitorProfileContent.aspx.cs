@@ -43,6 +43,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         protected const string MESSAGE_CONFIRM_DELETE = "MESSAGE_CONFIRM_DELETE";
         protected const string LABEL_MONITOR_PROFILE_CONTENT_TITLE = "LABEL_MONITOR_PROFILE_CONTENT_TITLE";
         protected const string MESSAGE_MONITOR_DEPRECATED = "MESSAGE_MONITOR_DEPRECATED";
+        protected const string MESSAGE_SAVE_MONITOR_FAILED = "MESSAGE_SAVE_MONITOR_FAILED";
 
         private MonitorProfile _profile;
         private static string filterColumnName;
@@ -382,7 +383,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         /// <param name="e"></param>
         protected void BtnSaveProfile_Click(object sender, EventArgs e)
         {
-            SaveProfile();
+            if (!SaveProfile())
+            {
+                // the edited monitor stays in session, so the save can be made again
+                MonitorProfileWindowManager.RadAlert(Translate(MESSAGE_SAVE_MONITOR_FAILED), 330, 160, string.Empty, string.Empty);
+                return;
+            }
             RemoveTempSessionParams();
             RefreshMonitors();
         }

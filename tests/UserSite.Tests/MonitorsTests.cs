@@ -74,8 +74,15 @@ namespace UserSite.Tests
 			Assert.Contains("locked by admin", refused.Html);
 
 			page = browser.Get(string.Format(Content, 4005, "edit"));
+			var edit = browser.Get("MonitorProfiles/MonitorProfileEditMonitor.aspx?action=update&tech=5706&techName=UNIX%20Resources&profile=4005&monitor=4131");
+			browser.Click(edit, Uid(edit, "BtnSave"), new Dictionary<string, string> { { "TxtServer", "app05b" } });
+			var unsaved = browser.Click(page, Uid(page, "BtnSaveProfile"));
+			Assert.Contains("alert(\"The monitor was not saved in the profile.\");", unsaved.Html);
+			Assert.DoesNotContain("app05b", unsaved.Html);
 			var unlock = browser.Post("MonitorProfiles/MonitorProfileContent.aspx/UnLock", new StringContent("{}", Encoding.UTF8, "application/json"));
 			Assert.Equal(HttpStatusCode.OK, unlock.Status);
+			page = browser.Click(page, Uid(page, "BtnSaveProfile"));
+			Assert.Contains("app05b", page.Html);
 			var deleted = browser.Click(page, Uid(page, "BtnDeleteConfirmed"), Select(page, "RadGridMonProfileMonitors", 1));
 			Assert.DoesNotContain("app05", deleted.Html);
 		}
