@@ -43,6 +43,7 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         protected const string MESSAGE_CONFIRM_DELETE = "MESSAGE_CONFIRM_DELETE";
         protected const string LABEL_MONITOR_PROFILE_CONTENT_TITLE = "LABEL_MONITOR_PROFILE_CONTENT_TITLE";
         protected const string MESSAGE_MONITOR_DEPRECATED = "MESSAGE_MONITOR_DEPRECATED";
+        protected const string MESSAGE_SAVE_MONITOR_FAILED = "MESSAGE_SAVE_MONITOR_FAILED";
 
         private MonitorProfile _profile;
         private static string filterColumnName;
@@ -135,7 +136,8 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
                 {
                     try
                     {
-                        profile = LoadMonitorProfile(profileId);
+                        profile = String.IsNullOrEmpty(versionNumberString) ? LoadMonitorProfile(profileId)
+                            : LoadMonitorProfileByVersionNum(profileId, Convert.ToInt32(versionNumberString));
                         Session["MonitorProfileEntity"] = profile;
                     }
                     catch (Exception ex)
@@ -381,7 +383,12 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         /// <param name="e"></param>
         protected void BtnSaveProfile_Click(object sender, EventArgs e)
         {
-            SaveProfile();
+            if (!SaveProfile())
+            {
+                // the edited monitor stays in session, so the save can be made again
+                MonitorProfileWindowManager.RadAlert(Translate(MESSAGE_SAVE_MONITOR_FAILED), 330, 160, string.Empty, string.Empty);
+                return;
+            }
             RemoveTempSessionParams();
             RefreshMonitors();
         }
@@ -663,8 +670,10 @@ namespace IXVEVO.PC.Web.UI.UserSite.MonitorProfiles
         protected void RefreshMonitors()
         {
             Int32 profileId = Convert.ToInt32(Request["profile"]);
+            string versionNumberString = Request["VersionNumber"];
 
-            MonitorProfile profile = LoadMonitorProfile(profileId);
+            MonitorProfile profile = String.IsNullOrEmpty(versionNumberString) ? LoadMonitorProfile(profileId)
+                : LoadMonitorProfileByVersionNum(profileId, Convert.ToInt32(versionNumberString));
 
             MonitorProfileSessionStorage.SetSessionParam(Session, "ProfileVerStamp", profile.VerStamp.ToString());
 

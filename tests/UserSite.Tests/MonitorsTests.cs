@@ -43,6 +43,15 @@ namespace UserSite.Tests
 		public void UndoCheckOutBringsBackTheCheckedInVersion()
 		{
 			var browser = _site.NewBrowser();
+			var version = browser.Get(string.Format(Content, 4003, "edit") + "&IsFullScreenMode=True&VersionNumber=1");
+			Assert.DoesNotContain("web03", version.Html);
+			version = browser.PostBack(version, Uid(version, "RadGridMonProfileMonitors$rows").Replace("$rows", ""), "Page:0");
+			Assert.Contains("app02", version.Html);
+			Assert.DoesNotContain("web03", version.Html);
+			version = browser.PostBack(version, Uid(version, "RadToolbarMonProfile"), "3");
+			Assert.Contains("app02", version.Html);
+			Assert.DoesNotContain("web03", version.Html);
+
 			var page = browser.Get(string.Format(Content, 4003, "edit") + "&IsFullScreenMode=True");
 			Assert.Contains("web03", page.Html);
 			Assert.Contains("Undo Check Out", page.Html);
@@ -65,8 +74,15 @@ namespace UserSite.Tests
 			Assert.Contains("locked by admin", refused.Html);
 
 			page = browser.Get(string.Format(Content, 4005, "edit"));
+			var edit = browser.Get("MonitorProfiles/MonitorProfileEditMonitor.aspx?action=update&tech=5706&techName=UNIX%20Resources&profile=4005&monitor=4131");
+			browser.Click(edit, Uid(edit, "BtnSave"), new Dictionary<string, string> { { "TxtServer", "app05b" } });
+			var unsaved = browser.Click(page, Uid(page, "BtnSaveProfile"));
+			Assert.Contains("alert(\"The monitor was not saved in the profile.\");", unsaved.Html);
+			Assert.DoesNotContain("app05b", unsaved.Html);
 			var unlock = browser.Post("MonitorProfiles/MonitorProfileContent.aspx/UnLock", new StringContent("{}", Encoding.UTF8, "application/json"));
 			Assert.Equal(HttpStatusCode.OK, unlock.Status);
+			page = browser.Click(page, Uid(page, "BtnSaveProfile"));
+			Assert.Contains("app05b", page.Html);
 			var deleted = browser.Click(page, Uid(page, "BtnDeleteConfirmed"), Select(page, "RadGridMonProfileMonitors", 1));
 			Assert.DoesNotContain("app05", deleted.Html);
 		}
@@ -256,6 +272,14 @@ namespace UserSite.Tests
 				});
 				Assert.Contains("<option value=\"Shop\">Shop</option>", page.Html);
 				Assert.Contains("<option value=\"Billing\">Billing</option>", page.Html);
+
+				// A saved monitor's counters mark their roots, and the dynamic root that holds one is loaded with it ticked.
+				page = browser.Get("MonitorProfiles/MonitorProfileEditMonitor.aspx?action=update&tech=19003&techName=AppDynamics&profile=4004&monitor=4151");
+				page = browser.Click(page, Uid(page, "BtnGetCounters"));
+				page = browser.Click(page, Uid(page, "PostBackCommandGetCounters"));
+				Assert.Equal(2, Regex.Matches(page.Html, "<li key=\"[0-9]+\" indeterminate=\"true\"").Count);
+				page = browser.PostBack(page, Uid(page, "CountersRadTreeView"), "Expand:0");
+				Assert.Contains("value=\"0_0\" checked=\"checked\"", page.Html);
 			}
 			finally
 			{
