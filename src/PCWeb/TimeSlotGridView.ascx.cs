@@ -237,15 +237,19 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 			bool isEditable, isOpened, isFutureReservation, isUnderActiveProject;
 			isEditable = isOpened = isFutureReservation = isUnderActiveProject = false;
 
-			// Any id of zero or less counts as no selection and leaves every flag false.
+			// Any id of zero or less, or of a reservation no longer found, counts as no selection
+			// and leaves every flag false.
 			if (ReservationID > 0)
 			{
                 IReservation reservation = Presenter.Get(ReservationID);
-			    isEditable = reservation.IsEditable;
-				isOpened = reservation.IsReservationOpened;
-				isFutureReservation = reservation.IsFutureReservation;
-				isUnderActiveProject = reservation.IsBelongsToActiveProject;
-				isAnyItemSelected = true;
+				if (reservation != null)
+				{
+					isEditable = reservation.IsEditable;
+					isOpened = reservation.IsReservationOpened;
+					isFutureReservation = reservation.IsFutureReservation;
+					isUnderActiveProject = reservation.IsBelongsToActiveProject;
+					isAnyItemSelected = true;
+				}
 			}
 
 			if (isAnyItemSelected)
@@ -297,14 +301,17 @@ namespace IXVEVO.PC.Web.UI.UserSite.PCWeb
 			IList<IReservation> reservations = Presenter.Get();
 			
 			// The selected reservation is moved to the top so it lands on the first page; if the
-			// id is not in the list, null is removed and then inserted at the front.
+			// id is not in the list, the list is left as it is.
 			if (Presenter.SelectedReservationId > 0)
 			{
 				// jump so select reservation be exist in all reservations
 				var selectedReservation =
 					reservations.FirstOrDefault(a => a.Id == Presenter.SelectedReservationId);
-				reservations.Remove(selectedReservation);
-				reservations.Insert(0, selectedReservation);
+				if (selectedReservation != null)
+				{
+					reservations.Remove(selectedReservation);
+					reservations.Insert(0, selectedReservation);
+				}
 			}
 
 			var dtReservations = IPC.DataHelper.GetDataTableFromCollection(reservations);

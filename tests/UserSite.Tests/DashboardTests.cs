@@ -427,6 +427,15 @@ namespace UserSite.Tests
 			Assert.Contains("<a data-argument=\"9601\" data-value=\"Edit\" href=", page.Html);
 			Assert.DoesNotContain("The timeslot is not open", page.Html);
 			Assert.DoesNotContain("can&#39;t be edited", page.Html);
+			// A selected timeslot that another session has since deleted is reported as not found, not as a failure of the grid.
+			var later = (long)(DateTime.UtcNow.AddHours(30) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+			Call(browser, "Services/TimeslotsService.asmx/ResetDemands", "{}");
+			var gone = Regex.Match(Call(browser, "Services/TimeslotsService.asmx/SubmitTimeslot", "{\"resId\":-1,\"reservation\":{\"Name\":\"Gone\",\"FromTime\":\"\\/Date(" + later + ")\\/\",\"ToTime\":\"\\/Date(" + (later + 3600000) + ")\\/\",\"TestInstanceId\":6101,\"Vusers\":20},\"autEnv\":{}}").Html, "\"Id\":(\\d+)").Groups[1].Value;
+			Call(browser, "Services/TimeslotsService.asmx/SetSelectedTimeslotAndGetData", "{\"id\":" + gone + "}");
+			Assert.Equal("{\"d\":true}", Call(_site.NewBrowser(), "Services/TimeslotsService.asmx/DeleteTimeslotById", "{\"reservationId\":" + gone + "}").Html);
+			page = PostBack(browser, page, "", "");
+			Assert.Contains("Item not found", page.Html);
+			Assert.DoesNotContain("Object reference", page.Html);
 		}
 	
 		[Fact]
