@@ -269,7 +269,7 @@ namespace Services
             DateTime serverTime = BLRegistry.Resolve<IServerBL>().GetTime().Time;
             reservation.FromTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
             reservation.ToTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
-            return ReservationsPresenter.SubmitTimeslot(resId, reservation, PrepareDemandsList(isEdit), autEnv);
+            return ReservationsPresenter.SubmitTimeslot(resId, reservation, PrepareDemandsList(isEdit, resId), autEnv);
         }
 
         /// <summary>
