@@ -287,7 +287,7 @@ namespace Services
             DateTime serverTime = BLRegistry.Resolve<IServerBL>().GetTime().Time;
             reservation.FromTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
             reservation.ToTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
-            return ReservationsPresenter.SubmitTimeslotRecurrentReport(resId, reservation, PrepareDemandsList(isEdit), autEnv);
+            return ReservationsPresenter.SubmitTimeslotRecurrentReport(resId, reservation, PrepareDemandsList(isEdit, resId), autEnv);
         }
 
 		/// <summary>
