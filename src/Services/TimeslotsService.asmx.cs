@@ -112,10 +112,10 @@ namespace Services
 				if (clientTimeZoneOffset != serverTimeZoneOffset)
 				{
 					// The difference is in minutes despite the variable name, and each time is
-					// shifted by twice that amount.
+					// shifted by that amount.
 					int deltaHours = Convert.ToInt32(serverTimeZoneOffset.TotalMinutes - clientTimeZoneOffset.TotalMinutes);
-					result.StartTime = result.StartTime.AddMinutes(2*deltaHours);
-					result.EndTime = result.EndTime.AddMinutes(2 * deltaHours);
+					result.StartTime = result.StartTime.AddMinutes(deltaHours);
+					result.EndTime = result.EndTime.AddMinutes(deltaHours);
 				}
 
 				AppointmentData data = new AppointmentData { ID = result.Id, Subject = CreateSubjectString(result), Description = result.Name + result.Type, Start = result.StartTime, End = result.EndTime };
