@@ -449,10 +449,10 @@ namespace Services
                 if (rd.FilterString.Contains("HOST_LOCATION_ID"))
                 {
                     // 17 is the length of "HOST_LOCATION_ID[", so the text right after the bracket
-                    // is taken. Exactly four characters are read as the location id, and int.Parse
-                    // throws if they are not digits.
+                    // is taken. The characters up to the closing bracket are read as the location
+                    // id, and int.Parse throws if they are not digits.
                     string locationStr = rd.FilterString.Substring(rd.FilterString.IndexOf("HOST_LOCATION_ID[") + 17);
-                    locationStr = locationStr.Substring(0, 4);
+                    locationStr = locationStr.Substring(0, locationStr.IndexOf(']'));
                     string lname = BLRegistry.Resolve<ILocationBL>().Get(int.Parse(locationStr)).Name;
                     requested += String.Format(", {0} {1}", Resources.DemandLocation, lname);
                 }

@@ -175,6 +175,14 @@ namespace UserSite.Tests
 			var page = Call(browser, "TimeslotsService", "GetDataHostAllocation", "{\"startIndex\":1,\"maximumRows\":10,\"sortExpressions\":\"Purpose\"}").Html;
 			Assert.Contains("\"count\":2,\"hosts\":[{\"Purpose\":\"Load Generator\"", page);
 			Assert.DoesNotContain("controller1", page);
+			// An open timeslot's load generator asked for at a location is listed with the location's name.
+			Call(browser, "TimeslotsService", "ResetDemands", "{}");
+			browser.Click(browser.Get(Timeslots + "AddAutomatchLG.aspx"), Content + "btnOK", Fields("numericLgAmount", "1", Content + "cmbLocation", "1", Content + "cmbAttributes$checked", "0"));
+			var start = (long)(DateTime.UtcNow.AddMinutes(-30) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+			var located = Submit(browser, "{\"Id\":-1,\"Name\":\"Located\",\"FromTime\":\"\\/Date(" + start + ")\\/\",\"ToTime\":\"\\/Date(" + (start + 3600000) + ")\\/\",\"TestInstanceId\":6101,\"Vusers\":20}").Html;
+			var selected = Call(browser, "TimeslotsService", "SetSelectedTimeslotAndGetData", "{\"id\":" + Regex.Match(located, "\"Id\":(\\d+)").Groups[1].Value + "}");
+			Assert.Equal(HttpStatusCode.OK, selected.Status);
+			Assert.Contains("\"Requested\":\"1, location Default, properties Fast\"", selected.Html);
 		}
 
 		[Fact]
