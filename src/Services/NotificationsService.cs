@@ -85,13 +85,14 @@ namespace Services
         [WebMethod(true)]
         public void SetPersonalizedNotifications(int[] selectedNotificationsIds)
         {
-            // Merges the selection into what is already stored rather than replacing it, so ids
-            // are only added here. An empty array clears the whole list, and a null array throws.
+            // The selection replaces what is already stored. An empty array clears the whole
+            // list, and a null array throws.
             if (selectedNotificationsIds.Length > 0)
             {
-                // The getter's list is the same instance cached in session, so adding to it also
-                // updates the cached copy.
+                // The getter's list is the same instance cached in session, so clearing and adding
+                // to it also updates the cached copy.
                 IList<int> notificationsIds = this.PersonalizedNotifications;
+                notificationsIds.Clear();
 
                 foreach (int notificationId in selectedNotificationsIds)
                 {
@@ -117,6 +118,8 @@ namespace Services
             }
             else
             {
+                // Empties the session's cached copy too.
+                this.PersonalizedNotifications.Clear();
                 TypedSession.UserSettings.SetAspectValue(Aspects.AspectsRegistry, NOTIFICATIONS_KEY, string.Empty);
             }
             // Saving here persists the aspect value that was set above; setting the value alone

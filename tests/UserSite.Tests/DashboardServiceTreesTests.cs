@@ -248,12 +248,20 @@ namespace UserSite.Tests
 			Assert.Contains("\"LatestNotification\":\"\"", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotification", "{\"notificationId\":" + id + "}");
 			Assert.DoesNotContain("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
+			// A selection replaces the one kept: the notification left out of it shows again, and a new session's first data lists it.
+			var other = Regex.Match(Call(browser, "NotificationsService", "AddNotification", "{\"notification\":\"Badge readers are down\"}"), "\"Id\":(\\d+),\"Project\":\"Project1\",\"UserName\":\"sa\",\"Text\":\"Badge readers are down\"").Groups[1].Value;
+			Call(browser, "NotificationsService", "SetPersonalizedNotifications", "{\"selectedNotificationsIds\":[" + other + "]}");
+			var shown = Call(browser, "NotificationsService", "GetMyNotifications", "{}");
+			Assert.Contains("Lab maintenance", shown);
+			Assert.DoesNotContain("Badge readers", shown);
+			Call(browser, "NotificationsService", "SetPersonalizedNotifications", "{\"selectedNotificationsIds\":[" + id + "]}");
 			// What the user saved comes back in the user's next sessions, and a save there keeps the rest.
 			Call(_site.NewBrowser(), "NotificationsService", "SaveUserData", "{\"userData\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true,\"HasAgreedToLicense\":false}}");
 			var next = _site.NewBrowser();
 			Assert.Contains("\"Personalized\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true", Call(next, "NotificationsService", "GetUserData", "{}"));
 			Assert.DoesNotContain("Lab maintenance", Call(next, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotifications", "{\"selectedNotificationsIds\":[]}");
+			Assert.Contains("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
 			Call(browser, "NotificationsService", "GetUserData", "{}");
 			Assert.Contains("Lab maintenance", Call(browser, "NotificationsService", "GetMyNotifications", "{}"));
 
