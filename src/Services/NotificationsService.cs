@@ -202,9 +202,8 @@ namespace Services
                 personalizedUserData = Newtonsoft.Json.JsonConvert.DeserializeObject<PersonalizedUserData>(settingsJson);
             }
 
-            // NotificationData comes before PersonalizedNotifications in this initializer. On the
-            // first call in a session the cached list is therefore still unset, and
-            // NotificationData comes back empty.
+            // PersonalizedNotifications comes before NotificationData in this initializer, so the
+            // cached list is set even on the first call in a session.
             return new UserData
                        {
                            Project = AppContext.Current.Project,
@@ -216,8 +215,8 @@ namespace Services
                            HelpUrl = HelpService.GetHelpUrl(),
                            HelpCenterUrl = HelpService.GetHelpCenterUrl(),
                            UserName = AppContext.Current.UserName,
-                           NotificationData = this.GetMyNotifications(),
                            PersonalizedNotifications = PersonalizedNotifications,
+                           NotificationData = this.GetMyNotifications(),
                            Templates = userTemplates,
                            Personalized = personalizedUserData,
                            IsFromCAC = HttpContext.Current.Session["SpecialLogin"] != null && (bool)HttpContext.Current.Session["SpecialLogin"],

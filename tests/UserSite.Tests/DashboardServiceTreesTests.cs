@@ -254,6 +254,7 @@ namespace UserSite.Tests
 			var shown = Call(browser, "NotificationsService", "GetMyNotifications", "{}");
 			Assert.Contains("Lab maintenance", shown);
 			Assert.DoesNotContain("Badge readers", shown);
+			Assert.Contains("\"Text\":\"Lab maintenance at noon\"", Call(_site.NewBrowser(), "NotificationsService", "GetUserData", "{}"));
 			Call(browser, "NotificationsService", "SetPersonalizedNotifications", "{\"selectedNotificationsIds\":[" + id + "]}");
 			// What the user saved comes back in the user's next sessions, and a save there keeps the rest.
 			Call(_site.NewBrowser(), "NotificationsService", "SaveUserData", "{\"userData\":{\"IsAutoRefreshEnabled\":true,\"IsMyRunsOnly\":true,\"HasAgreedToLicense\":false}}");
