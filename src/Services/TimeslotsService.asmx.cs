@@ -112,10 +112,10 @@ namespace Services
 				if (clientTimeZoneOffset != serverTimeZoneOffset)
 				{
 					// The difference is in minutes despite the variable name, and each time is
-					// shifted by twice that amount.
+					// shifted by that amount.
 					int deltaHours = Convert.ToInt32(serverTimeZoneOffset.TotalMinutes - clientTimeZoneOffset.TotalMinutes);
-					result.StartTime = result.StartTime.AddMinutes(2*deltaHours);
-					result.EndTime = result.EndTime.AddMinutes(2 * deltaHours);
+					result.StartTime = result.StartTime.AddMinutes(deltaHours);
+					result.EndTime = result.EndTime.AddMinutes(deltaHours);
 				}
 
 				AppointmentData data = new AppointmentData { ID = result.Id, Subject = CreateSubjectString(result), Description = result.Name + result.Type, Start = result.StartTime, End = result.EndTime };
@@ -269,7 +269,7 @@ namespace Services
             DateTime serverTime = BLRegistry.Resolve<IServerBL>().GetTime().Time;
             reservation.FromTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
             reservation.ToTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
-            return ReservationsPresenter.SubmitTimeslot(resId, reservation, PrepareDemandsList(isEdit), autEnv);
+            return ReservationsPresenter.SubmitTimeslot(resId, reservation, PrepareDemandsList(isEdit, resId), autEnv);
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace Services
             DateTime serverTime = BLRegistry.Resolve<IServerBL>().GetTime().Time;
             reservation.FromTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
             reservation.ToTime += ReservationsPresenter.GetServerUtcDiffInHours(serverTime);
-            return ReservationsPresenter.SubmitTimeslotRecurrentReport(resId, reservation, PrepareDemandsList(isEdit), autEnv);
+            return ReservationsPresenter.SubmitTimeslotRecurrentReport(resId, reservation, PrepareDemandsList(isEdit, resId), autEnv);
         }
 
 		/// <summary>
@@ -449,10 +449,10 @@ namespace Services
                 if (rd.FilterString.Contains("HOST_LOCATION_ID"))
                 {
                     // 17 is the length of "HOST_LOCATION_ID[", so the text right after the bracket
-                    // is taken. Exactly four characters are read as the location id, and int.Parse
-                    // throws if they are not digits.
+                    // is taken. The characters up to the closing bracket are read as the location
+                    // id, and int.Parse throws if they are not digits.
                     string locationStr = rd.FilterString.Substring(rd.FilterString.IndexOf("HOST_LOCATION_ID[") + 17);
-                    locationStr = locationStr.Substring(0, 4);
+                    locationStr = locationStr.Substring(0, locationStr.IndexOf(']'));
                     string lname = BLRegistry.Resolve<ILocationBL>().Get(int.Parse(locationStr)).Name;
                     requested += String.Format(", {0} {1}", Resources.DemandLocation, lname);
                 }
